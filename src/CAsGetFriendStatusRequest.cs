@@ -1,0 +1,112 @@
+using UnityEngine;
+using Ucss;
+
+/// <summary>
+/// フレンドのステータス取得通信
+/// </summary>
+public class CAsGetFriendStatusRequest : CRequestBase
+{
+	/// <summary>
+	/// コンストラクタ
+	/// </summary>
+	public CAsGetFriendStatusRequest()
+	{
+	}
+
+	/// <summary>
+	/// リクエスト情報取得
+	/// </summary>
+	/// <returns>リクエスト情報</returns>
+	public override AMFRequest GetRequest()
+	{
+		object[] parameter = new object[]
+		{
+			//	セッションID
+			GetSession()
+		};
+
+		return new AMFRequest(
+			"FriendService.getFriendStatus",
+			parameter,
+			string.Empty
+		);
+	}
+
+	/// <param name="a_result">戻り値</param>
+	/// <param name="a_sTransactionId">トランザクションID</param>
+	/// <summary>
+	/// 通信成功時
+	/// </summary>
+	public override void Success(
+		CAsResult	a_result,
+		string		a_sTransactionId
+	)
+	{
+		// Unlike most lists here, a null reply is not rejected up front.
+		object[] kAsData = a_result.value as object[];
+
+		// Only the code decides whether the stored status data is replaced.
+		if(a_result.code != 10000)
+		{  // 処理が失敗していたらここで処理を終了
+			return;
+		}
+
+		//	データ初期化
+		CMonoSingleton<CParamManager>.Instance.m_FriendParam.ResetFriendStatusData();
+
+		if (kAsData != null)
+		{// nullじゃなかったら
+			// Every element must be a CAsGetFriendStatus, or the cast throws.
+			foreach (CAsGetFriendStatus kFriendStatusData in kAsData)
+			{	//	データ分回す
+
+				//	データ保持
+				CMonoSingleton<CParamManager>.Instance.m_FriendParam.AddFriendStatusData( kFriendStatusData );
+
+			}
+		}
+	}
+
+	/// <param name="a_iID">イベントID / エラーコード</param>
+	/// <param name="a_sTransaction">MAID defined at starting</param>
+	/// <summary>
+	/// すべての処理が終了時
+	/// </summary>
+	public override void EndCallBack(
+		int		a_iID,
+		string	a_sTransaction
+	)
+	{
+		// 成功?
+		if( a_iID == (int)WebAPI.Result.SUCCESS )
+		{
+			CMonoSingleton<CNetworkDebug>.Instance.Log( "成功" );
+		}
+		// 失敗
+		else
+		{
+			// エラーメッセージを表示
+			CMonoSingleton<CNetworkDebug>.Instance.ShowDialog( 
+				GetErrorMessage(),
+				CPopup.ePOPUP_TYPE.ePOPUP_TYPE_OK,
+				( int index, object arg ) =>
+				{
+					// エラージャンプ
+					CNetworkError.ErrorJump kJump = CNetworkError.getMenuKindByStatusCode( a_iID );
+					switch (kJump)
+					{
+					case CNetworkError.ErrorJump.kTitle:	// タイトルへ
+						break;
+					case CNetworkError.ErrorJump.kAppStore:	// アプリストアへ
+						break;
+					default:	// リトライ
+						// A retry repeats the status fetch.
+						CMonoSingleton<CNetworkManager>.Instance.Request( this, (int)WebAPI.Id.ASYNC_RETRY );
+						break;
+					}
+				},
+				null );
+		}
+	}
+
+}

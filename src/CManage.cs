@@ -1,0 +1,16 @@
+using UnityEngine;
+using DeviceKit;
+using p31.Loader;
+
+
+// アイテム画面
+
+public class CManage : CWindowBase
+{
+	/// <summary>
+	/// Everything comes from CWindowBase.
+	/// </summary>
+	public CManage()
+	{
+	}
+}

@@ -1,0 +1,226 @@
+using UnityEngine;
+using p31.Loader;
+
+// アイテム メイン画面
+
+public class CManageMain : CSceneBase
+{
+	enum eSTATE
+	{
+		eMENU_START = 0,
+		eMENU_IN,
+		eMENU_IN_WAIT,
+		eMENU_TUTORIAL,
+		eMENU_TUTORIAL_WAIT,
+		eMAIN,
+		eMENU_OUT,
+		eMENU_OUT_WAIT,
+		eCHANGE_SCENE,
+		eMAX,
+	}
+	int				m_State		= (int)eSTATE.eMENU_START;
+	int				m_iSceneID			= -1;					// 遷移先のシーンID
+	CSceneBase.CCreateSceneParameter	m_Param	= null;	// パラメータ格納
+
+	[SerializeField]
+	CManage	m_Manage		= null;
+
+
+	void Start()
+	{
+		// Blocks input until the tutorial check has finished; it is lifted in eMENU_TUTORIAL_WAIT.
+		CMonoSingleton<CControlMask>.Instance.SetActive( true );
+	}
+
+	void Update()
+	{
+
+		switch( m_State ){
+		case (int)eSTATE.eMENU_START:		// メニュー 開始
+			m_State++;
+			break;
+		case (int)eSTATE.eMENU_IN:		// メニュー 下段共通メニュー イン アニメ
+			AllAnimation( true );
+			m_State++;
+			break;
+		case (int)eSTATE.eMENU_IN_WAIT:	// メニュー 下段共通メニュー イン アニメ待ち
+			// Move on only after every shared menu piece has finished its entry clip.
+			if( IsAllAnimation() ){
+				m_State++;
+			}
+			break;
+		case (int)eSTATE.eMENU_TUTORIAL:	// メニュー 下段共通メニュー チュートリアル
+			// Tutorial id 7 is started on every visit, and this screen waits for it to end.
+			CMonoSingleton< CTutorialMain >.Instance.TutorialStart(7);
+			m_State++;
+			break;
+		case (int)eSTATE.eMENU_TUTORIAL_WAIT:	// メニュー 下段共通メニュー チュートリアル Wait
+			if( CMonoSingleton< CTutorialMain >.Instance.IsEnd() == false ) break;
+			CMonoSingleton<CControlMask>.Instance.SetActive( false );
+			m_State++;
+			break;
+		case (int)eSTATE.eMAIN:				// メイン
+			// A scene id set by one of the click handlers leaves the main state; input is masked
+			// again so there is no second click.
+			if( m_iSceneID != -1 ){
+				CMonoSingleton<CControlMask>.Instance.SetActive( true );
+				m_State++;
+			}
+			break;
+		case (int)eSTATE.eMENU_OUT:		// メニュー 
+			// 下段共通メニュー アウトアニメ
+			m_Manage.PlayAnimation( false );
+			// For item scenes the shared status bars stay on screen unless isCommonOut says they
+			// should leave too.
+			if( isItemScene() == true ){
+				if( isCommonOut() == true ){
+					CMonoSingleton<CPlayerStatus>.Instance.PlayAnimation( false );
+					CMonoSingleton<CIdoleStatus>.Instance.PlayAnimation( false );
+					CMonoSingleton<CGenki>.Instance.PlayAnimation( false );
+				}
+				m_State = (int)eSTATE.eMENU_OUT_WAIT;
+			}else{
+				m_State = (int)eSTATE.eCHANGE_SCENE;
+			}
+			break;
+		case (int)eSTATE.eMENU_OUT_WAIT:	// メニュー 下段共通メニュー アウトアニメ待ち
+			// Also waits on bars that were not told to exit; their IsPlayingAnimation must already
+			// report finished.
+			if(	CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() &&
+				CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() &&
+				CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() &&
+				m_Manage.IsPlayingAnimation()
+			){
+				m_State++;
+			}
+			break;
+		case (int)eSTATE.eCHANGE_SCENE:	// メニュー メイン画面へ
+			// Non-item targets skip the out-wait, so this is where they wait for m_Manage to
+			// finish before the change.
+			if( m_Manage.IsPlayingAnimation() ){
+				CMonoSingleton<CSceneManager>.Instance.ChangeScene( m_iSceneID, m_Param );
+				m_State++;
+			}
+			break;
+		}
+
+	}
+
+	public void ItemClick( GameObject a_Obj )
+	{
+		CCostume.CCostumeCreateParam Param = new CCostume.CCostumeCreateParam();
+
+		// Names that are not listed here leave m_iSceneID unchanged, but m_Param is still
+		// replaced.
+		switch( a_Obj.name ){
+		case "CostumeChange":
+			Param.m_SceneID = CCostume.eCOS_SCENE_ID.eCOS_CHANGE;
+			m_iSceneID		= (int)CScene.eSceneID.COSTUME;
+			break;
+		case "CostumeManage":
+			m_iSceneID	= (int)CScene.eSceneID.COSTUME_MANAGE;
+			break;
+		case "CostumeList":
+			m_iSceneID = (int)CScene.eSceneID.COLLECTION;
+			break;
+		case "IdolStatus":
+			m_iSceneID		= (int)CScene.eSceneID.IDOL_STATUS;
+			break;
+		}
+
+		m_Param			= Param;
+	}
+
+	private bool isItemScene()
+	{
+		bool bRet = false;
+
+		switch( (CScene.eSceneID)m_iSceneID ){
+		case CScene.eSceneID.IDOL_STATUS:
+		case CScene.eSceneID.COLLECTION:
+		case CScene.eSceneID.COSTUME_MANAGE:
+		case CScene.eSceneID.COSTUME:
+			bRet = true;
+			break;
+		default: 
+			break;
+		}
+		return bRet;
+	}
+
+	private bool isCommonOut()
+	{
+		bool bRet = false;
+
+		switch( (CScene.eSceneID)m_iSceneID ){
+		case CScene.eSceneID.IDOL_STATUS:
+		case CScene.eSceneID.COSTUME:
+			bRet = true;
+			break;
+		case CScene.eSceneID.COLLECTION:
+		case CScene.eSceneID.COSTUME_MANAGE:
+			bRet = false;
+			break;
+		default: 
+			break;
+		}
+		return bRet;
+	}
+
+	public void ChangeScene( CCommonMenu a_menu )
+	{
+		// Choosing the scene already shown is ignored; m_Param is not touched, so any earlier
+		// parameter is carried along.
+		if( CMonoSingleton< CSceneManager >.Instance.IsSameScene( a_menu.m_SceneID ) == true ) return;
+		m_iSceneID		= a_menu.m_SceneID;
+		a_menu.SetClickActive( false );
+		Debug.Log( "Change Scene:" + a_menu.m_SceneID );
+	}
+
+	public void ChangeProfileScene( CPlayerStatus a_status )
+	{
+		m_iSceneID		= (int)CScene.eSceneID.PROFILE;
+		m_Param		= new CProfile.CProfileCreateParam();
+		((CProfile.CProfileCreateParam)m_Param).m_iBackSceneID		= (int)CScene.eSceneID.MANAGE;
+		Debug.Log( "Change ProfileScene" );
+	}
+
+	public void ChangeIdolSelectScene( CIdoleStatus a_status )
+	{
+		m_iSceneID		= (int)CScene.eSceneID.IDOL_SELECT;
+		m_Param		= new CIdolSelect.CIdolSelectCreateParam();
+		((CIdolSelect.CIdolSelectCreateParam)m_Param).m_iBackSceneID		= (int)CScene.eSceneID.MANAGE;
+		Debug.Log( "Change IdolSelectScene" );
+	}
+
+	private void AllAnimation( bool a_bIn )
+	{
+		// On the way out, only m_Manage is animated here; the shared bars are handled separately
+		// in eMENU_OUT.
+		if( a_bIn == true ){
+			CMonoSingleton<CCommonMenu>.Instance.PlayAnimation( a_bIn );
+			CMonoSingleton<CPlayerStatus>.Instance.PlayAnimation( a_bIn );
+			CMonoSingleton<CIdoleStatus>.Instance.PlayAnimation( a_bIn );
+			CMonoSingleton<CGenki>.Instance.PlayAnimation( a_bIn );
+		}
+		m_Manage.PlayAnimation( a_bIn );
+	}
+
+	private bool IsAllAnimation()
+	{
+		bool bRet = true;
+
+		if( CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() == false ){
+			bRet = false;
+		}else if( CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() == false ){
+			bRet = false;
+		}else if( CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() == false ){
+			bRet = false;
+		}else if( CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() == false ){
+			bRet = false;
+		}
+
+		return bRet;
+	}
+
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Test scene that zips a sample folder and unzips it back into the same folder.
+/// </summary>
+public class CompressionTestMain : MonoBehaviour {
+
+	private string kCmpTarget;
+	private string kCmpOutput;
+	private string kDcmpOutput;
+
+	void Start ()
+	{
+		kCmpTarget = Application.persistentDataPath + "/AssetBundle/Data/3D/chara/99_sample/";
+		// The archive is written inside the folder that is being compressed.
+		kCmpOutput = Application.persistentDataPath + "/AssetBundle/Data/3D/chara/99_sample/compressionFiles.zip";
+		kDcmpOutput = Application.persistentDataPath + "/AssetBundle/Data/3D/chara/99_sample/";
+	}
+	public void OnClickButtonOne()
+	{
+		CZip.Compression(kCmpTarget, kCmpOutput, true);
+	}
+	public void OnClickButtonTwo()
+	{
+		CZip.Decompression(kCmpOutput, kDcmpOutput);
+	}
+
+
+}
