@@ -1,0 +1,26 @@
+// Stand-in for Unity's editor and serialization attributes; they mark what the scene stand-in fills.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute { }
+
+	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+
+	public sealed class MultilineAttribute : Attribute
+	{
+		public MultilineAttribute() { }
+		public MultilineAttribute(int lines) { }
+	}
+
+	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+
+	public sealed class ExecuteInEditMode : Attribute { }
+}

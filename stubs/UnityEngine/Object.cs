@@ -1,0 +1,139 @@
+// Stand-in for UnityEngine.Object: names, Unity's null for destroyed objects, Destroy, Instantiate, Find.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		static int s_NextId;
+		int m_Id = ++s_NextId;
+		internal bool m_Destroyed;
+		string m_Name = "";
+
+		public string name { get { return m_Name; } set { m_Name = value ?? ""; } }
+
+		public int GetInstanceID() { return m_Id; }
+
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && !Alive(this)); }
+
+		public override int GetHashCode() { return m_Id; }
+
+		static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.m_Destroyed; }
+
+		public static implicit operator bool(Object o) { return Alive(o); }
+
+		public static bool operator ==(Object a, Object b)
+		{
+			if (!Alive(a) || !Alive(b)) return !Alive(a) && !Alive(b);
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+
+		public static void Destroy(Object obj, float t)
+		{
+			if (Alive(obj)) PlayerLoop.DestroyLater(obj, t);
+		}
+
+		public static void DestroyImmediate(Object obj)
+		{
+			if (Alive(obj)) PlayerLoop.DestroyNow(obj);
+		}
+
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+			if (go != null) go.transform.root.gameObject.m_DontDestroy = true;
+		}
+
+		internal virtual void OnDestroyObject() { m_Destroyed = true; }
+
+		public static Object Instantiate(Object original) { return Instantiate<Object>(original); }
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			Object copy = Instantiate(original);
+			Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
+			if (t != null) { t.position = position; t.rotation = rotation; }
+			return copy;
+		}
+
+		/// <summary>Copies a GameObject's whole hierarchy (or a component's object); references inside the copy point into the copy.</summary>
+		public static T Instantiate<T>(T original) where T : Object
+		{
+			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			GameObject go = original as GameObject;
+			Component comp = original as Component;
+			if (go == null && comp == null) return (T)original.MemberwiseCloneObject();
+			GameObject src = go ?? comp.gameObject;
+			var map = new Dictionary<Object, Object>();
+			GameObject copy = src.CloneTree(null, map);
+			copy.name = src.name + "(Clone)";
+			foreach (var pair in map) RemapFields(pair.Value, map);
+			copy.RunAddedCallbacks();
+			return (T)(object)(go != null ? copy : map[comp]);
+		}
+
+		internal Object MemberwiseCloneObject()
+		{
+			Object o = (Object)MemberwiseClone();
+			o.m_Id = ++s_NextId;
+			return o;
+		}
+
+		static void RemapFields(Object target, Dictionary<Object, Object> map)
+		{
+			if (!(target is Component)) return;
+			for (Type t = target.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					object v = f.GetValue(target);
+					Object mapped;
+					if (v is Object ov && map.TryGetValue(ov, out mapped)) f.SetValue(target, mapped);
+					else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
+					{
+						Array na = (Array)arr.Clone();
+						for (int i = 0; i < na.Length; i++)
+							if (na.GetValue(i) is Object e && map.TryGetValue(e, out mapped)) na.SetValue(mapped, i);
+						f.SetValue(target, na);
+					}
+				}
+			}
+		}
+
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
+		public static Object FindObjectOfType(Type type)
+		{
+			Object[] all = FindObjectsOfType(type);
+			return all.Length > 0 ? all[0] : null;
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
+
+		/// <summary>Active objects and enabled components of the type, as Unity finds them.</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			var list = new List<Object>();
+			foreach (GameObject go in PlayerLoop.AllObjects())
+			{
+				if (!go.activeInHierarchy) continue;
+				if (type.IsInstanceOfType(go)) list.Add(go);
+				foreach (Component c in go.m_Components)
+					if (type.IsInstanceOfType(c) && !c.m_Destroyed && (!(c is Behaviour b) || b.enabled)) list.Add(c);
+			}
+			return list.ToArray();
+		}
+	}
+
+	public enum HideFlags { None = 0, HideAndDontSave = 61, DontSave = 52 }
+
+	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+}

@@ -1,0 +1,88 @@
+// Stand-in for the Unity player: makes the first scene, runs frames until Application.Quit or --frames N; a reset for tests.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Player
+	{
+		/// <summary>dotnet run -- [NAME] [--frames N]: no NAME starts the app, NAME starts a scene holding just that MonoBehaviour.</summary>
+		public static int Main(string[] args)
+		{
+			string scene = null;
+			int frames = -1;
+			for (int i = 0; i < args.Length; i++)
+			{
+				if (args[i] == "--frames" && i + 1 < args.Length) frames = int.Parse(args[++i]);
+				else scene = args[i];
+			}
+			if (scene == null) StartApp();
+			else if (StartScene(scene) == null)
+			{
+				Console.Error.WriteLine("No MonoBehaviour named " + scene);
+				return 2;
+			}
+			int n = 0;
+			while (!Application.s_Quit && (frames < 0 || n < frames))
+			{
+				Frame();
+				n++;
+			}
+			Console.WriteLine("frames: " + n + ", exceptions: " + Exceptions.Count);
+			return Exceptions.Count == 0 ? 0 : 1;
+		}
+
+		/// <summary>The first scene: a root object with launch; the game's scene manager then opens the Title scene.</summary>
+		public static void StartApp()
+		{
+			StartScene("launch");
+			Type manager = FindType("CSceneManager");
+			if (manager != null) manager.GetMethod("StartApp", BindingFlags.Public | BindingFlags.Static)?.Invoke(null, null);
+		}
+
+		/// <summary>A root object named after a MonoBehaviour class, holding just that component.</summary>
+		public static MonoBehaviour StartScene(string className)
+		{
+			Type type = FindType(className);
+			if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
+			return (MonoBehaviour)new GameObject(className).AddComponent(type);
+		}
+
+		static Type FindType(string name)
+		{
+			foreach (Type t in typeof(Player).Assembly.GetTypes())
+				if (t.Name == name && t.Namespace == null) return t;
+			return null;
+		}
+
+		public static void Frame() { PlayerLoop.Frame(); }
+
+		public static void RunFrames(int count)
+		{
+			for (int i = 0; i < count; i++) PlayerLoop.Frame();
+		}
+
+		/// <summary>Runs frames until the condition holds, at most maxFrames; returns whether it held.</summary>
+		public static bool RunUntil(Func<bool> condition, int maxFrames)
+		{
+			for (int i = 0; i < maxFrames; i++)
+			{
+				if (condition()) return true;
+				PlayerLoop.Frame();
+			}
+			return condition();
+		}
+
+		/// <summary>Exceptions that scripts threw, which Unity logs and goes on from.</summary>
+		public static List<Exception> Exceptions { get { return PlayerLoop.s_Exceptions; } }
+
+		/// <summary>For tests: destroys every object and clears the loop, the time and the quit flag.</summary>
+		public static void Reset()
+		{
+			PlayerLoop.Reset();
+			Application.s_Quit = false;
+			Application.s_OpenedURLs.Clear();
+		}
+	}
+}

@@ -1,0 +1,335 @@
+// Stand-in for the Unity player loop: one frame runs Start, Update, coroutines, Invoke and LateUpdate, then due destroys.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class PlayerLoop
+	{
+		const BindingFlags kAnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		const int kPlaceholderDepth = 3;
+
+		static List<GameObject> s_Objects = new List<GameObject>();
+		static List<Coroutine> s_Coroutines = new List<Coroutine>();
+		static List<Invocation> s_Invokes = new List<Invocation>();
+		static List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
+		static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+		static int s_PlaceholderDepth;
+
+		internal static List<Exception> s_Exceptions = new List<Exception>();
+
+		class Invocation
+		{
+			public MonoBehaviour m_Owner;
+			public string m_Method;
+			public float m_Time;
+			public float m_Repeat;
+		}
+
+		internal static void Register(GameObject go) { s_Objects.Add(go); }
+
+		internal static void Unregister(GameObject go) { s_Objects.Remove(go); }
+
+		internal static List<GameObject> AllObjects() { return new List<GameObject>(s_Objects); }
+
+		internal static void Reset()
+		{
+			foreach (GameObject go in AllObjects())
+				if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
+			s_Objects.Clear();
+			s_Coroutines.Clear();
+			s_Invokes.Clear();
+			s_Destroys.Clear();
+			s_Exceptions.Clear();
+			Time.Reset();
+			Random.s_Random = new System.Random(0);
+		}
+
+		static MethodInfo Find(Type type, string name, object arg)
+		{
+			string key = type.FullName + "." + name + (arg == null ? "" : "/1");
+			MethodInfo m;
+			if (s_Methods.TryGetValue(key, out m)) return m;
+			for (Type t = type; t != null && m == null; t = t.BaseType)
+			{
+				foreach (MethodInfo mi in t.GetMethods(kAnyInstance | BindingFlags.DeclaredOnly))
+				{
+					if (mi.Name != name || mi.IsGenericMethodDefinition) continue;
+					int n = mi.GetParameters().Length;
+					if (n == 0 || (n == 1 && arg != null)) { m = mi; if (n == (arg == null ? 0 : 1)) break; }
+				}
+			}
+			s_Methods[key] = m;
+			return m;
+		}
+
+		/// <summary>Calls a message method by name; returns whether the object had one. An IEnumerator result runs as a coroutine.</summary>
+		internal static bool Call(MonoBehaviour target, string name, object arg = null)
+		{
+			MethodInfo m = Find(target.GetType(), name, arg);
+			if (m == null) return false;
+			object result = Invoke(target, m, arg);
+			if (result is IEnumerator e) target.StartCoroutine(e);
+			return true;
+		}
+
+		internal static object CallReturning(MonoBehaviour target, string name, object arg)
+		{
+			MethodInfo m = Find(target.GetType(), name, arg);
+			return m == null ? null : Invoke(target, m, arg);
+		}
+
+		static object Invoke(object target, MethodInfo m, object arg)
+		{
+			try
+			{
+				return m.Invoke(target, m.GetParameters().Length == 0 ? null : new object[] { arg });
+			}
+			catch (TargetInvocationException ex)
+			{
+				Report(ex.InnerException);
+				return null;
+			}
+		}
+
+		/// <summary>As in Unity, an exception in a script is logged and the frame goes on.</summary>
+		internal static void Report(Exception ex)
+		{
+			s_Exceptions.Add(ex);
+			Debug.LogException(ex);
+		}
+
+		/// <summary>Gives each null serialized GameObject or component field a blank child object standing for what the scene held.</summary>
+		internal static void FillPlaceholders(Component c)
+		{
+			if (!(c is MonoBehaviour) || s_PlaceholderDepth >= kPlaceholderDepth) return;
+			s_PlaceholderDepth++;
+			try
+			{
+				for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				{
+					foreach (FieldInfo f in t.GetFields(kAnyInstance | BindingFlags.DeclaredOnly))
+					{
+						if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) continue;
+						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+						if (f.GetValue(c) != null) continue;
+						Type ft = f.FieldType;
+						if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+						else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneType(ft.GetGenericArguments()[0])) f.SetValue(c, Activator.CreateInstance(ft));
+						else if (IsSceneType(ft) && !ft.IsAbstract) f.SetValue(c, MakePlaceholder(c.transform, f.Name, ft));
+					}
+				}
+			}
+			finally { s_PlaceholderDepth--; }
+		}
+
+		static bool IsSceneType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
+
+		static object MakePlaceholder(Transform parent, string name, Type type)
+		{
+			GameObject go = new GameObject(name);
+			go.m_IsPlaceholder = true;
+			go.transform.SetParentRaw(parent);
+			if (type == typeof(GameObject)) return go;
+			return go.GetComponent(type);
+		}
+
+		internal static void Activate(Component c)
+		{
+			if (!(c is MonoBehaviour mb) || c.m_Destroyed) return;
+			if (!c.m_Awoken)
+			{
+				c.m_Awoken = true;
+				Call(mb, "Awake");
+			}
+			if (mb.enabled && !c.m_OnEnabled && !c.m_Destroyed && c.gameObject.activeInHierarchy)
+			{
+				c.m_OnEnabled = true;
+				Call(mb, "OnEnable");
+			}
+		}
+
+		static void Deactivate(Component c, bool stopCoroutines)
+		{
+			if (!(c is MonoBehaviour mb)) return;
+			if (c.m_OnEnabled)
+			{
+				c.m_OnEnabled = false;
+				Call(mb, "OnDisable");
+			}
+			if (stopCoroutines) StopCoroutines(mb, r => true);
+		}
+
+		internal static void ActiveChanged(GameObject root, bool nowActive)
+		{
+			GameObject.Walk(root, go =>
+			{
+				if (go != root && !go.m_ActiveSelf) return;
+				foreach (Component c in go.m_Components.ToArray())
+				{
+					if (nowActive) Activate(c);
+					else Deactivate(c, true);
+				}
+			});
+		}
+
+		internal static void EnabledChanged(Behaviour b, bool enabled)
+		{
+			if (enabled) Activate(b);
+			else Deactivate(b, false);
+		}
+
+		internal static void DestroyLater(Object obj, float t) { s_Destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
+
+		internal static void DestroyNow(Object obj)
+		{
+			if (obj.m_Destroyed) return;
+			if (obj is GameObject go)
+			{
+				foreach (Transform child in go.transform.m_Children.ToArray()) DestroyNow(child.gameObject);
+				foreach (Component c in go.m_Components.ToArray())
+					if (!(c is Transform)) DestroyNow(c);
+				go.transform.SetParentRaw(null);
+				go.transform.OnDestroyObject();
+			}
+			else if (obj is Component c)
+			{
+				if (c is Transform) { DestroyNow(c.gameObject); return; }
+				if (c is MonoBehaviour mb)
+				{
+					if (c.gameObject.activeInHierarchy) Deactivate(c, true);
+					StopCoroutines(mb, r => true);
+					CancelInvoke(mb, null);
+					if (c.m_Awoken) Call(mb, "OnDestroy");
+				}
+			}
+			obj.OnDestroyObject();
+		}
+
+		/// <summary>Unity runs a coroutine at once up to its first yield.</summary>
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine };
+			Step(co);
+			if (!co.m_Done) s_Coroutines.Add(co);
+			return co;
+		}
+
+		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
+		{
+			foreach (Coroutine co in s_Coroutines.ToArray())
+				if (co.m_Owner == (object)owner && match(co)) { co.m_Done = true; s_Coroutines.Remove(co); }
+		}
+
+		static void Step(Coroutine co)
+		{
+			bool more;
+			try
+			{
+				more = co.m_Routine.MoveNext();
+			}
+			catch (Exception ex)
+			{
+				Report(ex);
+				more = false;
+			}
+			if (!more) { co.m_Done = true; return; }
+			object y = co.m_Routine.Current;
+			co.m_Frame = Time.frameCount;
+			co.m_EndOfFrame = y is WaitForEndOfFrame;
+			if (y is WaitForSeconds ws) co.m_Wait = Time.time + ws.m_Seconds;
+			else if (y is IEnumerator nested) co.m_Wait = StartCoroutine(co.m_Owner, nested);
+			else co.m_Wait = y;
+		}
+
+		static bool Ready(Coroutine co)
+		{
+			object w = co.m_Wait;
+			if (!co.m_EndOfFrame && co.m_Frame >= Time.frameCount) return false;
+			if (w is float until) return Time.time >= until - 1e-5f;
+			if (w is Coroutine inner) return inner.m_Done;
+			if (w is AsyncOperation op) return op.isDone;
+			return true;
+		}
+
+		static void ResumeCoroutines(bool endOfFrame)
+		{
+			foreach (Coroutine co in s_Coroutines.ToArray())
+			{
+				if (co.m_Done || co.m_EndOfFrame != endOfFrame || !Ready(co)) continue;
+				if (co.m_Owner.m_Destroyed) { co.m_Done = true; continue; }
+				Step(co);
+			}
+			s_Coroutines.RemoveAll(c => c.m_Done);
+		}
+
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		{
+			s_Invokes.Add(new Invocation { m_Owner = owner, m_Method = method, m_Time = Time.time + time, m_Repeat = repeat });
+		}
+
+		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		{
+			s_Invokes.RemoveAll(i => i.m_Owner == (object)owner && (method == null || i.m_Method == method));
+		}
+
+		internal static bool IsInvoking(MonoBehaviour owner, string method)
+		{
+			return s_Invokes.Exists(i => i.m_Owner == (object)owner && i.m_Method == method);
+		}
+
+		static void RunInvokes()
+		{
+			foreach (Invocation inv in s_Invokes.ToArray())
+			{
+				if (inv.m_Time > Time.time + 1e-5f || !s_Invokes.Contains(inv)) continue;
+				if (inv.m_Repeat > 0f) inv.m_Time += inv.m_Repeat;
+				else s_Invokes.Remove(inv);
+				if (!inv.m_Owner.m_Destroyed && inv.m_Owner.isActiveAndEnabled) Call(inv.m_Owner, inv.m_Method);
+			}
+		}
+
+		static List<MonoBehaviour> LiveBehaviours()
+		{
+			var list = new List<MonoBehaviour>();
+			foreach (GameObject go in s_Objects)
+			{
+				if (!go.activeInHierarchy) continue;
+				foreach (Component c in go.m_Components)
+					if (c is MonoBehaviour mb && mb.enabled && !c.m_Destroyed) list.Add(mb);
+			}
+			return list;
+		}
+
+		static void EachLive(string message)
+		{
+			foreach (MonoBehaviour mb in LiveBehaviours())
+				if (!mb.m_Destroyed && mb.isActiveAndEnabled && mb.m_Started) Call(mb, message);
+		}
+
+		/// <summary>One frame of the player.</summary>
+		internal static void Frame()
+		{
+			foreach (MonoBehaviour mb in LiveBehaviours())
+			{
+				if (mb.m_Started || mb.m_Destroyed || !mb.isActiveAndEnabled) continue;
+				mb.m_Started = true;
+				Call(mb, "Start");
+			}
+			EachLive("Update");
+			ResumeCoroutines(false);
+			RunInvokes();
+			EachLive("LateUpdate");
+			ResumeCoroutines(true);
+			foreach (var d in s_Destroys.ToArray())
+			{
+				if (d.Value > Time.time + 1e-5f) continue;
+				s_Destroys.Remove(d);
+				if (!d.Key.m_Destroyed) DestroyNow(d.Key);
+			}
+			Time.Advance();
+		}
+	}
+}
