@@ -1,0 +1,50 @@
+// Stand-in for the game server's player record: account, session, take-over password, tutorials and the status the client is sent.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public class PlayerState
+	{
+		public string m_Id;
+		public string m_Password;
+		/// <summary>The session the last login issued; null before any (or after a take-over).</summary>
+		public string m_SessionId;
+		/// <summary>Requests answered for this player.</summary>
+		public int m_Sequence;
+		/// <summary>1: the client should recover its game data at the next login.</summary>
+		public int m_RecoveryFlag;
+		public string m_OS;
+		public string m_Model;
+		public DateTime m_LastLogin;
+
+		/// <summary>The take-over password and its end; empty when none is issued.</summary>
+		public string m_TransitionPassword = string.Empty;
+		public DateTime m_TransitionExpire;
+		/// <summary>When this account was last taken over onto a device (default: never).</summary>
+		public DateTime m_TakenOver;
+
+		/// <summary>The tutorial IDs the player has seen.</summary>
+		public HashSet<int> m_Tutorials = new HashSet<int>();
+
+		/// <summary>What PlayerService.getNowPlayerStatusAll answers (a copy of it).</summary>
+		public CAsGetNowPlayerStatusAll m_Status = new CAsGetNowPlayerStatusAll();
+
+		public const int kFriendMax = 10;
+		public const int kCommonClosetMax = 5;
+
+		public PlayerState(string id, string password, string name, string invitationCode)
+		{
+			m_Id = id;
+			m_Password = password;
+			m_Status.name = name;
+			m_Status.invitation_code = invitationCode;
+			m_Status.max_friend = kFriendMax;
+			m_Status.max_common_closet = kCommonClosetMax;
+			m_Status.nickname_first_list = new CAsNickname[0];
+			m_Status.nickname_last_list = new CAsNickname[0];
+			m_Status.mst_prefecture_id = new int[0];
+			m_Status.mst_landmark_id = new int[0];
+		}
+	}
+}
