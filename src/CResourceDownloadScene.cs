@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using UCSS;
-
 using System.IO;
 using JsonFx.Json;
 
