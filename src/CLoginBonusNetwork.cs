@@ -34,10 +34,10 @@ public class CLoginBonusNetwork : CSceneNetworkBase
 			
 			// Both requests are added to m_Request, and the controller does not advance while
 			// isRequest() is true.
-			CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqLoginBonus, CNetworkManager.eNET_PRIORITY.eNET_PRIORITY_HIGH );
+			CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqLoginBonus, CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH );
 			m_Request.Add( m_ReqLoginBonus );
 			
-			CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqNewInfo, CNetworkManager.eNET_PRIORITY.eNET_PRIORITY_HIGH );
+			CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqNewInfo, CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH );
 			m_Request.Add( m_ReqNewInfo );
 			
 			

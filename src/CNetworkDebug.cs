@@ -52,7 +52,7 @@ public class CNetworkDebug : CMonoSingleton<CNetworkDebug>
 	/// <summary>
 	/// ダイアログ設定.
 	/// </summary>
-	public void ShowDialog(string label, CPopup.ePOPUP_TYPE type, DialogCallback callback, System.Object arg)
+	public void ShowDialog(string label, CPopup.ePOPUP_TYPE type, DialogCallback callback, System.Object arg = null)
 	{
 		// Setting a typed dialog clears any selection list, so only one of the two dialog forms is
 		// held at a time; a later call replaces the earlier one.

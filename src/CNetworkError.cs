@@ -1,6 +1,11 @@
 using UnityEngine;
 
 public class CNetworkError {
+
+	public const int NO_ERROR			= StatusCodes.kStatusNormal;		// 正常
+	public const int TIME_OUT			= StatusCodes.kStatusNetworkError;	// タイムアウト
+	public const int REQUEST_ERROR		= StatusCodes.kStatusServerError;	// 通信エラー
+	public const int APP_VERSION_ERROR	= StatusCodes.kStatusNotAvailable;	// アプリのバージョンが古い
 	
 	public enum ErrorJump
 	{

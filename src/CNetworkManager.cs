@@ -119,6 +119,16 @@ public class CNetworkManager : CMonoSingleton<CNetworkManager>
 		RemoveTransaction(a_sTransactionId);
 	}
 
+	public enum ERequestPriorityType
+	{
+		ePRIORITY_TYPE_HIGH = kMaxRetryCount,
+	}
+
+	public void Request( CRequestBase a_Request, ERequestPriorityType a_Priority )
+	{
+		Request( a_Request, (int)a_Priority );
+	}
+
 	public void Request( CRequestBase a_Request, int maxRetryCount = kMaxRetryCount )
 	{
 		// The counter starts at kMaxRetryCount - maxRetryCount. With the default 2 it starts at 0,

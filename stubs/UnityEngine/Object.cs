@@ -49,7 +49,10 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.m_DontDestroy = true;
+			if (go == null) return;
+			// An empty new object kept across scenes stands for a manager prefab that the first scene held.
+			if (go.m_Components.Count == 1 && go.transform.childCount == 0 && go.transform.parent == null) go.m_IsPlaceholder = true;
+			go.transform.root.gameObject.m_DontDestroy = true;
 		}
 
 		internal virtual void OnDestroyObject() { m_Destroyed = true; }

@@ -127,7 +127,7 @@ namespace UnityEngine
 
 		static bool IsSceneType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
-		static object MakePlaceholder(Transform parent, string name, Type type)
+		internal static object MakePlaceholder(Transform parent, string name, Type type)
 		{
 			GameObject go = new GameObject(name);
 			go.m_IsPlaceholder = true;

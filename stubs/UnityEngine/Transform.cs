@@ -74,6 +74,7 @@ namespace UnityEngine
 				Transform next = null;
 				foreach (Transform c in t.m_Children)
 					if (c.gameObject.name == part) { next = c; break; }
+				if (next == null && t.gameObject.m_IsPlaceholder) next = PlayerLoop.MakePlaceholder(t, part, typeof(Transform)) as Transform;
 				if (next == null) return null;
 				t = next;
 			}
