@@ -83,6 +83,8 @@ namespace UnityEngine
 			PlayerLoop.Reset();
 			Application.s_Quit = false;
 			Application.s_OpenedURLs.Clear();
+			Input.ResetInputAxes();
+			TouchScreenKeyboard.s_Shown = null;
 		}
 	}
 }
