@@ -12,6 +12,8 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_GameObject; } }
 
+		public override string name { get { return m_GameObject == null ? base.name : m_GameObject.name; } set { if (m_GameObject != null) m_GameObject.name = value; } }
+
 		public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
 
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }

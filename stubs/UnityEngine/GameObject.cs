@@ -62,7 +62,6 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = this;
-			c.name = name;
 			m_Components.Add(c);
 			PlayerLoop.FillPlaceholders(c);
 			if (activeInHierarchy) PlayerLoop.Activate(c);

@@ -12,7 +12,7 @@ namespace UnityEngine
 		internal bool m_Destroyed;
 		string m_Name = "";
 
-		public string name { get { return m_Name; } set { m_Name = value ?? ""; } }
+		public virtual string name { get { return m_Name; } set { m_Name = value ?? ""; } }
 
 		public int GetInstanceID() { return m_Id; }
 
