@@ -286,12 +286,12 @@ public class CAddIdolSelect : CSceneBase {
 				m_AddIdolSelectNetwork.Request(0);
 				CTableManager.Instance.LoadRequest( CTableManager.eTABLE_TYPE.eMST_CHARACTER );
 				CTableManager.Instance.LoadRequest( CTableManager.eTABLE_TYPE.eMST_CONSTELLATION );
-				m_iLoadIdx = CResourceManager.Instance.Load( (int)CResourceManager.eTABLE.eAddIdol, (int)CResourceManager.eAddIdol.eSETTING_LIST );
+				m_iLoadIdx = CResourceManager.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.add_idol_setting_list );
 
 				CBackGroundObject.Instance.SetCommonMode(true);
 				CBackGroundObject.Instance.Attach(true);
 
-				m_iSampleVoiceLoadTarget = CResourceManager.Instance.Load( (int)CResourceManager.eTABLE.eAddIdol, (int)CResourceManager.eAddIdol.eSAMPLE_VOICE_LIST );
+				m_iSampleVoiceLoadTarget = CResourceManager.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.add_idol_sample_voice_list );
 
 				Debug.Log ( "[StartExec] case:0 end" );
 				m_iSubProgress++;
@@ -325,7 +325,7 @@ public class CAddIdolSelect : CSceneBase {
 					// every entry below GetNewIdolMax is taken to be present.
 					m_MstCharaID.Add(new_character.new_character.mst_character_id);
 					int iidx = new_character.new_character.mst_2d_assetbundle_id;
-					int iThumbId = CResourceManager.Instance.Load( (int)CResourceManager.eTABLE.eTHUMB, iidx );
+					int iThumbId = CResourceManager.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D, iidx );
 					// m_iThumbLoadTarget is appended to without being cleared, so on a retry of
 					// this step its indices no longer line up with new-idol indices. Lookups by
 					// index rely on entry i matching GetNewIdolParam(i).

@@ -297,7 +297,7 @@ public class CChallenge : CSceneBase {
 			m_iSubProgress++;
 			break;
 		case 2:
-			m_iLoadID[(int)eTABLE.eMST_CONFIG] = CMonoSingleton<CResourceManager>.Instance.Load( (int)GameDefine.CLIENT_TABLE_ID.MST_CONFIG, (int)CDefine.JSON_DATA );
+			m_iLoadID[(int)eTABLE.eMST_CONFIG] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kTABLE, (int)GameDefine.CLIENT_TABLE_ID.MST_CONFIG );
 			m_iSubProgress++;
 			break;
 		case 3:
@@ -379,7 +379,7 @@ public class CChallenge : CSceneBase {
 			break;
 		case 1:
 			// リソース読み込み.
-			resID = resMng.Load( (int)GameDefine.PREFAB_ID.PRESENT, m_ThumAtlasNum[m_iThumLoadOffset] );
+			resID = resMng.Load( (int)CDefine.FILE_CATEGORY.k2D, m_ThumAtlasNum[m_iThumLoadOffset] );
 			m_iThumLoadID.Add( resID );
 			m_iLoadProgress++;
 			break;

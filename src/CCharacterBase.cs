@@ -198,7 +198,7 @@ public class CCharacterBase : CActorBase
         // category.
         if( a_Type == CSetupParameter.eResourceType.eRT_ACC_1 || a_Type == CSetupParameter.eResourceType.eRT_ACC_2 )
         {
-            iCategory = (int)CResourceManager.eCategory.eCHAR_EQUIP;
+            iCategory = (int)CDefine.FILE_CATEGORY.kITEM;
         }
 
         m_iLoadIndex[(int)a_Type] = ResManage.Load(iCategory, a_ID);
@@ -281,15 +281,15 @@ public class CCharacterBase : CActorBase
         // never waited on.
         if (a_Acc1 > kINVALID_RESOURCE_ID)
         {
-            m_iLoadIndex[(int)CSetupParameter.eResourceType.eRT_ACC_1] = res.Load((int)CResourceManager.eCategory.eCHAR_EQUIP, a_Acc1);
+            m_iLoadIndex[(int)CSetupParameter.eResourceType.eRT_ACC_1] = res.Load((int)CDefine.FILE_CATEGORY.kITEM, a_Acc1);
         }
         if (a_Acc2 > kINVALID_RESOURCE_ID)
         {
-            m_iLoadIndex[(int)CSetupParameter.eResourceType.eRT_ACC_2] = res.Load((int)CResourceManager.eCategory.eCHAR_EQUIP, a_Acc2);
+            m_iLoadIndex[(int)CSetupParameter.eResourceType.eRT_ACC_2] = res.Load((int)CDefine.FILE_CATEGORY.kITEM, a_Acc2);
         }
         if (a_ShadowID != kINVALID_RESOURCE_INDEX)
         {
-            m_iLoadIndex[(int)CSetupParameter.eResourceType.eRT_SHADOW] = res.Load((int)CResourceManager.eCategory.eCHAR_COMMON, a_ShadowID);
+            m_iLoadIndex[(int)CSetupParameter.eResourceType.eRT_SHADOW] = res.Load((int)CDefine.FILE_CATEGORY.kCOMMON, a_ShadowID);
         }
 
         // ロード待ち

@@ -107,7 +107,7 @@ public class CCharacterPreview : MonoBehaviour
 
 			// The table must be loaded before MainUpdate runs, because CharacterCreate and the
 			// scale lookup read m_ActionList without a null check.
-			m_iJsonLoadTarget = CMonoSingleton<CResourceManager>.Instance.Load((int)CResourceManager.eRESOURCE_TYPE.TABLE, (int)CResourceManager.eTABLE_TYPE.MODELING_PREVIEW);
+			m_iJsonLoadTarget = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.preview_action_list);
 			m_iMainProgress = eMAIN_PROG.eJSON_LOAD_WAIT;
 			break;
 

@@ -185,7 +185,7 @@ public class CCharacterPreviewAll : MonoBehaviour
 		CResourceManager d_ResourceManegaer = CMonoSingleton<CResourceManager>.Instance;
 
 		// 読込開始
-		m_iLoadID = d_ResourceManegaer.Load( (int)CResourceManager.eRESOURCE_TYPE.TABLE, (int)CResourceManager.eTABLE_TYPE.MODELING_PREVIEW );
+		m_iLoadID = d_ResourceManegaer.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.preview_action_list );
 
 		// 読込終了待ち
 		while (d_ResourceManegaer.IsLoadEnd(m_iLoadID) != true)

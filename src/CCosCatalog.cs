@@ -549,7 +549,7 @@ public class CCosCatalog : CSceneBase
     {
         CResourceManager res = CMonoSingleton<CResourceManager>.Instance;
 
-        m_iLoadID = res.Load((int)CResourceManager.eLoadType.eLABEL_ACTION_TABLE, (int)CResourceManager.eACTION_DATA.CATALOGVIEW_CONFIG_DATA);
+        m_iLoadID = res.Load((int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.preview_action_list);
         while (!res.IsLoadEnd(m_iLoadID))
         {
             yield return null;

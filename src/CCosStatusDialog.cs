@@ -103,7 +103,7 @@ public class CCosStatusDialog : CWindowBaseExtension
                 CAsGetMyCharacter refParam = CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetIdolParam(m_iLoadOffset);
                 m_IconData[m_iLoadOffset].m_CharacterID = refParam.usr_character_id;
                 m_IconData[m_iLoadOffset].m_iLoadID = CMonoSingleton<CResourceManager>.Instance.
-                    Load((int)CResourceManager.eType.eAsset_Bundle, refParam.mst_2d_assetbundle_id);
+                    Load((int)CDefine.FILE_CATEGORY.k2D, refParam.mst_2d_assetbundle_id);
 
                 ++m_iLoadProgress;
             }

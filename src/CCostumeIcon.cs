@@ -357,7 +357,7 @@ public class CCostumeIcon : MonoBehaviour
 		if(m_bLoadRequest)
 		{
 			// The flag is cleared at once so one request starts only one coroutine.
-			StartCoroutine( EnumLoad( (int)CResourceManager.eCATEGORY.eCATEGORY_ATLAS , m_iIconResourceID ) );
+			StartCoroutine( EnumLoad( (int)CDefine.FILE_CATEGORY.k2D , m_iIconResourceID ) );
 			m_bLoadRequest = false;
 		}
 		DialogModeJudge();

@@ -44,7 +44,7 @@ public class CCostumeSetIcon : MonoBehaviour {
         // The thumbnail depends on the selected idol's class as well as the wear, so the same
         // costume can show a different icon per idol.
         CMstWearThumbnail.CMstWearThumbnailData MstWearThumb = CMonoSingleton < CTableManager >.Instance.m_MstWearThumbnail.GetMstWearThumbnailData( wear.id, SelectIdolParam.mst_class_id );
-        m_ResourceHandle = CMonoSingleton < CResourceManager >.Instance.Load( CResourceManager.ePARSE_TYPE.COSTUME_ICON, MstWearThumb.resource_id );
+        m_ResourceHandle = CMonoSingleton < CResourceManager >.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D, MstWearThumb.resource_id );
         yield return 0;
         while( !CMonoSingleton < CResourceManager >.Instance.IsLoadEnd( m_ResourceHandle ) )
         {

@@ -136,9 +136,9 @@ public class CEventMain : CSceneBase
                     break;
                 }
 
-                m_AtlasHandle[(int)eATLAS_HANDLE.eBACK]       = CMonoSingleton<CResourceManager>.Instance.Load( CResourceManager.eRESOURCE_TYPE.eMENU, _Data.resource_id );
-                m_AtlasHandle[(int)eATLAS_HANDLE.ePOINT]      = CMonoSingleton<CResourceManager>.Instance.Load( CResourceManager.eRESOURCE_TYPE.eMENU, _Data.point_resource_id );
-                m_AtlasHandle[(int)eATLAS_HANDLE.eDECORATION] = CMonoSingleton<CResourceManager>.Instance.Load( CResourceManager.eRESOURCE_TYPE.eMENU, _Data.decoration_resource_id );
+                m_AtlasHandle[(int)eATLAS_HANDLE.eBACK]       = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D, _Data.resource_id );
+                m_AtlasHandle[(int)eATLAS_HANDLE.ePOINT]      = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D, _Data.point_resource_id );
+                m_AtlasHandle[(int)eATLAS_HANDLE.eDECORATION] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D, _Data.decoration_resource_id );
 
                 m_State ++;
             break;

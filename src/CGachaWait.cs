@@ -492,9 +492,9 @@ public class CGachaWait : CAdventureBase
 
 
 		//情報管理テーブル
-		m_LoadHandle[(int)eResourceType.eJSON_MSG]  = CMonoSingleton<CResourceManager>.Instance.Load( (int)CResourceManager.eLABEL_TYPE.eLT_MASTER, (int)CResourceManager.eMASTER_DATA.GACHA_MSG );
-		m_LoadHandle[(int)eResourceType.eJSON_WAITRESOURCE]	= CMonoSingleton<CResourceManager>.Instance.Load( (int)CResourceManager.eLABEL_TYPE.eLT_MASTER, (int)CResourceManager.eMASTER_DATA.GACHA_RES );
-		m_LoadHandle[(int)eResourceType.eJSON_PRODUCTIONRESOURCE]	= CMonoSingleton<CResourceManager>.Instance.Load( (int)CResourceManager.eLABEL_TYPE.eLT_MASTER, (int)CResourceManager.eMASTER_DATA.GACHA_PRODUCTION_RES );
+		m_LoadHandle[(int)eResourceType.eJSON_MSG]  = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.gacha_wait_msg );
+		m_LoadHandle[(int)eResourceType.eJSON_WAITRESOURCE]	= CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.gacha_wait_resource );
+		m_LoadHandle[(int)eResourceType.eJSON_PRODUCTIONRESOURCE]	= CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.gacha_production );
 	}
 
 	//Jsonの読み込み待ち
@@ -530,7 +530,7 @@ public class CGachaWait : CAdventureBase
 		if(resource != null)
 		{
 			int atalsID = resource.AtlasID;
-			m_LoadHandle[(int)eResourceType.eTITLE_TEXTURE] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CResourceManager.eLABEL_TYPE.eLT_ADV_COMMON,  atalsID);
+			m_LoadHandle[(int)eResourceType.eTITLE_TEXTURE] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D,  atalsID);
 		}
 	}
 

@@ -96,7 +96,7 @@ public class CLip : CMorphBase
 
 		CResourceManager Resmanager = CResourceManager.Instance;
 		//ロード指示
-		m_MorphLoadIndex = Resmanager.Load((int)CResourceManager.eCategory.eCHAR_Lip, a_ID);
+		m_MorphLoadIndex = Resmanager.Load((int)CDefine.FILE_CATEGORY.kLIP, a_ID);
 
 		// The current weights are saved as the default after the target mesh is set.
 		SaveDefault();

@@ -283,7 +283,7 @@ public class  CLoginBonus : MonoBehaviour
 			break;
 			
 		case 1:
-			LoadID = Resource.Load(CResourceManager.CATEGORY.BONUS,m_ThumAtlasNum[m_iLoadOffset]);
+			LoadID = Resource.Load((int)CDefine.FILE_CATEGORY.k2D,m_ThumAtlasNum[m_iLoadOffset]);
 			
 			m_iLoadID.Add(LoadID);
 			

@@ -65,7 +65,7 @@ public class CLoginBonusChara : MonoBehaviour
 		m_Anim = GetComponent<Animator>();
 		
 		// The model id is fixed, so every run loads the same character.
-		m_iLoadTarget = CMonoSingleton<CResourceManager>.Instance.Load(CResourceManager.CATEGORY.MODEL,21);
+		m_iLoadTarget = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kCHARA,21);
 		
 		m_bLoad = true;
 		

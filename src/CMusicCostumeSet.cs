@@ -97,7 +97,7 @@ public class CMusicCostumeSet : MonoBehaviour
             if (costume_set_icon.gameObject.activeInHierarchy == true)
             {      
                 // アイコンの差し替え
-                costume_set_icon.ChangeIcon(CMonoSingleton < CParamManager >.Instance.m_CostumeParam.GetCostumeParameter( wear.usr_wear_id_list[(int)CResourceManager.WEAR_CATEGORY.TOTAL] ), wear.favorite_state);
+                costume_set_icon.ChangeIcon(CMonoSingleton < CParamManager >.Instance.m_CostumeParam.GetCostumeParameter( wear.usr_wear_id_list[(int)CCharacterBase.CSetupParameter.eResourceType.eRT_BODY] ), wear.favorite_state);
             }
 
             // セットで選択されている衣装にカーソルを設定

@@ -95,7 +95,7 @@ public class CMusicSkill : MonoBehaviour
 			}
 			// The master asset bundle is loaded as a table; its JSON later holds the voice cue
 			// data read in eRESOURCE_LOAD.
-			m_VoiceResHandle = CMonoSingleton<CResourceManager>.Instance.Load( CResourceManager.eLOAD_TYPE.eLT_TABLE , (int)CResourceManager.eASSETBUNDLE.eAB_MASTER );
+			m_VoiceResHandle = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON , (int)CResourcePathManager.FILE_APACK_JSON.voice_resource );
 			m_Step++;
 			break;
 
@@ -121,7 +121,7 @@ public class CMusicSkill : MonoBehaviour
 			CAsGetMyCharacter l_CharParam = CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetSelectIdolParam();
 
 			// 2Dプレハブロード
-			m_Handle = CMonoSingleton<CResourceManager>.Instance.Load( CResourceManager.eLOAD_TYPE.eLT_ASSET , l_CharParam.mst_2d_assetbundle_id );
+			m_Handle = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D , l_CharParam.mst_2d_assetbundle_id );
 
 			// voiceキューロード
 			CAsGetMyCharacter l_IdolData = CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetSelectIdolParam();
@@ -303,7 +303,7 @@ public class CMusicSkill : MonoBehaviour
 
 				if( l_bSet == true ){
 					// スキルのリソースキュー
-					int l_Handle = CMonoSingleton<CResourceManager>.Instance.Load( CResourceManager.eLOAD_TYPE.eLT_ASSET , l_DetailData.resource_id );
+					int l_Handle = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D , l_DetailData.resource_id );
 					m_SkillHandle.Add( l_Handle );
 					m_SkillDetailList.Add( l_DetailData );
 

@@ -365,7 +365,7 @@ public class CPresent : CSceneBase
 
 				break;
 			case (int)ePROG_LOAD.eLOAD_SET:
-				iResID = pRes.Load(CResourceManager.RESOURCE_TYPE.SOUND, m_ThumAtlasNum[m_iThumLoadOffset]);
+				iResID = pRes.Load((int)CDefine.FILE_CATEGORY.k2D, m_ThumAtlasNum[m_iThumLoadOffset]);
 				// m_iThumLoadID, m_ThumAtlas and m_ThumAtlasNum stay index-aligned. Entry k of
 				// each refers to the same atlas.
 				m_iThumLoadID.Add(iResID);
@@ -582,8 +582,8 @@ public class CPresent : CSceneBase
 			temp = CMonoSingleton<CParamManager>.Instance.m_PresentParam.GetPresentData(i);
 			// Both full costumes and accessory costumes count as costumes. TouchOtherCostume uses
 			// the exact opposite test, so the two buttons together cover every gift.
-			if(temp.mst_reward_type_id == (int)CMstParameter.eMstRewardType.Costume ||
-				temp.mst_reward_type_id == (int)CMstParameter.eMstRewardType.AcceCostume)
+			if(temp.mst_reward_type_id == (int)CDefine.eITEM_TYPE.eCOSTUME ||
+				temp.mst_reward_type_id == (int)CDefine.eITEM_TYPE.eACCESSORY)
 			{
 				//プレゼントボックスID取得
 
@@ -615,8 +615,8 @@ public class CPresent : CSceneBase
 			//プレゼントボックスID取得
 			CAsGetPresentBox temp;
 			temp = CMonoSingleton<CParamManager>.Instance.m_PresentParam.GetPresentData(i);
-			if(temp.mst_reward_type_id != (int)CMstParameter.eMstRewardType.Costume &&
-				temp.mst_reward_type_id != (int)CMstParameter.eMstRewardType.AcceCostume)
+			if(temp.mst_reward_type_id != (int)CDefine.eITEM_TYPE.eCOSTUME &&
+				temp.mst_reward_type_id != (int)CDefine.eITEM_TYPE.eACCESSORY)
 			{
 				sArglist.Add(temp.usr_present_id);
 			}

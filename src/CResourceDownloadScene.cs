@@ -509,7 +509,7 @@ bool ResourceDownload()
 		CAppEndParameter parameter = CMonoSingleton<CSaveDataManager>.Instance.GetData<CAppEndParameter>(CSaveDataManager.eDATA_TYPE.eAPPEND_DATA);
 
 		// キャラクタテーブル取得.
-		if(parameter != null && parameter.selectCharaID != 0 && CMonoSingleton<CResourceManager>.Instance.isFileExists(CResourcePathManager.FILE_APACK.JSON, CResourcePathManager.FILE_APACK_JSON.sys_voice))
+		if(parameter != null && parameter.selectCharaID != 0 && CMonoSingleton<CResourceManager>.Instance.isFileExists((int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.sys_voice))
 		{
 			m_SubState = (int)eDOWNLOAD_STATE.eLOAD_JSON;
 		}
@@ -521,7 +521,7 @@ bool ResourceDownload()
 
 	// ロード.
 	case (int)eDOWNLOAD_STATE.eLOAD_JSON:
-		m_iJsonHandle = CMonoSingleton<CResourceManager>.Instance.Load(CResourcePathManager.FILE_APACK.JSON, CResourcePathManager.FILE_APACK_JSON.sys_voice);
+		m_iJsonHandle = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.sys_voice);
 		m_SubState = (int)eDOWNLOAD_STATE.eLOAD_JSON_WAIT;
 		break;
 

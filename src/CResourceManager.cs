@@ -51,7 +51,8 @@ public class CResourceManager : CMonoSingleton<CResourceManager> {
 		public AssetBundle	m_Bundle;
 	}
 	
-	public string 			m_InitListPath;
+	// シーンで設定される初期ファイルリストのパス (Resources 内). シーンが無いのでここで既定値を持つ.
+	public string 			m_InitListPath = "FileList/InitList";
 	
 	private TextAsset 		m_InitList;
 	
@@ -76,7 +77,7 @@ public class CResourceManager : CMonoSingleton<CResourceManager> {
 	    }
 	    m_InitList	= PermanenceLoad(m_InitListPath, false).m_List;
 	    
-	    m_CategoryList	= new CResourceManager.stCATEGORY_DATA[ (int) eCategory.max];
+	    m_CategoryList	= new CResourceManager.stCATEGORY_DATA[ (int) CDefine.FILE_CATEGORY.kMAX];
 	    m_DataList		= new CResourceManager.stDATA[m_DataRequestMax];
 	    m_BundleList	= new CResourceManager.stBUNDLE_DATA[m_BundleDataMax];
 	    
@@ -221,6 +222,23 @@ public class CResourceManager : CMonoSingleton<CResourceManager> {
 		return Index;
 	}
 
+	// 優先度付きロード. a_fPriority は非同期ロードの優先度.
+	public int Load(int a_CategoryID , int a_DataID , float a_fPriority)
+	{
+		int Index = Load(a_CategoryID, a_DataID);
+		if(Index >= 0 && m_DataList[Index].m_resReq != null)
+		{
+			m_DataList[Index].m_resReq.priority = (int)a_fPriority;
+		}
+		return Index;
+	}
+
+	// Resources 内のパスを直接ロード.
+	public int Load(string a_Path)
+	{
+		return Load(a_Path, null, false);
+	}
+
 	public int Load(string a_Path, string a_AssetName, bool a_bIsAssetBundle, bool a_bIsTable = false)
 	{
 		int Index;
@@ -250,7 +268,7 @@ public class CResourceManager : CMonoSingleton<CResourceManager> {
 						// アセットバンドルフラグ.
 	                    IsAssetBundleData(a_CategoryID, a_DataID),
 						// テーブルフラグ.
-						(a_CategoryID == (int)eCategory.table) ? true : false ,
+						(a_CategoryID == (int)CDefine.FILE_CATEGORY.kTABLE) ? true : false ,
 						// アセット名.
 						GetResourceName(a_CategoryID , a_DataID)
 		);
@@ -318,7 +336,7 @@ public class CResourceManager : CMonoSingleton<CResourceManager> {
 				}
 				else
 				{
-                    if (a_CategoryID == (int)eCategory.table)
+                    if (a_CategoryID == (int)CDefine.FILE_CATEGORY.kTABLE)
                     {
 						basePath = kEXTERNALFILE_DIR + basePath;
                     }

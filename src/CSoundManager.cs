@@ -317,8 +317,8 @@ public class CSoundManager : CMonoSingleton<CSoundManager>
     //-----------------------------------------------------------
     //private
     //-----------------------------------------------------------
-    private int m_iSoundCategory = (int)CResourceManager.eType.eSound;
-    private int m_iFixedSoundCategory = (int)CResourceManager.eType.eFixed_Sound;
+    private int m_iSoundCategory = (int)CDefine.FILE_CATEGORY.kSOUND;
+    private int m_iFixedSoundCategory = (int)CDefine.FILE_CATEGORY.kFIXEDSOUND;
     private string GetFilePath(int a_iFileID)
     {
         CResourceManager refRM = CMonoSingleton<CResourceManager>.Instance;

@@ -380,7 +380,7 @@ public class CTableManager : CMonoSingleton<CTableManager>
 
         // m_iTableID is indexed by the enum value, e.g. eMST_CONFIG (2) maps to table id 4.
         m_iLoadIdx[(int)a_Type] = CResourceManager.Instance.Load( // リソースマネージャーへcsvデータのロード要求を投げる
-            CResourceManager.eRES_TYPE.eRES_TYPE_TABLE,
+            (int)CDefine.FILE_CATEGORY.kTABLE,
             m_iTableID[((int)a_Type)] );
 
         // Marks the table pending so Update will deserialize it once the resource manager

@@ -80,7 +80,7 @@ public class CTutorialChara : MonoBehaviour {
 		// The Animator is fetched here rather than in Start, because Update needs it when building
 		// the model.
 		m_Anim = GetComponent<Animator>();
-		m_iLoadTarget = CMonoSingleton<CResourceManager>.Instance.Load(CResourceManager.eResourceType.eRT_PREFAB, 21);
+		m_iLoadTarget = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kCHARA, 21);
 		m_bLoad = true;
 		return true;
 	}

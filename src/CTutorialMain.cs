@@ -128,7 +128,7 @@ public class CTutorialMain : CMonoSingleton<CTutorialMain> {
 			break;
 
 		case eSTATE.eLOAD:
-			m_JsonHandle = CMonoSingleton<CResourceManager>.Instance.Load( CResourceManager.eResourceType.eRT_JSON, (int)CResourceManager.eResourceJson.eRJ_TUTORIAL_DATA);
+			m_JsonHandle = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.tutorial);
 			m_State = (eSTATE)((int)m_State + 1);
 			break;
 			
@@ -181,7 +181,7 @@ public class CTutorialMain : CMonoSingleton<CTutorialMain> {
 				}
 			
 				var id = GetAtlasID();
-				m_AtlasHandle = CMonoSingleton<CResourceManager>.Instance.Load( CResourceManager.eResourceType.eRT_ATLAS, id);
+				m_AtlasHandle = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D, id);
 				m_State = (eSTATE)((int)m_State + 1);
 			}
 			break;

@@ -100,11 +100,11 @@ public class CUserStatus : MonoBehaviour
 	System.Collections.IEnumerator LoadTable()
 	{
 		CResourceManager res = CMonoSingleton<CResourceManager>.Instance;
-		m_iLoadID[ (int)eTABLE.eMST_MUSIC ]					= res.Load(CResourceManager.eResourceType.eRT_TABLE, (int)CResourceManager.eResourceTable.eRT_MST_MUSIC );
-		m_iLoadID[ (int)eTABLE.eMST_RHYTHM_DIFFICULTY ]		= res.Load(CResourceManager.eResourceType.eRT_TABLE, (int)CResourceManager.eResourceTable.eRT_MST_RHYTHM_DIFFICULTY );
-		m_iLoadID[ (int)eTABLE.eMST_STYLE ]					= res.Load(CResourceManager.eResourceType.eRT_TABLE, (int)CResourceManager.eResourceTable.eRT_MST_STYLE );
-		m_iLoadID[ (int)eTABLE.eMST_WEAR ]					= res.Load(CResourceManager.eResourceType.eRT_TABLE, (int)CResourceManager.eResourceTable.eRT_MST_WEAR );
-		m_iLoadID[ (int)eTABLE.eMST_NICKNAME ]				= res.Load(CResourceManager.eResourceType.eRT_TABLE, (int)CResourceManager.eResourceTable.eRT_MST_NICKNAME );
+		m_iLoadID[ (int)eTABLE.eMST_MUSIC ]					= res.Load((int)CDefine.FILE_CATEGORY.kTABLE, (int)GameDefine.CLIENT_TABLE_ID.MST_MUSIC );
+		m_iLoadID[ (int)eTABLE.eMST_RHYTHM_DIFFICULTY ]		= res.Load((int)CDefine.FILE_CATEGORY.kTABLE, (int)GameDefine.CLIENT_TABLE_ID.MST_RHYTHM_DIFFICULTY );
+		m_iLoadID[ (int)eTABLE.eMST_STYLE ]					= res.Load((int)CDefine.FILE_CATEGORY.kTABLE, (int)GameDefine.CLIENT_TABLE_ID.MST_STYLE );
+		m_iLoadID[ (int)eTABLE.eMST_WEAR ]					= res.Load((int)CDefine.FILE_CATEGORY.kTABLE, (int)GameDefine.CLIENT_TABLE_ID.MST_WEAR );
+		m_iLoadID[ (int)eTABLE.eMST_NICKNAME ]				= res.Load((int)CDefine.FILE_CATEGORY.kTABLE, (int)GameDefine.CLIENT_TABLE_ID.MST_NICKNAME );
 
 		// すべてのテーブルが終るまで繰り返す
 		while(true)
@@ -177,7 +177,7 @@ public class CUserStatus : MonoBehaviour
 		CResourceManager res = CMonoSingleton<CResourceManager>.Instance;
 
 		// アクター（脱衣所人形ではなくサムネイル画像）
-		var iTop = res.Load( CResourceManager.eResourceType.eRT_ATLAS, m_FriendData.mst_2d_assetbundle_id );
+		var iTop = res.Load( (int)CDefine.FILE_CATEGORY.k2D, m_FriendData.mst_2d_assetbundle_id );
 		GameObject prefabTop = res.GetData( iTop ) as GameObject;
 		UIAtlas atlasTop = prefabTop.GetComponent<UIAtlas>();
 		m_IdolIcon.atlas = atlasTop;

@@ -19,7 +19,7 @@ public class CZip
 		// With this set, empty source folders are still recorded in the archive.
 		fz.CreateEmptyDirectories = true;
 		
-		fz.CreateZip(a_destPath, a_srcPath, a_bRecurse, null , null); // 再帰的に圧縮する場合はtrue、ファイルだけにする場合はfalse
+		fz.CreateZip(a_destPath, a_srcPath, a_bRecurse, (string)null , (string)null); // 再帰的に圧縮する場合はtrue、ファイルだけにする場合はfalse
 	}
 
 	public static void Decompression(string a_srcPath , string a_destPath)

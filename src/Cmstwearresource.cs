@@ -1,4 +1,3 @@
-using CostumeBit;
 using System;
 using System.Collections.Generic;
 using System.Linq;

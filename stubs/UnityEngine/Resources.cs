@@ -1,0 +1,179 @@
+// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, any other file blank art (a placeholder GameObject), a missing one null; a bundle is a zip of such files.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using ICSharpCode.SharpZipLib.Zip;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		byte[] m_Bytes = new byte[0];
+
+		public TextAsset() { }
+
+		internal TextAsset(string name, byte[] bytes) { this.name = name; m_Bytes = bytes; }
+
+		public byte[] bytes { get { return m_Bytes; } }
+
+		public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF'); } }
+	}
+
+	public class ResourceRequest : AsyncOperation
+	{
+		internal Object m_Asset;
+
+		public Object asset { get { return m_Asset; } }
+	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		internal Object m_Asset;
+
+		public Object asset { get { return m_Asset; } }
+	}
+
+	public static class Resources
+	{
+		static readonly string[] kTextExtensions = { ".txt", ".json", ".bytes" };
+
+		// 同じパスは同じアセットを返す (Unity と同じ)
+		static Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+
+		/// <summary>The data/ folder: GAME_CONTENT_DIR, else found from the working folder upward (null when there is none).</summary>
+		internal static string ContentDir
+		{
+			get
+			{
+				string dir = Environment.GetEnvironmentVariable("GAME_CONTENT_DIR");
+				if (!string.IsNullOrEmpty(dir)) return dir;
+				for (DirectoryInfo d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
+				{
+					if (File.Exists(Path.Combine(d.FullName, "Game.csproj")) && Directory.Exists(Path.Combine(d.FullName, "data")))
+						return Path.Combine(d.FullName, "data");
+				}
+				return null;
+			}
+		}
+
+		/// <summary>A file's content as Unity would import it: text as a TextAsset, anything else as blank art.</summary>
+		internal static Object MakeAsset(string fileName, byte[] bytes)
+		{
+			string name = Path.GetFileNameWithoutExtension(fileName);
+			if (Array.IndexOf(kTextExtensions, Path.GetExtension(fileName).ToLowerInvariant()) >= 0) return new TextAsset(name, bytes);
+			GameObject art = new GameObject(name, false);
+			art.m_IsPlaceholder = true;
+			return art;
+		}
+
+		/// <summary>data/Resources/path.* ; null when no such file is shipped.</summary>
+		public static Object Load(string path)
+		{
+			if (string.IsNullOrEmpty(path)) return null;
+			Object asset;
+			if (s_Loaded.TryGetValue(path, out asset) && asset) return asset;
+			string content = ContentDir;
+			if (content == null) return null;
+			string dir = Path.GetDirectoryName(Path.Combine(content, "Resources", path));
+			if (!Directory.Exists(dir)) return null;
+			string baseName = Path.GetFileName(path);
+			string[] files = Directory.GetFiles(dir, baseName + ".*");
+			Array.Sort(files, StringComparer.Ordinal);
+			foreach (string file in files)
+			{
+				if (Path.GetFileNameWithoutExtension(file) != baseName) continue;
+				asset = MakeAsset(file, File.ReadAllBytes(file));
+				s_Loaded[path] = asset;
+				return asset;
+			}
+			return null;
+		}
+
+		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+
+		/// <summary>Loads at once; the request is already done.</summary>
+		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { m_Asset = Load(path) }; }
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+			foreach (var pair in new List<KeyValuePair<string, Object>>(s_Loaded))
+				if (ReferenceEquals(pair.Value, assetToUnload)) s_Loaded.Remove(pair.Key);
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			s_Loaded.Clear();
+			return new AsyncOperation();
+		}
+	}
+
+	/// <summary>A stand-in bundle: a zip of named files; an asset's name is its file name without the extension.</summary>
+	public class AssetBundle : Object
+	{
+		List<KeyValuePair<string, byte[]>> m_Files = new List<KeyValuePair<string, byte[]>>();
+		Dictionary<string, Object> m_Assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+
+		/// <summary>null when the file is missing or not a bundle, as Unity returns it.</summary>
+		public static AssetBundle CreateFromFile(string path)
+		{
+			if (!File.Exists(path)) return null;
+			AssetBundle bundle = new AssetBundle();
+			bundle.name = Path.GetFileName(path);
+			try
+			{
+				using (ZipInputStream zip = new ZipInputStream(File.OpenRead(path)))
+				{
+					ZipEntry entry;
+					while ((entry = zip.GetNextEntry()) != null)
+					{
+						if (entry.IsDirectory) continue;
+						MemoryStream ms = new MemoryStream();
+						zip.CopyTo(ms);
+						bundle.m_Files.Add(new KeyValuePair<string, byte[]>(entry.Name, ms.ToArray()));
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Debug.LogError("AssetBundle " + path + ": " + ex.Message);
+				return null;
+			}
+			return bundle;
+		}
+
+		/// <summary>The bundle's first file.</summary>
+		public Object mainAsset { get { return m_Files.Count > 0 ? LoadAsset(Path.GetFileNameWithoutExtension(m_Files[0].Key)) : null; } }
+
+		public Object LoadAsset(string name)
+		{
+			if (string.IsNullOrEmpty(name)) return null;
+			Object asset;
+			if (m_Assets.TryGetValue(name, out asset)) return asset;
+			foreach (var file in m_Files)
+			{
+				string withoutExt = file.Key.Substring(0, file.Key.Length - Path.GetExtension(file.Key).Length);
+				if (string.Equals(Path.GetFileName(withoutExt), name, StringComparison.OrdinalIgnoreCase) ||
+					string.Equals(withoutExt, name, StringComparison.OrdinalIgnoreCase) ||
+					string.Equals(file.Key, name, StringComparison.OrdinalIgnoreCase))
+				{
+					asset = Resources.MakeAsset(file.Key, file.Value);
+					m_Assets[name] = asset;
+					return asset;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>Loads at once; the request is already done.</summary>
+		public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest { m_Asset = LoadAsset(name) }; }
+
+		/// <summary>Drops the files; with true, the assets loaded from it are destroyed as well.</summary>
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			if (unloadAllLoadedObjects)
+				foreach (Object asset in m_Assets.Values) PlayerLoop.DestroyNow(asset);
+			m_Assets.Clear();
+			m_Files.Clear();
+		}
+	}
+}
