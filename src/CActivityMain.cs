@@ -143,17 +143,17 @@ public class CActivityMain : CSceneBase
 
                     switch( m_iSceneID )
                     {
-                        case CSceneList.ePROFILE:     
+                        case (int)CSceneList.eSCENE.ePROFILE:     
                             _CreateParam = new CProfile.CProfileCreateParam(); 
-                            (_CreateParam as CProfile.CProfileCreateParam).m_iBackSceneID = CSceneList.eACTIVITY;
+                            (_CreateParam as CProfile.CProfileCreateParam).m_iBackSceneID = (int)CSceneList.eSCENE.eACTIVITY;
 
                         break;
 
-                        case CSceneList.eIDOL_SELECT: 
+                        case (int)CSceneList.eSCENE.eIDOL_SELECT: 
                             _CreateParam = new CIdolSelect.CIdolSelectCreateParam(); 
-                            (_CreateParam as CIdolSelect.CIdolSelectCreateParam).m_iBackSceneID = CSceneList.eACTIVITY;
+                            (_CreateParam as CIdolSelect.CIdolSelectCreateParam).m_iBackSceneID = (int)CSceneList.eSCENE.eACTIVITY;
                         break;
-                        case CSceneList.eMUSIC_SELECT:
+                        case (int)CSceneList.eSCENE.eMUSIC_SELECT:
                             // Music select from here always opens in its non-event mode, so any
                             // selected event ID is cleared.
                             CMonoSingleton<CParamManager>.Instance.m_EventParam.m_SelectMstEventID = 0;
@@ -197,7 +197,7 @@ public class CActivityMain : CSceneBase
 
     public void MainToStreetLive()
     {
-        m_iSceneID = CSceneList.eMUSIC_SELECT;
+        m_iSceneID = (int)CSceneList.eSCENE.eMUSIC_SELECT;
         m_bSceneFade = true;
     }
 
@@ -245,7 +245,7 @@ public class CActivityMain : CSceneBase
     {
         // Picking the current scene from the common menu is ignored, so the screen does not reload
         // itself.
-        if( a_menu.m_SceneID != CSceneList.eACTIVITY )
+        if( a_menu.m_SceneID != (int)CSceneList.eSCENE.eACTIVITY )
         {
             m_iSceneID = a_menu.m_SceneID;
             Debug.Log( "Change Scene:" + a_menu.m_SceneID );
@@ -256,12 +256,12 @@ public class CActivityMain : CSceneBase
     // プレイヤー面のボタン
     public void ChangeProfileScene( CPlayerStatus a_status )
     {
-        m_iSceneID = CSceneList.ePROFILE;
+        m_iSceneID = (int)CSceneList.eSCENE.ePROFILE;
     }
 
     // アイドル面のボタン
     public void ChangeIdolSelectScene( CIdoleStatus a_status )
     {
-        m_iSceneID = CSceneList.eIDOL_SELECT;
+        m_iSceneID = (int)CSceneList.eSCENE.eIDOL_SELECT;
     }
 }

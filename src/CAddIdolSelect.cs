@@ -434,7 +434,7 @@ public class CAddIdolSelect : CSceneBase {
 				Debug.Log ( "[TutorialExec] case:0 start" );
 
 				// チュートリアル開始( 初期アイドル選択 )
-				CTutorialMain.Instance.TutorialStart( (int)CTutorialCommon.eSEQ.eIDOL_SELECT );
+				CTutorialMain.Instance.TutorialStart( (int)CSceneList.eSCENE.eIDOL_SELECT );
 
 				Debug.Log ( "[TutorialExec] case:0 end" );
 				m_iSubProgress++;
@@ -556,12 +556,12 @@ public class CAddIdolSelect : CSceneBase {
 					// シーン移行
 					CHome.CHomeCreateParam param = new CHome.CHomeCreateParam();
 					param.m_bFade = true;
-					CSceneManager.Instance.ChangeScene( (int)CSceneManager.eSCENE_INDEX.eHome, param );
+					CSceneManager.Instance.ChangeScene( (int)CSceneList.eSCENE.eHOME, param );
 				}else{
 
 					CItemList.CItemListCreateParam param1		= new CItemList.CItemListCreateParam();
 					param1.m_bIsFade							= true;
-					CSceneManager.Instance.ChangeScene( (int)CSceneManager.eSCENE_INDEX.eItemList, param1);
+					CSceneManager.Instance.ChangeScene( (int)CSceneList.eSCENE.eITEM_LIST, param1);
 				}
 				
 

@@ -266,7 +266,7 @@ public class CAfterTitle : CSceneBase
 			{
 				CMusicMain.CMusicMainCreateParam CreateParam = new CMusicMain.CMusicMainCreateParam();
 				CreateParam.m_isRecovery = true;
-				CMonoSingleton<CSceneManager>.Instance.ChangeScene( CSceneDefine.CMusicMain, CreateParam, true);
+				CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eMUSIC, CreateParam, true);
 			
 				// -1 matches no case, so this phase does nothing more after the scene change.
 				m_iSubProgress = -1;
@@ -284,7 +284,7 @@ public class CAfterTitle : CSceneBase
 				{
 					CHome.CHomeCreateParam CreateParam = new CHome.CHomeCreateParam();
 					CreateParam.m_bFade = true;
-					CMonoSingleton<CSceneManager>.Instance.ChangeScene( CSceneDefine.CHome, CreateParam, m_bHomeFade );
+					CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eHOME, CreateParam, m_bHomeFade );
 					m_iSubProgress = -1;
 				}
 			}
@@ -302,8 +302,8 @@ public class CAfterTitle : CSceneBase
 			AdvParam.m_iScriptID = CMonoSingleton<CParamManager>.Instance.m_StoryParam.GetPrologueParam().script_resource_id;
 			AdvParam.m_iWordsID = CMonoSingleton<CParamManager>.Instance.m_StoryParam.GetPrologueParam().script_word_resource_id;
 			// After the prologue, the adventure returns to CInitialEnd and not to home.
-			AdvParam.m_iBackSceneID = CSceneDefine.CInitialEnd;
-			CMonoSingleton<CSceneManager>.Instance.ChangeScene( CSceneDefine.CAdventure, AdvParam, false );
+			AdvParam.m_iBackSceneID = (int)CSceneList.eSCENE.eHOME;
+			CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eADVENTURE, AdvParam, false );
 				
 			m_iSubProgress = -1;
 			break;

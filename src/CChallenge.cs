@@ -212,7 +212,7 @@ public class CChallenge : CSceneBase {
 			}
 			break;
 		case ePROG.eTUTORIAL:
-			CMonoSingleton<CTutorialMain>.Instance.TutorialStart(CTutorial.SEARCH_ID.CHALLENGE);
+			CMonoSingleton<CTutorialMain>.Instance.TutorialStart((int)CSceneList.eSCENE.eCHALLENGE);
 			m_Progress++;
 			break;
 		case ePROG.eTUTORIAL_WAIT:
@@ -235,13 +235,13 @@ public class CChallenge : CSceneBase {
 			if( IsPlaySceneAnim() == true ) {
 				CSceneBase.CCreateSceneParameter sceneParam = null;
 				switch( m_iNextSceneID ) {
-				case (int)CSceneMain.eSceneID.PROFILE:
+				case (int)CSceneList.eSCENE.ePROFILE:
 					sceneParam = new CProfile.CProfileCreateParam();
-					( sceneParam as CProfile.CProfileCreateParam ).m_iBackSceneID = (int)CSceneMain.eSceneID.CHALLENGE;
+					( sceneParam as CProfile.CProfileCreateParam ).m_iBackSceneID = (int)CSceneList.eSCENE.eCHALLENGE;
 					break;
-				case (int)CSceneMain.eSceneID.IDOL_SELECT:
+				case (int)CSceneList.eSCENE.eIDOL_SELECT:
 					sceneParam = new CIdolSelect.CIdolSelectCreateParam();
-					( sceneParam as CIdolSelect.CIdolSelectCreateParam ).m_iBackSceneID = (int)CSceneMain.eSceneID.CHALLENGE;
+					( sceneParam as CIdolSelect.CIdolSelectCreateParam ).m_iBackSceneID = (int)CSceneList.eSCENE.eCHALLENGE;
 					break;
 				}
 				// 保存.
@@ -893,7 +893,7 @@ public class CChallenge : CSceneBase {
 		// From the main menu, back leaves the scene. From a list, it returns to the main menu.
 		if( m_bMain == true ) {
 			// メニュー（パーティー編）に戻る.
-			m_iNextSceneID = (int)CSceneMain.eSceneID.PARTY_MENU;
+			m_iNextSceneID = (int)CSceneList.eSCENE.eMENU;
 		} else {
 			// メインメニューへ戻る.
 			StartCoroutine( SceneChange() );
@@ -909,13 +909,13 @@ public class CChallenge : CSceneBase {
 
 	public void ChangeProfileScene( CPlayerStatus a_status ) {
 		SetCtrlStop( true );
-		m_iNextSceneID = (int)CSceneMain.eSceneID.PROFILE;
+		m_iNextSceneID = (int)CSceneList.eSCENE.ePROFILE;
 		Debug.Log( "Change ProfileScene" );
 	}
 
 	public void ChangeIdolSelectScene( CIdoleStatus a_status ) {
 		SetCtrlStop( true );
-		m_iNextSceneID = (int)CSceneMain.eSceneID.IDOL_SELECT;
+		m_iNextSceneID = (int)CSceneList.eSCENE.eIDOL_SELECT;
 		Debug.Log( "Change IdolSelectScene" );
 	}
 }

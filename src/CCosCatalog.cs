@@ -121,11 +121,11 @@ public class CCosCatalog : CSceneBase
                     CSceneBase.CCreateSceneParameter Param = null;
                     switch (m_iNextSceneID)
                     {
-                        case (int)SceneID.eSCENE_ID_PROFILE:
-                            Param = new CProfile.CProfileCreateParam { m_iBackSceneID = (int)SceneID.eSCENE_ID_CATALOG };
+                        case (int)CSceneList.eSCENE.ePROFILE:
+                            Param = new CProfile.CProfileCreateParam { m_iBackSceneID = (int)CSceneList.eSCENE.eCOS_CATALOG };
                             break;
-                        case (int)SceneID.eSCENE_ID_IDOL_SELECT:
-                            Param = new CIdolSelect.CIdolSelectCreateParam { m_iBackSceneID = (int)SceneID.eSCENE_ID_CATALOG };
+                        case (int)CSceneList.eSCENE.eIDOL_SELECT:
+                            Param = new CIdolSelect.CIdolSelectCreateParam { m_iBackSceneID = (int)CSceneList.eSCENE.eCOS_CATALOG };
                             break;
                     }
                     // Sort settings are saved and icon resources released before the scene change
@@ -568,7 +568,7 @@ public class CCosCatalog : CSceneBase
         if (!m_View.activeSelf)
         {
             CMonoSingleton<CControlMask>.Instance.SetActive(true);
-            m_iNextSceneID = (int)SceneID.eSCENE_ID_MENU;
+            m_iNextSceneID = (int)CSceneList.eSCENE.eMENU;
         }
         else
         {
@@ -590,14 +590,14 @@ public class CCosCatalog : CSceneBase
     public void ChangeProfileScene(CPlayerStatus a_status)
     {
         CMonoSingleton<CControlMask>.Instance.SetActive(true);
-        m_iNextSceneID = (int)SceneID.eSCENE_ID_PROFILE;
+        m_iNextSceneID = (int)CSceneList.eSCENE.ePROFILE;
         Debug.Log("Change ProfileScene");
     }
 
     public void ChangeIdolSelectScene(CIdoleStatus a_status)
     {
         CMonoSingleton<CControlMask>.Instance.SetActive(true);
-        m_iNextSceneID = (int)SceneID.eSCENE_ID_IDOL_SELECT;
+        m_iNextSceneID = (int)CSceneList.eSCENE.eIDOL_SELECT;
         Debug.Log("Change IdolSelectScene");
     }
 }

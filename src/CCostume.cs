@@ -173,17 +173,17 @@ public class CCostume : CSceneBase {
 				// Only the profile and idol-select scenes get a create param naming this scene as
 				// their back target. Other targets receive null.
 				switch( m_iMoveSceneID ) {
-				case ( int )CSceneManager.eSCENE_NAME.ePROFILE :		//ステータス画面へ
+				case ( int )CSceneList.eSCENE.ePROFILE :		//ステータス画面へ
 
 					//ステータス画面のバックシーンはアイドル着せ替え
 					Param	= new CProfile.CProfileCreateParam();					
-					( ( CProfile.CProfileCreateParam )Param ).m_iBackSceneID	= ( int )CSceneManager.eSCENE_NAME.eCOSTUME;
+					( ( CProfile.CProfileCreateParam )Param ).m_iBackSceneID	= ( int )CSceneList.eSCENE.eCOSTUME;
 
 					break;
 
-				case ( int )CSceneManager.eSCENE_NAME.eIDOL_SELECT :	//アイドル選択へ
+				case ( int )CSceneList.eSCENE.eIDOL_SELECT :	//アイドル選択へ
 					Param	= new CIdolSelect.CIdolSelectCreateParam();
-					( ( CIdolSelect.CIdolSelectCreateParam )Param ).m_iBackSceneID	= ( int )CSceneManager.eSCENE_NAME.eCOSTUME;
+					( ( CIdolSelect.CIdolSelectCreateParam )Param ).m_iBackSceneID	= ( int )CSceneList.eSCENE.eCOSTUME;
 					break;
 				default :
 					break;
@@ -226,7 +226,7 @@ public class CCostume : CSceneBase {
 		}
 
 		//戻るボタンアニメ
-		if( m_iMoveSceneID == ( int )CSceneManager.eSCENE_NAME.eTOP ) {
+		if( m_iMoveSceneID == ( int )CSceneList.eSCENE.eMANAGE ) {
 			CMonoSingleton<CBackButtonView>.Instance.PlayViewAnimation( false );
 		}
 	}
@@ -410,7 +410,7 @@ public class CCostume : CSceneBase {
 
 			//エンド
 			m_iMainProgress	= ( int )ePROG_UPDATE.ePROG_END_ANIM;
-			m_iMoveSceneID	= ( int )CSceneManager.eSCENE_NAME.eTOP;
+			m_iMoveSceneID	= ( int )CSceneList.eSCENE.eMANAGE;
 			break;
 
 			//着せ替えの着せ替えへ戻る

@@ -160,7 +160,7 @@ public class CCostumeListMain : CSceneBase
 	{
 		//移動先の情報は指定しておいて欲しい位置に置いておく
 		m_iMainProgress = (int)ePROG_UPDATE.ePROG_END_ANIM;
-		m_iMoveSceneID = (int)CGlobal.eSCENE_ID.eSCENE_PLAYERPROFILE;
+		m_iMoveSceneID = (int)CSceneList.eSCENE.ePROFILE;
 	}
 
 	//------------------------------------------------
@@ -170,7 +170,7 @@ public class CCostumeListMain : CSceneBase
 	{
 		//移動先の情報は指定しておいて欲しい位置に置いておく
 		m_iMainProgress = (int)ePROG_UPDATE.ePROG_END_ANIM;
-		m_iMoveSceneID = (int)CGlobal.eSCENE_ID.eSCENE_IDOLSELECT;
+		m_iMoveSceneID = (int)CSceneList.eSCENE.eIDOL_SELECT;
 	}
 	//------------------------------------------------
 	//バックボタンを押した時の処理
@@ -182,7 +182,7 @@ public class CCostumeListMain : CSceneBase
 			//一覧表示ならタイトルへ戻る
 			case eCOS_SCENE_ID.eCOS_LIST:
 				m_iMainProgress = (int)ePROG_UPDATE.ePROG_END_ANIM;
-				m_iMoveSceneID = (int)CGlobal.eSCENE_ID.eSCENE_TITLE;
+				m_iMoveSceneID = (int)CSceneList.eSCENE.eMANAGE;
 				break;
 
 			//移動詳細確認なら一覧表示へ戻る
@@ -243,7 +243,7 @@ public class CCostumeListMain : CSceneBase
 
 				//本来なら最初に起動れさせる事になる
 			case (int)ePROG_UPDATE.ePROG_TUTORIAL:
-				CMonoSingleton<CTutorialMain>.Instance.TutorialStart((int)CGlobal.eSCENE_ID.eSCENE_COSTUMELIST);
+				CMonoSingleton<CTutorialMain>.Instance.TutorialStart((int)CSceneList.eSCENE.eCOSTUME_LIST);
 				m_iMainProgress = (int)ePROG_UPDATE.ePROG_TUTORIAL_WAIT;
 				break;
 
@@ -296,15 +296,15 @@ public class CCostumeListMain : CSceneBase
 					switch(m_iMoveSceneID)
 					{
 						//プロフィール参照シーン移動で固定させておく
-						case (int)CGlobal.eSCENE_ID.eSCENE_PLAYERPROFILE:
+						case (int)CSceneList.eSCENE.ePROFILE:
 							CSceneParam = new CProfile.CProfileCreateParam();
-							((CProfile.CProfileCreateParam)CSceneParam).m_iBackSceneID = (int)CGlobal.eSCENE_ID.eSCENE_COSTUMELIST;
+							((CProfile.CProfileCreateParam)CSceneParam).m_iBackSceneID = (int)CSceneList.eSCENE.eCOSTUME_LIST;
 							break;
 
 						//アイドルセレクトシーンで移動
-						case (int)CGlobal.eSCENE_ID.eSCENE_IDOLSELECT:
+						case (int)CSceneList.eSCENE.eIDOL_SELECT:
 							CSceneParam = new CIdolSelect.CIdolSelectCreateParam();
-							((CIdolSelect.CIdolSelectCreateParam)CSceneParam).m_iBackSceneID = (int)CGlobal.eSCENE_ID.eSCENE_COSTUMELIST;
+							((CIdolSelect.CIdolSelectCreateParam)CSceneParam).m_iBackSceneID = (int)CSceneList.eSCENE.eCOSTUME_LIST;
 							break;
 					}
 
@@ -334,7 +334,7 @@ public class CCostumeListMain : CSceneBase
 		}
 
 		//戻るシーンによってはここで一気に戻しても良い(タイトルとかなら一気にもって行きたい)
-		if(m_iMoveSceneID == (int)CGlobal.eSCENE_ID.eSCENE_TITLE)
+		if(m_iMoveSceneID == (int)CSceneList.eSCENE.eMANAGE)
 		{
 			//バックボタンを退避させる
 			CMonoSingleton<CBackButtonView>.Instance.PlayViewAnimation(false);

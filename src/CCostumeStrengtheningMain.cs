@@ -118,13 +118,13 @@ public class CCostumeStrengtheningMain : CSceneBase
 				CSceneBase.CCreateSceneParameter param = null;
 				switch( m_iMoveSceneID )
 				{
-				case (int)CSceneManager.eSCENEID.PROFILE:
+				case (int)CSceneList.eSCENE.ePROFILE:
 					param = new CProfile.CProfileCreateParam();
-					((CProfile.CProfileCreateParam)param).m_iBackSceneID = (int)CSceneManager.eSCENEID.COSTUME_STRENGTHENING;
+					((CProfile.CProfileCreateParam)param).m_iBackSceneID = (int)CSceneList.eSCENE.eCOSTUME_STRENGTHENING;
 					break;
-				case (int)CSceneManager.eSCENEID.IDOLSELECT:
+				case (int)CSceneList.eSCENE.eIDOL_SELECT:
 					param = new CIdolSelect.CIdolSelectCreateParam();
-					((CIdolSelect.CIdolSelectCreateParam)param).m_iBackSceneID = (int)CSceneManager.eSCENEID.COSTUME_STRENGTHENING;
+					((CIdolSelect.CIdolSelectCreateParam)param).m_iBackSceneID = (int)CSceneList.eSCENE.eCOSTUME_STRENGTHENING;
 					break;
 				default:
 					break;
@@ -193,7 +193,7 @@ public class CCostumeStrengtheningMain : CSceneBase
 		}
 
 		// The back button is hidden only when leaving for the menu.
-		if( m_iMoveSceneID == (int)CSceneManager.eSCENEID.MENU )
+		if( m_iMoveSceneID == (int)CSceneList.eSCENE.eMANAGE )
 		{
 			// バックボタン演出開始
 			CMonoSingleton<CBackButtonView>.Instance.PlayViewAnimation(false );
@@ -366,13 +366,13 @@ public class CCostumeStrengtheningMain : CSceneBase
 	public void ChangeProfileScene( CPlayerStatus a_status)
 	{
 		m_iMainProgress = (int)ePROG_UPDATE.ePROG_END_ANIM;
-		m_iMoveSceneID = (int)CSceneManager.eSCENEID.PROFILE;
+		m_iMoveSceneID = (int)CSceneList.eSCENE.ePROFILE;
 	}
 
 	public void ChangeIdolSelectScene( CIdoleStatus a_status)
 	{
 		m_iMainProgress = (int)ePROG_UPDATE.ePROG_END_ANIM;
-		m_iMoveSceneID = (int)CSceneManager.eSCENEID.IDOLSELECT;
+		m_iMoveSceneID = (int)CSceneList.eSCENE.eIDOL_SELECT;
 	}
 
 	// バックボタンをさわる
@@ -383,7 +383,7 @@ public class CCostumeStrengtheningMain : CSceneBase
 		case eCOS_SCENE_ID.eCOS_BASE:
 			// 終了
 			m_iMainProgress = (int)ePROG_UPDATE.ePROG_END_ANIM;
-			m_iMoveSceneID = (int)CSceneManager.eSCENEID.MENU;
+			m_iMoveSceneID = (int)CSceneList.eSCENE.eMANAGE;
 			break;
 		case eCOS_SCENE_ID.eCOS_STR:
 			CostumeStrToBase();

@@ -181,7 +181,7 @@ public class CEventMain : CSceneBase
             break;
 
             case (int)eSTATE.eTUTORIAL:
-                CMonoSingleton<CTutorialMain>.Instance.TutorialStart( CTutorialList.STEP_ID.EVENT_TOP );
+                CMonoSingleton<CTutorialMain>.Instance.TutorialStart( (int)CSceneList.eSCENE.eEVENT_TOP );
                 m_State ++;
             break;
         
@@ -217,28 +217,28 @@ public class CEventMain : CSceneBase
                     case CSceneList.eSCENE.eACTIVITY:
                         CActivityMain.CActivityMainCreateParam _MainParam = new CActivityMain.CActivityMainCreateParam();
                         _MainParam.m_bFade = true;
-                        CMonoSingleton<CSceneManager>.Instance.ChangeScene( CSceneList.eACTIVITY, _MainParam, true );
+                        CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eACTIVITY, _MainParam, true );
                     break;
 
                     case CSceneList.eSCENE.eMUSIC_SELECT:
                         CMusicSelectMain.CMusicSelectMainCreateParam _MusicParam = new CMusicSelectMain.CMusicSelectMainCreateParam();
                         // Tells music select to play in event mode, using the selected event ID.
                         _MusicParam.m_bEvent = true;
-                        CMonoSingleton<CSceneManager>.Instance.ChangeScene( CSceneList.eMUSIC_SELECT, _MusicParam, true );
+                        CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eMUSIC_SELECT, _MusicParam, true );
                     break;
 
                     case CSceneList.eSCENE.ePROFILE:
                         CProfile.CProfileCreateParam _PlayerParam = new CProfile.CProfileCreateParam();
-                        _PlayerParam.m_iBackSceneID = CSceneList.eACTIVITY;
+                        _PlayerParam.m_iBackSceneID = (int)CSceneList.eSCENE.eACTIVITY;
                         _PlayerParam.m_bOutFade = true;
-                        CMonoSingleton<CSceneManager>.Instance.ChangeScene( CSceneList.ePROFILE, _PlayerParam, true );
+                        CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.ePROFILE, _PlayerParam, true );
                     break;
 
                     case CSceneList.eSCENE.eIDOL_SELECT:
                         CIdolSelect.CIdolSelectCreateParam _IdolParam = new CIdolSelect.CIdolSelectCreateParam();
-                        _IdolParam.m_iBackSceneID = CSceneList.eACTIVITY;
+                        _IdolParam.m_iBackSceneID = (int)CSceneList.eSCENE.eACTIVITY;
                         _IdolParam.m_bOutFade = true;
-                        CMonoSingleton<CSceneManager>.Instance.ChangeScene( CSceneList.eIDOL_SELECT, _IdolParam, true );
+                        CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eIDOL_SELECT, _IdolParam, true );
                     break;
                 }
 

@@ -378,7 +378,7 @@ public class CGachaProduction : CSceneBase
 						param.m_iMstGachaID = CMonoSingleton<CParamManager>.Instance.m_GachaParam.m_SelectGachaId;
 						param.m_iGachaType = m_ProductionInfo.m_GachaType;
 
-						CMonoSingleton<CSceneManager>.Instance.ChangeScene(CSceneManager.eSCENE.Gacha, param, false);
+						CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eGACHA, param, false);
 					}
 
 					m_iState++;

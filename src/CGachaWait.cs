@@ -435,21 +435,21 @@ public class CGachaWait : CAdventureBase
 				((CGachaWait.CGachaWaitCreateParam)createParam).m_iGachaType = m_GachaType;
 				((CGachaWait.CGachaWaitCreateParam)createParam).m_iGachaEventFlag = m_GachaEventFlag;
 			}
-			else if(m_iSceneID == (int)CSceneManager.eSceneID.GACHA_MAIN)
+			else if(m_iSceneID == (int)CSceneList.eSCENE.eGACHA)
 			{
 				createParam                             = new CGachaMain.CGachaMainCreateParam();
 				((CGachaMain.CGachaMainCreateParam)createParam).m_bFadeOut = true;
 			}
 			//生産演出
-			else if(m_iSceneID == (int)CSceneManager.eSceneID.GACHA_PRODUCTION)
+			else if(m_iSceneID == (int)CSceneList.eSCENE.eGACHA_PRODUCTION)
 			{
 				createParam = GetProductionCreateParam();
 			}
 			//課金
-			else if(m_iSceneID == (int)CSceneManager.eSceneID.SHOP)
+			else if(m_iSceneID == (int)CSceneList.eSCENE.eSHOP)
 			{
 				createParam = new CShop.CShopCreateParam();
-				((CShop.CShopCreateParam)createParam).m_iBackSceneID= (int)CSceneManager.eSceneID.GACHA_MAIN;
+				((CShop.CShopCreateParam)createParam).m_iBackSceneID= (int)CSceneList.eSCENE.eGACHA;
 
 			}
 
@@ -957,7 +957,7 @@ public class CGachaWait : CAdventureBase
 			return;
 		}
 
-		m_iSceneID = (int)CSceneManager.eSceneID.GACHA_MAIN;
+		m_iSceneID = (int)CSceneList.eSCENE.eGACHA;
 	}
 
 	//-------------------------------------------------------------------

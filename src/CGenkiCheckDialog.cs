@@ -353,11 +353,11 @@ public class CGenkiCheckDialog : MonoBehaviour
         CShop.CShopCreateParam param = new CShop.CShopCreateParam();
 
         // 戻るシーンID
-        param.m_iBackSceneID = (int)CSceneManager.eSCENE.MUSIC_SELECT;
+        param.m_iBackSceneID = (int)CSceneList.eSCENE.eMUSIC_SELECT;
 
 
         // ショップへ遷移
-        CMonoSingleton<CSceneManager>.Instance.ChangeScene(CSceneManager.eSCENE.SHOP, param);
+        CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eSHOP, param);
     }
 
 

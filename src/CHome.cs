@@ -188,7 +188,7 @@ public class CHome : CSceneBase
 		m_bEventFlag = false;
 		m_fEventTime = 0f;
 		
-		m_iSceneID = (int)CDefine.eSCENE_ID.eSCENE_UNKNOWN;
+		m_iSceneID = -1;
 		m_iActionNum = 0;
 		m_iVoicePackID = 0;
 		m_eEventType = eEVENT_TYPE.eNONE;
@@ -534,13 +534,13 @@ Debug.Log("fadeout");
 			// シーンによる条件分岐
 			switch( m_iSceneID )
 			{
-			case (int)CDefine.eSCENE_ID.eSCENE_PROFILE:
+			case (int)CSceneList.eSCENE.ePROFILE:
 				cCreateParam = new CProfile.CProfileCreateParam();
-				(cCreateParam as CProfile.CProfileCreateParam).m_iBackSceneID = (int)CDefine.eSCENE_ID.eSCENE_HOME;
+				(cCreateParam as CProfile.CProfileCreateParam).m_iBackSceneID = (int)CSceneList.eSCENE.eHOME;
 				break;
-			case (int)CDefine.eSCENE_ID.eSCENE_IDOL_SELECT:
+			case (int)CSceneList.eSCENE.eIDOL_SELECT:
 				cCreateParam = new CIdolSelect.CIdolSelectCreateParam();
-				(cCreateParam as CIdolSelect.CIdolSelectCreateParam).m_iBackSceneID = (int)CDefine.eSCENE_ID.eSCENE_HOME;
+				(cCreateParam as CIdolSelect.CIdolSelectCreateParam).m_iBackSceneID = (int)CSceneList.eSCENE.eHOME;
 				break;
 			}
 		
@@ -1143,7 +1143,7 @@ Debug.Log("fadeout");
 	{
 		// Any ID other than eSCENE_UNKNOWN, set by a button, menu, banner or web view, starts the
 		// exit. The move to SCENE_OUT_WAIT stops this from firing twice.
-		if( m_iSceneID != (int)CDefine.eSCENE_ID.eSCENE_UNKNOWN )
+		if( m_iSceneID != -1 )
 		{
 			// コントロールマスクを有効
 			CMonoSingleton<CControlMask>.Instance.SetActive( true );
@@ -1177,10 +1177,10 @@ Debug.Log("fadeout");
 		switch( a_Obj.name )
 		{
 			case "Friend_Button":			// フレンドへ
-				iSceneID = (int)CDefine.eSCENE_ID.eSCENE_FRIEND_LIST;
+				iSceneID = (int)CSceneList.eSCENE.eFRIEND;
 				break;
 			case "Present_Button":			// プレゼントへ
-				iSceneID = (int)CDefine.eSCENE_ID.eSCENE_PRESENT_LIST;
+				iSceneID = (int)CSceneList.eSCENE.ePRESENT;
 				break;
 			case "NextGoal":				// 次の目標へ
 				iSceneID = CMonoSingleton<CParamManager>.Instance.m_NoticeParam.GetTargetParam().move_scene;
@@ -1339,7 +1339,7 @@ Debug.Log("fadeout");
 		
 		Debug.Log( "Change Scene:" + a_menu.m_SceneID );
 		
-		if( a_menu.m_SceneID != (int)CDefine.eSCENE_ID.eSCENE_UNKNOWN )
+		if( a_menu.m_SceneID != -1 )
 		{
 			m_iSceneID = a_menu.m_SceneID;
 		}
@@ -1353,7 +1353,7 @@ Debug.Log("fadeout");
 	/// </param>
 	public void ChangeProfileScene( CPlayerStatus a_status )
 	{
-		m_iSceneID = (int)CDefine.eSCENE_ID.eSCENE_PROFILE;
+		m_iSceneID = (int)CSceneList.eSCENE.ePROFILE;
 		Debug.Log( "Change ProfileScene" );
 	}
 	/// <summary>
@@ -1364,7 +1364,7 @@ Debug.Log("fadeout");
 	/// </param>
 	public void ChangeIdolSelectScene( CIdoleStatus a_status )
 	{
-		m_iSceneID = (int)CDefine.eSCENE_ID.eSCENE_IDOL_SELECT;
+		m_iSceneID = (int)CSceneList.eSCENE.eIDOL_SELECT;
 		Debug.Log( "Change IdolSelectScene" );
 	}
 	

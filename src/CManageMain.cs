@@ -115,16 +115,16 @@ public class CManageMain : CSceneBase
 		switch( a_Obj.name ){
 		case "CostumeChange":
 			Param.m_SceneID = CCostume.eCOS_SCENE_ID.eCOS_CHANGE;
-			m_iSceneID		= (int)CScene.eSceneID.COSTUME;
+			m_iSceneID		= (int)CSceneList.eSCENE.eCOSTUME;
 			break;
 		case "CostumeManage":
-			m_iSceneID	= (int)CScene.eSceneID.COSTUME_MANAGE;
+			m_iSceneID	= (int)CSceneList.eSCENE.eCOSTUME_STRENGTHENING;
 			break;
 		case "CostumeList":
-			m_iSceneID = (int)CScene.eSceneID.COLLECTION;
+			m_iSceneID = (int)CSceneList.eSCENE.eCOSTUME_LIST;
 			break;
 		case "IdolStatus":
-			m_iSceneID		= (int)CScene.eSceneID.IDOL_STATUS;
+			m_iSceneID		= (int)CSceneList.eSCENE.eCOSTUME_IDOL_STATUS;
 			break;
 		}
 
@@ -135,11 +135,11 @@ public class CManageMain : CSceneBase
 	{
 		bool bRet = false;
 
-		switch( (CScene.eSceneID)m_iSceneID ){
-		case CScene.eSceneID.IDOL_STATUS:
-		case CScene.eSceneID.COLLECTION:
-		case CScene.eSceneID.COSTUME_MANAGE:
-		case CScene.eSceneID.COSTUME:
+		switch( (CSceneList.eSCENE)m_iSceneID ){
+		case CSceneList.eSCENE.eCOSTUME_IDOL_STATUS:
+		case CSceneList.eSCENE.eCOSTUME_LIST:
+		case CSceneList.eSCENE.eCOSTUME_STRENGTHENING:
+		case CSceneList.eSCENE.eCOSTUME:
 			bRet = true;
 			break;
 		default: 
@@ -152,13 +152,13 @@ public class CManageMain : CSceneBase
 	{
 		bool bRet = false;
 
-		switch( (CScene.eSceneID)m_iSceneID ){
-		case CScene.eSceneID.IDOL_STATUS:
-		case CScene.eSceneID.COSTUME:
+		switch( (CSceneList.eSCENE)m_iSceneID ){
+		case CSceneList.eSCENE.eCOSTUME_IDOL_STATUS:
+		case CSceneList.eSCENE.eCOSTUME:
 			bRet = true;
 			break;
-		case CScene.eSceneID.COLLECTION:
-		case CScene.eSceneID.COSTUME_MANAGE:
+		case CSceneList.eSCENE.eCOSTUME_LIST:
+		case CSceneList.eSCENE.eCOSTUME_STRENGTHENING:
 			bRet = false;
 			break;
 		default: 
@@ -179,17 +179,17 @@ public class CManageMain : CSceneBase
 
 	public void ChangeProfileScene( CPlayerStatus a_status )
 	{
-		m_iSceneID		= (int)CScene.eSceneID.PROFILE;
+		m_iSceneID		= (int)CSceneList.eSCENE.ePROFILE;
 		m_Param		= new CProfile.CProfileCreateParam();
-		((CProfile.CProfileCreateParam)m_Param).m_iBackSceneID		= (int)CScene.eSceneID.MANAGE;
+		((CProfile.CProfileCreateParam)m_Param).m_iBackSceneID		= (int)CSceneList.eSCENE.eMANAGE;
 		Debug.Log( "Change ProfileScene" );
 	}
 
 	public void ChangeIdolSelectScene( CIdoleStatus a_status )
 	{
-		m_iSceneID		= (int)CScene.eSceneID.IDOL_SELECT;
+		m_iSceneID		= (int)CSceneList.eSCENE.eIDOL_SELECT;
 		m_Param		= new CIdolSelect.CIdolSelectCreateParam();
-		((CIdolSelect.CIdolSelectCreateParam)m_Param).m_iBackSceneID		= (int)CScene.eSceneID.MANAGE;
+		((CIdolSelect.CIdolSelectCreateParam)m_Param).m_iBackSceneID		= (int)CSceneList.eSCENE.eMANAGE;
 		Debug.Log( "Change IdolSelectScene" );
 	}
 

@@ -139,7 +139,7 @@ public class CMusicMain : CSceneBase {
 				// If the server does not allow the live to start, the scene goes back to the
 				// choice scene and the state machine stays in this step.
 				if(m_Network.IsStartLive(param.m_isRecovery)==false){
-					CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)eSCENE.SCENE_CHOICE, null, false,0.2f);
+					CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eMUSIC_SELECT, null, false,0.2f);
 				} else {
 					m_Stat++;
 				}
@@ -473,9 +473,9 @@ public class CMusicMain : CSceneBase {
 				// Quitting from the pause menu returns to the choice scene; a finished song goes
 				// to the score scene. A back scene set in the create parameter overrides both.
 				if(m_Pause.IsEnd()==true){
-					ChangeScene((int)eSCENE.SCENE_CHOICE);
+					ChangeScene((int)CSceneList.eSCENE.eMUSIC_SELECT);
 				} else {
-					ChangeScene((int)eSCENE.SCENE_SCORE);
+					ChangeScene((int)CSceneList.eSCENE.eMUSIC_RESULT);
 				}
 				CMonoSingleton<CActorManager>.Instance.Detach(m_BgHandle);
 				CMonoSingleton<CActorManager>.Instance.Detach(m_ChrHandle);

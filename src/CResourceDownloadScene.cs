@@ -238,12 +238,12 @@ void Update()
 		{
 			CSceneBase.CCreateSceneParameter cLoadParam = new CTitle.CTitleCreateParam();
 			((CTitle.CTitleCreateParam)cLoadParam).m_bIsFade = true;
-			CMonoSingleton<CSceneManager>.Instance.ChangeScene(CScene.eSCENE_ID.TITLE, cLoadParam, m_bFade);
+			CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eTITLE, cLoadParam, m_bFade);
 		}
 		else
 		{
 			// ローディングへ.
-			CMonoSingleton<CSceneManager>.Instance.ChangeScene(CScene.eSCENE_ID.LOADING, null, m_bFade);
+			CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eAFTER_TITLE, null, m_bFade);
 		}
 
 		m_State = eSTATE.eEND;

@@ -430,7 +430,7 @@ public class CResultMain : CSceneBase
 						//次のシーンへ飛ばす
 						CMonoSingleton<CFadeManager>.Instance.SetColor( 0, 0, 0 );
 						CMonoSingleton<CFadeManager>.Instance.FadeIn( 1.0f, 0, false );
-						m_iSceneID = (int)IDSceneDefine.E_SCENE_NAME.eSCENE_MUSICSELECT;
+						m_iSceneID = (int)CSceneList.eSCENE.eMUSIC_SELECT;
 						m_Step = (int)eSTEP.eEND_FADE_WAIT;
 					}
 				}
@@ -450,7 +450,7 @@ public class CResultMain : CSceneBase
 					//ストーリーシーンへ飛ばす
 					CMonoSingleton<CFadeManager>.Instance.SetColor( 0, 0, 0 );
 					CMonoSingleton<CFadeManager>.Instance.FadeIn( 1.0f, 0, false );
-					m_iSceneID = (int)IDSceneDefine.E_SCENE_NAME.eSCENE_STORY_MAIN;
+					m_iSceneID = (int)CSceneList.eSCENE.eSTORY;
 					m_StoryDialog.PlayViewAnimation( false );
 					m_Step++;
 				}
@@ -459,7 +459,7 @@ public class CResultMain : CSceneBase
 					//次のシーンへ飛ばす
 					CMonoSingleton<CFadeManager>.Instance.SetColor( 0, 0, 0 );
 					CMonoSingleton<CFadeManager>.Instance.FadeIn( 1.0f, 0, false );
-					m_iSceneID = (int)IDSceneDefine.E_SCENE_NAME.eSCENE_MUSICSELECT;
+					m_iSceneID = (int)CSceneList.eSCENE.eMUSIC_SELECT;
 					m_StoryDialog.PlayViewAnimation( false );
 					m_Step++;
 				}
@@ -476,7 +476,7 @@ public class CResultMain : CSceneBase
 			case (int)eSTEP.eCHANGE_SCENE:
 				
 				//ストーリーモードの時にだけ渡す
-				if( m_iSceneID == (int)IDSceneDefine.E_SCENE_NAME.eSCENE_STORY_MAIN )
+				if( m_iSceneID == (int)CSceneList.eSCENE.eSTORY )
 				{
 					int[] l_StoryID = CParamManager.Instance.m_MusicParam.m_EndLive.mst_story_ids;
 
@@ -550,7 +550,7 @@ public class CResultMain : CSceneBase
                 //次のシーンへ飛ばす
                 CMonoSingleton<CFadeManager>.Instance.SetColor( 0, 0, 0 );
                 CMonoSingleton<CFadeManager>.Instance.FadeIn( 1.0f, 0, false );
-                m_iSceneID = (int)IDSceneDefine.E_SCENE_NAME.eSCENE_MUSICSELECT;
+                m_iSceneID = (int)CSceneList.eSCENE.eMUSIC_SELECT;
                 m_Step = (int)eSTEP.eEND_FADE_WAIT;
             }
 		}

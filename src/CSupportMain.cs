@@ -62,7 +62,7 @@ public class CSupportMain : CSceneBase
 		switch (m_iStep)
 		{
 		case eSCENE_STEP.eMAIN:
-			m_iSceneID = (int)SceneID.eSCENE_ID_MENU;
+			m_iSceneID = (int)CSceneList.eSCENE.eMENU;
 			m_iStep = eSCENE_STEP.eEND_ANIM;
 			break;
 		case eSCENE_STEP.ePRIVACY:
@@ -118,7 +118,7 @@ public class CSupportMain : CSceneBase
 			CSceneBase.CCreateSceneParameter param = null;
 			switch (m_iSceneID)
 			{
-				case (int)SceneID.eSCENE_ID_HELP:
+				case (int)CSceneList.eSCENE.eHELP:
 					if (m_bFAQ)
 					{
 						param = new CHelp.CHelpCreateParam
@@ -148,11 +148,11 @@ public class CSupportMain : CSceneBase
 			break;
 		case CSupport.eBUTTON_ID.eHELP:
 			m_Main.PlayAnimation(false);
-			m_iSceneID = (int)SceneID.eSCENE_ID_HELP;
+			m_iSceneID = (int)CSceneList.eSCENE.eHELP;
 			break;
 		case CSupport.eBUTTON_ID.eFAQ:
 			m_Main.PlayAnimation(false);
-			m_iSceneID = (int)SceneID.eSCENE_ID_HELP;
+			m_iSceneID = (int)CSceneList.eSCENE.eHELP;
 			m_bFAQ = true;
 			break;
 		case CSupport.eBUTTON_ID.eCONTACT:
@@ -302,7 +302,7 @@ public class CSupportMain : CSceneBase
 
 		Debug.Log("Change Scene:"+a_menu.m_SceneID);
 
-		if (a_menu.m_SceneID != (int)SceneID.eSCENE_ID_INVALID)
+		if (a_menu.m_SceneID != -1)
 		{
 			m_iSceneID = a_menu.m_SceneID;
 		}
@@ -310,13 +310,13 @@ public class CSupportMain : CSceneBase
 
 	public void ChangeProfileScene(CPlayerStatus a_status)
 	{
-		m_iSceneID = (int)SceneID.eSCENE_ID_PROFILE;
+		m_iSceneID = (int)CSceneList.eSCENE.ePROFILE;
 		Debug.Log("Change ProfileScene");
 	}
 
 	public void ChangeIdolSelectScene(CIdoleStatus a_status)
 	{
-		m_iSceneID = (int)SceneID.eSCENE_ID_IDOL_SELECT;
+		m_iSceneID = (int)CSceneList.eSCENE.eIDOL_SELECT;
 		Debug.Log("Change IdolSelectScene");
 	}
 }

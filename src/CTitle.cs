@@ -777,10 +777,10 @@ public class CTitle : CSceneBase {
 
 			// First launches and pending updates go through the resource download scene.
 			if( m_bFirst || CMonoSingleton<CParamManager>.Instance.m_LocalParam.NeedResourceUpdate ) {
-				CMonoSingleton<CSceneManager>.Instance.ChangeScene( SCENE_NO.RESOURCE_DOWNLOAD );
+				CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eRESOURCE_DOWNLOAD );
 			}
 			else {
-				CMonoSingleton<CSceneManager>.Instance.ChangeScene( SCENE_NO.MAIN_MENU );
+				CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eAFTER_TITLE );
 			}
 			m_iSubProgress++;
 			break;
