@@ -127,6 +127,27 @@ public class CFadeManager : CFadeBase<CFadeManager>
 
 		Debug.Log("Fade Out");
     }
+	//=====================================================================================
+    // Name : FadeIn(float a_time) / FadeOut(float a_time)
+    // Desc : 種類を省略したフェード (eNORMAL)
+	//=====================================================================================
+    public void FadeIn(float a_time)
+    {
+        FadeIn(a_time, (int)eTYPE.eNORMAL);
+    }
+    public void FadeOut(float a_time)
+    {
+        FadeOut(a_time, (int)eTYPE.eNORMAL);
+    }
+	//=====================================================================================
+    // Name : FadeIn(float a_time, int a_Type, bool a_bIconDraw)
+    // Desc : a_bIconDraw が false ならこのフェード中はロードアイコンのタイマーを動かさない
+	//=====================================================================================
+    public void FadeIn(float a_time, int a_Type, bool a_bIconDraw)
+    {
+        FadeIn(a_time, a_Type);
+        Set2DObjectDraw(a_bIconDraw);
+    }
 
     //=====================================================================================
     // Name : void SetReadIconDraw(bool a_bUse)

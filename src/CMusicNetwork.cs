@@ -68,18 +68,18 @@ public class CMusicNetwork : CSceneNetworkBase
 				// Start and end of a live turn on infinite retry before sending, so a failed send
 				// is retried rather than dropped.
 				CMonoSingleton<CNetworkManager>.Instance.m_InfiniteRetry = true;
-				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqStartLive , CNetworkManager.E_NetworkProcType.e_Normal );
+				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqStartLive );
   				m_Request.Add( m_ReqStartLive );
 			break;
 
 		case ((int)eREQUEST_TYPE.eREQUEST_COMEBACK ):
 				// Comeback sends five requests together; they are added to m_Request in a
 				// different order than they are sent.
-				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqNowPlayerStatusAll , CNetworkManager.E_NetworkProcType.e_Normal );
-				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqGetWearList , CNetworkManager.E_NetworkProcType.e_Normal );
-				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqMyCharacter , CNetworkManager.E_NetworkProcType.e_Normal );
-				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqOpenMusicList , CNetworkManager.E_NetworkProcType.e_Normal );
-				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqGetLastLive , CNetworkManager.E_NetworkProcType.e_Normal );
+				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqNowPlayerStatusAll );
+				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqGetWearList );
+				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqMyCharacter );
+				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqOpenMusicList );
+				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqGetLastLive );
 				m_Request.Add( m_ReqGetWearList );
 				m_Request.Add( m_ReqNowPlayerStatusAll );
 				m_Request.Add( m_ReqMyCharacter );
@@ -89,7 +89,7 @@ public class CMusicNetwork : CSceneNetworkBase
 
 		case ((int)eREQUEST_TYPE.eREQUEST_ENDLIVE ):
 				CMonoSingleton<CNetworkManager>.Instance.m_InfiniteRetry = true;
-				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqEndLive , CNetworkManager.E_NetworkProcType.e_Normal );
+				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqEndLive );
   				m_Request.Add( m_ReqEndLive );
 			break;
 
@@ -97,7 +97,7 @@ public class CMusicNetwork : CSceneNetworkBase
 				// The live id saved in the music save data is what the exit request reports as the
 				// last live.
 				m_ReqSetLastLive.SetArg( CMonoSingleton<CSaveDataManager>.Instance.GetData<CMusicParameter>(CSaveDataManager.eDATA_TYPE.eMUSIC_DATA).log_live_id);
-				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqSetLastLive , CNetworkManager.E_NetworkProcType.e_Normal );
+				CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqSetLastLive );
   				m_Request.Add( m_ReqSetLastLive );
 			break;
 		}

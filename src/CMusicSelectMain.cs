@@ -95,7 +95,7 @@ public class CMusicSelectMain : CSceneBase
 		case 1:
 			if (!this.m_Network.isRequest())
 			{
-				this.m_Network.Request(CMusicSelectNetwork.NetRequest.CARA_PARAM);
+				this.m_Network.Request((int)CMusicSelectNetwork.eREQUEST_TYPE.eREQUEST_MY_CHRACTER);
 				this.m_Step++;
 				return;
 			}
@@ -337,7 +337,7 @@ public class CMusicSelectMain : CSceneBase
 		}
 		CAsGetMyCharacter IdolParam = CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetSelectIdolParam();
 		this.m_Network.SetMainWearSet(IdolParam.usr_character_id, iWearSetNum);
-		this.m_Network.Request(CMusicSelectNetwork.NetRequest.WEAR_SET);
+		this.m_Network.Request((int)CMusicSelectNetwork.eREQUEST_TYPE.eREQUEST_WEAR_SET);
 		this.m_ToMusicFadeAnim.Play("FadeIn");
 		yield return 0;
 		while (!this.IsPlayFadeAnim())

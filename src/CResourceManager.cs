@@ -421,6 +421,12 @@ public class CResourceManager : CMonoSingleton<CResourceManager> {
 		return end;
 	}
 	
+	// 優先度付きロード用. a_fPriority は Load に渡した優先度で、終了判定には影響しない.
+	public bool IsLoadEnd(int a_Index, float a_fPriority)
+	{
+		return IsLoadEnd(a_Index);
+	}
+
 	public Object GetData(int a_Index)
 	{
 		Object ret = null;

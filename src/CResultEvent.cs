@@ -1,9 +1,6 @@
 //ユニティーライブラリ
 using UnityEngine;
 
-//自作ライブラリ
-using BririLia;
-
 /// <summary>
 /// Event-point result panel. It first moves costume bonus points into the gained total, then counts
 /// gained points down against the distance to the next event reward, pausing on a popup each time a

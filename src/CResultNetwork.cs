@@ -47,7 +47,7 @@ public class CResultNetwork : CSceneNetworkBase
             {
                 // The result request only refreshes the open music list; the other request objects
                 // declared above are never sent from here.
-                CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqOpenMusicList, CRequestBase.eWAIT_TYPE.NONE);
+                CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqOpenMusicList);
                 m_Request.Add(m_ReqOpenMusicList);
             }
             break;
@@ -56,21 +56,21 @@ public class CResultNetwork : CSceneNetworkBase
                 // Each result-time action is tied to the live just played through log_live_id from
                 // the saved music data.
                 m_AcceptPresentBox.log_live_id = CMonoSingleton<CSaveDataManager>.Instance.GetData<CMusicParameter>(CSaveDataManager.eDATA_TYPE.eMUSIC_DATA).log_live_id;
-                CMonoSingleton<CNetworkManager>.Instance.Request(m_AcceptPresentBox, CRequestBase.eWAIT_TYPE.NONE);
+                CMonoSingleton<CNetworkManager>.Instance.Request(m_AcceptPresentBox);
                 m_Request.Add(m_AcceptPresentBox);
             }
             break;
             case eREQUEST_TYPE.eREQUEST_TO_SELL:
             {
                 m_SellMstWear.log_live_id = CMonoSingleton<CSaveDataManager>.Instance.GetData<CMusicParameter>(CSaveDataManager.eDATA_TYPE.eMUSIC_DATA).log_live_id;
-                CMonoSingleton<CNetworkManager>.Instance.Request(m_SellMstWear, CRequestBase.eWAIT_TYPE.NONE);
+                CMonoSingleton<CNetworkManager>.Instance.Request(m_SellMstWear);
                 m_Request.Add(m_SellMstWear);
             }
             break;
             case eREQUEST_TYPE.eREQUEST_TO_EXPAND:
             {
                 m_ExpandAndAcceptCommonCloset.log_live_id = CMonoSingleton<CSaveDataManager>.Instance.GetData<CMusicParameter>(CSaveDataManager.eDATA_TYPE.eMUSIC_DATA).log_live_id;
-                CMonoSingleton<CNetworkManager>.Instance.Request(m_ExpandAndAcceptCommonCloset, CRequestBase.eWAIT_TYPE.NONE);
+                CMonoSingleton<CNetworkManager>.Instance.Request(m_ExpandAndAcceptCommonCloset);
                 m_Request.Add(m_ExpandAndAcceptCommonCloset);
             }
             break;
