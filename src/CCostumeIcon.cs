@@ -394,7 +394,7 @@ public class CCostumeIcon : MonoBehaviour
 			return;
 		}
 		// ウィンドウ表示リクエスト
-		CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_SE, (int)CSoundManager.eSE.eST_SE_OK, 12, false, 0.0f, false );
+		CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_SE, (int)CSoundManager.eSe.eSE_SE, 12, false, 0, false );
 		m_Dialog.m_BaseIcon = this;
 		m_Dialog.SetNow();
 		m_Dialog.m_bVisible = true;

@@ -722,7 +722,7 @@ public class CCostumeList : CWindowBase
 	public void OnIconClick(GameObject a_Obj)
 	{
 		//SEを鳴らす
-		CMonoSingleton<CSoundManager>.Instance.Play(CSoundManager.eSoundType.eST_SE, (int)CSoundManager.eSE.eSE_DECIDE_1, (int)CSoundManager.eSoundChannel.eSC_SE_GRP1);
+		CMonoSingleton<CSoundManager>.Instance.Play(CSoundManager.eSoundType.eST_SE, (int)CSoundManager.eSe.eSE_SE, (int)CSoundManager.eSoundChannel.eSC_SE_GRP1);
 		//選択状態を切り替え
 		a_Obj.GetComponent<CCostumeIcon>().SelectState = !a_Obj.GetComponent<CCostumeIcon>().SelectState;
 	}

@@ -377,7 +377,7 @@ public class CCostumeSet : CWindowBase
 	//--------------------------------------------------------------------
 	public void OnIconClick(CCostumeIcon a_Obj){
 		// Selection is single: every icon is cleared before the clicked one is set.
-		CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_SE, (int)CSoundManager.eSE.eST_SE_OK, 1, false, 0.0f, false );
+		CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_SE, (int)CSoundManager.eSe.eSE_SE, 1, false, 0, false );
 		CCostumeIcon [] CostumeIconObjs = m_IconRoot.GetComponentsInChildren<CCostumeIcon>();
 		foreach(CCostumeIcon iconObj in CostumeIconObjs){
 			iconObj.SelectState = false;

@@ -201,7 +201,7 @@ public class CGachaWait : CAdventureBase
 		//シーン終了共通処理(残ったオブジェクト破棄とか)
 		EndRelease();
 
-		for( int i=0; i<(int)CSoundManager.eSoundType.MAX; ++i )
+		for( int i=0; i<(int)CSoundManager.eSoundType.eST_MAX; ++i )
 		{
 			//ガチャの曲が終わってしまうので、SEは消さないように
 			if ( i == (int)CSoundManager.eSoundType.eST_SE)

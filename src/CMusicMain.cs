@@ -493,7 +493,7 @@ public class CMusicMain : CSceneBase {
 
 				CMonoSingleton<CSoundManager>.Instance.Clear(music_data.m_BGMresourceID);
 				CMonoSingleton<CSoundManager>.Instance.Clear(chara_res.sound_pack_resource_id);
-				CMonoSingleton<CSoundManager>.Instance.Clear((int)eRESOURCE_ID.SOUND_RHYTHM_OTHER);
+				CMonoSingleton<CSoundManager>.Instance.Clear((int)CSoundManager.eSoundID.eSI_SE_MUSIC);
 			}
 			break;
 		}
@@ -640,35 +640,35 @@ public class CMusicMain : CSceneBase {
 		CResourceManager loader=CMonoSingleton<CResourceManager>.Instance;
 
 
-		m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_TAP)]=loader.Load((int)eRESOURCE_ID.EFFECT_RHYTHM,(int)(eRHYTHM_EFFECT.eNOTE_TAP));
-		m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_FLICK)]=loader.Load((int)eRESOURCE_ID.EFFECT_RHYTHM,(int)(eRHYTHM_EFFECT.eNOTE_FLICK));
-		m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_HOLD)]=loader.Load((int)eRESOURCE_ID.EFFECT_RHYTHM,(int)(eRHYTHM_EFFECT.eNOTE_HOLD));
-		m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_SLIDE)]=loader.Load((int)eRESOURCE_ID.EFFECT_RHYTHM,(int)(eRHYTHM_EFFECT.eNOTE_SLIDE));
+		m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_TAP)]=loader.Load((int)CDefine.FILE_CATEGORY.kNOTE,(int)(eRHYTHM_EFFECT.eNOTE_TAP));
+		m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_FLICK)]=loader.Load((int)CDefine.FILE_CATEGORY.kNOTE,(int)(eRHYTHM_EFFECT.eNOTE_FLICK));
+		m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_HOLD)]=loader.Load((int)CDefine.FILE_CATEGORY.kNOTE,(int)(eRHYTHM_EFFECT.eNOTE_HOLD));
+		m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_SLIDE)]=loader.Load((int)CDefine.FILE_CATEGORY.kNOTE,(int)(eRHYTHM_EFFECT.eNOTE_SLIDE));
 
-		m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_SLIDE_MIDDLE)]=loader.Load((int)eRESOURCE_ID.EFFECT_RHYTHM,(int)(eRHYTHM_EFFECT.eNOTE_SLIDEMIDDLE));
+		m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_SLIDE_MIDDLE)]=loader.Load((int)CDefine.FILE_CATEGORY.kNOTE,(int)(eRHYTHM_EFFECT.eNOTE_SLIDEMIDDLE));
 
 		// Style 1 loads the note parameter and animator into the DD slots; any other style loads
 		// into the SS slots, so the unused slots keep their default handles while IsLoadNoteEnd
 		// still checks every slot.
 		if (music_data.m_Style == 1) {
-			m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_PARAM)]=loader.Load((int)eRESOURCE_ID.EFFECT_RHYTHM,note_data.param);
-			m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_ANIM)]=loader.Load((int)eRESOURCE_ID.EFFECT_RHYTHM,note_data.anime);
+			m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_PARAM)]=loader.Load((int)CDefine.FILE_CATEGORY.kNOTE,note_data.param);
+			m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_ANIM)]=loader.Load((int)CDefine.FILE_CATEGORY.kNOTE,note_data.anime);
 		} else {
-			m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_SS_PARAM)]=loader.Load((int)eRESOURCE_ID.EFFECT_RHYTHM,note_data.param);
+			m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_SS_PARAM)]=loader.Load((int)CDefine.FILE_CATEGORY.kNOTE,note_data.param);
 			Debug.Log ("NoteData param:"+note_data.param);
 
 			// The SS placement table is fixed at 51 for preview mode and otherwise comes from the
 			// server data for a recovery or a new start.
 			if(param.m_isSettingCheck==true){
-				m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_SS_PLACE)]=loader.Load((int)eRESOURCE_ID.EFFECT_RHYTHM,51);
+				m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_SS_PLACE)]=loader.Load((int)CDefine.FILE_CATEGORY.kNOTE,51);
 				Debug.Log ("Setting Place: 51");
 			}else if(param.m_isRecovery==true){
 				CAsLastLive data=CMonoSingleton<CParamManager>.Instance.m_MusicParam.m_LastLive;
-				m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_SS_PLACE)]=loader.Load((int)eRESOURCE_ID.EFFECT_RHYTHM,data.ss_place_id);
+				m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_SS_PLACE)]=loader.Load((int)CDefine.FILE_CATEGORY.kNOTE,data.ss_place_id);
 				Debug.Log ("LastLive Place:"+data.ss_place_id);
 			} else{
 				CAsStartLive data=CMonoSingleton<CParamManager>.Instance.m_MusicParam.m_StartLive;
-				m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_SS_PLACE)]=loader.Load((int)eRESOURCE_ID.EFFECT_RHYTHM,data.ss_place_id);
+				m_NoteHandle[(int)(eNOTE_HANDLE.eOBJ_SS_PLACE)]=loader.Load((int)CDefine.FILE_CATEGORY.kNOTE,data.ss_place_id);
 				Debug.Log ("StartLive Place:"+data.ss_place_id);
 			}
 			
@@ -1149,6 +1149,16 @@ public class CMusicMain : CSceneBase {
 		eMUSIC_WIT_RES=1,
 		eMST_MAX,
 	};
+
+	// ノーツのプレハブ (CDefine.FILE_CATEGORY.kNOTE のデータID)
+	enum eRHYTHM_EFFECT
+	{
+		eNOTE_TAP=1,
+		eNOTE_FLICK,
+		eNOTE_HOLD,
+		eNOTE_SLIDE,
+		eNOTE_SLIDEMIDDLE,
+	}
 
 	enum eNOTE_HANDLE
 	{

@@ -16,6 +16,46 @@ public class CSoundManager : CMonoSingleton<CSoundManager>
         eST_MAX,
     }
 
+    // 無効なハンドル (CSoundBase の空きスロット無しと同じ -1)
+    public const int kINVALID_SOUND_HANDLE = -1;
+
+    // SEのファイルID
+    public enum eSe
+    {
+        eSE_SE = 8,         // システムSE (キュー 1:決定 2:タップ 12:ウィンドウを開く 13:閉じる)
+    }
+
+    // Play の3番目 (キューID) に渡す番号
+    public enum eSoundChannel
+    {
+        eSC_SE_GRP1 = 1,    // eSe.eSE_SE の決定音
+    }
+
+    // ライブ (楽曲) の音
+    public enum eSoundID
+    {
+        eSI_BGM_MUSIC = 0,  // 楽曲を鳴らすBGMのライン (ハンドル)。歌声は 1
+        eSI_SE_MUSIC = 7,   // ライブのSEのファイルID (ノーツ、判定、演出)
+    }
+
+    // BGMのファイルID
+    public enum eBGM
+    {
+        eBGM_SCENARIO = 5,  // シナリオのBGMが入ったファイル (メニューBGMと同じ)
+    }
+
+    // eBGM のキューID
+    public enum eVoice
+    {
+        eVoice_Scenario = 1,    // シナリオのBGM
+    }
+
+    // BGMのライン
+    public enum eCueSheet
+    {
+        eCS_ADV = 0,        // ADV のBGM。メインのラインなので前のシーンのBGMと入れ替わる
+    }
+
     private delegate void fadeEndFunc();
 
     public GameObject m_SoundPrefab;
@@ -65,8 +105,9 @@ public class CSoundManager : CMonoSingleton<CSoundManager>
     /// <summary>
     /// For BGM, a_BgmLine is used as the handle and is returned at once, even though playback
     /// starts later in a coroutine. For SE and voice, the handle comes from the channel itself.
+    /// Without a_CueID the file's first cue (1) plays.
     /// </summary>
-    public int Play(eSoundType a_type, int a_FileID, int a_CueID, bool a_Loop = false, int a_StartTime = 0, bool a_isLowLatency = false, int a_BgmLine = 0)
+    public int Play(eSoundType a_type, int a_FileID, int a_CueID = 1, bool a_Loop = false, int a_StartTime = 0, bool a_isLowLatency = false, int a_BgmLine = 0)
     {
         int iPlayHandle = -1;
 
@@ -142,6 +183,15 @@ public class CSoundManager : CMonoSingleton<CSoundManager>
 
         CSoundBase sound = GetSound(a_type);
         sound.Stop(a_Handle);
+    }
+
+    // その種類の鳴っているものを全て止める
+    public void Stop(eSoundType a_type)
+    {
+        foreach (int handle in GetSound(a_type).GetPlayingHandle())
+        {
+            Stop(a_type, handle);
+        }
     }
 
     public void Stop(eSoundType a_type, int a_FileID, int a_CueID)

@@ -41,7 +41,7 @@ public class CStreetLive : CSceneBase
 
 	public void TouchBackButton( CBackButtonView a_Back )
 	{
-		CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_SE, (int)eSE.eSE_HOME_BACK );
+		CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_SE, (int)CSoundManager.eSe.eSE_SE );
 		m_iSceneID = 19;
 	}
 }

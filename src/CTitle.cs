@@ -34,6 +34,17 @@ public class CTitle : CSceneBase {
 		eMAX,
 	}
 
+	// 2D (CDefine.FILE_CATEGORY.k2D) のデータID
+	private enum IN_UI {
+		JASRAC_COD = 1,				//JASRACコードのアトラス
+	}
+
+	// システムSE (CSoundManager.eSe.eSE_SE) のキューID
+	private enum IN_SE {
+		STRT = 1,					//タップしてスタート (決定音)
+		PLAYER_NAME_CRIATE = 12,	//プレイヤー名入力を開く
+	}
+
 	private enum eSTART_PROG {
 		eSTART = 0,
 		eJASRAC_CODE_LOAD,
@@ -383,8 +394,8 @@ public class CTitle : CSceneBase {
 			m_iSubProgress = (int)eSTART_PROG.eJASRAC_CODE_LOAD;
 			break;
 			case (int)eSTART_PROG.eJASRAC_CODE_LOAD:
-			if( ( CMonoSingleton<CResourceManager>.Instance.isFileExists( (int)RESOURCE_DIR.TEX_UI, (int)IN_UI.JASRAC_COD ) ) && ( m_iLoadIdx[(int)eLOAD_TYPE.eJASRAC_CODE] == -1 ) ){
-				m_iLoadIdx[(int)eLOAD_TYPE.eJASRAC_CODE] = CMonoSingleton<CResourceManager>.Instance.Load( (int)RESOURCE_DIR.TEX_UI, (int)IN_UI.JASRAC_COD );
+			if( ( CMonoSingleton<CResourceManager>.Instance.isFileExists( (int)CDefine.FILE_CATEGORY.k2D, (int)IN_UI.JASRAC_COD ) ) && ( m_iLoadIdx[(int)eLOAD_TYPE.eJASRAC_CODE] == -1 ) ){
+				m_iLoadIdx[(int)eLOAD_TYPE.eJASRAC_CODE] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D, (int)IN_UI.JASRAC_COD );
 				m_iSubProgress = (int)eSTART_PROG.eJASRAC_CODE_WAIT;
 			}
 			else {
@@ -407,8 +418,8 @@ public class CTitle : CSceneBase {
 			break;
 			case (int)eSTART_PROG.eCHARA_RES_JSON_LOAD:
 			// A missing file or an existing handle skips to the end, leaving m_CharaRes as it was.
-			if( ( CMonoSingleton<CResourceManager>.Instance.isFileExists( (int)RESOURCE_DIR.BINARY, (int)IN_BINARY.CHARA_RES_JSON ) ) && ( m_iLoadIdx[(int)eLOAD_TYPE.eCHARA_RES_JSON] == -1 ) ) {
-				m_iLoadIdx[(int)eLOAD_TYPE.eCHARA_RES_JSON] = CMonoSingleton<CResourceManager>.Instance.Load( (int)RESOURCE_DIR.BINARY, (int)IN_BINARY.CHARA_RES_JSON );
+			if( ( CMonoSingleton<CResourceManager>.Instance.isFileExists( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.sys_voice ) ) && ( m_iLoadIdx[(int)eLOAD_TYPE.eCHARA_RES_JSON] == -1 ) ) {
+				m_iLoadIdx[(int)eLOAD_TYPE.eCHARA_RES_JSON] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.sys_voice );
 				m_iSubProgress = (int)eSTART_PROG.eCHARA_RES_JSON_WAIT;
 			}
 			else {
@@ -443,7 +454,7 @@ public class CTitle : CSceneBase {
 		switch( m_eTap ) {
 			case eTAP_TYPE.eNORMAL:
 			m_bTakeOverFlag = false;
-			CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_SE, (int)RESOURCE_DIR.CUE_SE, (int)IN_SE.STRT );
+			CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_SE, (int)CSoundManager.eSe.eSE_SE, (int)IN_SE.STRT );
 			a_iMainProgress = (int)eMAIN_PROGRESS.eSERVER_STATUS_CHECK;
 			break;
 			case eTAP_TYPE.eTAKE_OVER:
@@ -491,7 +502,7 @@ public class CTitle : CSceneBase {
 					a_iMainProgress = (int)eMAIN_PROGRESS.eTAKE_OVER;
 				}
 				else if( m_bFirst && string.IsNullOrEmpty( CMonoSingleton<CParamManager>.Instance.m_LoginParam.PlayerID ) ) {
-					CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_SE, (int)RESOURCE_DIR.CUE_SE, (int)IN_SE.PLAYER_NAME_CRIATE );
+					CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_SE, (int)CSoundManager.eSe.eSE_SE, (int)IN_SE.PLAYER_NAME_CRIATE );
 					a_iMainProgress = (int)eMAIN_PROGRESS.ePLAYER_NAME_INPUT;
 				}
 				else {
