@@ -1150,6 +1150,16 @@ public class CMusicMain : CSceneBase {
 		eMST_MAX,
 	};
 
+	// ノーツのプレハブ (CDefine.FILE_CATEGORY.kNOTE のデータID)
+	enum eRHYTHM_EFFECT
+	{
+		eNOTE_TAP=1,
+		eNOTE_FLICK,
+		eNOTE_HOLD,
+		eNOTE_SLIDE,
+		eNOTE_SLIDEMIDDLE,
+	}
+
 	enum eNOTE_HANDLE
 	{
 		eOBJ_TAP=0,
