@@ -178,6 +178,15 @@ static internal class CDefine {
 	}
 
     /// <summary>
+    /// はい・いいえの選択（保存データの初回フラグ、キャラクター所持フラグ）
+    /// </summary>
+    public enum CHOICE_TYPE
+    {
+        eDef_Choice_No  = 0,
+        eDef_Choice_Yes = 1,
+    }
+
+    /// <summary>
     /// キーボードで入力出来る文字数の上限
     /// </summary>
     public enum eKEYBOARD_LIMIT_LENGTH

@@ -67,6 +67,19 @@ public class CFadeBase<T> : CMonoSingleton<T> where T : CFadeBase< T >
         Debug.Log("Fade Out");
     }
     //=====================================================================================
+    // Name : FadeIn(float a_time) / FadeOut(float a_time)
+    // Desc : 種類を省略したら通常のフェード(0)
+	//=====================================================================================
+    public void FadeIn(float a_time)
+    {
+        FadeIn(a_time, 0);
+    }
+
+    public void FadeOut(float a_time)
+    {
+        FadeOut(a_time, 0);
+    }
+    //=====================================================================================
     // Name : bool IsFade() 
     // When : 2013-09-23
 	//===================================================================================== 

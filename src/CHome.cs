@@ -389,7 +389,7 @@ public class CHome : CSceneBase
 				if( ((CHomeCreateParam)CSceneBase.m_CreateParam).m_bFade )
 				{
 					// フェードを開始する。
-					CMonoSingleton<CFadeManager>.Instance.FadeOut( 0.2f, (int)CFadeManager.eFadeTrigger.eFADE );
+					CMonoSingleton<CFadeManager>.Instance.FadeOut( 0.2f, (int)CFadeManager.eTYPE.eNORMAL );
 Debug.Log("fadeout");
 					
 					m_iMainProgress = (int)ePROG_UPDATE.ePROG_FADE_WAIT;
