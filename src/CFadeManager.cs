@@ -128,18 +128,6 @@ public class CFadeManager : CFadeBase<CFadeManager>
 		Debug.Log("Fade Out");
     }
 	//=====================================================================================
-    // Name : FadeIn(float a_time) / FadeOut(float a_time)
-    // Desc : 種類を省略したフェード (eNORMAL)
-	//=====================================================================================
-    public void FadeIn(float a_time)
-    {
-        FadeIn(a_time, (int)eTYPE.eNORMAL);
-    }
-    public void FadeOut(float a_time)
-    {
-        FadeOut(a_time, (int)eTYPE.eNORMAL);
-    }
-	//=====================================================================================
     // Name : FadeIn(float a_time, int a_Type, bool a_bIconDraw)
     // Desc : a_bIconDraw が false ならこのフェード中はロードアイコンのタイマーを動かさない
 	//=====================================================================================

@@ -20,7 +20,11 @@ namespace UnityEngine
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0;
+		public RequireComponent(Type type) { m_Type0 = type; }
+	}
 
 	public sealed class ExecuteInEditMode : Attribute { }
 }
