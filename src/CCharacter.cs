@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UI;
 
 // 汎用キャラクター
 public class CCharacter : CCharacterBase

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LANROVAN;
 
 /// <summary>
 /// Scene driven by m_iMainProg, one step per frame. Flow: fetch characters, build list items, play

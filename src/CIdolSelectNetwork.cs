@@ -1,5 +1,4 @@
 using UnityEngine;
-using LANROVAN;
 
 /// <summary>
 /// Issues one request at a time for the selection screen; callers poll isRequest for completion.

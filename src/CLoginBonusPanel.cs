@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using p31.Common;
 
 //_____ CLoginBonusPanel Class ________________________________________________________
 /**

@@ -1,5 +1,4 @@
 using UnityEngine;
-using p31.Common;
 
 //_____ CLoginBonusStamp Class ________________________________________________________
 /**

@@ -1,6 +1,4 @@
 using UnityEngine;
-using DeviceKit;
-using p31.Loader;
 
 
 // アイテム画面

@@ -1,5 +1,4 @@
 using UnityEngine;
-using p31.Loader;
 
 // アイテム メイン画面
 

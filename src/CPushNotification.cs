@@ -1,7 +1,6 @@
 using UnityEngine;
 using Prime31;
 using System.Collections.Generic;
-using Prime31;
 using System;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using BririLia;
 
 /// <summary>
 /// Lays out one icon per reward from the end-of-live item list in a single horizontal row under

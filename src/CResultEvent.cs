@@ -2,7 +2,6 @@
 using UnityEngine;
 
 //自作ライブラリ
-using BririLia;
 
 /// <summary>
 /// Event-point result panel. It first moves costume bonus points into the gained total, then counts

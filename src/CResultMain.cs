@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using JsonFx.Json;
-using BririLia;
 
 /// <summary>
 /// Result scene step machine. It loads tables, result JSON and network data, builds the idol,

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using JsonFx.Json;
-using ProjectCommon;
 
 /// <summary>
 /// ショップ画面クラス
