@@ -1,11 +1,8 @@
 //ユニティーライブラリ
 using UnityEngine;
 
-<<<<<<< HEAD
-=======
 //自作ライブラリ
 
->>>>>>> stubsmisc
 /// <summary>
 /// Event-point result panel. It first moves costume bonus points into the gained total, then counts
 /// gained points down against the distance to the next event reward, pausing on a popup each time a
