@@ -44,7 +44,7 @@ public class CActivityNetwork : CSceneNetworkBase
         switch( _Type )
         {
             case eREQUEST_TYPE.eREQUEST_EVENT_LIST:
-                CMonoSingleton<CNetworkManager>.Instance.Request( m_GetEventListRequest, CNetworkManager.eAUTH_TYPE.eHOME );
+                CMonoSingleton<CNetworkManager>.Instance.Request( m_GetEventListRequest, CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH );
                 // Added to the base class list, which Update watches to find out when the request
                 // has finished.
                 m_Request.Add( m_GetEventListRequest );

@@ -4,6 +4,18 @@ using JsonFx.Json;
 /// [クライアント向けapi]チャレンジミッションの取得 子クラス.
 /// </summary>
 public class CAsGetChallengeList{
+	/// <summary> status の値 </summary>
+	public enum eCHALLENGE_STATUS {
+		PROGRESS = 1,	// ミッション開始
+		COMPLETE = 2,	// ミッション達成済み
+	}
+
+	/// <summary> reward_flag の値 </summary>
+	public enum eCHALLENGE_REWARD_FLAG {
+		NO_RECEIVE = 0,	// 未受取
+		RECEIVE = 1,	// 受取済み
+	}
+
 	/// <summary> チャレンジミッションのユーザID </summary>
 	public string usr_challenge_id;
 	/// <summary> 名前 </summary>

@@ -321,14 +321,14 @@ public class CChallenge : CSceneBase {
 		// type has challenges. A type with no challenges then stays out of the grid's layout.
 		// Normal and Weekly are always shown.
 		m_MainItemDaily.gameObject.transform.parent = m_Main.gameObject.FindDeep( "ItemRoot" ).transform;
-		if( CMonoSingleton<CParamManager>.Instance.m_ChallengeParam.GetChallengeParamMaxByType( (int)CDefine.eCHALLENGE_TYPE.eDAILY ) > 0 ) {
+		if( CMonoSingleton<CParamManager>.Instance.m_ChallengeParam.GetChallengeParamMaxByType( (int)eMENU_KIND.eDAILY ) > 0 ) {
 			m_MainItemDaily.gameObject.SetActive( true );
 			m_MainItemDaily.gameObject.transform.parent = m_MainGrid.gameObject.transform;
 		}
 		m_MainItemWeekly.SetActive( true );
 		m_MainItemWeekly.transform.parent = m_MainGrid.gameObject.transform;
 		m_MainItemSpecial.gameObject.transform.parent = m_Main.gameObject.FindDeep( "ItemRoot" ).transform;
-		if( CMonoSingleton<CParamManager>.Instance.m_ChallengeParam.GetChallengeParamMaxByType( (int)CDefine.eCHALLENGE_TYPE.eSPECIAL ) > 0 ) {
+		if( CMonoSingleton<CParamManager>.Instance.m_ChallengeParam.GetChallengeParamMaxByType( (int)eMENU_KIND.eSPECIAL ) > 0 ) {
 			m_MainItemSpecial.SetActive( true );
 			m_MainItemSpecial.gameObject.transform.parent = m_MainGrid.gameObject.transform;
 		}

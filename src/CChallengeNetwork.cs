@@ -35,19 +35,19 @@ public class CChallengeNetwork : CSceneNetworkBase {
 		switch( a_Type ) {
 		case (int)eREQUEST_TYPE.eREQUEST_START:
 			// 開始処理.
-			CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqChallengeList , (int)CNetworkManager.ePriority.LIGHT );
+			CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqChallengeList , (int)CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH );
 			m_Request.Add( m_ReqChallengeList );
 			break;
 		case (int)eREQUEST_TYPE.eREQUEST_RECEIVE:
 			// 報酬受取開始処理.
-			CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqChallengeReward, (int)CNetworkManager.ePriority.LIGHT );
+			CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqChallengeReward, (int)CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH );
 			m_Request.Add( m_ReqChallengeReward );
 			break;
 		case (int)eREQUEST_TYPE.eREQUEST_RECEIVE_AFTER:
 			// 報酬受取り後処理.
 			m_ReqGetPresentBox.SetArg(0);
-			CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqChallengeList, (int)CNetworkManager.ePriority.LIGHT );
-			CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqGetPresentBox, (int)CNetworkManager.ePriority.LIGHT );
+			CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqChallengeList, (int)CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH );
+			CMonoSingleton<CNetworkManager>.Instance.Request( m_ReqGetPresentBox, (int)CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH );
 			m_Request.Add( m_ReqChallengeList );
 			m_Request.Add( m_ReqGetPresentBox );
 			break;

@@ -45,7 +45,7 @@ public class CEventNetwork : CSceneNetworkBase
                 // The ID is read when the request is sent, so it must be set before the event
                 // scene starts.
                 m_GetTopDataRequest.mst_event_id = CMonoSingleton<CParamManager>.Instance.m_EventParam.m_SelectMstEventID;
-                CMonoSingleton<CNetworkManager>.Instance.Request( m_GetTopDataRequest, CNetworkManager.eAUTH_TYPE.eHOME );
+                CMonoSingleton<CNetworkManager>.Instance.Request( m_GetTopDataRequest, CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH );
                 m_Request.Add( m_GetTopDataRequest );
 
                 break;
