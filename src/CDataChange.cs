@@ -165,14 +165,14 @@ public class CDataChange : CSceneBase
 				// scene; other targets receive null.
 				switch(m_iNextSceneID)
 				{
-				case (int)e_SceneID.PROFILE:
+				case (int)CSceneList.eSCENE.ePROFILE:
 					pParam = new CProfile.CProfileCreateParam();
-					((CProfile.CProfileCreateParam)pParam).m_iBackSceneID = (int)e_SceneID.DATA_CHANGE;
+					((CProfile.CProfileCreateParam)pParam).m_iBackSceneID = (int)CSceneList.eSCENE.eDATA_CHANGE;
 					break;
 
-				case (int)e_SceneID.CIDOL_SELECT:
+				case (int)CSceneList.eSCENE.eIDOL_SELECT:
 					pParam = new CIdolSelect.CIdolSelectCreateParam();
-					((CIdolSelect.CIdolSelectCreateParam)pParam).m_iBackSceneID = (int)e_SceneID.DATA_CHANGE;
+					((CIdolSelect.CIdolSelectCreateParam)pParam).m_iBackSceneID = (int)CSceneList.eSCENE.eDATA_CHANGE;
 					break;
 				}
 			
@@ -543,7 +543,7 @@ public class CDataChange : CSceneBase
 		if(m_bMain)
 		{
 			SetCtrlStop(true);
-			m_iNextSceneID = (int)e_SceneID.HOME;
+			m_iNextSceneID = (int)CSceneList.eSCENE.eHOME;
 		}
 		else
 		{
@@ -587,7 +587,7 @@ public class CDataChange : CSceneBase
 			return;
 		}
 		SetCtrlStop(true);
-		m_iNextSceneID = (int)e_SceneID.PROFILE;
+		m_iNextSceneID = (int)CSceneList.eSCENE.ePROFILE;
 		Debug.Log("Change ProfileScene");
 	}
 
@@ -602,7 +602,7 @@ public class CDataChange : CSceneBase
 			return;
 		}
 		SetCtrlStop(true);
-		m_iNextSceneID = (int)e_SceneID.CIDOL_SELECT;
+		m_iNextSceneID = (int)CSceneList.eSCENE.eIDOL_SELECT;
 		Debug.Log("Change IdolSelectScene");
 	}
 

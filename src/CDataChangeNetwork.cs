@@ -39,7 +39,7 @@ public class CDataChangeNetwork : CSceneNetworkBase
 		{
 		case eREQUEST_TYPE.eREQUEST_CREATE_PASS:
 			// HIGH priority lets the password request bypass the usual request limits.
-			CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqCreatePassword, (int)CNetworkManager.ePriority.HIGH);	// 通信制限を無視する
+			CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqCreatePassword, (int)CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH);	// 通信制限を無視する
 			m_Request.Add(m_ReqCreatePassword);
 			break;
 		}

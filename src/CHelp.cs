@@ -142,14 +142,14 @@ public class CHelp : CSceneBase
 
 				switch(m_iSceneID)
 				{
-				case (int)e_SceneID.PROFILE:
+				case (int)CSceneList.eSCENE.ePROFILE:
 					pParam = new CProfile.CProfileCreateParam();
-					((CProfile.CProfileCreateParam)pParam).m_iBackSceneID = (int)e_SceneID.HELP;
+					((CProfile.CProfileCreateParam)pParam).m_iBackSceneID = (int)CSceneList.eSCENE.eHELP;
 					break;
 			
-				case (int)e_SceneID.CIDOL_SELECT:
+				case (int)CSceneList.eSCENE.eIDOL_SELECT:
 					pParam = new CIdolSelect.CIdolSelectCreateParam();
-					((CIdolSelect.CIdolSelectCreateParam)pParam).m_iBackSceneID = (int)e_SceneID.HELP;
+					((CIdolSelect.CIdolSelectCreateParam)pParam).m_iBackSceneID = (int)CSceneList.eSCENE.eHELP;
 					break;
 				}
 
@@ -329,7 +329,7 @@ public class CHelp : CSceneBase
 		// view at once.
 		if(m_bMain == true)
 		{
-			m_iSceneID = (int)e_SceneID.HOME;
+			m_iSceneID = (int)CSceneList.eSCENE.eHOME;
 		}
 		else
 		{
@@ -370,7 +370,7 @@ public class CHelp : CSceneBase
 		{
 			return;
 		}
-		m_iSceneID = (int)e_SceneID.PROFILE;																// 次のシーンを予約する
+		m_iSceneID = (int)CSceneList.eSCENE.ePROFILE;																// 次のシーンを予約する
 		Debug.Log("Change ProfileScene");
 	}
 
@@ -385,7 +385,7 @@ public class CHelp : CSceneBase
 		{
 			return;
 		}
-		m_iSceneID = (int)e_SceneID.CIDOL_SELECT;																// 次のシーンを予約する
+		m_iSceneID = (int)CSceneList.eSCENE.eIDOL_SELECT;																// 次のシーンを予約する
 		Debug.Log("Change IdolSelectScene");
 	}
 

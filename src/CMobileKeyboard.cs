@@ -2,6 +2,15 @@ using UnityEngine;
 
 public class CMobileKeyboard : MonoBehaviour
 {
+	/// <summary>
+	/// Input fields named by their use; the value is the field's length limit, given to Create.
+	/// </summary>
+	public enum KEYBOARD_ID
+	{
+		ID_SCENE_ID		= 9,	// データ引継ぎ：ID（プレイヤーIDは9桁）
+		ID_SCENE_PASS	= 8,	// データ引継ぎ：パスワード（移行用パスワードは8文字）
+	}
+
 	[HideInInspector]
 	public string m_InputStr = string.Empty;
 	private string m_InitStr = string.Empty;
