@@ -286,12 +286,12 @@ public class CAddIdolSelect : CSceneBase {
 				m_AddIdolSelectNetwork.Request(0);
 				CTableManager.Instance.LoadRequest( CTableManager.eTABLE_TYPE.eMST_CHARACTER );
 				CTableManager.Instance.LoadRequest( CTableManager.eTABLE_TYPE.eMST_CONSTELLATION );
-				m_iLoadIdx = CResourceManager.Instance.Load( (int)CResourceManager.eTABLE.eAddIdol, (int)CResourceManager.eAddIdol.eSETTING_LIST );
+				m_iLoadIdx = CResourceManager.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.add_idol_setting_list );
 
 				CBackGroundObject.Instance.SetCommonMode(true);
 				CBackGroundObject.Instance.Attach(true);
 
-				m_iSampleVoiceLoadTarget = CResourceManager.Instance.Load( (int)CResourceManager.eTABLE.eAddIdol, (int)CResourceManager.eAddIdol.eSAMPLE_VOICE_LIST );
+				m_iSampleVoiceLoadTarget = CResourceManager.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.add_idol_sample_voice_list );
 
 				Debug.Log ( "[StartExec] case:0 end" );
 				m_iSubProgress++;
@@ -325,7 +325,7 @@ public class CAddIdolSelect : CSceneBase {
 					// every entry below GetNewIdolMax is taken to be present.
 					m_MstCharaID.Add(new_character.new_character.mst_character_id);
 					int iidx = new_character.new_character.mst_2d_assetbundle_id;
-					int iThumbId = CResourceManager.Instance.Load( (int)CResourceManager.eTABLE.eTHUMB, iidx );
+					int iThumbId = CResourceManager.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D, iidx );
 					// m_iThumbLoadTarget is appended to without being cleared, so on a retry of
 					// this step its indices no longer line up with new-idol indices. Lookups by
 					// index rely on entry i matching GetNewIdolParam(i).
@@ -434,7 +434,7 @@ public class CAddIdolSelect : CSceneBase {
 				Debug.Log ( "[TutorialExec] case:0 start" );
 
 				// チュートリアル開始( 初期アイドル選択 )
-				CTutorialMain.Instance.TutorialStart( (int)CTutorialCommon.eSEQ.eIDOL_SELECT );
+				CTutorialMain.Instance.TutorialStart( (int)CSceneList.eSCENE.eIDOL_SELECT );
 
 				Debug.Log ( "[TutorialExec] case:0 end" );
 				m_iSubProgress++;
@@ -556,12 +556,12 @@ public class CAddIdolSelect : CSceneBase {
 					// シーン移行
 					CHome.CHomeCreateParam param = new CHome.CHomeCreateParam();
 					param.m_bFade = true;
-					CSceneManager.Instance.ChangeScene( (int)CSceneManager.eSCENE_INDEX.eHome, param );
+					CSceneManager.Instance.ChangeScene( (int)CSceneList.eSCENE.eHOME, param );
 				}else{
 
 					CItemList.CItemListCreateParam param1		= new CItemList.CItemListCreateParam();
 					param1.m_bIsFade							= true;
-					CSceneManager.Instance.ChangeScene( (int)CSceneManager.eSCENE_INDEX.eItemList, param1);
+					CSceneManager.Instance.ChangeScene( (int)CSceneList.eSCENE.eITEM_LIST, param1);
 				}
 				
 

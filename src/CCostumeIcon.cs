@@ -357,7 +357,7 @@ public class CCostumeIcon : MonoBehaviour
 		if(m_bLoadRequest)
 		{
 			// The flag is cleared at once so one request starts only one coroutine.
-			StartCoroutine( EnumLoad( (int)CResourceManager.eCATEGORY.eCATEGORY_ATLAS , m_iIconResourceID ) );
+			StartCoroutine( EnumLoad( (int)CDefine.FILE_CATEGORY.k2D , m_iIconResourceID ) );
 			m_bLoadRequest = false;
 		}
 		DialogModeJudge();
@@ -394,7 +394,7 @@ public class CCostumeIcon : MonoBehaviour
 			return;
 		}
 		// ウィンドウ表示リクエスト
-		CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_SE, (int)CSoundManager.eSE.eST_SE_OK, 12, false, 0.0f, false );
+		CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_SE, (int)CSoundManager.eSe.eSE_SE, 12, false, 0, false );
 		m_Dialog.m_BaseIcon = this;
 		m_Dialog.SetNow();
 		m_Dialog.m_bVisible = true;

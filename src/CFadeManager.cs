@@ -127,6 +127,15 @@ public class CFadeManager : CFadeBase<CFadeManager>
 
 		Debug.Log("Fade Out");
     }
+	//=====================================================================================
+    // Name : FadeIn(float a_time, int a_Type, bool a_bIconDraw)
+    // Desc : a_bIconDraw が false ならこのフェード中はロードアイコンのタイマーを動かさない
+	//=====================================================================================
+    public void FadeIn(float a_time, int a_Type, bool a_bIconDraw)
+    {
+        FadeIn(a_time, a_Type);
+        Set2DObjectDraw(a_bIconDraw);
+    }
 
     //=====================================================================================
     // Name : void SetReadIconDraw(bool a_bUse)

@@ -201,7 +201,7 @@ public class CGachaWait : CAdventureBase
 		//シーン終了共通処理(残ったオブジェクト破棄とか)
 		EndRelease();
 
-		for( int i=0; i<(int)CSoundManager.eSoundType.MAX; ++i )
+		for( int i=0; i<(int)CSoundManager.eSoundType.eST_MAX; ++i )
 		{
 			//ガチャの曲が終わってしまうので、SEは消さないように
 			if ( i == (int)CSoundManager.eSoundType.eST_SE)
@@ -435,21 +435,21 @@ public class CGachaWait : CAdventureBase
 				((CGachaWait.CGachaWaitCreateParam)createParam).m_iGachaType = m_GachaType;
 				((CGachaWait.CGachaWaitCreateParam)createParam).m_iGachaEventFlag = m_GachaEventFlag;
 			}
-			else if(m_iSceneID == (int)CSceneManager.eSceneID.GACHA_MAIN)
+			else if(m_iSceneID == (int)CSceneList.eSCENE.eGACHA)
 			{
 				createParam                             = new CGachaMain.CGachaMainCreateParam();
 				((CGachaMain.CGachaMainCreateParam)createParam).m_bFadeOut = true;
 			}
 			//生産演出
-			else if(m_iSceneID == (int)CSceneManager.eSceneID.GACHA_PRODUCTION)
+			else if(m_iSceneID == (int)CSceneList.eSCENE.eGACHA_PRODUCTION)
 			{
 				createParam = GetProductionCreateParam();
 			}
 			//課金
-			else if(m_iSceneID == (int)CSceneManager.eSceneID.SHOP)
+			else if(m_iSceneID == (int)CSceneList.eSCENE.eSHOP)
 			{
 				createParam = new CShop.CShopCreateParam();
-				((CShop.CShopCreateParam)createParam).m_iBackSceneID= (int)CSceneManager.eSceneID.GACHA_MAIN;
+				((CShop.CShopCreateParam)createParam).m_iBackSceneID= (int)CSceneList.eSCENE.eGACHA;
 
 			}
 
@@ -492,9 +492,9 @@ public class CGachaWait : CAdventureBase
 
 
 		//情報管理テーブル
-		m_LoadHandle[(int)eResourceType.eJSON_MSG]  = CMonoSingleton<CResourceManager>.Instance.Load( (int)CResourceManager.eLABEL_TYPE.eLT_MASTER, (int)CResourceManager.eMASTER_DATA.GACHA_MSG );
-		m_LoadHandle[(int)eResourceType.eJSON_WAITRESOURCE]	= CMonoSingleton<CResourceManager>.Instance.Load( (int)CResourceManager.eLABEL_TYPE.eLT_MASTER, (int)CResourceManager.eMASTER_DATA.GACHA_RES );
-		m_LoadHandle[(int)eResourceType.eJSON_PRODUCTIONRESOURCE]	= CMonoSingleton<CResourceManager>.Instance.Load( (int)CResourceManager.eLABEL_TYPE.eLT_MASTER, (int)CResourceManager.eMASTER_DATA.GACHA_PRODUCTION_RES );
+		m_LoadHandle[(int)eResourceType.eJSON_MSG]  = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.gacha_wait_msg );
+		m_LoadHandle[(int)eResourceType.eJSON_WAITRESOURCE]	= CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.gacha_wait_resource );
+		m_LoadHandle[(int)eResourceType.eJSON_PRODUCTIONRESOURCE]	= CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.gacha_production );
 	}
 
 	//Jsonの読み込み待ち
@@ -530,7 +530,7 @@ public class CGachaWait : CAdventureBase
 		if(resource != null)
 		{
 			int atalsID = resource.AtlasID;
-			m_LoadHandle[(int)eResourceType.eTITLE_TEXTURE] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CResourceManager.eLABEL_TYPE.eLT_ADV_COMMON,  atalsID);
+			m_LoadHandle[(int)eResourceType.eTITLE_TEXTURE] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D,  atalsID);
 		}
 	}
 
@@ -957,7 +957,7 @@ public class CGachaWait : CAdventureBase
 			return;
 		}
 
-		m_iSceneID = (int)CSceneManager.eSceneID.GACHA_MAIN;
+		m_iSceneID = (int)CSceneList.eSCENE.eGACHA;
 	}
 
 	//-------------------------------------------------------------------

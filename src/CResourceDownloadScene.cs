@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using UCSS;
-
 using System.IO;
 using JsonFx.Json;
 
@@ -238,12 +236,12 @@ void Update()
 		{
 			CSceneBase.CCreateSceneParameter cLoadParam = new CTitle.CTitleCreateParam();
 			((CTitle.CTitleCreateParam)cLoadParam).m_bIsFade = true;
-			CMonoSingleton<CSceneManager>.Instance.ChangeScene(CScene.eSCENE_ID.TITLE, cLoadParam, m_bFade);
+			CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eTITLE, cLoadParam, m_bFade);
 		}
 		else
 		{
 			// ローディングへ.
-			CMonoSingleton<CSceneManager>.Instance.ChangeScene(CScene.eSCENE_ID.LOADING, null, m_bFade);
+			CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eAFTER_TITLE, null, m_bFade);
 		}
 
 		m_State = eSTATE.eEND;
@@ -509,7 +507,7 @@ bool ResourceDownload()
 		CAppEndParameter parameter = CMonoSingleton<CSaveDataManager>.Instance.GetData<CAppEndParameter>(CSaveDataManager.eDATA_TYPE.eAPPEND_DATA);
 
 		// キャラクタテーブル取得.
-		if(parameter != null && parameter.selectCharaID != 0 && CMonoSingleton<CResourceManager>.Instance.isFileExists(CResourcePathManager.FILE_APACK.JSON, CResourcePathManager.FILE_APACK_JSON.sys_voice))
+		if(parameter != null && parameter.selectCharaID != 0 && CMonoSingleton<CResourceManager>.Instance.isFileExists((int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.sys_voice))
 		{
 			m_SubState = (int)eDOWNLOAD_STATE.eLOAD_JSON;
 		}
@@ -521,7 +519,7 @@ bool ResourceDownload()
 
 	// ロード.
 	case (int)eDOWNLOAD_STATE.eLOAD_JSON:
-		m_iJsonHandle = CMonoSingleton<CResourceManager>.Instance.Load(CResourcePathManager.FILE_APACK.JSON, CResourcePathManager.FILE_APACK_JSON.sys_voice);
+		m_iJsonHandle = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kJSON, (int)CResourcePathManager.FILE_APACK_JSON.sys_voice);
 		m_SubState = (int)eDOWNLOAD_STATE.eLOAD_JSON_WAIT;
 		break;
 
