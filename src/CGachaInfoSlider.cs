@@ -3,6 +3,14 @@ using System.Collections.Generic;
 
 public class CGachaInfoSlider : MonoBehaviour
 {
+	// ガチャ種別 (CAsGacha.gacha_type)
+	public enum eGACHA_TYPE
+	{
+		GACHA_NORMAL = 1,	// 通常
+		GACHA_PREMIUM,		// プレミアム
+		GACHA_ACCE,			// アクセサリ
+	};
+
 	public struct stBannerParam
 	{
 		public int m_mstGachaID;

@@ -143,6 +143,23 @@ public class CGachaProduction : CSceneBase
 		eMAX = 4,
 	}
 
+	//!< プレゼントBOXの種類 (レアリティと同じ値).
+	public enum eBoxType
+	{
+		eBOX_IRON = (int)eRARITY.eNORMAL,	// 鉄
+		eBOX_SILVER,						// 銀
+		eBOX_GOLD,							// 金
+		eBOX_RAINBOW,						// 虹
+	}
+	//!< カーテンの位置 (m_CurtainRarity の添字).
+	public enum eCurtainType
+	{
+		eLEFT = 0,		// 左
+		eCENTER,		// 中央
+		eRIGHT,			// 右
+		eCURTAIN_MAX,
+	}
+
 	//!< アクターハンドル.
 	private enum eACTOR_HANDLE
 	{
@@ -564,6 +581,10 @@ public class CGachaProduction : CSceneBase
 		// カメラモーション.
 		m_cameraCtr.LoadMotion( gachatypeData.CameraMotion );
 
+		// カーテンのSE (下のサウンド設定でも使う).
+		// Any rarity outside 1 to 4 leaves the sound cue at 0.
+		int[] aiCurtainSE							= { 0, 0, 0 };
+
 		// カーテン、プレゼントBOX.
 		{
 			// Four textures are listed, one per rarity from 1 to 4. Each of the three curtain
@@ -573,9 +594,6 @@ public class CGachaProduction : CSceneBase
 														gachatypeData.CurtainTexture3,
 														gachatypeData.CurtainTexture4,
 													};
-
-			// Any rarity outside 1 to 4 leaves the sound cue at 0.
-			int[] aiCurtainSE						= { 0, 0, 0 };
 
 			// Three curtain slots fill three consecutive resource handles, from eCURTAIN_TEX1 to
 			// eCURTAIN_TEX3.

@@ -245,7 +245,7 @@ public class CGachaWait : CAdventureBase
 
 				//stateの方式とは少し違うけど、ステートを進めている段階なので
 				//ここでリクエストを投げてしまう
-				GetComponent<CGachaNetwork>().Request( CGachaNetwork.eSTATE.REGET_1 );
+				GetComponent<CGachaNetwork>().Request( (int)CGachaNetwork.eREQUEST_TYPE.eREQUEST_SCENE_START );
 				m_iState++;
 			}
 
@@ -352,7 +352,7 @@ public class CGachaWait : CAdventureBase
 			break;
 
 		case eSTATE.eNETWORK_START_1:
-			GetComponent<CGachaNetwork>().Request( CGachaNetwork.eSTATE.REGET_2 );
+			GetComponent<CGachaNetwork>().Request( (int)CGachaNetwork.eREQUEST_TYPE.eREQUEST_GACHARU_FIRST );
 			m_iState++;
 
 			break;
@@ -365,7 +365,7 @@ public class CGachaWait : CAdventureBase
 			break;
 		
 		case eSTATE.eNETWORK_START_2:
-			GetComponent<CGachaNetwork>().Request(CGachaNetwork.eSTATE.REGET_3);
+			GetComponent<CGachaNetwork>().Request((int)CGachaNetwork.eREQUEST_TYPE.eREQUEST_GACHARU_SECOND);
 			m_iState++;
 
 			break;

@@ -17,7 +17,11 @@ public class CShopBilling : MonoBehaviour
 		eFAILURE,
 		eCANCEL,
 		eCONSUME,
-		eMAX
+		eMAX,
+		/// <summary>
+		/// Billing is not supported on this device (billingNotSupportedEvent); the same value as eCANT_BUY.
+		/// </summary>
+		eBILLING_NONE = eCANT_BUY	// 課金非対応
 	}
 
 	private enum ePROG
