@@ -101,28 +101,49 @@ namespace UnityEngine
 			Debug.LogException(ex);
 		}
 
-		/// <summary>Gives each null serialized GameObject or component field a blank child object standing for what the scene held.</summary>
+		/// <summary>Gives each null serialized GameObject or component field a blank child object standing for what the scene held;
+		/// a component of that type above it in the hierarchy is what the scene pointed at. [Serializable] class fields are made, as Unity makes them.</summary>
 		internal static void FillPlaceholders(Component c)
 		{
 			if (!(c is MonoBehaviour) || s_PlaceholderDepth >= kPlaceholderDepth) return;
 			s_PlaceholderDepth++;
-			try
+			try { FillFields(c, c.GetType(), typeof(MonoBehaviour), c.transform); }
+			finally { s_PlaceholderDepth--; }
+		}
+
+		static void FillFields(object target, Type type, Type stop, Transform owner)
+		{
+			for (Type t = type; t != stop && t != null; t = t.BaseType)
 			{
-				for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(kAnyInstance | BindingFlags.DeclaredOnly))
 				{
-					foreach (FieldInfo f in t.GetFields(kAnyInstance | BindingFlags.DeclaredOnly))
+					if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) continue;
+					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (f.GetValue(target) != null) continue;
+					Type ft = f.FieldType;
+					if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneType(ft.GetGenericArguments()[0])) f.SetValue(target, Activator.CreateInstance(ft));
+					else if (IsSceneType(ft) && !ft.IsAbstract)
 					{
-						if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) continue;
-						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-						if (f.GetValue(c) != null) continue;
-						Type ft = f.FieldType;
-						if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-						else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneType(ft.GetGenericArguments()[0])) f.SetValue(c, Activator.CreateInstance(ft));
-						else if (IsSceneType(ft) && !ft.IsAbstract) f.SetValue(c, MakePlaceholder(c.transform, f.Name, ft));
+						Component above = typeof(MonoBehaviour).IsAssignableFrom(ft) ? Above(owner, ft) : null;
+						f.SetValue(target, above ?? MakePlaceholder(owner, f.Name, ft));
+					}
+					else if (ft.IsClass && ft.IsSerializable && ft.Namespace == null && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object value = Activator.CreateInstance(ft);
+						f.SetValue(target, value);
+						FillFields(value, ft, typeof(object), owner);
 					}
 				}
 			}
-			finally { s_PlaceholderDepth--; }
+		}
+
+		static Component Above(Transform owner, Type type)
+		{
+			for (Transform t = owner.parent; t != null; t = t.parent)
+				foreach (Component c in t.gameObject.m_Components)
+					if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
+			return null;
 		}
 
 		static bool IsSceneType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
