@@ -181,6 +181,8 @@ namespace UnityEngine
 	{
 		internal List<string> m_BlendShapes = new List<string>();
 
+		public Vector3[] vertices;
+
 		public int blendShapeCount { get { return m_BlendShapes.Count; } }
 
 		public string GetBlendShapeName(int index) { return m_BlendShapes[index]; }
@@ -216,6 +218,11 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer
 	{
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh mesh;
 	}
 
 	public enum SkinQuality { Auto = 0, Bone1 = 1, Bone2 = 2, Bone4 = 4 }
