@@ -68,14 +68,14 @@ public class CFadeBase<T> : CMonoSingleton<T> where T : CFadeBase< T >
     }
     //=====================================================================================
     // Name : FadeIn(float a_time) / FadeOut(float a_time)
-    // Desc : 種類を省略したら通常のフェード(0)
+    // Desc : 種類を省略したら通常のフェード(0)、時間を省略したら 0.2 秒
 	//=====================================================================================
     public void FadeIn(float a_time)
     {
         FadeIn(a_time, 0);
     }
 
-    public void FadeOut(float a_time)
+    public void FadeOut(float a_time = 0.2f)
     {
         FadeOut(a_time, 0);
     }
