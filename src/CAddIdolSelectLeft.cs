@@ -414,7 +414,7 @@ public class CAddIdolSelectLeft : MonoBehaviour {
 			}
 		}
 		//	ちくしょう、イレギュラー
-		if( pNewCharaData.first_mst_wear.Length != (int)CParamManager.MstWear.eMax ){
+		if( pNewCharaData.first_mst_wear.Length != (int)CCharacter.CSetupParameter.eResourceType.eRT_PARTS_MAX ){
 			// Leaving here keeps the target list empty and m_bLoad false, so Update skips all
 			// actor handling until the next successful setup.
 			Debug.LogError( "[DispDataSetup] First Mst Wear Length Error" + pNewCharaData.first_mst_wear.Length );
@@ -457,7 +457,7 @@ public class CAddIdolSelectLeft : MonoBehaviour {
 			//	アタッチ先のノード名
 			pSetupParam.m_sAttachNodeName		= "CharaRot_Loc_" + i.ToString();
 			//	キャラの衣装情報を入れる
-			for( int j = 0; j < (int)CParamManager.MstWear.eMax; ++j ){
+			for( int j = 0; j < (int)CCharacter.CSetupParameter.eResourceType.eRT_PARTS_MAX; ++j ){
 				CAsMstWearColorResource	pColorData	= null;
 				//	なかったら飛ばす
 				if( pNewCharaData.first_mst_wear[j] == null){
@@ -476,10 +476,10 @@ public class CAddIdolSelectLeft : MonoBehaviour {
 							pSetupParam.m_iModelIDList[j] = pColorData.resource_id[i];
 							
 							//	アクセサリーならアクセサリーの情報も持つ
-							if( j == (int)CParamManager.MstWear.eMstAccessory ){
-								iAccID[ (int)CCharacter.eAccN.eAccPartsMain ]	= pNewCharaData.first_mst_wear[j].mst_wear_part_id;
-							}else if( j == (int)CParamManager.MstWear.eMstAccessoryS ){
-								iAccID[ (int)CCharacter.eAccN.eAccPartsSub ]	= pNewCharaData.first_mst_wear[j].mst_wear_part_id;
+							if( j == (int)CCharacter.CSetupParameter.eResourceType.eRT_ACC_1 ){
+								iAccID[ (int)CCharacter.eACCESSORY_DATA.eDATA_1 ]	= pNewCharaData.first_mst_wear[j].mst_wear_part_id;
+							}else if( j == (int)CCharacter.CSetupParameter.eResourceType.eRT_ACC_2 ){
+								iAccID[ (int)CCharacter.eACCESSORY_DATA.eDATA_2 ]	= pNewCharaData.first_mst_wear[j].mst_wear_part_id;
 							}
 							break;
 						}

@@ -237,7 +237,7 @@ public class CCharacterPreview : MonoBehaviour
 						{
 							if(d_Chara.GetMotion() != null)
 							{
-								if(d_Chara.GetMotion().isMotionEnd(umotion.CMotion.eMOT_LAYER.ACTING) == true)
+								if(d_Chara.GetMotion().isMotionEnd() == true)
 								{
 									m_iMotionID = 0;
 									d_Chara.GetMotion().ChangeMotion(m_iMotionID);
@@ -325,7 +325,7 @@ public class CCharacterPreview : MonoBehaviour
 		// 単体で解除ボタンを押された時だけ
 		if(a_Wear == null)
 		{
-			if(a_AccData == CCharacterBase.eACCESSORY_DATA.eDATA_0)
+			if(a_AccData == CCharacterBase.eACCESSORY_DATA.eDATA_1)
 			{
 				m_MstWearIDList[3] = 0;
 			}else if(a_AccData == CCharacterBase.eACCESSORY_DATA.eDATA_2)
@@ -370,7 +370,7 @@ public class CCharacterPreview : MonoBehaviour
 
 				switch(a_Wear.mst_wear_part_id)
 				{
-				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eSET:
+				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eFULLBODY:
 					m_RequestParam[j].m_iPartID[(int)CCharacterBase.CSetupParameter.eResourceType.eRT_BODY] = wearResource;
 					m_RequestParam[j].m_iPartID[(int)CCharacterBase.CSetupParameter.eResourceType.eRT_HIP] = wearResource;
 
@@ -388,7 +388,7 @@ public class CCharacterPreview : MonoBehaviour
 					// Putting tops over an equipped set leaves the hip empty, so the character's
 					// first bottoms are used to fill it. The same rule applies the other way for
 					// bottoms.
-					if(d_EquipCostume.mst_wear_part_id == (int)CCostumeParam.eCOSTUME_PARTS_ID.eSET)
+					if(d_EquipCostume.mst_wear_part_id == (int)CCostumeParam.eCOSTUME_PARTS_ID.eFULLBODY)
 					{
 						CAsWear d_DefaultCostume = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetFirstPartsWear(d_IdolParam.usr_character_id, CCostumeParam.eCOSTUME_PARTS_ID.eBOTTOMS);
 						m_RequestParam[j].m_iPartID[cos_no] = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetResourceID(d_IdolParam.mst_character_id, d_DefaultCostume.mst_wear_id, j + 1, d_DefaultCostume.mst_wear_color_id);
@@ -402,7 +402,7 @@ public class CCharacterPreview : MonoBehaviour
 
 					CAsWear d_EquipCostume2 = CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetSelectIdolCostume(CCharacterBase.CSetupParameter.eResourceType.eRT_HIP);
 					int cos_no2 = (int)CCharacterBase.CSetupParameter.eResourceType.eRT_BODY;
-					if(d_EquipCostume2.mst_wear_part_id == (int)CCostumeParam.eCOSTUME_PARTS_ID.eSET)
+					if(d_EquipCostume2.mst_wear_part_id == (int)CCostumeParam.eCOSTUME_PARTS_ID.eFULLBODY)
 					{
 						CAsWear d_DefaultCostume = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetFirstPartsWear(d_IdolParam.usr_character_id, CCostumeParam.eCOSTUME_PARTS_ID.eTOPS);
 						m_RequestParam[j].m_iPartID[cos_no2] = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetResourceID(d_IdolParam.mst_character_id, d_DefaultCostume.mst_wear_id, j + 1, d_DefaultCostume.mst_wear_color_id);
@@ -411,34 +411,29 @@ public class CCharacterPreview : MonoBehaviour
 					m_MstWearIDList[(int)CCharacterBase.CSetupParameter.eResourceType.eRT_HIP] = a_Wear.mst_wear_id;
 					break;
 
-				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eHEAD_WEAR: // 帽子
-					m_RequestParam[j].m_iPartID[(int)CCharacterBase.CSetupParameter.eResourceType.eRT_HEAD] = wearResource;
-					m_MstWearIDList[(int)CCharacterBase.CSetupParameter.eResourceType.eRT_HEAD] = a_Wear.mst_wear_id;
-					break;
-
-				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_00:
-				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_03:
-				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_04:
-				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_06:
-				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_07:
-				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_08:
-				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_09:
+				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_FULLFACE:
+				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_HEAD:
+				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_FACE:
+				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_EAR:
+				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_ARM:
+				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_BACK:
+				case (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_HIP:
 					if(a_AccData != CCharacterBase.eACCESSORY_DATA.eMAX)
 					{
-						// The accessory slot is eRT_ACCESSORY_00 plus the eACCESSORY_DATA value.
-						// The paired slot is the other of eRT_ACCESSORY_00 and eRT_ACCESSORY_02.
-						int no = (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACCESSORY_00 + (int)a_AccData;
+						// The accessory slot is eRT_ACC_1 plus the eACCESSORY_DATA value.
+						// The paired slot is the other of eRT_ACC_1 and eRT_ACC_2.
+						int no = (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACC_1 + (int)a_AccData;
 						m_RequestParam[j].m_iPartID[no] = wearResource;
 						m_MstWearIDList[no] = a_Wear.mst_wear_id;
 
 						//同じパーツが当たった場合は、反対のアクセサリを外す
 						int conflict = 0;
-						if(no == (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACCESSORY_00)
+						if(no == (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACC_1)
 						{
-							conflict = (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACCESSORY_02;
+							conflict = (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACC_2;
 						}else
 						{
-							conflict = (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACCESSORY_00;
+							conflict = (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACC_1;
 						}
 
 						CMstWear.CMstWearData set_wear = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetMstWear(m_MstWearIDList[no]);
@@ -469,7 +464,7 @@ public class CCharacterPreview : MonoBehaviour
 					m_RequestParam[j].m_iAccPartsID[(int)a_AccData] = 0;
 
 					// 未装着にされたら、アクセリを外す
-					int ap_parts_no = (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACCESSORY_00 + (int)a_AccData;
+					int ap_parts_no = (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACC_1 + (int)a_AccData;
 					m_RequestParam[j].m_iPartID[ap_parts_no] = 0;
 				}
 			}
@@ -756,10 +751,10 @@ public class CCharacterPreview : MonoBehaviour
 			CAsWear a_Wear = costume.m_Wear;
 			CCharacterBase.eACCESSORY_DATA d_AccData = CCharacterBase.eACCESSORY_DATA.eMAX;
 
-			if(m_ChangeCosType == (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACCESSORY_00)
+			if(m_ChangeCosType == (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACC_1)
 			{
 				d_AccData = CCharacterBase.eACCESSORY_DATA.eDATA_1;
-			}else if(m_ChangeCosType == (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACCESSORY_02)
+			}else if(m_ChangeCosType == (int)CCharacterBase.CSetupParameter.eResourceType.eRT_ACC_2)
 			{
 				d_AccData = CCharacterBase.eACCESSORY_DATA.eDATA_2;
 			}

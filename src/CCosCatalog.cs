@@ -67,7 +67,7 @@ public class CCosCatalog : CSceneBase
     public void Save()
     {
         CUserParameter pData = CMonoSingleton<CSaveDataManager>.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
-        for (int i = 0; i < (int)CCostumeParam.eSORT_TAB.eMAX; ++i){
+        for (int i = 0; i < (int)CCosCatalogSort.eSORT_CATEGORY.eMAX; ++i){
             pData.cosCatalogSort[i] = m_PopupSort.GetPopupSortListIndex(i);
         }
         CMonoSingleton<CSaveDataManager>.Instance.Save(CSaveDataManager.eDATA_TYPE.eUSER_DATA);

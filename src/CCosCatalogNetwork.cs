@@ -36,10 +36,10 @@ public class CCosCatalogNetwork : CSceneNetworkBase
                 //============================================
                 // ネットワークマネージャーがApi投げてる処理
                 //============================================
-                CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqMyCharacter, (int)CNetworkManager.eRequestType.MENU);
-                CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqGetWearList, (int)CNetworkManager.eRequestType.MENU);
-                CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqMstWear, (int)CNetworkManager.eRequestType.MENU);
-                CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqWearSetFavoriteAll, (int)CNetworkManager.eRequestType.MENU);
+                CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqMyCharacter, CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH);
+                CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqGetWearList, CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH);
+                CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqMstWear, CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH);
+                CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqWearSetFavoriteAll, CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH);
                 //リクエストリストにリクエストとってきたのでResponseが来た時に処理するものを格納
                 m_Request.Add(m_ReqMyCharacter);
                 m_Request.Add(m_ReqGetWearList);

@@ -149,7 +149,7 @@ public class CCosCatalogThumbList : MonoBehaviour
             wear = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetCotumeCatalogParam(i);
             
             // ルーム衣装は除外
-            if (wear.mst_wear_part_id == (float)CDefine.eWEAR_TYPE.ROOM)		// ルーム
+            if (wear.mst_wear_part_id == (float)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_NONE)		// ルーム
             {
                 // Room wear and wear with catalog_no 0 never get an icon.
                 continue;
@@ -412,61 +412,61 @@ public class CCosCatalogThumbList : MonoBehaviour
                     // 表示する
                     break;
                 case CCosCatalogSort.eSORT_COS_TYPE.eFULLBODY:
-                    if (icon.m_MstWear.mst_wear_part_id != (int)CDefine.eWEAR_TYPE.FULLBODY)
+                    if (icon.m_MstWear.mst_wear_part_id != (int)CCostumeParam.eCOSTUME_PARTS_ID.eFULLBODY)
                     {
                         continue;
                     }
                     break;
                 case CCosCatalogSort.eSORT_COS_TYPE.eTOPS:
-                    if (icon.m_MstWear.mst_wear_part_id != (int)CDefine.eWEAR_TYPE.TOPS)
+                    if (icon.m_MstWear.mst_wear_part_id != (int)CCostumeParam.eCOSTUME_PARTS_ID.eTOPS)
                     {
                         continue;
                     }
                     break;
                 case CCosCatalogSort.eSORT_COS_TYPE.eBOTTOMS:
-                    if (icon.m_MstWear.mst_wear_part_id != (int)CDefine.eWEAR_TYPE.BOTTOMS)
+                    if (icon.m_MstWear.mst_wear_part_id != (int)CCostumeParam.eCOSTUME_PARTS_ID.eBOTTOMS)
                     {
                         continue;
                     }
                     break;
                 case CCosCatalogSort.eSORT_COS_TYPE.eACC_HEAD_FULL:
-                    if (icon.m_MstWear.mst_wear_part_id != (int)CDefine.eWEAR_TYPE.HEAD_FULL)
+                    if (icon.m_MstWear.mst_wear_part_id != (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_FULLFACE)
                     {
                         continue;
                     }
                     break;
                 case CCosCatalogSort.eSORT_COS_TYPE.eACC_HEAD:
-                    if (icon.m_MstWear.mst_wear_part_id != (int)CDefine.eWEAR_TYPE.HEAD)
+                    if (icon.m_MstWear.mst_wear_part_id != (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_HEAD)
                     {
                         continue;
                     }
                     break;
                 case CCosCatalogSort.eSORT_COS_TYPE.eACC_FACE:
-                    if (icon.m_MstWear.mst_wear_part_id != (int)CDefine.eWEAR_TYPE.FACE)
+                    if (icon.m_MstWear.mst_wear_part_id != (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_FACE)
                     {
                         continue;
                     }
                     break;
                 case CCosCatalogSort.eSORT_COS_TYPE.eACC_EAR:
-                    if (icon.m_MstWear.mst_wear_part_id != (int)CDefine.eWEAR_TYPE.EAR)
+                    if (icon.m_MstWear.mst_wear_part_id != (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_EAR)
                     {
                         continue;
                     }
                     break;
                 case CCosCatalogSort.eSORT_COS_TYPE.eACC_ARM:
-                    if (icon.m_MstWear.mst_wear_part_id != (int)CDefine.eWEAR_TYPE.ARM)
+                    if (icon.m_MstWear.mst_wear_part_id != (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_ARM)
                     {
                         continue;
                     }
                     break;
                 case CCosCatalogSort.eSORT_COS_TYPE.eACC_BACK:
-                    if (icon.m_MstWear.mst_wear_part_id != (int)CDefine.eWEAR_TYPE.CHEST_BACK)
+                    if (icon.m_MstWear.mst_wear_part_id != (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_BACK)
                     {
                         continue;
                     }
                     break;
                 case CCosCatalogSort.eSORT_COS_TYPE.eACC_HIP:
-                    if (icon.m_MstWear.mst_wear_part_id != (int)CDefine.eWEAR_TYPE.WAIST)
+                    if (icon.m_MstWear.mst_wear_part_id != (int)CCostumeParam.eCOSTUME_PARTS_ID.eACCESSORY_HIP)
                     {
                         continue;
                     }

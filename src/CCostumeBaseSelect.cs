@@ -115,7 +115,7 @@ public class CCostumeBaseSelect : CWindowBase
 		CCostumeIcon	costumeIcon		= null;
 		CCostumeIcon[]	tempCosIcon		= null;
 
-		tempCosIcon = m_CostumeThumbList.GetCostumeIconList();
+		tempCosIcon = m_CostumeThumbList.GetCostumeIconList().ToArray();
 		// Only the first selected icon is used; with none selected nothing happens.
 		foreach( CCostumeIcon cos in tempCosIcon )
 		{

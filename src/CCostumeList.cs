@@ -534,7 +534,7 @@ public class CCostumeList : CWindowBase
 	bool CheckStoneMax(int a_iAddPiece)
 	{
 		//現在所持しているクリスタルのかけら数
-		CAsGetItemList itemList = CMonoSingleton<CParamManager>.Instance.m_PlayerParam.GetItemListDataFromMstID((int)CGlobal.eSTORE_TYPE.STONE_CRUMB);
+		CAsGetItemList itemList = CMonoSingleton<CParamManager>.Instance.m_PlayerParam.GetItemListDataFromMstID((int)CDefine.eITEM_LIST_ID.eSTONE_PIECE);
 		// Starts from the fragments gained by the sale and then adds those already held.
 		int iPieceCnt = a_iAddPiece;
 		//RAW上はゼロの時にNULLが帰る可能性もあった
@@ -542,7 +542,7 @@ public class CCostumeList : CWindowBase
 		{
 			// Only held fragments are added when the list is non-null, so a missing entry counts
 			// as zero.
-			iPieceCnt += CMonoSingleton<CParamManager>.Instance.m_PlayerParam.GetItemListDataFromMstID((int)CGlobal.eSTORE_TYPE.STONE_CRUMB).num;
+			iPieceCnt += CMonoSingleton<CParamManager>.Instance.m_PlayerParam.GetItemListDataFromMstID((int)CDefine.eITEM_LIST_ID.eSTONE_PIECE).num;
 		}
 		//クリスタルのかけら分を計算
 		int iAddCryNum = iPieceCnt / CMonoSingleton<CTableManager>.Instance.m_MstConfig.mst_config.STAR_CRYSTAL_CRUMB_NUM.int_value;

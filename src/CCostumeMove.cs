@@ -171,7 +171,7 @@ public class CCostumeMove : CWindowBase
 				// The selected IDs and target idol are set before the request, since the request
 				// reads them.
 				m_CosListNet.SetMoveWearArg( m_CosList.GetSelectCostumeID(), m_SelectChrIcon.m_IdolParam.usr_character_id );
-				m_CosListNet.Request( CCostumeListNetwork.E_RequestMode.MOVE_WEAR );
+				m_CosListNet.Request( (int)CCostumeListNetwork.eREQUEST_TYPE.eREQUEST_MOVE );
 				m_iSubProg = (int)eMOVE_PROG.eNET_UPDATE;
 				break;
 

@@ -232,7 +232,7 @@ public class CCostumeSelect : CWindowBase
 		}
 
 		m_CostumeThumbList.ClearDefaultIdx();
-		CUserParameter		sUser	= CMonoSingleton<CSaveDataManager>.Instance.Load<CUserParameter>( CSaveDataManager.eDATA_TYPE.eUSER_DATA );
+		CMonoSingleton<CSaveDataManager>.Instance.Load<CUserParameter>( CSaveDataManager.eDATA_TYPE.eUSER_DATA );
 		CUserParameter		gUser	= CMonoSingleton<CSaveDataManager>.Instance.GetData<CUserParameter>( CSaveDataManager.eDATA_TYPE.eUSER_DATA );
 		// Restores the sort choice saved for this slot. Exit writes it back into the same array.
 		switch( m_CosSceneType )

@@ -176,7 +176,7 @@ public class CCostumeSet : CWindowBase
 				break;
 			}
 			m_Costume.GetComponent<CCostumeNetwork>().SetMainWearSet(CharacterParam.usr_character_id, iSetNumber);		
-			m_Costume.GetComponent<CCostumeNetwork>().Request ((int)CCostumeNetwork.eREQUEST_TYPE.eMAIN_SET);
+			m_Costume.GetComponent<CCostumeNetwork>().Request ((int)CCostumeNetwork.eREQUEST_TYPE.eREQUEST_SET_MAIN_WEAR_NUM);
 			m_iSubProg++;
 			break;
 		case 1:
@@ -243,7 +243,7 @@ public class CCostumeSet : CWindowBase
 
 				CMonoSingleton<CControlMask>.Instance.SetActive(true);// マスク
 				m_Costume.GetComponent<CCostumeNetwork>().SetChangeWearSetNameArg(CharacterParam.usr_character_id, iSetNumber, setName);		
-				m_Costume.GetComponent<CCostumeNetwork>().Request ((int)CCostumeNetwork.eREQUEST_TYPE.eCHANGE_SET_NAME);
+				m_Costume.GetComponent<CCostumeNetwork>().Request ((int)CCostumeNetwork.eREQUEST_TYPE.eREQUEST_CHANGE_SET_NAME);
 				m_iSubProg++;
 			}
 			break;
@@ -301,7 +301,7 @@ public class CCostumeSet : CWindowBase
 					// Always sends 1, so this path only sets a favourite and never clears one.
 					int iFavoriteState = 1;
 					m_Costume.GetComponent<CCostumeNetwork>().SetFavoriteArg(CharacterParam.usr_character_id, iconObj.m_WearSet.num, iFavoriteState);
-					m_Costume.GetComponent<CCostumeNetwork>().Request ((int)CCostumeNetwork.eREQUEST_TYPE.eFAVORITE);
+					m_Costume.GetComponent<CCostumeNetwork>().Request ((int)CCostumeNetwork.eREQUEST_TYPE.eREQUEST_FAVORITE);
 					break;
 				}
 			}

@@ -36,7 +36,7 @@ public class CCostumeThumbList : MonoBehaviour
 	[SerializeField] UIScrollView           m_ScrollView = null;                        //!< スクロール
 	[SerializeField] GameObject             m_NoList = null;                            //!< リストに表示する物がない時に表示するテキスト
     protected List<CCostumeIcon>	    	m_CostumeIconList = new List<CCostumeIcon>();	//!< 全部のアイコン
-	protected CCostumeIcon.eVIEW_TYPE		m_IconViewType = CCostumeIcon.eVIEW_TYPE.eNORMAL_MODE;	//!< アイコンの表示ステート
+	protected CCostumeIcon.eVIEW_TYPE		m_IconViewType = CCostumeIcon.eVIEW_TYPE.eSTART;	//!< アイコンの表示ステート
 	protected CCostumeListSort				m_CosListSort = new CCostumeListSort();                 //!< ソート一括管理
 	protected int							m_iLimitSelectNum = 0;									//!< 選択数の上限(0は常に可能)
 	protected eSORT_TYPE					m_SortType = eSORT_TYPE.eLIST;							//!< ソートの種類

@@ -395,7 +395,7 @@ public class CIdolSelect : CSceneBase
 					// Class is sent 1-based, the reverse of the -1 in IdolItemCreate.
 					GetComponent<CIdolSelectNetwork>().SetMainIdolArg(m_sSelectIdolID,m_iSelectIdolClass+1);
 					GetComponent<CIdolSelectNetwork>().Request((int)CIdolSelectNetwork.eREQUEST_TYPE.eREQUEST_SET_IDOL);
-					m_iSceneID = (int)CSceneBase.eSCENE_ID.eSCENE_HOME;
+					m_iSceneID = (int)CSceneList.eSCENE.eHOME;
 					// Skips ePROG_MAIN; the out step waits for this request before leaving.
 					m_iMainProg = (int)ePROG_UPDATE.ePROG_SCENE_ANIM_OUT;
 					m_bEnterFlag = true;
@@ -436,7 +436,7 @@ public class CIdolSelect : CSceneBase
 				{
 					// Only for creators that asked for it; the in-animation below waits until no
 					// fade is running.
-					CMonoSingleton<CFadeManager>.Instance.FadeOut(0.2f, (int)CFadeManager.eDISP_PRIORITY.eDISP_WINDOW);
+					CMonoSingleton<CFadeManager>.Instance.FadeOut(0.2f, (int)CFadeManager.eTYPE.eNORMAL);
 				}
 			}
 			break;
@@ -502,14 +502,14 @@ public class CIdolSelect : CSceneBase
 				CCreateSceneParameter param = null;
 				switch (m_iSceneID)
 				{
-				case (int)eSCENE_ID.eSCENE_PROFILE:
+				case (int)CSceneList.eSCENE.ePROFILE:
 					param = new CProfile.CProfileCreateParam();
 					// The first visit to the profile records this screen as its back target and
 					// hands over our own back target as its backup. Later visits use the stored
 					// backup instead.
 					if(((CIdolSelect.CIdolSelectCreateParam)m_CreateParam).m_iBackupSceneID == -1)
 					{
-						((CProfile.CProfileCreateParam)param).m_iBackSceneID = (int)eSCENE_ID.eSCENE_IDOLSELECT;
+						((CProfile.CProfileCreateParam)param).m_iBackSceneID = (int)CSceneList.eSCENE.eIDOL_SELECT;
 						((CProfile.CProfileCreateParam)param).m_iBackupSceneID = ((CIdolSelect.CIdolSelectCreateParam)m_CreateParam).m_iBackSceneID;
 					}
 					else
@@ -518,7 +518,7 @@ public class CIdolSelect : CSceneBase
 					}
 					break;
 
-				case (int)eSCENE_ID.eSCENE_HOME:
+				case (int)CSceneList.eSCENE.eHOME:
 					// Home gets a fading parameter only after a confirmed selection; other routes
 					// to home pass null.
 					if (m_bEnterFlag == true)
@@ -529,7 +529,7 @@ public class CIdolSelect : CSceneBase
 					}
 					break;
 
-				case (int)eSCENE_ID.eSCENE_STORY_MAIN:
+				case (int)CSceneList.eSCENE.eSTORY:
 					
 					param = new CStoryMain.CStoryMainCreateParam();
 					break;
@@ -805,7 +805,7 @@ public class CIdolSelect : CSceneBase
 	public void ChangeProfileScene(CPlayerStatus a_status)
 	{
 		CMonoSingleton<CControlMask>.Instance.SetActive(true);
-		m_iSceneID = (int)eSCENE_ID.eSCENE_PROFILE;
+		m_iSceneID = (int)CSceneList.eSCENE.ePROFILE;
 		Debug.Log ("Change ProfileScene");
 	}
 

@@ -40,13 +40,13 @@ public class CIdolSelectNetwork : CSceneNetworkBase
 		switch (a_iType)
 		{
 		case (int)eREQUEST_TYPE.eREQUEST_SCENESTART:
-			CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqMyCharacter, (int)CNetworkManager.eREQUEST_COMMON_TYPE.eCOMMON_TYPE_NO_LOAD);
+			CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqMyCharacter, CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH);
 			m_Request.Add(m_ReqMyCharacter);
 			break;
 
 		//メインアイドル設定リクエスト（アイドルとクラス）
 		case (int)eREQUEST_TYPE.eREQUEST_SET_IDOL:
-			CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqSetMainCharacter, (int)CNetworkManager.eREQUEST_COMMON_TYPE.eCOMMON_TYPE_NO_LOAD);
+			CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqSetMainCharacter, CNetworkManager.ERequestPriorityType.ePRIORITY_TYPE_HIGH);
 			m_Request.Add(m_ReqSetMainCharacter);
 			break;
 		}
