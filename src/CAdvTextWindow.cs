@@ -25,6 +25,7 @@ public class CAdvTextWindow : CScriptWindow
 	string		m_sPlayerName = string.Empty;
 	float		m_fCharTime = kCHAR_TIME;
 	bool		m_bKeyWait = false;
+	CScriptEngine.eTabUseType	m_eTabUse = CScriptEngine.eTabUseType.eTAB_USE_LEFT;
 	bool		m_bVisible = false;
 	bool		m_bUserHide = false;
 	float		m_fAlpha = 0.0f;
@@ -53,6 +54,14 @@ public class CAdvTextWindow : CScriptWindow
 		m_bUserHide = false;
 		m_bKeyWait = false;
 		SetAlpha( 0.0f );
+	}
+
+	/// <summary>
+	/// 行数を設定する。名前タブの位置に合わせて本文の行を使う。
+	/// </summary>
+	public void SetMsgCnt( CScriptEngine.eTabUseType a_Type )
+	{
+		m_eTabUse = a_Type;
 	}
 
 	/// <summary>

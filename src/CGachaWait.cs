@@ -642,7 +642,7 @@ public class CGachaWait : CAdventureBase
 		}
 
 		//値の初期化
-		m_iTargetIdx = new int[(int)(CScriptEngine.eSCR_COMMAND_TYPE.eSCR_MAX-1)];
+		m_iTargetIdx = new int[(int)(CCmdTable.eCATEGORY.eMAX-1)];
 
 		//スクリプト設定
 		ScriptEngineCreate();

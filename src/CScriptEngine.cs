@@ -7,6 +7,12 @@ using UnityEngine;
 /// </summary>
 public class CScriptEngine
 {
+	// テキストウィンドウの名前タブの使い方
+	public enum eTabUseType
+	{
+		eTAB_USE_LEFT = 0,	// 左に名前タブ
+	}
+
 	// 命令の戻り値パラメータ
 	public enum eCMD_RETURN_PARAM
 	{
