@@ -18,6 +18,7 @@ namespace Game.Tests
 			m_DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", m_DataDir);
 			Player.Reset();
+			GameServer.Server.Reset();
 		}
 
 		/// <summary>A fresh engine on the same save folder, as a phone starting the app again.</summary>
