@@ -51,9 +51,9 @@ namespace UnityEngine
 
 		static Type FindType(string name)
 		{
-			foreach (Type t in typeof(Player).Assembly.GetTypes())
-				if (t.Name == name && t.Namespace == null) return t;
-			return null;
+			Type[] types = typeof(Player).Assembly.GetTypes();
+			return Array.Find(types, t => t.Name == name && t.Namespace == null)
+				?? Array.Find(types, t => string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase) && t.Namespace == null);
 		}
 
 		public static void Frame() { PlayerLoop.Frame(); }
