@@ -31,6 +31,17 @@ public class CSceneManager : CMonoSingleton<CSceneManager>
 	{
 		// シーンを跨いで切り替えを続けるため
 		DontDestroyOnLoad( gameObject );
+
+		// シーンから直接起動された時は、そのシーンの生成クラスから現在のシーンIDを決める
+		for( int i = 0; i < CSceneList.m_SceneInfo.Length; i++ )
+		{
+			System.Type type = System.Type.GetType( CSceneList.m_SceneInfo[ i ].m_className );
+			if( type != null && FindObjectOfType( type ) != null )
+			{
+				m_iSceneID = i;
+				break;
+			}
+		}
 	}
 
 	/// <summary>
