@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -18,8 +19,8 @@ namespace Game.Tests
 		static CTitle StartTitle()
 		{
 			Player.StartApp();
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CTitle>() != null && Progress(Object.FindObjectOfType<CTitle>()) == 2, 600));
-			return Object.FindObjectOfType<CTitle>();
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CTitle>() != null && Progress(UnityEngine.Object.FindObjectOfType<CTitle>()) == 2, 600));
+			return UnityEngine.Object.FindObjectOfType<CTitle>();
 		}
 
 		static GameObject Named(string name) { return new GameObject(name); }
@@ -88,6 +89,133 @@ namespace Game.Tests
 			CUserParameter user = CSaveDataManager.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
 			Assert.Equal("100000001", user.playerID);
 			Assert.Equal(p.m_Password, user.password);
+		}
+	
+		/// <summary>A player on the server whose ID and password this install saved at an earlier start.</summary>
+		GameServer.PlayerState SavedPlayer(string name)
+		{
+			GameServer.PlayerState p = GameServer.Server.AddPlayer(name);
+			CSaveDataManager.Instance.CreateData();
+			CUserParameter user = CSaveDataManager.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+			user.playerID = p.m_Id;
+			user.password = p.m_Password;
+			user.firstFlag = 1;
+			CSaveDataManager.Instance.Save(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+			Restart();
+			return p;
+		}
+
+		static CLoginParam Login { get { return CParamManager.Instance.m_LoginParam; } }
+
+		[Fact]
+		public void ALaterStartLogsInAndAnExpiredSessionLogsInAgain()
+		{
+			GameServer.PlayerState p = SavedPlayer("しずく");
+			CTitle title = StartTitle();
+			Assert.Equal("ID:" + Login.GetPlayerIDToCommaConv(), Field<UILabel>(title, "m_IDLabel").text);
+			TapTitle(title);
+			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eAFTER_TITLE, 900));
+			Assert.Equal(p.m_SessionId, Login.SessionCode);
+
+			p.m_SessionId = "expired";
+			CGetNowPlayerStatusAllRequest status = new CGetNowPlayerStatusAllRequest();
+			CNetworkManager.Instance.Request(status);
+			Assert.True(Player.RunUntil(() => status.IsRequestEnd(), 60));
+
+			Assert.Equal(10000, status.GetStatusCode());
+			Assert.Equal("しずく", CParamManager.Instance.m_PlayerParam.GetPlayerParam().name);
+			Assert.NotEqual("expired", p.m_SessionId);
+			Assert.Equal(p.m_SessionId, Login.SessionCode);
+		}
+	
+		/// <summary>Sends a request through the network manager as a scene does and runs until it ends.</summary>
+		static T Send<T>(T request) where T : CRequestBase
+		{
+			CNetworkManager.Instance.Request(request);
+			Assert.True(Player.RunUntil(() => request.IsRequestEnd(), 120));
+			return request;
+		}
+
+		/// <summary>On another phone, the player logs in and has a take-over password made.</summary>
+		string TakeOverPassword(GameServer.PlayerState p)
+		{
+			CNetworkManager.Instance.enabled = true;
+			Player.RunFrames(1);
+			Login.PlayerID = p.m_Id;
+			Login.Password = p.m_Password;
+			Assert.Equal(10000, Send(new CExistingUserLoginRequest()).GetStatusCode());
+			Assert.Equal(10000, Send(new CCreateTransitionPasswordRequest()).GetStatusCode());
+			string pass = Login.GetTransitionPassword().transition_password;
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(m_DataDir, "other"));
+			Restart();
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", m_DataDir);
+			return pass;
+		}
+
+		/// <summary>The take-over button on the title, the terms if they come first, then ID and password typed and OK.</summary>
+		static void TakeOver(CTitle title, string id, string pass)
+		{
+			title.OnDataTakeOverClick();
+			Player.RunFrames(2);
+			if (Progress(title) == 7)
+			{
+				Assert.True(Player.RunUntil(() => Field<CWindowBase>(title, "m_TermsCheckWin").IsPlayingAnimation(), 300));
+				Player.RunFrames(2);
+				title.OnTermsButton(Named("Yes"));
+			}
+			Assert.True(Player.RunUntil(() => Progress(title) == 8 && Field<int>(title, "m_iSubProgress") == 2, 600));
+			CDataTakeOver window = Field<CDataTakeOver>(title, "m_DataTakeOver");
+			window.OnIDInputClick();
+			Type(id);
+			window.OnPassInputClick();
+			Type(pass);
+			title.OnDataTakeOverButtonClick(Named("OK"));
+		}
+
+		[Fact]
+		public void AFreshInstallTakesAPlayerOverWithItsTakeOverPassword()
+		{
+			GameServer.PlayerState p = GameServer.Server.AddPlayer("しずく");
+			string pass = TakeOverPassword(p);
+
+			CTitle title = StartTitle();
+			TakeOver(title, p.m_Id, pass);
+			CPopup popup = Field<CPopup>(title, "m_Popup");
+			Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsPlayingAnimation(), 600));
+			Assert.Equal("引継ぎが完了しました！\nアプリを再起動します。", popup.m_Message.text);
+			popup.OnClickOK();
+			Assert.True(Player.RunUntil(() => Progress(title) == 2, 600));
+
+			Assert.Equal("ID:" + Login.GetPlayerIDToCommaConv(), Field<UILabel>(title, "m_IDLabel").text);
+			Assert.Equal(p.m_SessionId, Login.SessionCode);
+			Assert.Equal(string.Empty, p.m_TransitionPassword);
+			CUserParameter user = CSaveDataManager.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+			Assert.Equal(p.m_Id, user.playerID);
+			Assert.Equal(p.m_Password, user.password);
+			Assert.Empty(Player.Exceptions);
+		}
+	
+		[Fact]
+		public void AWrongTakeOverPasswordShowsTheErrorAndKeepsTheOldData()
+		{
+			GameServer.PlayerState other = GameServer.Server.AddPlayer("しずく");
+			string pass = TakeOverPassword(other);
+			GameServer.PlayerState mine = SavedPlayer("ひかり");
+
+			CTitle title = StartTitle();
+			TakeOver(title, other.m_Id, "wrongpas");
+			CPopup error = CNetworkErrorManager.Instance.m_Popup;
+			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsPlayingAnimation(), 600));
+			Assert.Equal("IDまたはパスワードが正しくありません。", error.m_Message.text);
+			error.OnClickOK();
+			Assert.True(Player.RunUntil(() => Progress(title) == 2, 600));
+
+			Assert.Equal(mine.m_Id, Login.PlayerID);
+			Assert.Equal("ID:" + Login.GetPlayerIDToCommaConv(), Field<UILabel>(title, "m_IDLabel").text);
+			Assert.Equal(pass, other.m_TransitionPassword);
+			Restart();
+			CSaveDataManager.Instance.Load<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+			Assert.Equal(mine.m_Password, CSaveDataManager.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA).password);
 		}
 	}
 }
