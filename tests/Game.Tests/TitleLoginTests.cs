@@ -8,7 +8,7 @@ namespace Game.Tests
 {
 	public class TitleLoginTests : GameTest
 	{
-		static T Field<T>(object o, string name)
+		internal static T Field<T>(object o, string name)
 		{
 			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
 		}
@@ -84,6 +84,7 @@ namespace Game.Tests
 			GameServer.PlayerState p = GameServer.Server.Find("100000001");
 			Assert.Equal("ひかり", p.m_Status.name);
 			Assert.NotNull(p.m_SessionId);
+			Assert.Empty(Player.Exceptions);
 			Restart();
 			CSaveDataManager.Instance.Load<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
 			CUserParameter user = CSaveDataManager.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
@@ -126,10 +127,11 @@ namespace Game.Tests
 			Assert.Equal("しずく", CParamManager.Instance.m_PlayerParam.GetPlayerParam().name);
 			Assert.NotEqual("expired", p.m_SessionId);
 			Assert.Equal(p.m_SessionId, Login.SessionCode);
+			Assert.Empty(Player.Exceptions);
 		}
 	
 		/// <summary>Sends a request through the network manager as a scene does and runs until it ends.</summary>
-		static T Send<T>(T request) where T : CRequestBase
+		internal static T Send<T>(T request) where T : CRequestBase
 		{
 			CNetworkManager.Instance.Request(request);
 			Assert.True(Player.RunUntil(() => request.IsRequestEnd(), 120));
@@ -216,6 +218,26 @@ namespace Game.Tests
 			Restart();
 			CSaveDataManager.Instance.Load<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
 			Assert.Equal(mine.m_Password, CSaveDataManager.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA).password);
+		}
+	
+		[Fact]
+		public void AnErrorCodeShowsTheErrorPopupAndARetrySendsTheRequestAgain()
+		{
+			GameServer.PlayerState p = SavedPlayer("しずく");
+			string password = p.m_Password;
+			p.m_Password = "changed";
+			CTitle title = StartTitle();
+			TapTitle(title);
+			CPopup error = CNetworkErrorManager.Instance.m_Popup;
+			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsPlayingAnimation(), 600));
+			Assert.Equal("ログインできませんでした。", error.m_Message.text);
+			Assert.True(error.m_YesButton.activeSelf);
+
+			p.m_Password = password;
+			error.OnClickYes();
+			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eAFTER_TITLE, 900));
+			Assert.Equal(p.m_SessionId, Login.SessionCode);
+			Assert.Empty(Player.Exceptions);
 		}
 	}
 }
