@@ -13,13 +13,16 @@ namespace Game.Tests
 			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
 		}
 
+		// CTitle.eMAIN_PROGRESS
+		const int kTapWait = 2, kNameInput = 6, kTerms = 7, kTakeOver = 8;
+
 		static int Progress(CTitle title) { return Field<int>(title, "m_iMainProgress"); }
 
 		/// <summary>The app started as a phone starts it, run until the title waits for a tap.</summary>
 		static CTitle StartTitle()
 		{
 			Player.StartApp();
-			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CTitle>() != null && Progress(UnityEngine.Object.FindObjectOfType<CTitle>()) == 2, 600));
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CTitle>() != null && Progress(UnityEngine.Object.FindObjectOfType<CTitle>()) == kTapWait, 600));
 			return UnityEngine.Object.FindObjectOfType<CTitle>();
 		}
 
@@ -44,16 +47,16 @@ namespace Game.Tests
 			Player.RunFrames(2);
 		}
 
-		/// <summary>A first start up to the next scene: tap, terms accepted, a name entered and confirmed.</summary>
+		/// <summary>A first start up to the name confirmed: tap, terms accepted, a name entered and confirmed.</summary>
 		static CTitle FirstStart(string name)
 		{
 			CTitle title = StartTitle();
 			TapTitle(title);
-			Assert.True(Player.RunUntil(() => Progress(title) == 7 && Field<CWindowBase>(title, "m_TermsCheckWin").IsPlayingAnimation(), 300));
+			Assert.True(Player.RunUntil(() => Progress(title) == kTerms && Field<CWindowBase>(title, "m_TermsCheckWin").IsPlayingAnimation(), 300));
 			Player.RunFrames(2);
 			title.OnTermsButton(Named("Yes"));
 			CPlayerNameInput input = Field<GameObject>(title, "m_NameInputObj").GetComponent<CPlayerNameInput>();
-			Assert.True(Player.RunUntil(() => Progress(title) == 6 && Field<int>(title, "m_iSubProgress") == 2, 600));
+			Assert.True(Player.RunUntil(() => Progress(title) == kNameInput && Field<int>(title, "m_iSubProgress") == 2, 600));
 			input.OnNameInputClick();
 			Type(name);
 			Assert.Equal(name, input.m_InputLabel.text);
@@ -71,10 +74,10 @@ namespace Game.Tests
 
 			Assert.Equal("Ver. 1.0.0", Field<UILabel>(title, "m_VersionLabel").text);
 			Assert.Equal(3, Directory.GetFiles(m_DataDir, "*.enc").Length);
-			Assert.Equal(2, Progress(title));
+			Assert.Equal(kTapWait, Progress(title));
 			Assert.Empty(Player.Exceptions);
 		}
-	
+
 		[Fact]
 		public void AFirstStartMakesAPlayerAndSavesItsIdAndPassword()
 		{
@@ -91,7 +94,7 @@ namespace Game.Tests
 			Assert.Equal("100000001", user.playerID);
 			Assert.Equal(p.m_Password, user.password);
 		}
-	
+
 		/// <summary>A player on the server whose ID and password this install saved at an earlier start.</summary>
 		GameServer.PlayerState SavedPlayer(string name)
 		{
@@ -129,7 +132,7 @@ namespace Game.Tests
 			Assert.Equal(p.m_SessionId, Login.SessionCode);
 			Assert.Empty(Player.Exceptions);
 		}
-	
+
 		/// <summary>Sends a request through the network manager as a scene does and runs until it ends.</summary>
 		internal static T Send<T>(T request) where T : CRequestBase
 		{
@@ -159,13 +162,13 @@ namespace Game.Tests
 		{
 			title.OnDataTakeOverClick();
 			Player.RunFrames(2);
-			if (Progress(title) == 7)
+			if (Progress(title) == kTerms)
 			{
 				Assert.True(Player.RunUntil(() => Field<CWindowBase>(title, "m_TermsCheckWin").IsPlayingAnimation(), 300));
 				Player.RunFrames(2);
 				title.OnTermsButton(Named("Yes"));
 			}
-			Assert.True(Player.RunUntil(() => Progress(title) == 8 && Field<int>(title, "m_iSubProgress") == 2, 600));
+			Assert.True(Player.RunUntil(() => Progress(title) == kTakeOver && Field<int>(title, "m_iSubProgress") == 2, 600));
 			CDataTakeOver window = Field<CDataTakeOver>(title, "m_DataTakeOver");
 			window.OnIDInputClick();
 			Type(id);
@@ -186,7 +189,7 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsPlayingAnimation(), 600));
 			Assert.Equal("引継ぎが完了しました！\nアプリを再起動します。", popup.m_Message.text);
 			popup.OnClickOK();
-			Assert.True(Player.RunUntil(() => Progress(title) == 2, 600));
+			Assert.True(Player.RunUntil(() => Progress(title) == kTapWait, 600));
 
 			Assert.Equal("ID:" + Login.GetPlayerIDToCommaConv(), Field<UILabel>(title, "m_IDLabel").text);
 			Assert.Equal(p.m_SessionId, Login.SessionCode);
@@ -196,7 +199,7 @@ namespace Game.Tests
 			Assert.Equal(p.m_Password, user.password);
 			Assert.Empty(Player.Exceptions);
 		}
-	
+
 		[Fact]
 		public void AWrongTakeOverPasswordShowsTheErrorAndKeepsTheOldData()
 		{
@@ -210,7 +213,7 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsPlayingAnimation(), 600));
 			Assert.Equal("IDまたはパスワードが正しくありません。", error.m_Message.text);
 			error.OnClickOK();
-			Assert.True(Player.RunUntil(() => Progress(title) == 2, 600));
+			Assert.True(Player.RunUntil(() => Progress(title) == kTapWait, 600));
 
 			Assert.Equal(mine.m_Id, Login.PlayerID);
 			Assert.Equal("ID:" + Login.GetPlayerIDToCommaConv(), Field<UILabel>(title, "m_IDLabel").text);
@@ -219,7 +222,7 @@ namespace Game.Tests
 			CSaveDataManager.Instance.Load<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
 			Assert.Equal(mine.m_Password, CSaveDataManager.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA).password);
 		}
-	
+
 		[Fact]
 		public void AnErrorCodeShowsTheErrorPopupAndARetrySendsTheRequestAgain()
 		{
