@@ -1,4 +1,4 @@
-// Stand-in for CRI ADX2's CriAtom component: keeps the cue sheets added to it by name; loads no ACB/AWB file.
+// Stand-in for CRI ADX2's CriAtom component: keeps the cue sheets added to it by name; loads no ACB/AWB file. Removing a sheet stops what plays from it, as releasing its ACB does.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,7 +24,8 @@ public class CriAtom : MonoBehaviour
 
 	public void RemoveCueSheetInternal(string name)
 	{
-		m_CueSheets.RemoveAll(s => s.name == name);
+		if (m_CueSheets.RemoveAll(s => s.name == name) == 0) return;
+		foreach (CriAtomSource source in FindObjectsOfType<CriAtomSource>()) source.StopCueSheet(name);
 	}
 
 	public CriAtomCueSheet GetCueSheetInternal(string name)

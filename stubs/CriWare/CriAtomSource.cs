@@ -36,6 +36,19 @@ public class CriAtomSource : MonoBehaviour
 		return playback;
 	}
 
+	/// <summary>Stand-in only: what it plays now (not stopped, not ended).</summary>
+	public List<CriAtomExPlayback> playbacks
+	{
+		get { return m_Playbacks.FindAll(p => p.GetStatus() == CriAtomExPlayback.Status.Playing); }
+	}
+
+	/// <summary>The cue sheet is gone: its playbacks stop.</summary>
+	internal void StopCueSheet(string name)
+	{
+		foreach (CriAtomExPlayback p in m_Playbacks)
+			if (p.cueSheet == name) p.Stop();
+	}
+
 	public void Stop()
 	{
 		foreach (CriAtomExPlayback p in m_Playbacks) p.Stop();
