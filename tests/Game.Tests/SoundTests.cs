@@ -151,5 +151,46 @@ namespace Game.Tests
 			Assert.NotNull(Sheet(call.cueSheet));
 			Assert.Equal("Sound/Fixed/bgm_title", Playing("BGM").Single().cueSheet);
 		}
+
+		[Fact]
+		public void BeforeTheDownloadTheTitleCallIsSilent()
+		{
+			Saved(2, 3);
+			CTitle title = StartToTitle();
+
+			title.OnScreenClick();
+			Player.RunFrames(1);
+			Assert.Empty(Playing("VOICE"));
+			Assert.Single(Playing("BGM"));
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void AMutedBgmIsStillReplaced()
+		{
+			Saved(1, 1, bgm: 0);
+			StartToTitle();
+			CriAtomExPlayback titleBgm = Playing("BGM").Single();
+			Assert.Equal(0f, titleBgm.volume);
+
+			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eADVENTURE, new CAdventure.CAdventureCreateParam { m_iScriptID = 2, m_iWordsID = 3, m_iStoryID = -1 });
+			Assert.True(Player.RunUntil(() => Playing("BGM").Any(p => p.cueSheet == "Sound/Fixed/bgm_story"), 120));
+			Assert.Equal(CriAtomExPlayback.Status.Removed, titleBgm.GetStatus());
+		}
+
+		[Fact]
+		public void BackToTheTitleFromTheTitleItsBgmPlaysAgainFromARegisteredCueSheet()
+		{
+			StartToTitle();
+			CriAtomExPlayback before = Playing("BGM").Single();
+
+			// 通信エラーからタイトルへ (CNetworkErrorManager)
+			CSceneManager.Instance.SetApplySameSceneOnce(true);
+			CSceneManager.Instance.ChangeScene(0, new CTitle.CTitleCreateParam { m_bIsFade = true }, true, 0.5f, 0, null);
+			Assert.True(Player.RunUntil(() => Playing("BGM").Any(p => p != before), 120));
+			Assert.Equal(CriAtomExPlayback.Status.Removed, before.GetStatus());
+			Assert.Equal("Sound/Fixed/bgm_title", Playing("BGM").Single().cueSheet);
+			Assert.NotNull(Sheet("Sound/Fixed/bgm_title"));
+		}
 	}
 }
