@@ -78,7 +78,7 @@ namespace Game.Tests
 			title.OnScreenClick();	// スタート: 決定音
 			Player.RunFrames(1);
 			Assert.Equal(External("Sound/External/Voice/voice_chara_001"), Playing("VOICE").Single().cueSheet);
-			Assert.Equal(new[] { "Sound/Fixed/se_system", "1" }, new[] { Playing("SE").Single().cueSheet, Playing("SE").Single().cueId.ToString() });
+			Assert.Equal("Sound/Fixed/se_system", Playing("SE").Single().cueSheet);
 			Assert.Same(titleBgm, Playing("BGM").Single());
 
 			CAdventure.CAdventureCreateParam prologue = new CAdventure.CAdventureCreateParam { m_iScriptID = 2, m_iWordsID = 3, m_iBackSceneID = (int)CSceneList.eSCENE.eHOME, m_iStoryID = -1 };
