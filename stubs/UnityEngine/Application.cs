@@ -28,13 +28,17 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Scenes are not written: every root object not kept by DontDestroyOnLoad goes, and the name is kept.</summary>
+		/// <summary>Scenes are not written: every root object not kept by DontDestroyOnLoad goes, and the name is kept.
+		/// The next root object made with the level's name stands for the level's content: it is a placeholder.</summary>
 		public static void LoadLevel(string name)
 		{
 			foreach (GameObject go in PlayerLoop.AllObjects())
 				if (!go.m_Destroyed && go.transform.parent == null && !go.m_DontDestroy) PlayerLoop.DestroyNow(go);
 			loadedLevelName = name;
+			s_LevelRootPending = true;
 		}
+
+		internal static bool s_LevelRootPending;
 
 		public static void LoadLevelAdditive(string name) { Debug.Log("LoadLevelAdditive " + name); }
 

@@ -33,6 +33,11 @@ namespace UnityEngine
 			m_Transform.m_GameObject = this;
 			m_Components.Add(m_Transform);
 			if (register) PlayerLoop.Register(this);
+			if (Application.s_LevelRootPending && name == Application.loadedLevelName)
+			{
+				Application.s_LevelRootPending = false;
+				m_IsPlaceholder = true;
+			}
 		}
 
 		public Transform transform { get { return m_Transform; } }

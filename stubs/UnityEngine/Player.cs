@@ -82,6 +82,7 @@ namespace UnityEngine
 		{
 			PlayerLoop.Reset();
 			Application.s_Quit = false;
+			Application.s_LevelRootPending = false;
 			Application.s_OpenedURLs.Clear();
 			Input.ResetInputAxes();
 			TouchScreenKeyboard.s_Shown = null;
