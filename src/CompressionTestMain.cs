@@ -12,8 +12,7 @@ public class CompressionTestMain : MonoBehaviour {
 	void Start ()
 	{
 		kCmpTarget = Application.persistentDataPath + "/AssetBundle/Data/3D/chara/99_sample/";
-		// The archive is written inside the folder that is being compressed.
-		kCmpOutput = Application.persistentDataPath + "/AssetBundle/Data/3D/chara/99_sample/compressionFiles.zip";
+		kCmpOutput = Application.persistentDataPath + "/AssetBundle/Data/3D/chara/compressionFiles.zip";
 		kDcmpOutput = Application.persistentDataPath + "/AssetBundle/Data/3D/chara/99_sample/";
 	}
 	public void OnClickButtonOne()

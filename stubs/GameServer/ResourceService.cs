@@ -34,7 +34,7 @@ namespace GameServer
 			Download d = ResourceBuild.Find(c.Str(1));
 			int part = c.Int(3);
 			if (d == null || part < 1) return c.Fail(StatusCodes.kStatusNoData, "ファイルがありません。");
-			if (c.Int(2) != Server.ResourceVersion) return c.Fail(StatusCodes.kStatusResourceDLNeed);
+			if (c.Int(2) != Server.ResourceVersion) return c.Fail(StatusCodes.kStatusResourceDLNeed, "データが更新されました。\nタイトル画面へ戻ります。");
 			long offset = (long)(part - 1) * kPartSize;
 			if (offset >= d.m_Bytes.Length) return c.Ok(null);
 			byte[] bytes = new byte[Math.Min(kPartSize, d.m_Bytes.Length - offset)];

@@ -7,14 +7,17 @@ namespace UnityEngine
 {
 	public static class Player
 	{
-		/// <summary>dotnet run -- [NAME] [--frames N]: no NAME starts the app, NAME starts a scene holding just that MonoBehaviour.</summary>
+		/// <summary>dotnet run -- [NAME] [--frames N] [--tap HANDLER]...: no NAME starts the app, NAME starts a scene holding just that MonoBehaviour;
+		/// each --tap is a user's tap on a button of the running scene, one a frame after the first, calling that handler.</summary>
 		public static int Main(string[] args)
 		{
 			string scene = null;
 			int frames = -1;
+			List<string> taps = new List<string>();
 			for (int i = 0; i < args.Length; i++)
 			{
 				if (args[i] == "--frames" && i + 1 < args.Length) frames = int.Parse(args[++i]);
+				else if (args[i] == "--tap" && i + 1 < args.Length) taps.Add(args[++i]);
 				else scene = args[i];
 			}
 			if (scene == null) StartApp();
@@ -28,6 +31,7 @@ namespace UnityEngine
 			{
 				Frame();
 				n++;
+				if (n <= taps.Count) Tap(taps[n - 1]);
 			}
 			Console.WriteLine("frames: " + n + ", exceptions: " + Exceptions.Count);
 			return Exceptions.Count == 0 ? 0 : 1;
@@ -47,6 +51,20 @@ namespace UnityEngine
 			Type type = FindType(className);
 			if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
 			return (MonoBehaviour)new GameObject(className).AddComponent(type);
+		}
+
+		/// <summary>A tap on a button: the first active MonoBehaviour holding a public handler of that name (no parameters) gets the call, as NGUI's EventDelegate makes it.</summary>
+		static void Tap(string handler)
+		{
+			foreach (MonoBehaviour target in Object.FindObjectsOfType<MonoBehaviour>())
+			{
+				MethodInfo method = target.GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+				if (method == null) continue;
+				try { method.Invoke(target, null); }
+				catch (TargetInvocationException ex) { PlayerLoop.Report(ex.InnerException); }
+				return;
+			}
+			Debug.LogWarning("Tap: no handler " + handler);
 		}
 
 		static Type FindType(string name)
