@@ -15,7 +15,6 @@ namespace Game.Tests
 		static void StartAndLogIn()
 		{
 			Player.StartApp();
-			_ = CMonoSingleton<CNetworkManager>.Instance;	// started (UCSS set up) before the first request
 			Player.RunFrames(30);
 			Send(new CServerStatusRequest());
 			if (string.IsNullOrEmpty(CMonoSingleton<CParamManager>.Instance.m_LoginParam.PlayerID))
