@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+[RequireComponent(typeof(CShopBilling))]
 public class CAfterTitle : CSceneBase
 {
 	[SerializeField] CTitleNetwork m_TitleNetwork = null;

@@ -3,6 +3,7 @@ using System;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 
+[RequireComponent(typeof(CHomeNetwork))]
 public class CHome : CSceneBase
 {
 	/// <summary>

@@ -1,5 +1,6 @@
 // Stand-in for the game server's AccountService: new players, login and sessions, names, the recovery flag and the take-over password.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 
 namespace GameServer
@@ -103,6 +104,53 @@ namespace GameServer
 			p.m_SessionId = null;
 			p.m_TakenOver = now;
 			return c.Ok(new CAsTransitionPassword { password = p.m_Password });
+		}
+
+		class LoginBonusTable
+		{
+			public CAsLoginBonusData[] login_bonus;
+		}
+
+		static void GivePresent(PlayerState p, CAsGetBonusItem item, string message, DateTime now)
+		{
+			p.AddPresent(new CAsGetPresentBox
+			{
+				name = item.name,
+				mst_reward_type_id = item.mst_reward_type_id,
+				obj_id = item.obj_id,
+				num = item.num,
+				mst_wear_color_id = item.mst_wear_color_id,
+				message = message,
+				resource_id = item.resource_id,
+				sprite_name = item.sprite_name,
+				receive_limit_datetime = now.AddDays(PlayerState.kPresentDays),
+			});
+		}
+
+		/// <summary>(session) → object[] of CAsLoginBonusData: on the first check of a day, each running campaign moves the player on one day
+		/// (after its last day, back to the first) and that day's item (and, on the last day, the complete item) goes to the present box.
+		/// A second check that day answers none.</summary>
+		[Target("AccountService.checkLoginBonus")]
+		static CAsResult checkLoginBonus(Call c)
+		{
+			PlayerState p = c.m_Player;
+			DateTime now = Server.Now;
+			List<object> given = new List<object>();
+			if (p.m_LoginBonusDate.Date == now.Date) return c.Ok(given.ToArray());
+			p.m_LoginBonusDate = now;
+			foreach (CAsLoginBonusData bonus in MasterData.Server<LoginBonusTable>("login_bonus").login_bonus)
+			{
+				if (now < bonus.start_datetime || now > bonus.finish_datetime) continue;
+				int day;
+				p.m_LoginBonusDays.TryGetValue(bonus.mst_login_bonus_id, out day);
+				day = day % bonus.login_bonus_item.Length + 1;
+				p.m_LoginBonusDays[bonus.mst_login_bonus_id] = day;
+				bonus.login_day = day;
+				GivePresent(p, bonus.login_bonus_item[day - 1], "ログインボーナス", now);
+				if (day == bonus.login_bonus_item.Length && bonus.complete_item != null) GivePresent(p, bonus.complete_item, "コンプリートボーナス", now);
+				given.Add(bonus);
+			}
+			return c.Ok(given.ToArray());
 		}
 	}
 }

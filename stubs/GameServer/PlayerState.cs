@@ -27,11 +27,33 @@ namespace GameServer
 		/// <summary>The tutorial IDs the player has seen.</summary>
 		public HashSet<int> m_Tutorials = new HashSet<int>();
 
+		/// <summary>The idols the player owns, her wears and wear sets (CharacterService, WearService).</summary>
+		public List<CAsGetMyCharacter> m_Characters = new List<CAsGetMyCharacter>();
+		public List<CAsWear> m_Wears = new List<CAsWear>();
+		public List<CAsWearSet> m_WearSets = new List<CAsWearSet>();
+		/// <summary>Last numbers given to the player's wears, wear sets, idols and presents.</summary>
+		public int m_LastWearId;
+		public int m_LastWearSetNum;
+		public int m_LastCharacterId;
+		public int m_LastPresentId;
+
+		/// <summary>The present box: what was given and not yet accepted.</summary>
+		public List<CAsGetPresentBox> m_Presents = new List<CAsGetPresentBox>();
+
+		/// <summary>Login bonuses: the day each campaign (mst_login_bonus_id) has reached, and the date the last bonus was given.</summary>
+		public Dictionary<int, int> m_LoginBonusDays = new Dictionary<int, int>();
+		public DateTime m_LoginBonusDate;
+
+		/// <summary>The newest announcement the player has read (PlayerService.checkAnnouncement).</summary>
+		public int m_ReadAnnouncementId;
+
 		/// <summary>What PlayerService.getNowPlayerStatusAll answers (a copy of it).</summary>
 		public CAsGetNowPlayerStatusAll m_Status = new CAsGetNowPlayerStatusAll();
 
 		public const int kFriendMax = 10;
 		public const int kCommonClosetMax = 5;
+		/// <summary>Days a present waits in the box.</summary>
+		public const int kPresentDays = 30;
 
 		public PlayerState(string id, string password, string name, string invitationCode)
 		{
@@ -45,6 +67,13 @@ namespace GameServer
 			m_Status.nickname_last_list = new CAsNickname[0];
 			m_Status.mst_prefecture_id = new int[0];
 			m_Status.mst_landmark_id = new int[0];
+		}
+
+		/// <summary>Puts a present in the box under the next present ID.</summary>
+		public void AddPresent(CAsGetPresentBox present)
+		{
+			present.usr_present_id = (++m_LastPresentId).ToString();
+			m_Presents.Add(present);
 		}
 	}
 }

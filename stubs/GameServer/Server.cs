@@ -80,7 +80,10 @@ namespace GameServer
 		/// <summary>The resource version the server holds; a login with an older one (not 0) answers 20003.</summary>
 		public static int ResourceVersion = 1;
 
-		public static DateTime Now { get { return DateTime.Now; } }
+		static DateTime? s_Now;
+
+		/// <summary>The server's clock; a test may set it (Reset gives the real clock back).</summary>
+		public static DateTime Now { get { return s_Now ?? DateTime.Now; } set { s_Now = value; } }
 
 		/// <summary>For tests: an empty store, no forced outcomes, the first IDs and random strings again.</summary>
 		public static void Reset()
@@ -90,6 +93,7 @@ namespace GameServer
 			s_Random = new System.Random(1);
 			s_NextPlayerId = kFirstPlayerId;
 			ResourceVersion = 1;
+			s_Now = null;
 		}
 
 		/// <summary>For tests: the next request is answered empty, with a transport error or not at all (timeout), without reaching its handler.</summary>
