@@ -1,7 +1,10 @@
-// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, any other file blank art (a placeholder GameObject), a missing one null; a bundle is a zip of such files.
+// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, any other file blank art (a placeholder GameObject; a .prefab holding JSON {"Component": {fields}} carries those components and values), a missing one null; a bundle is a zip of such files.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 
 namespace UnityEngine
@@ -63,6 +66,10 @@ namespace UnityEngine
 			if (Array.IndexOf(kTextExtensions, Path.GetExtension(fileName).ToLowerInvariant()) >= 0) return new TextAsset(name, bytes);
 			GameObject art = new GameObject(name, false);
 			art.m_IsPlaceholder = true;
+			// a prefab's components with their serialized values, e.g. {"UIAtlas": {"spriteList": [{"name": "a"}]}}
+			if (Path.GetExtension(fileName).ToLowerInvariant() == ".prefab" && bytes.Length > 0)
+				foreach (JProperty c in JObject.Parse(Encoding.UTF8.GetString(bytes)).Properties())
+					JsonConvert.PopulateObject(c.Value.ToString(), art.GetComponent(typeof(Resources).Assembly.GetType(c.Name, true)));
 			return art;
 		}
 
