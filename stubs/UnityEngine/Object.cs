@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Object: names, Unity's null for destroyed objects, Destroy, Instantiate, Find.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -79,6 +80,9 @@ namespace UnityEngine
 			GameObject copy = src.CloneTree(null, map);
 			copy.name = src.name + "(Clone)";
 			foreach (var pair in map) RemapFields(pair.Value, map);
+			// a placeholder's copy holds what the prefab held: its components' empty fields are filled as a new placeholder's are
+			foreach (Object o in new List<Object>(map.Values))
+				if (o is Component c && c.gameObject.m_IsPlaceholder) PlayerLoop.FillPlaceholders(c);
 			copy.RunAddedCallbacks();
 			return (T)(object)(go != null ? copy : map[comp]);
 		}
@@ -106,6 +110,12 @@ namespace UnityEngine
 						for (int i = 0; i < na.Length; i++)
 							if (na.GetValue(i) is Object e && map.TryGetValue(e, out mapped)) na.SetValue(mapped, i);
 						f.SetValue(target, na);
+					}
+					else if (v is IList list && v.GetType().IsGenericType && typeof(Object).IsAssignableFrom(v.GetType().GetGenericArguments()[0]))
+					{
+						IList nl = (IList)Activator.CreateInstance(v.GetType());
+						foreach (object e in list) nl.Add(e is Object eo && map.TryGetValue(eo, out mapped) ? mapped : e);
+						f.SetValue(target, nl);
 					}
 				}
 			}

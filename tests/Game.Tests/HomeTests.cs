@@ -1,0 +1,162 @@
+using System;
+using GameServer;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+	public class HomeTests : GameTest
+	{
+		static readonly DateTime kDay1 = new DateTime(2016, 4, 1, 9, 0, 0);
+
+		static CParamManager Param { get { return CMonoSingleton<CParamManager>.Instance; } }
+
+		/// <summary>A player on the server who owns idol 1 and has seen the Home tutorial; the device holds her ID and password
+		/// from an earlier start, and resources one version older than the server's.</summary>
+		PlayerState ReturningPlayer()
+		{
+			Server.Now = kDay1;
+			PlayerState p = Server.AddPlayer("ひかりP");
+			CharacterService.AddCharacter(p, 1);
+			p.m_Tutorials.Add(1);
+			CSaveDataManager save = CMonoSingleton<CSaveDataManager>.Instance;
+			save.Load<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+			CUserParameter user = save.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+			user.playerID = p.m_Id;
+			user.password = p.m_Password;
+			user.firstFlag = 1;
+			save.Save(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+			save.Load<CResourceParameter>(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA);
+			save.GetData<CResourceParameter>(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA).version = 1;
+			save.Save(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA);
+			Server.ResourceVersion = 2;
+			Restart();
+			return p;
+		}
+
+		/// <summary>Starts the app and taps the title (a tap skips the logo, the next starts) and OK on the download notice until Home
+		/// comes up; the scene's login bonus panel holds its seven day slots.</summary>
+		static CHome StartToHome()
+		{
+			Player.StartApp();
+			Assert.True(Player.RunUntil(() =>
+			{
+				Object.FindObjectOfType<CTitle>()?.OnScreenClick();
+				foreach (CPopup popup in Object.FindObjectsOfType<CPopup>()) popup.OnClickOK();
+				return Object.FindObjectOfType<CHome>() != null;
+			}, 3000));
+			CHome home = Object.FindObjectOfType<CHome>();
+			CLoginBonusPanel panel = home.m_LoginBonus.m_Base;
+			for (int day = 1; day <= 7; day++) panel.m_IconRoot.Add(panel.transform.Find("Day" + day).gameObject);
+			return home;
+		}
+
+		/// <summary>The first Home of a start shows the information window: it is closed.</summary>
+		static void CloseInfo(CHome home)
+		{
+			Assert.True(Player.RunUntil(() => home.m_InfoWindow.m_bVisible, 600));
+			home.m_InfoWindow.OnClickClose();
+		}
+
+		/// <summary>The login bonus panel made for this login (a copy of the scene's), or null.</summary>
+		static CLoginBonusPanel BonusPanel()
+		{
+			return Array.Find(Object.FindObjectsOfType<CLoginBonusPanel>(), p => p.name.EndsWith("(Clone)"));
+		}
+
+		/// <summary>Home reaches its main loop (the first-visit flag is set there).</summary>
+		static void RunToMain()
+		{
+			Assert.True(Player.RunUntil(() => Param.m_LocalParam.InfoWinFirst, 1200));
+		}
+
+		static void Tap(CCommonMenu menu, MonoBehaviour scene, string button)
+		{
+			// the scene's menu calls its ChangeScene
+			menu.m_Event.Clear();
+			menu.m_Event.Add(new EventDelegate { target = scene, methodName = "ChangeScene" });
+			menu.OnClick(new GameObject(button));
+		}
+
+		[Fact]
+		public void AfterLoginHomeShowsTheMainIdolHerStatusAndTheInformation()
+		{
+			ReturningPlayer();
+			CHome home = StartToHome();
+			CloseInfo(home);
+
+			Assert.Equal((int)CSceneList.eSCENE.eHOME, CMonoSingleton<CSceneManager>.Instance.GetSceneID());
+			CCharacter idol = CMonoSingleton<CActorManager>.Instance.GetMainCharacter<CCharacter>();
+			Assert.True(idol.m_bCreate && idol.gameObject.activeInHierarchy);
+			Assert.Equal(1, Param.m_IdolParam.GetSelectIdolParam().mst_character_id);
+			Assert.Equal("ひかりP", CMonoSingleton<CPlayerStatus>.Instance.m_NameLabel.text);
+			Assert.Equal("01", CMonoSingleton<CIdoleStatus>.Instance.m_LvLabel.text);
+			Assert.Equal("020", CMonoSingleton<CGenki>.Instance.m_NowNum.text);
+			Assert.Equal("020", CMonoSingleton<CGenki>.Instance.m_MaxNum.text);
+			// the running information (not the ended one), the newest unread notice and the next target
+			Assert.Equal(2, Param.m_NoticeParam.GetInformationMax());
+			Assert.Equal("banner_music_002", home.m_Information.m_Banner.spriteName);
+			Assert.Equal("利用規約を更新しました\nメニューから確認してね", home.m_NotiTextLabel.text);
+			Assert.Equal("2", home.m_NotiNewNumLabel.text);
+			Assert.Equal("ライブで\nファンを増やそう", home.NextGoalText.text);
+		}
+
+		[Fact]
+		public void TheFirstLoginOfADayShowsThatDaysStampAndPresentAndASecondShowsNone()
+		{
+			PlayerState p = ReturningPlayer();
+			CHome home = StartToHome();
+			CloseInfo(home);
+			Assert.True(Player.RunUntil(() => BonusPanel() != null && BonusPanel().m_Dialog.m_LabelName.text != "", 600));
+
+			CLoginBonusPanel panel = BonusPanel();
+			Assert.Equal("ログインボーナス！\nコイン×1000を取得しました。", panel.m_Dialog.m_LabelName.text);
+			CLoginBonusStamp today = panel.m_IconRoot[0].GetComponentInChildren<CLoginBonusStamp>();
+			Assert.True(today.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("LoginBonusStamp"));
+			Assert.Equal(1, p.m_LoginBonusDays[1]);
+			Assert.Equal(1000, Assert.Single(p.m_Presents).num);
+			panel.m_Dialog.Button();
+			RunToMain();
+
+			// later the same day
+			Server.Now = kDay1.AddHours(10);
+			Restart();
+			home = StartToHome();
+			CloseInfo(home);
+			RunToMain();
+			Assert.Null(BonusPanel());
+			Assert.Equal(0, Param.m_LoginParam.GetLoginBonusDataMax());
+			Assert.Single(p.m_Presents);
+		}
+
+		[Fact]
+		public void TheMenuButtonOnHomeChangesToTheMenuAndHomeReturns()
+		{
+			ReturningPlayer();
+			CHome home = StartToHome();
+			CloseInfo(home);
+			Assert.True(Player.RunUntil(() => BonusPanel() != null && BonusPanel().m_Dialog.m_LabelName.text != "", 600));
+			BonusPanel().m_Dialog.Button();
+			RunToMain();
+
+			CCommonMenu menu = CMonoSingleton<CCommonMenu>.Instance;
+			Tap(menu, home, "Menu");
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CMenu>() != null, 600));
+			Assert.Equal((int)CSceneList.eSCENE.eMENU, CMonoSingleton<CSceneManager>.Instance.GetSceneID());
+
+			CMenu menuScene = Object.FindObjectOfType<CMenu>();
+			// the menu takes a tap once its opening has played
+			Assert.True(Player.RunUntil(() =>
+			{
+				if (Object.FindObjectOfType<CHome>() != null) return true;
+				Tap(menu, menuScene, "Home");
+				return false;
+			}, 600));
+			Assert.Equal((int)CSceneList.eSCENE.eHOME, CMonoSingleton<CSceneManager>.Instance.GetSceneID());
+			// back on Home the box holds the login bonus, so that is the next target
+			home = Object.FindObjectOfType<CHome>();
+			Assert.True(Player.RunUntil(() => home.NextGoalText.text == "プレゼントを\n受け取ろう", 600));
+		}
+	}
+}
