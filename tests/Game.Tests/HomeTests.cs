@@ -71,6 +71,28 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => Param.m_LocalParam.InfoWinFirst, 1200));
 		}
 
+		/// <summary>Closes the information window and the login bonus's dialog, and runs Home to its main loop.</summary>
+		static void ThroughBonus(CHome home)
+		{
+			CloseInfo(home);
+			Assert.True(Player.RunUntil(() => BonusPanel() != null && BonusPanel().m_Dialog.m_LabelName.text != "", 600));
+			BonusPanel().m_Dialog.Button();
+			RunToMain();
+		}
+
+		/// <summary>From the Menu scene, the menu's Home button until Home is back (the menu takes a tap once its opening has played).</summary>
+		static CHome BackHome()
+		{
+			CMenu menuScene = Object.FindObjectOfType<CMenu>();
+			Assert.True(Player.RunUntil(() =>
+			{
+				if (Object.FindObjectOfType<CHome>() != null) return true;
+				Tap(CMonoSingleton<CCommonMenu>.Instance, menuScene, "Home");
+				return false;
+			}, 600));
+			return Object.FindObjectOfType<CHome>();
+		}
+
 		static void Tap(CCommonMenu menu, MonoBehaviour scene, string button)
 		{
 			// the scene's menu calls its ChangeScene
@@ -135,28 +157,63 @@ namespace Game.Tests
 		{
 			ReturningPlayer();
 			CHome home = StartToHome();
-			CloseInfo(home);
-			Assert.True(Player.RunUntil(() => BonusPanel() != null && BonusPanel().m_Dialog.m_LabelName.text != "", 600));
-			BonusPanel().m_Dialog.Button();
-			RunToMain();
+			ThroughBonus(home);
 
-			CCommonMenu menu = CMonoSingleton<CCommonMenu>.Instance;
-			Tap(menu, home, "Menu");
+			Tap(CMonoSingleton<CCommonMenu>.Instance, home, "Menu");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CMenu>() != null, 600));
 			Assert.Equal((int)CSceneList.eSCENE.eMENU, CMonoSingleton<CSceneManager>.Instance.GetSceneID());
 
-			CMenu menuScene = Object.FindObjectOfType<CMenu>();
-			// the menu takes a tap once its opening has played
-			Assert.True(Player.RunUntil(() =>
-			{
-				if (Object.FindObjectOfType<CHome>() != null) return true;
-				Tap(menu, menuScene, "Home");
-				return false;
-			}, 600));
+			home = BackHome();
 			Assert.Equal((int)CSceneList.eSCENE.eHOME, CMonoSingleton<CSceneManager>.Instance.GetSceneID());
-			// back on Home the box holds the login bonus, so that is the next target
-			home = Object.FindObjectOfType<CHome>();
+			// the box now holds the login bonus, so that is the next target
 			Assert.True(Player.RunUntil(() => home.NextGoalText.text == "プレゼントを\n受け取ろう", 600));
+		}
+
+		[Fact]
+		public void TappingTheNoticeMarksItReadAndGoesToItsScene()
+		{
+			PlayerState p = ReturningPlayer();
+			CHome home = StartToHome();
+			ThroughBonus(home);
+
+			home.ButtonClick(new GameObject("Notification"));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CMenu>() != null, 600));
+			Assert.Equal(2, p.m_ReadAnnouncementId);
+
+			home = BackHome();
+			Assert.True(Player.RunUntil(() => home.m_NotiTextLabel.text == "通知なし", 600));
+			Assert.False(home.m_NotiNewNumLabel.enabled);
+		}
+
+		[Fact]
+		public void TheBonusDayMovesOnOnceADayAndAfterTheSeventhStartsAgain()
+		{
+			PlayerState p = Server.AddPlayer("ひかりP");
+			Player.StartScene("launch");
+			CNetworkManager network = CMonoSingleton<CNetworkManager>.Instance;
+			Player.RunFrames(1);
+			Param.m_LoginParam.PlayerID = p.m_Id;
+			Param.m_LoginParam.Password = p.m_Password;
+			CExistingUserLoginRequest login = new CExistingUserLoginRequest();
+			network.Request(login);
+			Assert.True(Player.RunUntil(login.IsRequestEnd, 120));
+			CLoginBonusNetwork net = new GameObject("LoginBonus").AddComponent<CLoginBonusNetwork>();
+
+			// a second login on day 1, a day without one between days 2 and 3
+			int[] hours = { 0, 10, 24, 72, 96, 120, 144, 168, 192 };
+			int[] days = new int[hours.Length];
+			for (int i = 0; i < hours.Length; i++)
+			{
+				Server.Now = kDay1.AddHours(hours[i]);
+				net.Request(0);
+				Assert.True(Player.RunUntil(() => !net.isRequest(), 120));
+				days[i] = Param.m_LoginParam.GetLoginBonusDataMax() == 0 ? 0 : Param.m_LoginParam.GetLoginBonusData(0).login_day;
+			}
+			Assert.Equal(new[] { 1, 0, 2, 3, 4, 5, 6, 7, 1 }, days);
+			// eight days' items and, on the seventh, the complete item
+			Assert.Equal(9, p.m_Presents.Count);
+			Assert.Equal("ほしぞらイヤリング", p.m_Presents[7].name);
+			Assert.Equal("コイン×1000", p.m_Presents[8].name);
 		}
 	}
 }
