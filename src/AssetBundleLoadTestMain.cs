@@ -6,10 +6,11 @@ using UnityEngine;
 /// </summary>
 public class AssetBundleLoadTestMain : MonoBehaviour {
 
-	public int  m_HeadID;
-	public int  m_BodyID;
-	public int  m_HipID;
-	public int  m_MotionID;
+	// シーンの設定値が無いので、data/ のキャラ1 (クラス1) のモデルを既定にする
+	public int  m_HeadID = 110411;
+	public int  m_BodyID = 110111;
+	public int  m_HipID = 110211;
+	public int  m_MotionID = 1;
 
 	private int m_Step = 0;
 

@@ -6,9 +6,10 @@ using UnityEngine;
 /// </summary>
 public class ModelLoadTestMain : MonoBehaviour {
 
-	public int  m_HeadID;
-	public int  m_BodyID;
-	public int  m_HipID;
+	// シーンの設定値が無いので、data/ のキャラ1 (クラス1) のモデルを既定にする
+	public int  m_HeadID = 110411;
+	public int  m_BodyID = 110111;
+	public int  m_HipID = 110211;
 	public int  m_PartsHipID;
 
 	private int m_Step = 0;

@@ -76,8 +76,11 @@ namespace UnityEngine
 		{
 			foreach (Component c in m_Components)
 				if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
-			if (m_IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
-			return null;
+			if (!m_IsPlaceholder || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+			Component added = AddComponent(type);
+			// a model's skinned renderer holds its mesh: a blank one here
+			if (added is SkinnedMeshRenderer skin) skin.sharedMesh = new Mesh { name = name };
+			return added;
 		}
 
 		public Component GetComponent(string type)

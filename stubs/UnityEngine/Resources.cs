@@ -1,4 +1,4 @@
-// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, any other file blank art (a placeholder GameObject), a missing one null; a bundle is a zip of such files.
+// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, .controller an empty animator controller, any other file blank art (a placeholder GameObject), a missing one null; a bundle is a zip of such files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,6 +61,7 @@ namespace UnityEngine
 		{
 			string name = Path.GetFileNameWithoutExtension(fileName);
 			if (Array.IndexOf(kTextExtensions, Path.GetExtension(fileName).ToLowerInvariant()) >= 0) return new TextAsset(name, bytes);
+			if (Path.GetExtension(fileName).ToLowerInvariant() == ".controller") return new RuntimeAnimatorController { name = name };
 			GameObject art = new GameObject(name, false);
 			art.m_IsPlaceholder = true;
 			return art;
