@@ -92,5 +92,39 @@ namespace Game.Tests
 			Assert.Equal(0f, Weight(face, kF_A));
 			Assert.Empty(Player.Exceptions);
 		}
-	}
+	
+		/// <summary>Character 1's class-1 models, built through the actor manager as the debug scenes build one, then shown.</summary>
+		static CCharacter Build(int a_iLipID = -1, int a_iMorphID = -1)
+		{
+			CCharacter chara = CActorManager.Instance.CreateActorComponent<CCharacter>();
+			CCharacter.CSetupParameter param = new CCharacter.CSetupParameter();
+			param.Create();
+			param.m_iModelIDList[0] = 110411;
+			param.m_iModelIDList[1] = 110111;
+			param.m_iModelIDList[2] = 110211;
+			param.m_iCategory = (int)CActorManager.DefaultCharacterCategory.eIDLE;
+			param.m_iMotionID = 1;
+			param.m_iLipID = a_iLipID;
+			param.m_iMorphID = a_iMorphID;
+			int handle = CActorManager.Instance.Attach(chara, param);
+			Assert.True(Player.RunUntil(() => CActorManager.Instance.IsLoadEnd(handle), 60));
+			chara.SetActive(true);
+			return chara;
+		}
+
+		[Theory]
+		[InlineData("ModelLoadTestMain", null, 157)]
+		[InlineData("MotionBlendTestMain", "mot_001", 0)]
+		[InlineData("AssetBundleLoadTestMain", "mot_001", 0)]
+		public void AModelDebugSceneStartsAndLoadsWhatItNamesFromData(string a_sScene, string a_sMotion, int a_iLipTrack)
+		{
+			Assert.Equal(0, Player.Main(new[] { a_sScene, "--frames", "20" }));
+
+			CCharacter chara = CActorManager.Instance.GetMainCharacter<CCharacter>();
+			Assert.True(chara.IsLoadEnd());
+			Assert.True(chara.GetTransform().gameObject.activeSelf);
+			Assert.Equal(a_sMotion, chara.GetAnimator() == null ? null : chara.GetAnimator().runtimeAnimatorController.name);
+			Assert.Equal(a_iLipTrack != 0, chara.GetLip().GetData().GetData(a_iLipTrack - 1) != null);
+		}
+}
 }
