@@ -77,10 +77,11 @@ namespace UnityEngine
 		/// <summary>Exceptions that scripts threw, which Unity logs and goes on from.</summary>
 		public static List<Exception> Exceptions { get { return PlayerLoop.s_Exceptions; } }
 
-		/// <summary>For tests: destroys every object and clears the loop, the time and the quit flag.</summary>
+		/// <summary>For tests: destroys every object and clears the loop, the loaded assets, the time and the quit flag.</summary>
 		public static void Reset()
 		{
 			PlayerLoop.Reset();
+			Resources.UnloadUnusedAssets();
 			Application.s_Quit = false;
 			Application.s_OpenedURLs.Clear();
 			Input.ResetInputAxes();

@@ -7,6 +7,7 @@ namespace Game.Tests
 	public class CharacterTests : GameTest
 	{
 		const string kF_A = "blend_03_FACE.F_a";
+		const string kF_I = "blend_03_FACE.F_i";
 		const string kF_O = "blend_03_FACE.F_o";
 
 		/// <summary>What the download left under ExternalFile/, built by the data server stand-in.</summary>
@@ -21,17 +22,15 @@ namespace Game.Tests
 		}
 
 		/// <summary>The shipped models are blank: gives a head model what the real one holds, a head bone and a FACE mesh with the mouth shapes.</summary>
-		static SkinnedMeshRenderer GiveFace(string headPath)
+		static void GiveFace(string headPath)
 		{
-			Resources.UnloadUnusedAssets();
 			GameObject model = Resources.Load<GameObject>(headPath);
 			new GameObject("head").transform.SetParent(model.transform, false);
 			GameObject face = new GameObject("FACE");
 			face.transform.SetParent(model.transform, false);
 			SkinnedMeshRenderer skin = face.AddComponent<SkinnedMeshRenderer>();
 			skin.sharedMesh = new Mesh();
-			foreach (string shape in new[] { kF_A, "blend_03_FACE.F_i", kF_O, "blend_03_FACE.F_nikkori" }) skin.sharedMesh.AddBlendShapeName(shape);
-			return skin;
+			foreach (string shape in new[] { kF_A, kF_I, kF_O, "blend_03_FACE.F_nikkori" }) skin.sharedMesh.AddBlendShapeName(shape);
 		}
 
 		static float Weight(SkinnedMeshRenderer skin, string shape)
@@ -41,13 +40,34 @@ namespace Game.Tests
 			return -1f;
 		}
 
+		static float Round(SkinnedMeshRenderer skin, string shape) { return Mathf.Round(Weight(skin, shape) * 100f) / 100f; }
+
+		/// <summary>Character 1's class-1 models, built through the actor manager as the debug scenes build one, then shown.</summary>
+		static CCharacter Build(int a_iLipID = -1, int a_iMorphID = -1)
+		{
+			CCharacter chara = CActorManager.Instance.CreateActorComponent<CCharacter>();
+			CCharacter.CSetupParameter param = new CCharacter.CSetupParameter();
+			param.Create();
+			param.m_iModelIDList[0] = 110411;
+			param.m_iModelIDList[1] = 110111;
+			param.m_iModelIDList[2] = 110211;
+			param.m_iCategory = (int)CActorManager.DefaultCharacterCategory.eIDLE;
+			param.m_iMotionID = 1;
+			param.m_iLipID = a_iLipID;
+			param.m_iMorphID = a_iMorphID;
+			int handle = CActorManager.Instance.Attach(chara, param);
+			Assert.True(Player.RunUntil(() => CActorManager.Instance.IsLoadEnd(handle), 60));
+			chara.SetActive(true);
+			return chara;
+		}
+
 		[Fact]
 		public void ADataCharacterIsBuiltPlaysAMotionChangesACostumePartAndMovesItsLipsWhileItsVoicePlays()
 		{
 			Downloaded("FileList/tablelist.unity3d", "FileList/soundlist.unity3d", "Table/mst_character.enc", "Table/mst_wear.enc", "Table/mst_wear_resource.enc");
 			GiveFace("Chara/chara_110411");
 			// the resident managers, as the first scene starts them
-			CSoundManager sound = CSoundManager.Instance;
+			_ = CSoundManager.Instance;
 			CTableManager tables = CTableManager.Instance;
 			Player.RunFrames(1);
 			tables.LoadRequest(CTableManager.eTABLE_TYPE.eMST_CHARACTER);
@@ -92,25 +112,6 @@ namespace Game.Tests
 			Assert.Equal(0f, Weight(face, kF_A));
 			Assert.Empty(Player.Exceptions);
 		}
-	
-		/// <summary>Character 1's class-1 models, built through the actor manager as the debug scenes build one, then shown.</summary>
-		static CCharacter Build(int a_iLipID = -1, int a_iMorphID = -1)
-		{
-			CCharacter chara = CActorManager.Instance.CreateActorComponent<CCharacter>();
-			CCharacter.CSetupParameter param = new CCharacter.CSetupParameter();
-			param.Create();
-			param.m_iModelIDList[0] = 110411;
-			param.m_iModelIDList[1] = 110111;
-			param.m_iModelIDList[2] = 110211;
-			param.m_iCategory = (int)CActorManager.DefaultCharacterCategory.eIDLE;
-			param.m_iMotionID = 1;
-			param.m_iLipID = a_iLipID;
-			param.m_iMorphID = a_iMorphID;
-			int handle = CActorManager.Instance.Attach(chara, param);
-			Assert.True(Player.RunUntil(() => CActorManager.Instance.IsLoadEnd(handle), 60));
-			chara.SetActive(true);
-			return chara;
-		}
 
 		[Theory]
 		[InlineData("ModelLoadTestMain", null, 157)]
@@ -125,6 +126,111 @@ namespace Game.Tests
 			Assert.True(chara.GetTransform().gameObject.activeSelf);
 			Assert.Equal(a_sMotion, chara.GetAnimator() == null ? null : chara.GetAnimator().runtimeAnimatorController.name);
 			Assert.Equal(a_iLipTrack != 0, chara.GetLip().GetData().GetData(a_iLipTrack - 1) != null);
+		}
+
+		[Fact]
+		public void LipShapesFollowTheTrackEAtHalfAWithoutClosingAndAOverAThirdOfItsFrames()
+		{
+			GiveFace("Chara/chara_110411");
+			CCharacter chara = Build(1);
+			SkinnedMeshRenderer face = chara.GetTransform("FACE").GetComponent<SkinnedMeshRenderer>();
+
+			// track 5: 4 silent frames, 8 of E, 8 of A, 4 silent
+			chara.ChangeLip(5);
+			chara.PlayLip();
+			float[] a = new float[24];
+			for (int i = 0; i < a.Length; i++)
+			{
+				Player.RunFrames(1);
+				a[i] = Round(face, kF_A);
+			}
+			// E (half of F_a) from silence within a frame; A after 12 frames over 30% of its 8 frames (0.04 s); silence after 20 over 0.02 s
+			Assert.Equal(new float[] { 0f, 0f, 0f, 0f, 50f, 50f }, a[..6]);
+			Assert.Equal(new float[] { 50f, 50f, 70.83f, 91.67f, 100f }, a[10..15]);
+			Assert.Equal(new float[] { 100f, 100f, 16.67f, 0f }, a[18..22]);
+		}
+
+		[Fact]
+		public void PausedLipsHoldTheMouthAndTheVoiceAndStoppedLipsShutItAtOnceAndEndTheVoice()
+		{
+			GiveFace("Chara/chara_110411");
+			_ = CSoundManager.Instance;
+			CCharacter chara = Build(1);
+			SkinnedMeshRenderer face = chara.GetTransform("FACE").GetComponent<SkinnedMeshRenderer>();
+			chara.SetVoiceID(9);
+			chara.ChangeLip(5);
+			chara.PlayLip();
+			Player.RunFrames(8);
+
+			chara.PauseLip(true);
+			Player.RunFrames(30);
+			Assert.Equal(50f, Weight(face, kF_A));
+			Assert.True(chara.IsPlayingVoice());
+			Assert.True(CSoundManager.Instance.IsPause(CSoundManager.eSoundType.eST_VOICE, 0));
+
+			// the rest of E, then A
+			chara.PauseLip(false);
+			Player.RunFrames(10);
+			Assert.Equal(100f, Weight(face, kF_A));
+
+			chara.StopLip();
+			Assert.Equal(0f, Weight(face, kF_A));
+			Assert.False(chara.IsPlayingVoice());
+			Player.RunFrames(5);
+			Assert.Equal(0f, Weight(face, kF_A));
+		}
+
+		[Fact]
+		public void AnExpressionBlendsFromTheFaceOverItsTimeIsHeldAndPackZeroLeavesTheFaceAlone()
+		{
+			GiveFace("Chara/chara_110411");
+			CCharacter chara = Build(-1, 1);
+			SkinnedMeshRenderer face = chara.GetTransform("FACE").GetComponent<SkinnedMeshRenderer>();
+
+			// morph 1, pack 2: F_i 1, F_o 0.5 over 0.5 s, from the weights the face has
+			face.SetBlendShapeWeight(0, 40f);
+			Assert.True(chara.m_MorphFace.Set(2, 0.5f));
+			Player.RunFrames(16);
+			Assert.Equal(new float[] { 20f, 50f, 25f }, new[] { Round(face, kF_A), Round(face, kF_I), Round(face, kF_O) });
+			Player.RunFrames(20);
+			Assert.True(chara.m_MorphFace.IsEnd());
+			Assert.Equal(new float[] { 0f, 100f, 50f }, new[] { Round(face, kF_A), Round(face, kF_I), Round(face, kF_O) });
+
+			// held against whatever else moves the face
+			face.SetBlendShapeWeight(1, 0f);
+			Player.RunFrames(1);
+			Assert.Equal(100f, Weight(face, kF_I));
+
+			// pack 0 is neutral: the face keeps what it is given
+			Assert.True(chara.m_MorphFace.Set(0, 0f));
+			face.SetBlendShapeWeight(1, 30f);
+			Player.RunFrames(3);
+			Assert.Equal(30f, Weight(face, kF_I));
+		}
+
+		[Fact]
+		public void AnActorMovesOverItsTimeAndLandsANewMoveTakesOverFromWhereItIsAndAMovedEyeIsHeld()
+		{
+			CCharacter chara = Build();
+			chara.SetPosition(3f, 0f, 0f, 0.5f);
+			Player.RunFrames(16);
+			Assert.Equal(1.5f, chara.GetPosition().x, 3);
+
+			chara.SetPosition(0f, 0f, 3f, 0.5f);
+			Player.RunFrames(16);
+			Assert.Equal(new Vector3(0.75f, 0f, 1.5f), chara.GetPosition());
+			Player.RunFrames(20);
+			Assert.Equal(new Vector3(0f, 0f, 3f), chara.GetPosition());
+
+			// the eye locator goes where it is sent and is put back there against the motion
+			chara.m_EyeController.MoveLeft(10f, 5f, 0.25f);
+			Player.RunFrames(20);
+			Transform eye = chara.GetTransform("locatorUV_l_eye");
+			Vector3 sent = new Vector3(10f, 5f, 0f) * 0.01f;
+			Assert.Equal(sent, eye.localPosition);
+			eye.localPosition = Vector3.zero;
+			Player.RunFrames(1);
+			Assert.Equal(sent, eye.localPosition);
 		}
 }
 }
