@@ -20,7 +20,8 @@ public class ModelLoadTestMain : MonoBehaviour {
 
 	void Start ()
 	{
-	
+		// ボイスを鳴らすので、シーンに常駐していたサウンドを先に作る(次のフレームで Start)
+		CMonoSingleton<CSoundManager>.Instance.enabled = true;
 	}
 	
 	void Update ()

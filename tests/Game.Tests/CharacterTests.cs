@@ -126,6 +126,12 @@ namespace Game.Tests
 			Assert.True(chara.GetTransform().gameObject.activeSelf);
 			Assert.Equal(a_sMotion, chara.GetAnimator() == null ? null : chara.GetAnimator().runtimeAnimatorController.name);
 			Assert.Equal(a_iLipTrack != 0, chara.GetLip().GetData().GetData(a_iLipTrack - 1) != null);
+
+			// Space: the lip scene plays its lips with the voice, the motion scenes change motion
+			Input.SetKey(KeyCode.Space, true);
+			Player.RunFrames(2);
+			Assert.Empty(Player.Exceptions);
+			Assert.Equal(a_iLipTrack != 0, chara.IsPlayingVoice());
 		}
 
 		[Fact]
