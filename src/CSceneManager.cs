@@ -19,11 +19,12 @@ public class CSceneManager : CMonoSingleton<CSceneManager>
 	private bool	m_bApplySameSceneOnce	= false;	// 同じシーンへの切り替えを一度だけ許す
 
 	/// <summary>
-	/// アプリ起動時にプレイヤーから呼ばれる。起動シーンに常駐するサウンドと通信を先に作り(次のフレームで Start)、タイトルシーンへ。
+	/// アプリ起動時にプレイヤーから呼ばれる。起動シーンに常駐するサウンド、テーブルと通信を先に作り(次のフレームで Start)、タイトルシーンへ。
 	/// </summary>
 	public static void StartApp()
 	{
 		CMonoSingleton<CSoundManager>.Instance.enabled = true;
+		CMonoSingleton<CTableManager>.Instance.enabled = true;
 		CMonoSingleton<CNetworkManager>.Instance.enabled = true;
 		CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eTITLE );
 	}

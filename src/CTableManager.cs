@@ -273,9 +273,9 @@ public class CTableManager : CMonoSingleton<CTableManager>
     };
 
     /// <summary>
-    /// Runs when the manager is made, so a manager made by its first request is ready for it.
+    /// Start this instance.
     /// </summary>
-    void Awake()
+    void Start()
     {
         // A load index of -1 marks a table as not requested; LoadRequest and ReleaseTable both
         // test for a negative value, so this reset must run before any request.

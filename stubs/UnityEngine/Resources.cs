@@ -1,4 +1,4 @@
-// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, .controller an empty animator controller, any other file blank art (a placeholder GameObject; a .prefab holding JSON {"Component": {fields}} carries those components and values), a missing one null; a bundle is a zip of such files.
+// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, .controller an animator controller (JSON in it: its parameters), any other file blank art (a placeholder GameObject; a .prefab holding JSON {"Component": {fields}} carries those components and values), a missing one null; a bundle is a zip of such files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,7 +64,7 @@ namespace UnityEngine
 		{
 			string name = Path.GetFileNameWithoutExtension(fileName);
 			if (Array.IndexOf(kTextExtensions, Path.GetExtension(fileName).ToLowerInvariant()) >= 0) return new TextAsset(name, bytes);
-			if (Path.GetExtension(fileName).ToLowerInvariant() == ".controller") return new RuntimeAnimatorController { name = name };
+			if (Path.GetExtension(fileName).ToLowerInvariant() == ".controller") return MakeController(name, bytes);
 			GameObject art = new GameObject(name, false);
 			art.m_IsPlaceholder = true;
 			// a prefab's components with their serialized values, e.g. {"UIAtlas": {"spriteList": [{"name": "a"}]}}
@@ -72,6 +72,20 @@ namespace UnityEngine
 				foreach (JProperty c in JObject.Parse(Encoding.UTF8.GetString(bytes)).Properties())
 					JsonConvert.PopulateObject(c.Value.ToString(), art.GetComponent(typeof(Resources).Assembly.GetType(c.Name, true)));
 			return art;
+		}
+
+		/// <summary>An animator controller; a file holding JSON {"parameters": ["Wait", ...]} gives it bool parameters, each starting the state of its name.</summary>
+		static RuntimeAnimatorController MakeController(string name, byte[] bytes)
+		{
+			RuntimeAnimatorController controller = new RuntimeAnimatorController { name = name };
+			if (bytes.Length == 0) return controller;
+			foreach (JToken p in JObject.Parse(Encoding.UTF8.GetString(bytes))["parameters"])
+			{
+				controller.AddState((string)p);
+				controller.AddParameter((string)p, AnimatorControllerParameterType.Bool);
+				controller.AddTransition((string)p, (string)p);
+			}
+			return controller;
 		}
 
 		/// <summary>data/Resources/path.* ; null when no such file is shipped.</summary>

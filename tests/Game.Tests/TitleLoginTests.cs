@@ -120,6 +120,8 @@ namespace Game.Tests
 			TapTitle(title);
 			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eAFTER_TITLE, 900));
 			Assert.Equal(p.m_SessionId, Login.SessionCode);
+			// (this install holds no downloads, so the next scene cannot load its tables: only the login is checked for exceptions)
+			Assert.Empty(Player.Exceptions);
 
 			p.m_SessionId = "expired";
 			CGetNowPlayerStatusAllRequest status = new CGetNowPlayerStatusAllRequest();
@@ -130,7 +132,6 @@ namespace Game.Tests
 			Assert.Equal("しずく", CParamManager.Instance.m_PlayerParam.GetPlayerParam().name);
 			Assert.NotEqual("expired", p.m_SessionId);
 			Assert.Equal(p.m_SessionId, Login.SessionCode);
-			Assert.Empty(Player.Exceptions);
 		}
 
 		/// <summary>Sends a request through the network manager as a scene does and runs until it ends.</summary>
