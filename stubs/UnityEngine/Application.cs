@@ -39,6 +39,16 @@ namespace UnityEngine
 		}
 
 		internal static bool s_LevelRootPending;
+		internal static GameObject s_LevelRoot;
+
+		/// <summary>Every scene holds a main camera: under the level's root placeholder, one stands for it.</summary>
+		internal static Camera SceneCamera()
+		{
+			if (s_LevelRoot == null || !s_LevelRoot.activeInHierarchy) return null;
+			Transform t = s_LevelRoot.transform.Find("Main Camera");
+			t.gameObject.tag = "MainCamera";
+			return t.gameObject.GetComponent<Camera>();
+		}
 
 		public static void LoadLevelAdditive(string name) { Debug.Log("LoadLevelAdditive " + name); }
 

@@ -36,6 +36,7 @@ namespace UnityEngine
 			if (Application.s_LevelRootPending && name == Application.loadedLevelName)
 			{
 				Application.s_LevelRootPending = false;
+				Application.s_LevelRoot = this;
 				m_IsPlaceholder = true;
 			}
 		}
@@ -172,7 +173,9 @@ namespace UnityEngine
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
-			return PlayerLoop.AllObjects().FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
+			GameObject[] found = PlayerLoop.AllObjects().FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
+			if (found.Length == 0 && tag == "MainCamera" && Application.SceneCamera() != null) return new[] { Application.SceneCamera().gameObject };
+			return found;
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }

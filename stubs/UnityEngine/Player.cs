@@ -102,6 +102,7 @@ namespace UnityEngine
 			Resources.UnloadUnusedAssets();
 			Application.s_Quit = false;
 			Application.s_LevelRootPending = false;
+			Application.s_LevelRoot = null;
 			Application.s_OpenedURLs.Clear();
 			Input.ResetInputAxes();
 			TouchScreenKeyboard.s_Shown = null;

@@ -280,7 +280,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
-		public static Camera main { get { return Enabled().Find(c => c.CompareTag("MainCamera")); } }
+		public static Camera main { get { return Enabled().Find(c => c.CompareTag("MainCamera")) ?? Application.SceneCamera(); } }
 
 		public static Camera[] allCameras { get { return Enabled().ToArray(); } }
 
