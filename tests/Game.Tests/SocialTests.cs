@@ -58,6 +58,54 @@ namespace Game.Tests
 			return found;
 		}
 
+		/// <summary>A player on the server who owns idol 1 and has seen the Home tutorial; the device holds her ID and password from an
+		/// earlier start and resources older than the server's (as HomeTests' returning player).</summary>
+		PlayerState ReturningPlayer(string name)
+		{
+			Server.Now = new System.DateTime(2016, 4, 1, 9, 0, 0);
+			PlayerState p = Server.AddPlayer(name);
+			CharacterService.AddCharacter(p, 1);
+			p.m_Tutorials.Add(1);
+			CSaveDataManager save = CMonoSingleton<CSaveDataManager>.Instance;
+			save.Load<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+			CUserParameter user = save.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+			user.playerID = p.m_Id;
+			user.password = p.m_Password;
+			user.firstFlag = 1;
+			save.Save(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+			save.Load<CResourceParameter>(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA);
+			save.GetData<CResourceParameter>(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA).version = 1;
+			save.Save(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA);
+			Server.ResourceVersion = 2;
+			Restart();
+			return p;
+		}
+
+		/// <summary>Starts the app, taps through the title and the download notice to Home, closes the information window and the login
+		/// bonus's dialog (the scene's bonus panel holds its seven day slots), and runs Home to its main loop.</summary>
+		static CHome StartToHome()
+		{
+			Player.StartApp();
+			Assert.True(Player.RunUntil(() =>
+			{
+				Object.FindObjectOfType<CTitle>()?.OnScreenClick();
+				foreach (CPopup popup in Object.FindObjectsOfType<CPopup>()) popup.OnClickOK();
+				return Object.FindObjectOfType<CHome>() != null;
+			}, 3000));
+			CHome home = Object.FindObjectOfType<CHome>();
+			CLoginBonusPanel days = home.m_LoginBonus.m_Base;
+			for (int day = 1; day <= 7; day++) days.m_IconRoot.Add(days.transform.Find("Day" + day).gameObject);
+			Assert.True(Player.RunUntil(() => home.m_InfoWindow.m_bVisible, 600));
+			home.m_InfoWindow.OnClickClose();
+			Assert.True(Player.RunUntil(() =>
+			{
+				foreach (CLoginBonusPanel panel in Object.FindObjectsOfType<CLoginBonusPanel>())
+					if (panel.name.EndsWith("(Clone)") && panel.m_Dialog.m_LabelName.text != "") panel.m_Dialog.Button();
+				return Params.m_LocalParam.InfoWinFirst;
+			}, 1200), string.Join("\n", Player.Exceptions));
+			return home;
+		}
+
 		const int kFriendUpdate = 4;	// CFriend.ePROG.eUPDATE
 
 		static CFriend OpenFriends() { return Open<CFriend>(CSceneList.eSCENE.eFRIEND, "m_Progress", kFriendUpdate); }
@@ -116,6 +164,39 @@ namespace Game.Tests
 			Assert.Empty(hikari.m_Friends);
 			Assert.Empty(shizuku.m_Friends);
 			Assert.Equal("0人", GameObjectExtensions.FindDeep(friend.m_Main.gameObject, "Num").GetComponent<UILabel>().text);
+			Assert.Empty(Player.Exceptions);
+		}
+	
+
+		const int kPresentMain = 4;	// CPresent.ePROG_UPDATE.ePROG_MAIN
+
+		[Fact]
+		public void PresentsTheLoginBonusAndAWearAreListedAndAcceptingAllAddsThemAndEmptiesTheBox()
+		{
+			PlayerState p = ReturningPlayer("ひかりP");
+			p.AddPresent(new CAsGetPresentBox { name = "スターライトドレス", mst_reward_type_id = 1, obj_id = 103, num = 1, mst_wear_color_id = 2, message = "運営より", resource_id = 401, sprite_name = "thumb_wear_103" });
+			CHome home = StartToHome();
+			home.ButtonClick(new GameObject("Present_Button"));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CPresent>() != null && Field<int>(Object.FindObjectOfType<CPresent>(), "m_iMainProg") == kPresentMain, 900));
+			CPresent present = Object.FindObjectOfType<CPresent>();
+			Assert.Equal("2 / 100", present.m_PresentNumLavel.text);
+			Assert.Equal("スターライトドレス × 1", GameObjectExtensions.FindDeep(present.m_ScrollGrid.transform.Find("0").gameObject, "ItemName").GetComponent<UILabel>().text);
+			Assert.Equal("コイン×1000 × 1000", GameObjectExtensions.FindDeep(present.m_ScrollGrid.transform.Find("1").gameObject, "ItemName").GetComponent<UILabel>().text);
+			int coins = p.m_Status.coin_num, wears = p.m_Wears.Count;
+
+			present.TouchAllPresnet();
+			Assert.True(Player.RunUntil(() => present.m_PopupWindow.IsDisp() && present.m_PopupWindow.IsPlayingAnimation(), 600));
+			Assert.Equal("全てのプレゼントを受け取りました。", present.m_PopupWindow.m_Message.text);
+			present.m_PopupWindow.OnClickOK();
+			Player.RunFrames(60);
+
+			Assert.Empty(p.m_Presents);
+			Assert.Equal(coins + 1000, p.m_Status.coin_num);
+			Assert.Equal(coins + 1000, Params.m_PlayerParam.GetPlayerParam().coin_num);
+			Assert.Equal(wears + 1, p.m_Wears.Count);
+			Assert.Equal(103, p.m_Wears[wears].mst_wear_id);
+			Assert.Equal("0 / 100", present.m_PresentNumLavel.text);
+			Assert.True(present.m_NoList.activeSelf);
 			Assert.Empty(Player.Exceptions);
 		}
 	}
