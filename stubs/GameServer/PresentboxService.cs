@@ -34,6 +34,8 @@ namespace GameServer
 			case CDefine.eITEM_TYPE.eCOIN: s.coin_num += present.num; break;
 			case CDefine.eITEM_TYPE.eCOMMON_SHELF: s.max_common_closet += present.num; break;
 			case CDefine.eITEM_TYPE.eFRIEND: s.max_friend += present.num; break;
+			case CDefine.eITEM_TYPE.eNICKNAME_FIRST:
+			case CDefine.eITEM_TYPE.eNICKNAME_LAST: PlayerProfileService.GiveNickname(p, present.obj_id); break;
 			case CDefine.eITEM_TYPE.eITEM:
 				switch ((CDefine.eITEM_LIST_ID)present.obj_id)
 				{

@@ -106,6 +106,39 @@ namespace Game.Tests
 			return home;
 		}
 
+		/// <summary>The common menu's button (Home, Activity, Menu...): the scene's menu calls its ChangeScene.</summary>
+		static void TapMenu(MonoBehaviour scene, string button)
+		{
+			CCommonMenu menu = CMonoSingleton<CCommonMenu>.Instance;
+			menu.m_Event.Clear();
+			menu.m_Event.Add(new EventDelegate { target = scene, methodName = "ChangeScene" });
+			menu.OnClick(new GameObject(button));
+		}
+
+		/// <summary>From Home, the common menu's Menu and then the Menu scene's item (Profile, Challenge, Item) until its scene's class is up.</summary>
+		static T FromMenu<T>(CHome home, string item) where T : MonoBehaviour
+		{
+			TapMenu(home, "Menu");
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CMenu>() != null, 600));
+			CMenu menu = Object.FindObjectOfType<CMenu>();
+			Assert.True(Player.RunUntil(() =>
+			{
+				if (Object.FindObjectOfType<T>() != null) return true;
+				menu.OnItemClick(new GameObject(item));
+				return false;
+			}, 600));
+			return Object.FindObjectOfType<T>();
+		}
+
+		/// <summary>Types text on the keyboard shown and presses done.</summary>
+		static void Type(string text)
+		{
+			Assert.True(Player.RunUntil(() => TouchScreenKeyboard.shown != null, 60));
+			Player.RunFrames(2);
+			TouchScreenKeyboard.shown.text = text;
+			TouchScreenKeyboard.shown.done = true;
+		}
+
 		const int kFriendUpdate = 4;	// CFriend.ePROG.eUPDATE
 
 		static CFriend OpenFriends() { return Open<CFriend>(CSceneList.eSCENE.eFRIEND, "m_Progress", kFriendUpdate); }
@@ -133,9 +166,7 @@ namespace Game.Tests
 			LogIn(hikari);
 			CFriend friend = OpenFriends();
 			friend.InputSearchID();
-			Player.RunFrames(3);
-			TouchScreenKeyboard.shown.text = shizuku.m_Id;
-			TouchScreenKeyboard.shown.done = true;
+			Type(shizuku.m_Id);
 			RunUntilUpdate(friend);
 			friend.SearchFriend();
 			RunUntilUpdate(friend);
@@ -197,6 +228,41 @@ namespace Game.Tests
 			Assert.Equal(103, p.m_Wears[wears].mst_wear_id);
 			Assert.Equal("0 / 100", present.m_PresentNumLavel.text);
 			Assert.True(present.m_NoList.activeSelf);
+			Assert.Empty(Player.Exceptions);
+		}
+	
+
+		const int kProfileUpdate = 4;	// CProfile.ePROG.eUPDATE
+
+		static void RunUntilUpdate(CProfile profile)
+		{
+			Player.RunFrames(2);
+			Assert.True(Player.RunUntil(() => System.Convert.ToInt32(Field<object>(profile, "m_Progress")) == kProfileUpdate, 600));
+		}
+
+		[Fact]
+		public void ProfileTheCommentAndTheTitlesChangeOnTheServerAndShow()
+		{
+			PlayerState p = ReturningPlayer("ひかりP");
+			foreach (int title in new[] { 1, 2, 3, 4 }) PlayerProfileService.GiveNickname(p, title);
+			CProfile profile = FromMenu<CProfile>(StartToHome(), "Profile");
+			RunUntilUpdate(profile);
+
+			profile.UserCommentButtonClick();
+			Type("よろしくお願いします！");
+			RunUntilUpdate(profile);
+			Assert.Equal("よろしくお願いします！", p.m_Status.comment);
+			Assert.Equal("よろしくお願いします！", profile.m_UserComment.text);
+
+			profile.StreetNameButtonClick();
+			profile.StreatNameFirstClick(profile.m_NickNameFirst.m_ListItem[1]);
+			profile.StreatNameSecondClick(profile.m_NickNameSecond.m_ListItem[0]);
+			profile.DesicionButtonClick();
+			RunUntilUpdate(profile);
+			Assert.Equal("2", p.m_Status.usr_nickname_id_first);
+			Assert.Equal("3", p.m_Status.usr_nickname_id_last);
+			Assert.Equal("はじまりの", profile.m_NickNameFirst.m_DecideName.text);
+			Assert.Equal("アイドル", profile.m_NickNameSecond.m_DecideName.text);
 			Assert.Empty(Player.Exceptions);
 		}
 	}
