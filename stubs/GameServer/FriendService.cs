@@ -68,7 +68,8 @@ namespace GameServer
 		static CAsResult sendFriendRequest(Call c)
 		{
 			PlayerState p = c.m_Player, other = Server.Find(c.Str(1));
-			if (other == null || other == p) return c.Fail(StatusCodes.kStatusNoData, "プレイヤーが見つかりません。");
+			if (other == null) return c.Fail(StatusCodes.kStatusPlayerNotFound, "プレイヤーが見つかりません。");
+			if (other == p) return c.Fail(StatusCodes.kStatusYourPlayerId, "自分にはフレンド申請できません。");
 			int status;
 			if (Entries(p).TryGetValue(other.m_Id, out status))
 			{

@@ -149,7 +149,7 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => System.Convert.ToInt32(Field<object>(friend, "m_Progress")) == kFriendUpdate, 900), Field<object>(friend, "m_Progress") + " " + Field<int>(friend, "m_iSubProgress") + " " + string.Join("\n", Player.Exceptions));
 		}
 
-		static GameObject Row(CFriend friend, string id) { return Field<UIGrid>(friend, "m_ListGrid").transform.Find(id).gameObject; }
+		static GameObject Row(CFriend friend, string id) { return Row(Field<UIGrid>(friend, "m_ListGrid"), id); }
 
 		/// <summary>Taps a row's button (Approval, Denial, Release, Cancel).</summary>
 		static void TapRow(CFriend friend, string id, string button)
@@ -211,8 +211,8 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CPresent>() != null && Field<int>(Object.FindObjectOfType<CPresent>(), "m_iMainProg") == kPresentMain, 900));
 			CPresent present = Object.FindObjectOfType<CPresent>();
 			Assert.Equal("2 / 100", present.m_PresentNumLavel.text);
-			Assert.Equal("スターライトドレス × 1", GameObjectExtensions.FindDeep(present.m_ScrollGrid.transform.Find("0").gameObject, "ItemName").GetComponent<UILabel>().text);
-			Assert.Equal("コイン×1000 × 1000", GameObjectExtensions.FindDeep(present.m_ScrollGrid.transform.Find("1").gameObject, "ItemName").GetComponent<UILabel>().text);
+			Assert.Equal("スターライトドレス × 1", GameObjectExtensions.FindDeep(Row(present.m_ScrollGrid, "0"), "ItemName").GetComponent<UILabel>().text);
+			Assert.Equal("コイン×1000 × 1000", GameObjectExtensions.FindDeep(Row(present.m_ScrollGrid, "1"), "ItemName").GetComponent<UILabel>().text);
 			int coins = p.m_Status.coin_num, wears = p.m_Wears.Count;
 
 			present.TouchAllPresnet();
@@ -263,6 +263,63 @@ namespace Game.Tests
 			Assert.Equal("3", p.m_Status.usr_nickname_id_last);
 			Assert.Equal("はじまりの", profile.m_NickNameFirst.m_DecideName.text);
 			Assert.Equal("アイドル", profile.m_NickNameSecond.m_DecideName.text);
+			Assert.Empty(Player.Exceptions);
+		}
+	
+
+		const int kChallengeUpdate = 6;	// CChallenge.ePROG.eUPDATE
+
+		static void RunUntilUpdate(CChallenge challenge)
+		{
+			Player.RunFrames(2);
+			Assert.True(Player.RunUntil(() => System.Convert.ToInt32(Field<object>(challenge, "m_Progress")) == kChallengeUpdate, 900), Field<object>(challenge, "m_Progress") + " " + string.Join("\n", Player.Exceptions));
+		}
+
+		/// <summary>The grid's row of that name (null when the list holds none; a placeholder grid's Find would make one).</summary>
+		static GameObject Row(UIGrid grid, string name)
+		{
+			foreach (Transform t in grid.transform) if (t.name == name) return t.gameObject;
+			return null;
+		}
+
+		static string RowLabel(CChallenge challenge, string id, string label) { return GameObjectExtensions.FindDeep(Row(challenge.m_ListGrid, id), label).GetComponent<UILabel>().text; }
+
+		/// <summary>A menu button of the challenge screen as the scene holds it: named after its kind, its label a child.</summary>
+		static GameObject KindButton(string kind, string label)
+		{
+			GameObject button = new GameObject(kind);
+			GameObject child = new GameObject("Label");
+			child.transform.parent = button.transform;
+			child.AddComponent<UILabel>().text = label;
+			return button;
+		}
+
+		[Fact]
+		public void ChallengesShowTheProgressOfThePlayersStateAndAClearedOnesRewardGoesToTheBox()
+		{
+			PlayerState p = ReturningPlayer("ひかりP"), friend = Server.AddPlayer("しずくP");
+			p.m_Friends.Add(friend.m_Id);
+			friend.m_Friends.Add(p.m_Id);
+			CChallenge challenge = FromMenu<CChallenge>(StartToHome(), "Challenge");
+			RunUntilUpdate(challenge);
+			challenge.OnClickMenu(KindButton("Normal", "ノーマル"));
+			Player.RunFrames(60);
+
+			Assert.Equal("1", RowLabel(challenge, "1", "ItemReward_Num"));
+			Assert.Equal("3", RowLabel(challenge, "3", "ItemReward_Num"));
+			Assert.Equal("5", RowLabel(challenge, "3", "ItemReward_Max"));
+			Assert.Equal(1f, GameObjectExtensions.FindDeep(Row(challenge.m_ListGrid, "1"), "ClearIcon").GetComponent<UISprite>().alpha);
+			int presents = p.m_Presents.Count;
+			challenge.OnClickItem(Row(challenge.m_ListGrid, "1"));
+			Assert.True(Player.RunUntil(() => challenge.m_Popup.IsDisp() && challenge.m_Popup.IsPlayingAnimation(), 600));
+			challenge.m_Popup.OnClickOK();
+			RunUntilUpdate(challenge);
+
+			Assert.Contains(1, p.m_ChallengeRewards);
+			Assert.Equal(presents + 1, p.m_Presents.Count);
+			Assert.Equal(3000, p.m_Presents[presents].num);
+			Assert.True(GameObjectExtensions.FindDeep(Row(challenge.m_ListGrid, "1"), "Receive").activeSelf);
+			Assert.Equal(presents + 1, Params.m_PresentParam.GetPresentMax());
 			Assert.Empty(Player.Exceptions);
 		}
 	}
