@@ -8,7 +8,7 @@ namespace GameServer
 		/// <summary>The owner a wear in the common closet has (usr_character_id).</summary>
 		const string kCommonCloset = "0";
 
-		/// <summary>(session) → object[] of CAsGetPresentBox: what the box holds (copies).</summary>
+		/// <summary>(session, all-data flag) → object[] of CAsGetPresentBox: what the box holds (copies); the box keeps no accepted presents, so the flag changes nothing.</summary>
 		[Target("PresentboxService.getPresentBox")]
 		static CAsResult getPresentBox(Call c)
 		{

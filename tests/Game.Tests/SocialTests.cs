@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -321,6 +322,89 @@ namespace Game.Tests
 			Assert.True(GameObjectExtensions.FindDeep(Row(challenge.m_ListGrid, "1"), "Receive").activeSelf);
 			Assert.Equal(presents + 1, Params.m_PresentParam.GetPresentMax());
 			Assert.Empty(Player.Exceptions);
+		}
+	
+
+		static int Code(CRequestBase request)
+		{
+			CMonoSingleton<CNetworkManager>.Instance.Request(request);
+			Assert.True(Player.RunUntil(() => request.IsRequestEnd(), 120));
+			return request.GetStatusCode();
+		}
+
+		static CSendFriendRequest FriendRequestTo(PlayerState p)
+		{
+			CSendFriendRequest request = new CSendFriendRequest();
+			request.SetPlayerID(p.m_Id);
+			return request;
+		}
+
+		[Fact]
+		public void AFriendRequestPastEitherSidesLimitIsRefused()
+		{
+			PlayerState hikari = NewPlayer("ひかり", 1), shizuku = NewPlayer("しずく", 2);
+			for (int i = 0; i < hikari.m_Status.max_friend; i++)
+			{
+				PlayerState other = Server.AddPlayer("フレンド" + i);
+				hikari.m_Friends.Add(other.m_Id);
+				other.m_Friends.Add(hikari.m_Id);
+			}
+			LogIn(hikari);
+			Assert.Equal(StatusCodes.kStatusYourFriendMax, Code(FriendRequestTo(shizuku)));
+			Assert.Empty(hikari.m_FriendRequests);
+
+			CCutFriendshipRequest cut = new CCutFriendshipRequest();
+			cut.SetFriendID(hikari.m_Friends.First());
+			Assert.Equal(10000, Code(cut));
+			Assert.Equal(10000, Code(FriendRequestTo(shizuku)));
+			Assert.Equal(StatusCodes.kStatusSentFrindRequest, Code(FriendRequestTo(shizuku)));
+
+			// shizuku's side full: her friends and the request she has received count
+			for (int i = 1; i < shizuku.m_Status.max_friend; i++) shizuku.m_FriendRequests.Add(Server.AddPlayer("ファン" + i).m_Id);
+			LogIn(Server.Find(hikari.m_Friends.First()));
+			Assert.Equal(StatusCodes.kStatusHisFriendMax, Code(FriendRequestTo(shizuku)));
+			Assert.Empty(Server.Find(hikari.m_Friends.First()).m_FriendRequests);
+		}
+
+		[Fact]
+		public void APresentAddsWhatItHoldsOnceWhenAcceptedAgain()
+		{
+			PlayerState p = NewPlayer("ひかり", 1);
+			p.AddPresent(new CAsGetPresentBox { name = "コイン×500", mst_reward_type_id = 3, num = 500, resource_id = 104, sprite_name = "item_coin" });
+			p.AddPresent(new CAsGetPresentBox { name = "スタミナドリンク", mst_reward_type_id = 9, obj_id = 7, num = 2, resource_id = 501, sprite_name = "item_stamina" });
+			LogIn(p);
+			CAsCheckPresentBoxRequest accept = new CAsCheckPresentBoxRequest();
+			accept.SetArg(new[] { p.m_Presents[0].usr_present_id });
+			for (int i = 0; i < 2; i++) Assert.Equal(10000, Code(accept));
+
+			Assert.Equal(500, p.m_Status.coin_num);
+			Assert.Equal(500, Params.m_PlayerParam.GetPlayerParam().coin_num);
+			Assert.Equal("スタミナドリンク", Assert.Single(p.m_Presents).name);
+			Assert.Equal(1, Params.m_PresentParam.GetPresentMax());
+			Assert.Equal(0, p.m_Status.drink_num);
+		}
+
+		static CGetChallengeRewardRequest RewardOf(string id)
+		{
+			CGetChallengeRewardRequest request = new CGetChallengeRewardRequest();
+			request.SetUsrChallengeID(id);
+			return request;
+		}
+
+		[Fact]
+		public void AChallengeRewardIsGivenOnlyWhenClearedAndOnlyOnce()
+		{
+			PlayerState p = NewPlayer("ひかり", 1), friend = NewPlayer("しずく", 2);
+			LogIn(p);
+			Assert.Equal(StatusCodes.kStatusNoData, Code(RewardOf("1")));
+			Assert.Equal(StatusCodes.kStatusNoData, Code(RewardOf("99")));
+			Assert.Empty(p.m_Presents);
+
+			p.m_Friends.Add(friend.m_Id);
+			friend.m_Friends.Add(p.m_Id);
+			Assert.Equal(10000, Code(RewardOf("1")));
+			Assert.Equal(StatusCodes.kStatusNotChanged, Code(RewardOf("1")));
+			Assert.Equal(3000, Assert.Single(p.m_Presents).num);
 		}
 	}
 }
