@@ -66,9 +66,12 @@ public class CMusicSelectNetwork : CSceneNetworkBase
 			CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqMainWearSet);
 			m_Request.Add(m_ReqMainWearSet);
 			break;
+		// The scene's list of songs is built from the open music list, so it comes with the idols.
 		case eREQUEST_TYPE.eREQUEST_MY_CHRACTER:
 			CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqMyCharacter);
+			CMonoSingleton<CNetworkManager>.Instance.Request(m_ReqOpenMusicList);
 			m_Request.Add(m_ReqMyCharacter);
+			m_Request.Add(m_ReqOpenMusicList);
 			break;
 
 		}

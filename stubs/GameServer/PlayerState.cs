@@ -27,6 +27,15 @@ namespace GameServer
 		/// <summary>The tutorial IDs the player has seen.</summary>
 		public HashSet<int> m_Tutorials = new HashSet<int>();
 
+		/// <summary>The idols the player owns, her wears and wear sets (CharacterService, WearService).</summary>
+		public List<CAsGetMyCharacter> m_Characters = new List<CAsGetMyCharacter>();
+
+		/// <summary>Lives (ActivityService): each started one by log_live_id and the last ID given; the best result of each chart played; event points by mst_event_id.</summary>
+		public Dictionary<string, LiveLog> m_Lives = new Dictionary<string, LiveLog>();
+		public int m_LastLiveId;
+		public List<CAsGetOpenMusicList> m_MusicRecords = new List<CAsGetOpenMusicList>();
+		public Dictionary<int, int> m_EventPoints = new Dictionary<int, int>();
+
 		/// <summary>What PlayerService.getNowPlayerStatusAll answers (a copy of it).</summary>
 		public CAsGetNowPlayerStatusAll m_Status = new CAsGetNowPlayerStatusAll();
 

@@ -175,6 +175,9 @@ namespace GameServer
 		public const string kLower = "abcdefghijkmnpqrstuvwxyz23456789";
 		public const string kHex = "0123456789abcdef";
 
+		/// <summary>A non-negative random int from the server's generator (a live's seed).</summary>
+		public static int RandomInt() { return s_Random.Next(); }
+
 		public static string RandomString(int length, string alphabet)
 		{
 			StringBuilder sb = new StringBuilder(length);

@@ -121,12 +121,13 @@ namespace UnityEngine
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					if (f.GetValue(target) != null) continue;
 					Type ft = f.FieldType;
-					if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(target, SceneArray(owner, t.Name + "." + f.Name, f.Name, ft.GetElementType()));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneType(ft.GetGenericArguments()[0])) f.SetValue(target, Activator.CreateInstance(ft));
 					else if (IsSceneType(ft) && !ft.IsAbstract)
 					{
 						Component above = typeof(MonoBehaviour).IsAssignableFrom(ft) ? Above(owner, ft) : null;
-						f.SetValue(target, above ?? MakePlaceholder(owner, f.Name, ft));
+						string held = above == null ? SceneHeld(t.Name + "." + f.Name) : null;
+						f.SetValue(target, above ?? (held != null ? SceneObject(owner, held, ft) : MakePlaceholder(owner, f.Name, ft)));
 					}
 					else if (ft.IsClass && ft.IsSerializable && ft.Namespace == null && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
 					{
@@ -136,6 +137,47 @@ namespace UnityEngine
 					}
 				}
 			}
+		}
+
+		static Dictionary<string, string> s_SceneHeld;
+
+		/// <summary>What data/Scene/SceneHeld.txt says the scene held in the field Class.field: an array's length, or the name of the object it
+		/// pointed at (fields of several classes may name the same object); null when it says nothing.</summary>
+		static string SceneHeld(string key)
+		{
+			if (s_SceneHeld == null)
+			{
+				s_SceneHeld = new Dictionary<string, string>();
+				string dir = Resources.ContentDir;
+				string path = dir == null ? null : System.IO.Path.Combine(dir, "Scene", "SceneHeld.txt");
+				if (path != null && System.IO.File.Exists(path))
+					foreach (string line in System.IO.File.ReadAllLines(path))
+					{
+						string[] cols = line.Split('\t');
+						if (!line.StartsWith("#") && cols.Length >= 2) s_SceneHeld[cols[0].Trim()] = cols[1].Trim();
+					}
+			}
+			string held;
+			return s_SceneHeld.TryGetValue(key, out held) ? held : null;
+		}
+
+		/// <summary>An array of scene objects: as many blank placeholders as the scene held, else none.</summary>
+		static Array SceneArray(Transform owner, string key, string name, Type element)
+		{
+			int length;
+			int.TryParse(SceneHeld(key), out length);
+			Array array = Array.CreateInstance(element, length);
+			for (int i = 0; i < length; i++) array.SetValue(MakePlaceholder(owner, name + i, element), i);
+			return array;
+		}
+
+		/// <summary>The scene object the field pointed at: one of that name already in this scene, else a new placeholder named so.</summary>
+		static object SceneObject(Transform owner, string name, Type type)
+		{
+			GameObject found = null;
+			GameObject.Walk(owner.root.gameObject, go => { if (found == null && go.name == name && !go.m_Destroyed) found = go; });
+			if (found == null) return MakePlaceholder(owner, name, type);
+			return type == typeof(GameObject) ? (object)found : found.GetComponent(type);
 		}
 
 		static Component Above(Transform owner, Type type)

@@ -1,4 +1,4 @@
-// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, any other file blank art (a placeholder GameObject), a missing one null; a bundle is a zip of such files.
+// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, a .prefab holding JSON the prefab it writes out, any other file blank art (a placeholder GameObject), a missing one null; a bundle is a zip of such files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,6 +61,7 @@ namespace UnityEngine
 		{
 			string name = Path.GetFileNameWithoutExtension(fileName);
 			if (Array.IndexOf(kTextExtensions, Path.GetExtension(fileName).ToLowerInvariant()) >= 0) return new TextAsset(name, bytes);
+			if (Path.GetExtension(fileName).ToLowerInvariant() == ".prefab" && bytes.Length > 0) return Prefab.Make(name, Newtonsoft.Json.Linq.JObject.Parse(System.Text.Encoding.UTF8.GetString(bytes)), null);
 			GameObject art = new GameObject(name, false);
 			art.m_IsPlaceholder = true;
 			return art;
@@ -104,6 +105,57 @@ namespace UnityEngine
 		{
 			s_Loaded.Clear();
 			return new AsyncOperation();
+		}
+	}
+
+	/// <summary>A prefab written out (a .prefab file holding JSON): {"name", "components": {"Type": {"member": value}}, "children": [...]}.
+	/// A member of a component type is a separate asset holding that component, its value that component's members (an NGUI atlas).
+	/// What it does not list is blank art: its objects are placeholders.</summary>
+	static class Prefab
+	{
+		/// <summary>Built inactive, so that no script of an asset wakes (as in Unity); its copies are active.</summary>
+		internal static GameObject Make(string name, Newtonsoft.Json.Linq.JObject node, Transform parent)
+		{
+			GameObject go = new GameObject((string)node["name"] ?? name, false);
+			go.m_IsPlaceholder = true;
+			go.m_ActiveSelf = parent != null;
+			if (parent != null) go.transform.SetParentRaw(parent);
+			if (node["components"] is Newtonsoft.Json.Linq.JObject components)
+				foreach (var pair in components) Fill(go.GetComponent(FindType(pair.Key)), (Newtonsoft.Json.Linq.JObject)pair.Value);
+			if (node["children"] is Newtonsoft.Json.Linq.JArray children)
+				foreach (Newtonsoft.Json.Linq.JObject child in children) Make("GameObject", child, go.transform);
+			if (parent == null) go.m_ActiveSelf = true;
+			return go;
+		}
+
+		static Type FindType(string name)
+		{
+			foreach (Type t in typeof(Prefab).Assembly.GetTypes())
+				if (t.Name == name && (t.Namespace == null || t.Namespace == "UnityEngine") && typeof(Component).IsAssignableFrom(t)) return t;
+			throw new ArgumentException("Prefab: no component " + name);
+		}
+
+		static void Fill(object target, Newtonsoft.Json.Linq.JObject members)
+		{
+			const System.Reflection.BindingFlags kAny = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+			foreach (var pair in members)
+			{
+				System.Reflection.FieldInfo f = target.GetType().GetField(pair.Key, kAny);
+				System.Reflection.PropertyInfo p = f == null ? target.GetType().GetProperty(pair.Key, kAny) : null;
+				Type type = f != null ? f.FieldType : p.PropertyType;
+				object value;
+				if (typeof(Component).IsAssignableFrom(type))
+				{
+					GameObject asset = new GameObject(pair.Key, false);
+					asset.m_ActiveSelf = false;
+					value = asset.AddComponent(type);
+					asset.m_ActiveSelf = true;
+					Fill(value, (Newtonsoft.Json.Linq.JObject)pair.Value);
+				}
+				else value = pair.Value.ToObject(type);
+				if (f != null) f.SetValue(target, value);
+				else p.SetValue(target, value);
+			}
 		}
 	}
 
