@@ -19,11 +19,12 @@ public class CSceneManager : CMonoSingleton<CSceneManager>
 	private bool	m_bApplySameSceneOnce	= false;	// 同じシーンへの切り替えを一度だけ許す
 
 	/// <summary>
-	/// アプリ起動時にプレイヤーから呼ばれる。起動シーンに常駐するサウンドを先に作り(次のフレームで Start)、タイトルシーンへ。
+	/// アプリ起動時にプレイヤーから呼ばれる。起動シーンに常駐するサウンドと通信を先に作り(次のフレームで Start)、タイトルシーンへ。
 	/// </summary>
 	public static void StartApp()
 	{
 		CMonoSingleton<CSoundManager>.Instance.enabled = true;
+		CMonoSingleton<CNetworkManager>.Instance.enabled = true;
 		CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eTITLE );
 	}
 
@@ -31,6 +32,17 @@ public class CSceneManager : CMonoSingleton<CSceneManager>
 	{
 		// シーンを跨いで切り替えを続けるため
 		DontDestroyOnLoad( gameObject );
+
+		// シーンから直接起動された時は、そのシーンの生成クラスから現在のシーンIDを決める
+		for( int i = 0; i < CSceneList.m_SceneInfo.Length; i++ )
+		{
+			System.Type type = System.Type.GetType( CSceneList.m_SceneInfo[ i ].m_className );
+			if( type != null && FindObjectOfType( type ) != null )
+			{
+				m_iSceneID = i;
+				break;
+			}
+		}
 	}
 
 	/// <summary>
@@ -81,8 +93,10 @@ public class CSceneManager : CMonoSingleton<CSceneManager>
 		m_iSceneID = a_iSceneID;
 		CSceneBase.LoadSceneWithParam( a_Param, info.m_sceneName );
 
-		// シーンのルートに生成クラスを付ける
+		// シーンのルートに生成クラスを付ける。ルートはシーンそのものの代わり(シーンが生成クラスの横に
+		// 置いていた *Network などのコンポーネントは、求められた時に付く)
 		GameObject root = new GameObject( info.m_sceneName );
+		root.m_IsPlaceholder = true;
 		System.Type type = System.Type.GetType( info.m_className );
 		if( type != null && typeof( MonoBehaviour ).IsAssignableFrom( type ) )
 		{
