@@ -1,4 +1,4 @@
-// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, a .prefab holding JSON the prefab it writes out, any other file blank art (a placeholder GameObject), a missing one null; a bundle is a zip of such files.
+// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, .controller an animator controller (empty, or the layers and states its JSON writes out), a .prefab holding JSON the prefab it writes out, any other file blank art (a placeholder GameObject), a missing one null; a bundle is a zip of such files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,10 +61,32 @@ namespace UnityEngine
 		{
 			string name = Path.GetFileNameWithoutExtension(fileName);
 			if (Array.IndexOf(kTextExtensions, Path.GetExtension(fileName).ToLowerInvariant()) >= 0) return new TextAsset(name, bytes);
+			if (Path.GetExtension(fileName).ToLowerInvariant() == ".controller") return Controller(name, bytes);
 			if (Path.GetExtension(fileName).ToLowerInvariant() == ".prefab" && bytes.Length > 0) return Prefab.Make(name, Newtonsoft.Json.Linq.JObject.Parse(System.Text.Encoding.UTF8.GetString(bytes)), null);
 			GameObject art = new GameObject(name, false);
 			art.m_IsPlaceholder = true;
 			return art;
+		}
+
+		/// <summary>An animator controller written out as JSON: {"layers": [{"name", "states": [{"name", "tag", "length" (s)}]}], "parameters": [{"name", "type"}]};
+		/// an empty file is a controller without states.</summary>
+		static RuntimeAnimatorController Controller(string name, byte[] bytes)
+		{
+			RuntimeAnimatorController ctr = new RuntimeAnimatorController();
+			ctr.name = name;
+			if (bytes.Length == 0) return ctr;
+			Newtonsoft.Json.Linq.JObject json = Newtonsoft.Json.Linq.JObject.Parse(System.Text.Encoding.UTF8.GetString(bytes));
+			if (json["layers"] is Newtonsoft.Json.Linq.JArray layers)
+				for (int i = 0; i < layers.Count; i++)
+				{
+					if (i > 0) ctr.AddLayer((string)layers[i]["name"]);
+					foreach (Newtonsoft.Json.Linq.JToken st in (Newtonsoft.Json.Linq.JArray)layers[i]["states"] ?? new Newtonsoft.Json.Linq.JArray())
+						ctr.AddState((string)st["name"], (string)st["tag"] ?? "", (float?)st["length"] ?? 1f, i);
+				}
+			if (json["parameters"] is Newtonsoft.Json.Linq.JArray parameters)
+				foreach (Newtonsoft.Json.Linq.JToken pa in parameters)
+					ctr.AddParameter((string)pa["name"], (AnimatorControllerParameterType)Enum.Parse(typeof(AnimatorControllerParameterType), (string)pa["type"] ?? "Bool"));
+			return ctr;
 		}
 
 		/// <summary>data/Resources/path.* ; null when no such file is shipped.</summary>
