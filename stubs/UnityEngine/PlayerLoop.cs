@@ -9,7 +9,7 @@ namespace UnityEngine
 	internal static class PlayerLoop
 	{
 		const BindingFlags kAnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		const int kPlaceholderDepth = 3;
+		const int kPlaceholderDepth = 4;
 
 		static List<GameObject> s_Objects = new List<GameObject>();
 		static List<Coroutine> s_Coroutines = new List<Coroutine>();
@@ -171,9 +171,18 @@ namespace UnityEngine
 			return array;
 		}
 
-		/// <summary>The scene object the field pointed at: one of that name already in this scene, else a new placeholder named so.</summary>
+		/// <summary>The scene object the field pointed at: with "@file", a copy of the prefab data/Scene/file.prefab writes out; else one of that
+		/// name already in this scene, or a new placeholder named so.</summary>
 		static object SceneObject(Transform owner, string name, Type type)
 		{
+			if (name.StartsWith("@"))
+			{
+				string file = System.IO.Path.Combine(Resources.ContentDir, "Scene", name.Substring(1) + ".prefab");
+				GameObject copy = Object.Instantiate((GameObject)Resources.MakeAsset(file, System.IO.File.ReadAllBytes(file)));
+				copy.name = name.Substring(1);
+				copy.transform.SetParentRaw(owner);
+				return type == typeof(GameObject) ? (object)copy : copy.GetComponent(type);
+			}
 			GameObject found = null;
 			GameObject.Walk(owner.root.gameObject, go => { if (found == null && go.name == name && !go.m_Destroyed) found = go; });
 			if (found == null) return MakePlaceholder(owner, name, type);
