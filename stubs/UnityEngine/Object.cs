@@ -67,7 +67,7 @@ namespace UnityEngine
 			return copy;
 		}
 
-		/// <summary>Copies a GameObject's whole hierarchy (or a component's object); references inside the copy point into the copy.</summary>
+		/// <summary>Copies a GameObject's whole hierarchy (or a component's object); references inside the copy point into the copy, and its lists are its own.</summary>
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -106,6 +106,13 @@ namespace UnityEngine
 						for (int i = 0; i < na.Length; i++)
 							if (na.GetValue(i) is Object e && map.TryGetValue(e, out mapped)) na.SetValue(mapped, i);
 						f.SetValue(target, na);
+					}
+					else if (v is System.Collections.IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
+					{
+						// a list is the copy's own (Unity copies what it serializes), its objects pointing into the copy
+						System.Collections.IList nl = (System.Collections.IList)Activator.CreateInstance(v.GetType());
+						foreach (object e in list) nl.Add(e is Object eo && map.TryGetValue(eo, out mapped) ? mapped : e);
+						f.SetValue(target, nl);
 					}
 				}
 			}

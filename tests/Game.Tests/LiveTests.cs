@@ -1,0 +1,167 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Music select, the live (chart 1 of data/: taps at frames 30 and 45, a hold 60-80, a slide 95-115, a flick to the right at 130) and its result.</summary>
+	public class LiveTests : GameTest
+	{
+		GameServer.PlayerState m_Player;
+
+		/// <summary>What the title and home leave: a player logged in with one idol (20 stamina, skill 1 at level 1) in a wear set
+		/// (wears 104, 101, 102, 105), the downloads done, the resident tables, the player's status and idols from the server.</summary>
+		void LoggedIn()
+		{
+			m_Player = GameServer.Server.AddPlayer("テスト");
+			m_Player.m_SessionId = "session";
+			m_Player.m_Status.usr_character_id_main = "c1";
+			m_Player.m_Tutorials.Add(2);
+			m_Player.m_Characters.Add(new CAsGetMyCharacter { usr_character_id = "c1", mst_character_id = 1, mst_class_id = 1, mst_2d_assetbundle_id = 201, level = 1, next_level_experience = 100, stamina = 20, max_stamina = 20, usr_character_skill_id = "k1", skill_level = 1, skill_list = new[] { new CAsCharacterSkill { usr_character_skill_id = "k1", mst_skill_id = 1, level = 1 }, new CAsCharacterSkill { usr_character_skill_id = "k2", mst_skill_id = 3, level = 2 } } });
+			CParamManager.Instance.m_LoginParam.PlayerID = m_Player.m_Id;
+			CParamManager.Instance.m_LoginParam.SessionCode = "session";
+			CDownloadManager.Instance.DownloadResourceListAndResource(CDownloadManager.eDownload_Mode.eDM_NORMAL);
+			Player.RunFrames(2);
+			Assert.True(Player.RunUntil(() => CDownloadManager.Instance.IsEnd(), 3000));
+			CSoundManager.Instance.enabled = true;
+			CTableManager tables = CTableManager.Instance;
+			Player.RunFrames(1);
+			tables.LoadRequestResident();
+			tables.LoadRequest(CTableManager.eTABLE_TYPE.eMST_INPUT_KIND);
+			Assert.True(Player.RunUntil(() => !tables.isLoad(), 300));
+			Send(new CGetNowPlayerStatusAllRequest(), new CAsGetMyCharacterRequest());
+			CCostumeParam costume = CParamManager.Instance.m_CostumeParam;
+			int[] wears = { 104, 101, 102, 105 };
+			for (int i = 0; i < wears.Length; i++)
+				costume.AddCostumeParam(new CAsWear { usr_wear_id = "w" + i, usr_character_id = "c1", mst_wear_id = wears[i], mst_wear_color_id = 1, skill_level = 1, wear_status = new CAsWearStatus() });
+			costume.AddCostumeSetParam(new CAsWearSet { usr_wear_set_id = "s0", usr_character_id = "c1", num = 0, name = "ステージ", usr_wear_id_list = new[] { "w0", "w1", "w2", "w3", "" } });
+		}
+
+		static void Send(params CRequestBase[] requests)
+		{
+			foreach (CRequestBase r in requests) CNetworkManager.Instance.Request(r);
+			Player.RunFrames(10);
+		}
+
+		/// <summary>What the music select leaves for the live: the open songs and the chart chosen (DD style); then the Music scene until play starts.</summary>
+		CMusicMain StartLive(int music, int difficulty)
+		{
+			Send(new CGetOpenMusicListRequest());
+			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(music, 1, difficulty);
+			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eMUSIC, new CMusicMain.CMusicMainCreateParam());
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CMusicMain>() != null, 60));
+			CMusicMain live = UnityEngine.Object.FindObjectOfType<CMusicMain>();
+			Assert.True(Player.RunUntil(() => live.m_Pause.m_bUseOK, 600));
+			return live;
+		}
+
+		static CJudge Judge { get { return GameObject.Find("MainObj").GetComponent<CJudge>(); } }
+
+		static CNoteButton Note(string name) { return GameObject.Find(name).GetComponent<CNoteButton>(); }
+
+		/// <summary>The frame a note timed at chart frame j is just at: the judge's offset and the player's tap timing move it.</summary>
+		static int Just(int j) { return j + Judge.m_OffsetFrame + CSaveDataManager.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA).tapTiming; }
+
+		static void At(int frame) { Assert.True(Player.RunUntil(() => Judge.GetFrame() >= frame, 900)); }
+
+		/// <summary>A finger down on (or up from) a note, as NGUI tells the note's trigger.</summary>
+		static void Press(string note, bool down) { GameObject.Find(note).GetComponentInChildren<UIEventTrigger>().SendMessage("OnPress", down); }
+
+		static CMusicParameter Saved { get { return CSaveDataManager.Instance.GetData<CMusicParameter>(CSaveDataManager.eDATA_TYPE.eMUSIC_DATA); } }
+
+		/// <summary>The number digit sprites show, lowest digit first ("..._cnt_07" is 7).</summary>
+		static long Digits(UISprite[] digits)
+		{
+			long n = 0;
+			for (int i = digits.Length - 1; i >= 0; i--) n = n * 10 + (digits[i].spriteName[digits[i].spriteName.Length - 1] - '0');
+			return n;
+		}
+
+		static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(owner);
+		}
+
+		[Fact]
+		public void MusicSelectListsTheOpenSongsAndAChosenSongStartsTheLiveSpendingStamina()
+		{
+			LoggedIn();
+			m_Player.m_MusicRecords.Add(new CAsGetOpenMusicList { mst_music_id = 2, mst_style_id = 1, mst_rhythm_difficulty_id = 2, best_score = 1234, best_mst_play_rank_id = 3 });
+			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eMUSIC_SELECT);
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CMusicSelect>() != null, 60));
+			CMusicSelect select = UnityEngine.Object.FindObjectOfType<CMusicSelect>();
+			Assert.True(Player.RunUntil(() => Field<UILabel>(select, "m_MusicTitle").text != "", 300));
+			Assert.Equal("スタートライン", Field<UILabel>(select, "m_MusicTitle").text);
+			Assert.Equal(2, CParamManager.Instance.m_MusicListParam.GetMusicList().Length);
+
+			// the other song, the DD style, NORMAL: its level, cost and best score
+			Player.RunFrames(60);
+			select.ChangeJacket(new GameObject("ToRight"));
+			Assert.True(Player.RunUntil(() => Field<UILabel>(select, "m_MusicTitle").text == "ミッドナイト・パレード", 120));
+			select.ChangeStyle();
+			select.ChangeDifficult(new GameObject("Normal"));
+			Assert.Equal("8", Field<UILabel>(select, "m_GenkiValue").text);
+			Assert.Equal(1234, Digits(Field<UISprite[]>(Field<CMusicHiScore>(select, "m_MusicHiScore"), "m_ScoreObj")));
+			Assert.Equal(8, Field<UISprite[]>(Field<CMusicLevel>(select, "m_MusicLevel"), "m_LevelObj").Count(s => s.spriteName == "tex_07acti_dificon_01"));
+
+			// on to the wear set, and the live
+			CMusicSelectMain main = UnityEngine.Object.FindObjectOfType<CMusicSelectMain>();
+			Player.RunFrames(70);
+			main.MusicSelectToCostumeSet();
+			Player.RunFrames(150);
+			main.CostumeSetToMusic();
+			Assert.True(Player.RunUntil(() => CParamManager.Instance.m_MusicParam.m_StartLive != null, 300));
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<CMusicMain>());
+			Assert.Equal(12, m_Player.m_Characters[0].stamina);
+			GameServer.LiveLog live = m_Player.m_Lives[Saved.log_live_id];
+			Assert.Equal(new[] { 2, 1, 2 }, new[] { live.m_Live.mst_music_id, live.m_Live.mst_style_id, live.m_Live.mst_rhythm_difficulty_id });
+		}
+
+		[Fact]
+		public void TheChartPlaysTouchesAreJudgedFromTheirFrameAMissedNoteMissesASkillFiresAndPauseHoldsTheLive()
+		{
+			LoggedIn();
+			StartLive(1, 1);
+
+			At(Just(30));
+			Press("n1_tap_01", true);
+			At(Just(45) + 3);
+			Press("n1_tap_02", true);
+			At(Just(60) + 5);
+			Press("n1_hold_01", true);
+			Assert.True(Player.RunUntil(() => Note("n1_hold_01").m_Anim.GetBool("Judge"), 120));
+
+			// pause: the song, and with it the frame, stands still until the countdown after "no" ends
+			CMusicMain live = UnityEngine.Object.FindObjectOfType<CMusicMain>();
+			live.m_Pause.OnClick();
+			int paused = Judge.GetFrame();
+			Player.RunFrames(120);
+			Assert.Equal(paused, Judge.GetFrame());
+			Field<CPopup>(live.m_Pause, "m_Popup").OnClickNo();
+			Player.RunFrames(30);
+			Assert.Equal(paused, Judge.GetFrame());
+			Assert.True(Player.RunUntil(() => Judge.GetFrame() > paused, 120));
+
+			// the slide is let go by, the flick goes right in time
+			At(Just(130));
+			Input.mousePosition = new Vector3(500, 300, 0);
+			Press("n1_flick_01", true);
+			Input.mousePosition = new Vector3(600, 300, 0);
+			Press("n1_flick_01", false);
+
+			string[] notes = { "n1_tap_01", "n1_tap_02", "n1_hold_01", "n1_slide_01", "n1_flick_01" };
+			Assert.Equal(new[] { 3, 2, 1, 0, 3 }, notes.Select(n => Note(n).m_judge_result).ToArray());
+			Assert.Equal(330f, Saved.score);
+			Assert.Equal(330, Digits(Field<UISprite[]>(Field<CMusicScore>(Judge, "m_MScore"), "m_ScoreUI")));
+			Assert.Equal(1, Saved.combo);
+			Assert.Equal(3, Saved.max_combo);
+			Assert.Equal(10 * (1.2f + 1.0f + 0.1f - 0.5f + 1.2f), Saved.twinkle_gauge, 3);
+
+			// skill 1 (30 % a roll) started as the live's seed rolled, and its cut-in showed
+			Assert.Contains(CMusicSkillDebug.Instance.m_LogList, l => l.m_iSkillID == 1 && l.m_iType == (int)CMusicSkillDebug.SKILL_LOG_TYPE.SKILL_LOG_START);
+			Assert.True(Saved.m_RandIndex > 0);
+			Assert.Equal("icon_skill_001", GameObject.Find("m_SkillNameSpr").GetComponent<UISprite>().spriteName);
+		}
+	}
+}
