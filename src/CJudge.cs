@@ -251,8 +251,8 @@ public class CJudge : MonoBehaviour
             }
         }
         // Starting from the first window whose start has passed, this takes the first window that
-        // has not yet ended. If no window contains the frame, the result is Miss.
-        for (int i = l_Judge; i < a_Button.m_NoteData.m_PressFrameList.GetLength(1); ++i)
+        // has not yet ended. Before every window's start the result is Miss, as on release.
+        for (int i = l_Judge; l_Flg && i < a_Button.m_NoteData.m_PressFrameList.GetLength(1); ++i)
         {
 			if (a_Frame <= PressArray[1, i] + pUserParam.tapTiming + m_OffsetFrame)
             {

@@ -156,7 +156,7 @@ public class CNoteAnalyze
 		// ノーツ情報
 		m_Note = new List<stNoteData>();
 		// Each note record is 4 + 8 + 8 + 3 ints, 2 one-byte bools, 2 name ints and 3 more ints:
-		// 102 bytes.
+		// 114 bytes.
 		for( int i=0 ; i<(int)m_Header.m_NoteNum ; i++ ){
 			stNoteData l_Data = new stNoteData();
 

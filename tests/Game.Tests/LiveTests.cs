@@ -163,5 +163,161 @@ namespace Game.Tests
 			Assert.True(Saved.m_RandIndex > 0);
 			Assert.Equal("icon_skill_001", GameObject.Find("m_SkillNameSpr").GetComponent<UISprite>().spriteName);
 		}
+
+		/// <summary>Every note of chart 1 just in time: the taps, the hold and the slide held to their ends, the flick to the right.</summary>
+		static void PlayChart1Perfectly()
+		{
+			At(Just(30));
+			Press("n1_tap_01", true);
+			At(Just(45));
+			Press("n1_tap_02", true);
+			At(Just(60));
+			Press("n1_hold_01", true);
+			At(Just(95));
+			Press("n1_slide_01", true);
+			At(Just(130));
+			Input.mousePosition = new Vector3(500, 300, 0);
+			Press("n1_flick_01", true);
+			Input.mousePosition = new Vector3(600, 300, 0);
+			Press("n1_flick_01", false);
+		}
+
+		[Fact]
+		public void AtTheChartsEndTheResultShowsScoreRankAndComboAndANewRecordAndTheServerKeepsTheHighScoreAndExperience()
+		{
+			LoggedIn();
+			m_Player.m_MusicRecords.Add(new CAsGetOpenMusicList { mst_music_id = 1, mst_style_id = 1, mst_rhythm_difficulty_id = 1, best_score = 300, best_mst_play_rank_id = 3 });
+			StartLive(1, 1);
+			PlayChart1Perfectly();
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CResultMain>() != null, 600));
+			CResult1 result = UnityEngine.Object.FindObjectOfType<CResult1>();
+			Assert.True(Player.RunUntil(() => Field<UILabel>(result, "m_MaxComboNum").text != "", 300));
+
+			Assert.Equal(500, Digits(Field<UISprite[]>(Field<CMusicHiScore>(result, "m_Score"), "m_ScoreObj")));
+			Assert.Equal("tex_11gr_rank_06", Field<UISprite>(result, "m_Rank").spriteName);
+			Assert.Equal("5", Field<UILabel>(result, "m_MaxComboNum").text);
+			Assert.True(Field<GameObject>(result, "m_NewRecord").activeSelf);
+
+			// endLive: the live closed, the best kept, the idol's experience (5 stamina x 10) on the server and in CParamManager
+			Assert.False(m_Player.m_Lives.Values.Single().m_Open);
+			Assert.Equal(500, m_Player.m_MusicRecords[0].best_score);
+			Assert.Equal(6, m_Player.m_MusicRecords[0].best_mst_play_rank_id);
+			Assert.Equal(50, m_Player.m_Characters[0].experience);
+			Assert.Equal(50, CParamManager.Instance.m_MusicParam.m_EndLive.after_experience);
+
+			// taps through the result back to the music select, which shows the new best
+			CResultMain main = UnityEngine.Object.FindObjectOfType<CResultMain>();
+			for (int i = 0; i < 3; i++)
+			{
+				Player.RunFrames(90);
+				main.OnScreenClick();
+			}
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CMusicSelect>() != null, 300));
+			CMusicSelect select = UnityEngine.Object.FindObjectOfType<CMusicSelect>();
+			Assert.True(Player.RunUntil(() => Field<UILabel>(select, "m_MusicTitle").text != "", 300));
+			Assert.Equal(500, Digits(Field<UISprite[]>(Field<CMusicHiScore>(select, "m_MusicHiScore"), "m_ScoreObj")));
+		}
+
+		[Fact]
+		public void JudgeWindowsGoPerfectGreatGoodMissAroundTheJustFrameAndATouchBeforeThemIsAMiss()
+		{
+			LoggedIn();
+			StartLive(1, 1);
+			CJudge judge = Judge;
+			CNoteButton tap = Note("n1_tap_01");
+			int just = Just(30);
+			// perfect +-2, great +-4, good +-6 frames, a miss within 9; before that nothing counts
+			int[] offsets = { 0, -2, 2, -3, 4, -6, 6, -7, 9, -20 };
+			int[] judged = offsets.Select(d => judge.PressJudgeFrame(just + d, tap)).ToArray();
+			Assert.Equal(new[] { 3, 3, 3, 2, 2, 1, 1, 0, 0, 0 }, judged);
+			// a hold is let go in the windows around its end
+			CNoteButton hold = Note("n1_hold_01");
+			Assert.Equal(new[] { 3, 2, 1, 0 }, new[] { 0, 3, -5, -8 }.Select(d => judge.ReleaseJudgeFrame(Just(80) + d, hold)).ToArray());
+		}
+
+		[Fact]
+		public void EachHitAddsToTheComboAndAMissEndsItEveryTenComboAddsOnePercentAndTheGaugeFollows()
+		{
+			LoggedIn();
+			StartLive(1, 1);
+			CJudge judge = Judge;
+			CNoteButton tap = Note("n1_tap_01");
+			for (int i = 0; i < 11; i++) judge.Judge((int)CJudge.eJUDGE.ePERFECT, tap);
+			Assert.Equal(10 * 100 + 101f, Saved.score);
+			judge.Judge((int)CJudge.eJUDGE.eMISS, tap);
+			judge.Judge((int)CJudge.eJUDGE.eGREAT, tap);
+			Assert.Equal(1101 + 80f, Saved.score);
+			Assert.Equal(1, Saved.combo);
+			Assert.Equal(11, Saved.max_combo);
+			Assert.Equal(11 * 12f - 5f + 10f, Saved.twinkle_gauge, 3);
+			Assert.Equal(new[] { 1, 0, 1, 11 }, Saved.judge_count[tap.m_MarkerIndex][tap.m_NoteTypeIndex - 1]);
+		}
+
+		[Fact]
+		public void ASkillStartsWhenItsRollComesUnderItsRateTakesEffectAtItsComboAndEndsAfterItsTime()
+		{
+			LoggedIn();
+			CTableManager tables = CTableManager.Instance;
+			foreach (CTableManager.eTABLE_TYPE t in new[] { CTableManager.eTABLE_TYPE.eMST_SKILL_CONDITION, CTableManager.eTABLE_TYPE.eMST_MUSIC_NOTE, CTableManager.eTABLE_TYPE.eMST_JUDGE, CTableManager.eTABLE_TYPE.eMST_RHYTHM_MARKER_TYPE }) tables.LoadRequest(t);
+			Assert.True(Player.RunUntil(() => !tables.isLoad(), 60));
+			Application.targetFrameRate = 30;
+			Saved.mst_music_id = Saved.mst_style_id = Saved.mst_rhythm_difficulty_id = 1;
+
+			// a seed whose first roll (0-10000) misses skill 1's 30 % and whose second hits it
+			PhpMtRand rolls = new PhpMtRand();
+			int seed = Enumerable.Range(1, 1000).First(s => { rolls.SetSeed(s); return rolls.Range(0, 10000) > 3000 && rolls.Range(0, 10000) <= 3000; });
+			CMstSkillDetail.CMstSkillDetailData skill = tables.m_MstSkillDetail.mst_skill_detail.First(d => d.mst_skill_id == 1 && d.level == 1);
+			CSkillCheck check = new CSkillCheck();
+			check.SetupSkill(skill);
+			check.SetSeed(seed);
+			Assert.False(check.CheckStartSkill(skill, false));
+			Assert.True(check.CheckStartSkill(skill, false));
+			Assert.Equal(2, Saved.m_RandIndex);
+
+			// its effect needs a combo of 10, once
+			Saved.combo = 9;
+			Assert.False(check.CheckEffectSkill(skill, false));
+			Saved.combo = 10;
+			Assert.True(check.CheckEffectSkill(skill, false));
+			Assert.False(check.CheckEffectSkill(skill, false));
+
+			// it ends after 180 frames (6 s) of checks, one a 1/60 s frame
+			Assert.False(Enumerable.Range(0, 300).Any(i => check.CheckEndSkill(skill, false)));
+			Assert.True(Enumerable.Range(0, 70).Any(i => check.CheckEndSkill(skill, false)));
+		}
+
+		[Fact]
+		public void TheServerRefusesALiveWithoutStaminaOrEndedTwiceAndKeepsABetterScoreOnly()
+		{
+			LoggedIn();
+			m_Player.m_Characters[0].stamina = 4;
+			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(1, 1, 1);
+			CStartLiveRquest start = new CStartLiveRquest();
+			Send(start);
+			Assert.False(start.m_bSuccess);
+			Assert.Equal(4, m_Player.m_Characters[0].stamina);
+			Assert.Empty(m_Player.m_Lives);
+
+			m_Player.m_Characters[0].stamina = 20;
+			m_Player.m_MusicRecords.Add(new CAsGetOpenMusicList { mst_music_id = 1, mst_style_id = 1, mst_rhythm_difficulty_id = 1, best_score = 400, best_mst_play_rank_id = 5 });
+			start = new CStartLiveRquest();
+			Send(start);
+			Assert.True(start.m_bSuccess);
+			Saved.score = 150;
+			Saved.max_combo = 2;
+			Saved.judge_count[0][0][3] = 2;
+			Saved.judge_count[0][0][0] = 3;
+			Saved.input_data.Add(new CNoteParameter { name = "n1_tap_01", type = 1, Frame = 30, IsPress = true });
+			Send(new CEndLiveRequest());
+			CAsEndLive end = CParamManager.Instance.m_MusicParam.m_EndLive;
+			Assert.Equal(new[] { 150, 2, 2, 3, 2, 0 }, new[] { end.score, end.max_combo, end.perfect_count, end.miss_count, end.play_rank, end.new_record });
+			Assert.Equal(400, m_Player.m_MusicRecords[0].best_score);
+			Assert.Equal(5, m_Player.m_MusicRecords[0].best_mst_play_rank_id);
+
+			CParamManager.Instance.m_MusicParam.m_EndLive = null;
+			Send(new CEndLiveRequest());
+			Assert.Null(CParamManager.Instance.m_MusicParam.m_EndLive);
+			Assert.Equal(50, m_Player.m_Characters[0].experience);
+		}
 	}
 }
