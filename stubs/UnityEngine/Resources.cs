@@ -1,7 +1,10 @@
-// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, .controller an animator controller (empty, or the layers and states its JSON writes out), a .prefab holding JSON the prefab it writes out, any other file blank art (a placeholder GameObject), a missing one null; a bundle is a zip of such files.
+// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, .controller an animator controller (empty, or the layers and states its JSON writes out), any other file blank art (a placeholder GameObject; a .prefab holding JSON {"Component": {fields}, "children": [{"name", ...}]} carries those components, values and children), a missing one null; a bundle is a zip of such files.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 
 namespace UnityEngine
@@ -62,10 +65,32 @@ namespace UnityEngine
 			string name = Path.GetFileNameWithoutExtension(fileName);
 			if (Array.IndexOf(kTextExtensions, Path.GetExtension(fileName).ToLowerInvariant()) >= 0) return new TextAsset(name, bytes);
 			if (Path.GetExtension(fileName).ToLowerInvariant() == ".controller") return Controller(name, bytes);
-			if (Path.GetExtension(fileName).ToLowerInvariant() == ".prefab" && bytes.Length > 0) return Prefab.Make(name, Newtonsoft.Json.Linq.JObject.Parse(System.Text.Encoding.UTF8.GetString(bytes)), null);
 			GameObject art = new GameObject(name, false);
 			art.m_IsPlaceholder = true;
+			if (Path.GetExtension(fileName).ToLowerInvariant() == ".prefab" && bytes.Length > 0) Populate(art, JObject.Parse(Encoding.UTF8.GetString(bytes)));
 			return art;
+		}
+
+		/// <summary>A prefab's components with their serialized values, e.g. {"UIAtlas": {"spriteList": [{"name": "a"}]}}, and its children, each
+		/// {"name": "Judge", "UISprite": {...}}; what it does not say stays blank.</summary>
+		static void Populate(GameObject go, JObject json)
+		{
+			foreach (JProperty c in json.Properties())
+			{
+				if (c.Name == "name") continue;
+				if (c.Name != "children")
+				{
+					JsonConvert.PopulateObject(c.Value.ToString(), go.GetComponent(typeof(Resources).Assembly.GetType(c.Name, true)));
+					continue;
+				}
+				foreach (JObject node in (JArray)c.Value)
+				{
+					GameObject child = new GameObject((string)node["name"] ?? "GameObject", false);
+					child.m_IsPlaceholder = true;
+					child.transform.SetParentRaw(go.transform);
+					Populate(child, node);
+				}
+			}
 		}
 
 		/// <summary>An animator controller written out as JSON: {"layers": [{"name", "states": [{"name", "tag", "length" (s)}]}], "parameters": [{"name", "type"}]};
@@ -75,16 +100,16 @@ namespace UnityEngine
 			RuntimeAnimatorController ctr = new RuntimeAnimatorController();
 			ctr.name = name;
 			if (bytes.Length == 0) return ctr;
-			Newtonsoft.Json.Linq.JObject json = Newtonsoft.Json.Linq.JObject.Parse(System.Text.Encoding.UTF8.GetString(bytes));
-			if (json["layers"] is Newtonsoft.Json.Linq.JArray layers)
+			JObject json = JObject.Parse(Encoding.UTF8.GetString(bytes));
+			if (json["layers"] is JArray layers)
 				for (int i = 0; i < layers.Count; i++)
 				{
 					if (i > 0) ctr.AddLayer((string)layers[i]["name"]);
-					foreach (Newtonsoft.Json.Linq.JToken st in (Newtonsoft.Json.Linq.JArray)layers[i]["states"] ?? new Newtonsoft.Json.Linq.JArray())
+					foreach (JToken st in (JArray)layers[i]["states"] ?? new JArray())
 						ctr.AddState((string)st["name"], (string)st["tag"] ?? "", (float?)st["length"] ?? 1f, i);
 				}
-			if (json["parameters"] is Newtonsoft.Json.Linq.JArray parameters)
-				foreach (Newtonsoft.Json.Linq.JToken pa in parameters)
+			if (json["parameters"] is JArray parameters)
+				foreach (JToken pa in parameters)
 					ctr.AddParameter((string)pa["name"], (AnimatorControllerParameterType)Enum.Parse(typeof(AnimatorControllerParameterType), (string)pa["type"] ?? "Bool"));
 			return ctr;
 		}
@@ -127,57 +152,6 @@ namespace UnityEngine
 		{
 			s_Loaded.Clear();
 			return new AsyncOperation();
-		}
-	}
-
-	/// <summary>A prefab written out (a .prefab file holding JSON): {"name", "components": {"Type": {"member": value}}, "children": [...]}.
-	/// A member of a component type is a separate asset holding that component, its value that component's members (an NGUI atlas).
-	/// What it does not list is blank art: its objects are placeholders.</summary>
-	static class Prefab
-	{
-		/// <summary>Built inactive, so that no script of an asset wakes (as in Unity); its copies are active.</summary>
-		internal static GameObject Make(string name, Newtonsoft.Json.Linq.JObject node, Transform parent)
-		{
-			GameObject go = new GameObject((string)node["name"] ?? name, false);
-			go.m_IsPlaceholder = true;
-			go.m_ActiveSelf = parent != null;
-			if (parent != null) go.transform.SetParentRaw(parent);
-			if (node["components"] is Newtonsoft.Json.Linq.JObject components)
-				foreach (var pair in components) Fill(go.GetComponent(FindType(pair.Key)), (Newtonsoft.Json.Linq.JObject)pair.Value);
-			if (node["children"] is Newtonsoft.Json.Linq.JArray children)
-				foreach (Newtonsoft.Json.Linq.JObject child in children) Make("GameObject", child, go.transform);
-			if (parent == null) go.m_ActiveSelf = true;
-			return go;
-		}
-
-		static Type FindType(string name)
-		{
-			foreach (Type t in typeof(Prefab).Assembly.GetTypes())
-				if (t.Name == name && (t.Namespace == null || t.Namespace == "UnityEngine") && typeof(Component).IsAssignableFrom(t)) return t;
-			throw new ArgumentException("Prefab: no component " + name);
-		}
-
-		static void Fill(object target, Newtonsoft.Json.Linq.JObject members)
-		{
-			const System.Reflection.BindingFlags kAny = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-			foreach (var pair in members)
-			{
-				System.Reflection.FieldInfo f = target.GetType().GetField(pair.Key, kAny);
-				System.Reflection.PropertyInfo p = f == null ? target.GetType().GetProperty(pair.Key, kAny) : null;
-				Type type = f != null ? f.FieldType : p.PropertyType;
-				object value;
-				if (typeof(Component).IsAssignableFrom(type))
-				{
-					GameObject asset = new GameObject(pair.Key, false);
-					asset.m_ActiveSelf = false;
-					value = asset.AddComponent(type);
-					asset.m_ActiveSelf = true;
-					Fill(value, (Newtonsoft.Json.Linq.JObject)pair.Value);
-				}
-				else value = pair.Value.ToObject(type);
-				if (f != null) f.SetValue(target, value);
-				else p.SetValue(target, value);
-			}
 		}
 	}
 

@@ -10,8 +10,8 @@ namespace Game.Tests
 	{
 		GameServer.PlayerState m_Player;
 
-		/// <summary>What the title and home leave: a player logged in with one idol (20 stamina, skill 1 at level 1) in a wear set
-		/// (wears 104, 101, 102, 105), the downloads done, the resident tables, the player's status and idols from the server.</summary>
+		/// <summary>What the title and home leave: a player logged in with one idol (20 stamina, skill 1 at level 1, no status bonus) in her
+		/// wear set 0 (wears 104, 101, 102, 105), the downloads done, the resident tables, the player's status, idols and wears from the server.</summary>
 		void LoggedIn()
 		{
 			m_Player = GameServer.Server.AddPlayer("テスト");
@@ -30,12 +30,11 @@ namespace Game.Tests
 			tables.LoadRequestResident();
 			tables.LoadRequest(CTableManager.eTABLE_TYPE.eMST_INPUT_KIND);
 			Assert.True(Player.RunUntil(() => !tables.isLoad(), 300));
-			Send(new CGetNowPlayerStatusAllRequest(), new CAsGetMyCharacterRequest());
-			CCostumeParam costume = CParamManager.Instance.m_CostumeParam;
 			int[] wears = { 104, 101, 102, 105 };
 			for (int i = 0; i < wears.Length; i++)
-				costume.AddCostumeParam(new CAsWear { usr_wear_id = "w" + i, usr_character_id = "c1", mst_wear_id = wears[i], mst_wear_color_id = 1, skill_level = 1, wear_status = new CAsWearStatus() });
-			costume.AddCostumeSetParam(new CAsWearSet { usr_wear_set_id = "s0", usr_character_id = "c1", num = 0, name = "ステージ", usr_wear_id_list = new[] { "w0", "w1", "w2", "w3", "" } });
+				m_Player.m_Wears.Add(new CAsWear { usr_wear_id = "w" + i, usr_character_id = "c1", mst_wear_id = wears[i], mst_wear_color_id = 1, skill_level = 1, wear_status = new CAsWearStatus() });
+			m_Player.m_WearSets.Add(new CAsWearSet { usr_wear_set_id = "s0", usr_character_id = "c1", num = 0, name = "ステージ", usr_wear_id_list = new[] { "w0", "w1", "w2", "w3", "" } });
+			Send(new CGetNowPlayerStatusAllRequest(), new CAsGetMyCharacterRequest(), new CAsGetWearListRequest());
 		}
 
 		static void Send(params CRequestBase[] requests)
