@@ -1,4 +1,4 @@
-// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, .controller an animator controller (empty, or the layers and states its JSON writes out), any other file blank art (a placeholder GameObject; a .prefab holding JSON {"Component": {fields}, "children": [{"name", ...}]} carries those components, values and children), a missing one null; a bundle is a zip of such files.
+// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, .controller an animator controller (JSON in it: its layers' states and their lengths, its parameters), any other file blank art (a placeholder GameObject; a .prefab holding JSON {"Component": {fields}, "children": [{"name", ...}]} carries those components, values and children), a missing one null; a bundle is a zip of such files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,7 +64,7 @@ namespace UnityEngine
 		{
 			string name = Path.GetFileNameWithoutExtension(fileName);
 			if (Array.IndexOf(kTextExtensions, Path.GetExtension(fileName).ToLowerInvariant()) >= 0) return new TextAsset(name, bytes);
-			if (Path.GetExtension(fileName).ToLowerInvariant() == ".controller") return Controller(name, bytes);
+			if (Path.GetExtension(fileName).ToLowerInvariant() == ".controller") return MakeController(name, bytes);
 			GameObject art = new GameObject(name, false);
 			art.m_IsPlaceholder = true;
 			if (Path.GetExtension(fileName).ToLowerInvariant() == ".prefab" && bytes.Length > 0) Populate(art, JObject.Parse(Encoding.UTF8.GetString(bytes)));
@@ -93,25 +93,27 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>An animator controller written out as JSON: {"layers": [{"name", "states": [{"name", "tag", "length" (s)}]}], "parameters": [{"name", "type"}]};
-		/// an empty file is a controller without states.</summary>
-		static RuntimeAnimatorController Controller(string name, byte[] bytes)
+		/// <summary>An animator controller; a file holding JSON gives it {"layers": [{"name", "states": [{"name", "tag", "length" (s)}]}]}, and
+		/// {"parameters": ["Wait", ...]}: bool parameters, each starting the state of its name.</summary>
+		static RuntimeAnimatorController MakeController(string name, byte[] bytes)
 		{
-			RuntimeAnimatorController ctr = new RuntimeAnimatorController();
-			ctr.name = name;
-			if (bytes.Length == 0) return ctr;
+			RuntimeAnimatorController controller = new RuntimeAnimatorController { name = name };
+			if (bytes.Length == 0) return controller;
 			JObject json = JObject.Parse(Encoding.UTF8.GetString(bytes));
 			if (json["layers"] is JArray layers)
 				for (int i = 0; i < layers.Count; i++)
 				{
-					if (i > 0) ctr.AddLayer((string)layers[i]["name"]);
+					if (i > 0) controller.AddLayer((string)layers[i]["name"]);
 					foreach (JToken st in (JArray)layers[i]["states"] ?? new JArray())
-						ctr.AddState((string)st["name"], (string)st["tag"] ?? "", (float?)st["length"] ?? 1f, i);
+						controller.AddState((string)st["name"], (string)st["tag"] ?? "", (float?)st["length"] ?? 1f, i);
 				}
-			if (json["parameters"] is JArray parameters)
-				foreach (JToken pa in parameters)
-					ctr.AddParameter((string)pa["name"], (AnimatorControllerParameterType)Enum.Parse(typeof(AnimatorControllerParameterType), (string)pa["type"] ?? "Bool"));
-			return ctr;
+			foreach (JToken p in (JArray)json["parameters"] ?? new JArray())
+			{
+				controller.AddState((string)p);
+				controller.AddParameter((string)p, AnimatorControllerParameterType.Bool);
+				controller.AddTransition((string)p, (string)p);
+			}
+			return controller;
 		}
 
 		/// <summary>data/Resources/path.* ; null when no such file is shipped.</summary>
