@@ -17,6 +17,17 @@ namespace GameServer
 			return c.Ok(list.ToArray());
 		}
 
+		/// <summary>(session, usr_character_id, wear set number): the idol wears that set of hers from now on (10001 when she or the set is not the player's).</summary>
+		[Target("CharacterService.setMainWearSet")]
+		static CAsResult setMainWearSet(Call c)
+		{
+			CAsGetMyCharacter idol = c.m_Player.m_Characters.Find(ch => ch.usr_character_id == c.Str(1));
+			int num = c.Int(2);
+			if (idol == null || !c.m_Player.m_WearSets.Exists(s => s.num == num && s.usr_character_id == idol.usr_character_id)) return c.Fail(StatusCodes.kStatusNoData, "衣装セットがありません。");
+			idol.wear_set_num = num;
+			return c.Ok(null);
+		}
+
 		/// <summary>The idol of mst_character.json's row joins the player at level 1 with full stamina, wearing her first wears
 		/// (head, upper, lower, accessories) as a new wear set; the first idol becomes the main one. Null for an unknown ID.</summary>
 		public static CAsGetMyCharacter AddCharacter(PlayerState p, int mstCharacterId)

@@ -47,6 +47,12 @@ namespace GameServer
 		/// <summary>The newest announcement the player has read (PlayerService.checkAnnouncement).</summary>
 		public int m_ReadAnnouncementId;
 
+		/// <summary>Lives (ActivityService): each started one by log_live_id and the last ID given; the best result of each chart played; event points by mst_event_id.</summary>
+		public Dictionary<string, LiveLog> m_Lives = new Dictionary<string, LiveLog>();
+		public int m_LastLiveId;
+		public List<CAsGetOpenMusicList> m_MusicRecords = new List<CAsGetOpenMusicList>();
+		public Dictionary<int, int> m_EventPoints = new Dictionary<int, int>();
+
 		/// <summary>What PlayerService.getNowPlayerStatusAll answers (a copy of it).</summary>
 		public CAsGetNowPlayerStatusAll m_Status = new CAsGetNowPlayerStatusAll();
 

@@ -68,7 +68,7 @@ namespace UnityEngine
 			return copy;
 		}
 
-		/// <summary>Copies a GameObject's whole hierarchy (or a component's object); references inside the copy point into the copy.</summary>
+		/// <summary>Copies a GameObject's whole hierarchy (or a component's object); references inside the copy point into the copy, and its lists are its own.</summary>
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -111,8 +111,9 @@ namespace UnityEngine
 							if (na.GetValue(i) is Object e && map.TryGetValue(e, out mapped)) na.SetValue(mapped, i);
 						f.SetValue(target, na);
 					}
-					else if (v is IList list && v.GetType().IsGenericType && typeof(Object).IsAssignableFrom(v.GetType().GetGenericArguments()[0]))
+					else if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
 					{
+						// a list is the copy's own (Unity copies what it serializes), its objects pointing into the copy
 						IList nl = (IList)Activator.CreateInstance(v.GetType());
 						foreach (object e in list) nl.Add(e is Object eo && map.TryGetValue(eo, out mapped) ? mapped : e);
 						f.SetValue(target, nl);
