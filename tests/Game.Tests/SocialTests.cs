@@ -406,5 +406,56 @@ namespace Game.Tests
 			Assert.Equal(StatusCodes.kStatusNotChanged, Code(RewardOf("1")));
 			Assert.Equal(3000, Assert.Single(p.m_Presents).num);
 		}
+	
+
+		const int kActivityWait = 4, kEventActive = 9;	// CActivityMain's step waiting for a button, CEventMain.eSTATE.eACTIVE
+
+		static CActivityMain OpenActivity(MonoBehaviour from)
+		{
+			TapMenu(from, "Activity");
+			CActivityMain activity = null;
+			Assert.True(Player.RunUntil(() => (activity = Object.FindObjectOfType<CActivityMain>()) != null && Field<int>(activity, "step") == kActivityWait, 900));
+			return activity;
+		}
+
+		[Fact]
+		public void EventsTheActivityListsTheRunningFestivalsAndAnEventShowsThePlayersPointsAndNextReward()
+		{
+			PlayerState p = ReturningPlayer("ひかりP");
+			p.m_EventPoints[1] = 120;
+			CActivityMain activity = OpenActivity(StartToHome());
+			activity.MainToLiveFes();
+			Player.RunFrames(2);
+			CEventIcon[] icons = Object.FindObjectsOfType<CEventIcon>();
+			Assert.Equal(new[] { "スターライトフェス", "ミッドナイトフェス" }, icons.Select(i => Field<UILabel>(i, "m_Label").text).OrderBy(t => t, System.StringComparer.Ordinal));
+
+			activity.LiveFesToEvent(icons.First(i => i.GetEventID() == 1));
+			CEventMain eventTop = null;
+			Assert.True(Player.RunUntil(() => (eventTop = Object.FindObjectOfType<CEventMain>()) != null && Field<int>(eventTop, "m_State") == kEventActive, 900));
+			Assert.Equal((int)CSceneList.eSCENE.eEVENT_TOP, CMonoSingleton<CSceneManager>.Instance.GetSceneID());
+			Assert.Equal("スターライトフェス", Field<UILabel>(eventTop, "m_EventTitle").text);
+			Assert.Equal("120", Field<UILabel>(eventTop, "m_NowPointLabel").text);
+			Assert.Equal("500", Field<UILabel>(eventTop, "m_NextPointLabel").text);
+			Assert.Equal("スターライトドレス", Field<UILabel>(eventTop, "m_NextItemLabel").text);
+			Assert.Equal("2015/1/1 0:00 ～ 2099/12/31 23:59", Field<UILabel>(eventTop, "m_EventPeriod").text);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void StreetLiveOpensTheSongSelectFromTheActivityAndFromItsOwnScene()
+		{
+			ReturningPlayer("ひかりP");
+			CActivityMain activity = OpenActivity(StartToHome());
+			activity.MainToStreetLive();
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CMusicSelectMain>() != null, 900));
+			Assert.Equal(0, Params.m_EventParam.m_SelectMstEventID);
+
+			CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eSTREET_LIVE);
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CStreetLive>() != null, 300));
+			Object.FindObjectOfType<CStreetLive>().LiveButton();
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CMusicSelectMain>() != null, 300));
+			Assert.Equal((int)CSceneList.eSCENE.eMUSIC_SELECT, CMonoSingleton<CSceneManager>.Instance.GetSceneID());
+			Assert.Empty(Player.Exceptions);
+		}
 	}
 }
