@@ -27,6 +27,11 @@ namespace GameServer
 		/// <summary>The tutorial IDs the player has seen.</summary>
 		public HashSet<int> m_Tutorials = new HashSet<int>();
 
+		/// <summary>The push flag (1: pushes on), the device's push registration id and how many times one was sent.</summary>
+		public int m_PushFlag;
+		public string m_RemotePushId;
+		public int m_RemotePushIdSent;
+
 		/// <summary>What PlayerService.getNowPlayerStatusAll answers (a copy of it).</summary>
 		public CAsGetNowPlayerStatusAll m_Status = new CAsGetNowPlayerStatusAll();
 

@@ -14,6 +14,9 @@ namespace UnityEngine
 		internal static bool s_Quit;
 		internal static List<string> s_OpenedURLs = new List<string>();
 
+		/// <summary>The URLs OpenURL was given, oldest first.</summary>
+		public static IReadOnlyList<string> OpenedURLs { get { return s_OpenedURLs; } }
+
 		public static string loadedLevelName { get; private set; } = "";
 
 		/// <summary>GAME_DATA_DIR, else save/ under the working folder.</summary>

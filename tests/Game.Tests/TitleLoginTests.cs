@@ -19,7 +19,7 @@ namespace Game.Tests
 		static int Progress(CTitle title) { return Field<int>(title, "m_iMainProgress"); }
 
 		/// <summary>The app started as a phone starts it, run until the title waits for a tap.</summary>
-		static CTitle StartTitle()
+		internal static CTitle StartTitle()
 		{
 			Player.StartApp();
 			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CTitle>() != null && Progress(UnityEngine.Object.FindObjectOfType<CTitle>()) == kTapWait, 600));
@@ -158,7 +158,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The take-over button on the title, the terms if they come first, then ID and password typed and OK.</summary>
-		static void TakeOver(CTitle title, string id, string pass)
+		internal static void TakeOver(CTitle title, string id, string pass)
 		{
 			title.OnDataTakeOverClick();
 			Player.RunFrames(2);

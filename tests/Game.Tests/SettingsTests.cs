@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Settings, data change, help and support, the tutorial and push (issue 14).</summary>
+	public class SettingsTests : GameTest
+	{
+		static CSceneManager Scenes { get { return CMonoSingleton<CSceneManager>.Instance; } }
+
+		static T Field<T>(object o, string name) { return TitleLoginTests.Field<T>(o, name); }
+
+		static GameObject Named(string name) { return new GameObject(name); }
+
+		static void Send(CRequestBase request)
+		{
+			CMonoSingleton<CNetworkManager>.Instance.Request(request);
+			Assert.True(Player.RunUntil(() => request.IsRequestEnd(), 60));
+			Assert.Equal(10000, request.GetStatusCode());
+		}
+
+		/// <summary>A player this install saved at an earlier start, the app started, logged in and the download scene run (yes/OK on its popups)
+		/// until it hands on to the after-title scene, which registers for push and gets the player's status.</summary>
+		static PlayerState Ready()
+		{
+			PlayerState p = Server.AddPlayer("ひかり");
+			CSaveDataManager.Instance.CreateData();
+			CUserParameter user = CSaveDataManager.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+			user.playerID = p.m_Id;
+			user.password = p.m_Password;
+			user.firstFlag = 1;	// CDefine.CHOICE_TYPE.eDef_Choice_Yes: not the first start
+			CSaveDataManager.Instance.Save(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+			Player.Reset();
+			Player.StartApp();
+			Player.RunFrames(30);
+			Send(new CExistingUserLoginRequest());
+			Scenes.ChangeScene((int)CSceneList.eSCENE.eRESOURCE_DOWNLOAD);
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CResourceDownloadScene>() != null, 60));
+			CPopup popup = UnityEngine.Object.FindObjectOfType<CResourceDownloadScene>().transform.Find("m_LoadPopup").GetComponent<CPopup>();
+			for (int i = 0; i < 200 && Scenes.GetSceneID() == (int)CSceneList.eSCENE.eRESOURCE_DOWNLOAD; i++)
+			{
+				Player.RunFrames(5);
+				if (popup && popup.IsDisp() && popup.IsPlayingAnimation())
+				{
+					popup.OnClickYes();
+					popup.OnClickOK();
+				}
+			}
+			Assert.True(Player.RunUntil(() => CParamManager.Instance.m_PlayerParam.GetPlayerParam() != null, 300));
+			return p;
+		}
+
+		/// <summary>Changes to a scene through the scene manager and runs until the scene's class is there.</summary>
+		static T Open<T>(CSceneList.eSCENE scene) where T : MonoBehaviour
+		{
+			Scenes.ChangeScene((int)scene);
+			Assert.True(Player.RunUntil(() => Scenes.GetSceneID() == (int)scene && UnityEngine.Object.FindObjectOfType<T>() != null, 120));
+			return UnityEngine.Object.FindObjectOfType<T>();
+		}
+
+		/// <summary>The playbacks on CSoundManager's channel objects (VOICE0.. under its "Sound").</summary>
+		static List<CriAtomExPlayback> Playing(string channel)
+		{
+			return CSoundManager.Instance.transform.Find("Sound").Cast<Transform>().Where(t => t.name.StartsWith(channel)).SelectMany(t => t.GetComponent<CriAtomSource>().playbacks).ToList();
+		}
+
+		static CSetting OpenSetting()
+		{
+			CSetting setting = Open<CSetting>(CSceneList.eSCENE.eSETTING);
+			Assert.True(Player.RunUntil(() => Field<object>(setting, "m_Progress").ToString() == "eMAIN", 300));
+			return setting;
+		}
+
+		[Fact]
+		public void SettingsAreSavedOnThePhoneAndTheServerAndHoldAfterARestart()
+		{
+			PlayerState p = Ready();
+			// the main idol, as the character service answers: idol 1 in class 2
+			CParamManager.Instance.m_PlayerParam.GetPlayerParam().usr_character_id_main = "1";
+			CParamManager.Instance.m_IdolParam.AddIdolParam(new CAsGetMyCharacter { usr_character_id = "1", mst_character_id = 1, mst_class_id = 2 });
+			CSetting setting = OpenSetting();
+
+			setting.m_Volume.m_VoiceBar.value = 0.5f;
+			setting.m_Volume.GetNow();
+			Assert.Contains(Playing("VOICE"), v => v.cueSheet.EndsWith("Sound/External/Voice/voice_chara_001") && v.cueId == 41 && v.GetStatus() == CriAtomExPlayback.Status.Playing);
+			setting.m_Volume.m_MusicBar.value = 0.3f;
+			setting.m_Volume.m_SeBar.value = 0.2f;
+			setting.m_Volume.GetNow();
+			setting.m_LivePart.OnButtonClick(Named("JudgeSE"));
+			setting.m_LivePart.OnButtonClick(Named("Effect"));
+			setting.m_Notice.OffButtonClick(Named("Event"));
+			setting.TouchBackButton(null);
+			Assert.True(Player.RunUntil(() => Scenes.GetSceneID() == (int)CSceneList.eSCENE.eMENU, 300));
+			Assert.Equal(0, p.m_PushFlag);
+
+			Restart();
+			Player.StartApp();
+			Player.RunFrames(30);
+			setting = OpenSetting();
+			Assert.Equal(0.3f, setting.m_Volume.m_MusicBar.value, 4);
+			Assert.Equal(0.5f, setting.m_Volume.m_VoiceBar.value, 4);
+			Assert.Equal(0.2f, setting.m_Volume.m_SeBar.value, 4);
+			Assert.Equal("set_judge_se_off", setting.m_LivePart.m_JudgeSe.normalSprite);
+			Assert.Equal("set_effect_off", setting.m_LivePart.m_Effect.normalSprite);
+			Assert.Equal("tex_06menu_setbtn_OFF_01", setting.m_Notice.m_EventOffButton.normalSprite);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void DataChangeShowsAndCopiesANewTakeOverPasswordWhichATakeOverRemoves()
+		{
+			PlayerState p = Ready();
+			CDataChange screen = Open<CDataChange>(CSceneList.eSCENE.eDATA_CHANGE);
+			Assert.True(Player.RunUntil(() => !screen.m_CtrlStop.activeSelf, 300));
+
+			screen.OnClickMenu(Named("Pass"));
+			Assert.True(Player.RunUntil(() => screen.m_Popup.IsDisp() && screen.m_Popup.IsPlayingAnimation(), 300));
+			screen.m_Popup.OnClickYes();
+			Assert.True(Player.RunUntil(() => !string.IsNullOrEmpty(screen.m_UserPass.text), 300));
+			Assert.Equal(p.m_TransitionPassword, screen.m_UserPass.text);
+			Assert.Equal(p.m_Id, screen.m_UserID.text);
+			DateTime end = p.m_TransitionExpire;
+			Assert.Contains(end.Year + "年" + end.Month + "月" + end.Day + "日", screen.m_PasswardWarning.text);
+			screen.OnClickPasswordCopy();
+			Assert.Equal("ID：" + p.m_Id + "  パスワード：" + p.m_TransitionPassword, ClipboardObject.Text);
+
+			// A new phone takes the player over with them; the title then removes the password.
+			string pass = p.m_TransitionPassword;
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(m_DataDir, "new"));
+			Restart();
+			CTitle title = TitleLoginTests.StartTitle();
+			TitleLoginTests.TakeOver(title, p.m_Id, pass);
+			CPopup done = Field<CPopup>(title, "m_Popup");
+			Assert.True(Player.RunUntil(() => done.IsDisp() && done.IsPlayingAnimation(), 600));
+			done.OnClickOK();
+			Assert.True(Player.RunUntil(() => p.m_TransitionPassword == string.Empty, 600));
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void HelpChangesPageByCategoryAndSupportMailsThePlayersData()
+		{
+			PlayerState p = Ready();
+			CHelp help = Open<CHelp>(CSceneList.eSCENE.eHELP);
+			Func<bool> helpReady = () => Field<int>(help, "m_iMainProg") == 3 && !Field<bool>(help, "m_bMainAnimationFlag") && !Field<bool>(help, "m_bHelpAnimationFlag");	// ePROG_MAIN, still
+			Assert.True(Player.RunUntil(helpReady, 300));
+			string pages = "file:///" + Path.Combine(m_DataDir, "ExternalFile/Html/help/");
+			WebViewObject web = help.m_WebView.GetComponent<WebViewObject>();
+
+			help.OnClickMenu(Named("SSD"));
+			Assert.True(Player.RunUntil(() => web.Visible, 120));
+			Assert.Equal(pages + "help3/help.html", web.Url);
+			help.TouchBackButton(null);
+			Assert.False(web.Visible);
+			Assert.True(Player.RunUntil(helpReady, 300));
+			help.OnClickMenu(Named("Tutorial"));
+			Assert.True(Player.RunUntil(() => web.Visible, 120));
+			Assert.Equal(pages + "help4/help.html", web.Url);
+			Assert.True(File.Exists(web.Url.Substring("file:///".Length)));
+
+			CSupportMain support = Open<CSupportMain>(CSceneList.eSCENE.eSUPPORT);
+			Player.RunFrames(60);
+			Field<CSupport>(support, "m_Main").OnClickContact();
+			Player.RunFrames(30);
+			Field<CSupportContact>(support, "m_Contact").OnClickMail();
+			Player.RunFrames(1);
+			string mail = Uri.UnescapeDataString(Application.OpenedURLs.Single().Replace("+", " "));
+			Assert.StartsWith("mailto:", mail);
+			Assert.Contains("ユーザー名:ひかり\nユーザーID:" + p.m_Id, mail);
+			Assert.Contains("システム情報:" + SystemInfo.deviceModel, mail);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void ANewPlayersFirstVisitToManageRunsItsTutorialOnceAndTheServerRecordsIt()
+		{
+			PlayerState p = Ready();
+			Open<CManageMain>(CSceneList.eSCENE.eMANAGE);
+			CTutorialMain tutorial = CTutorialMain.Instance;
+			UILabel page = Field<UILabel>(tutorial, "m_NowPage");
+			Assert.True(Player.RunUntil(() => page.text == "1", 300));
+			Assert.Equal("アイテム", Field<UILabel>(tutorial, "m_Title").text);
+			Assert.Equal("2", Field<UILabel>(tutorial, "m_MaxPage").text);
+			Assert.True(Player.RunUntil(() => Field<object>(tutorial, "m_State").ToString() == "eACTIVE", 300));
+
+			tutorial.OnNextClick();
+			Assert.Equal("2", page.text);
+			Assert.Equal("tutorial_manage_02", Field<UISprite>(tutorial, "m_MainTexture").spriteName);
+			tutorial.OnCancelClick();
+			Assert.True(Player.RunUntil(() => tutorial.IsEnd(), 300));
+			Assert.Equal(new[] { 4 }, p.m_Tutorials);
+
+			Scenes.SetApplySameSceneOnce(true);
+			CManageMain again = Open<CManageMain>(CSceneList.eSCENE.eMANAGE);
+			Assert.True(Player.RunUntil(() => Field<int>(again, "m_State") == 5, 300));	// eMAIN
+			Assert.Equal("2", page.text);
+			Assert.Equal(new[] { 4 }, p.m_Tutorials);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void TheStartRegistersForPushAndSendsTheIdOnce()
+		{
+			PlayerState p = Ready();
+			Player.RunFrames(120);
+
+			Assert.Equal(Prime31.GoogleCloudMessaging.RegistrationId, p.m_RemotePushId);
+			Assert.Equal(1, p.m_RemotePushIdSent);
+		}
+	}
+}
