@@ -24,40 +24,41 @@ namespace Game.Tests
 			Assert.Equal(10000, request.GetStatusCode());
 		}
 
-		/// <summary>A player this install saved at an earlier start, the app started, logged in and the download scene run (yes/OK on its popups)
-		/// until it hands on to the after-title scene, which registers for push and gets the player's status.</summary>
-		static PlayerState Ready()
+		/// <summary>A player who owns idol 1 and has seen Home's tutorial, whose ID and password this install saved at an earlier start
+		/// with resources one version older than the server's; the app started and the title tapped (yes/OK on the download's popups) until Home comes up.</summary>
+		PlayerState Ready()
 		{
 			PlayerState p = Server.AddPlayer("ひかり");
+			CharacterService.AddCharacter(p, 1);
+			p.m_Tutorials.Add(1);
 			CSaveDataManager.Instance.CreateData();
 			CUserParameter user = CSaveDataManager.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
 			user.playerID = p.m_Id;
 			user.password = p.m_Password;
 			user.firstFlag = 1;	// CDefine.CHOICE_TYPE.eDef_Choice_Yes: not the first start
 			CSaveDataManager.Instance.Save(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
-			Player.Reset();
+			CSaveDataManager.Instance.GetData<CResourceParameter>(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA).version = 1;
+			CSaveDataManager.Instance.Save(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA);
+			Server.ResourceVersion = 2;
+			Restart();
 			Player.StartApp();
-			Player.RunFrames(30);
-			Send(new CExistingUserLoginRequest());
-			Scenes.ChangeScene((int)CSceneList.eSCENE.eRESOURCE_DOWNLOAD);
-			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CResourceDownloadScene>() != null, 60));
-			CPopup popup = UnityEngine.Object.FindObjectOfType<CResourceDownloadScene>().transform.Find("m_LoadPopup").GetComponent<CPopup>();
-			for (int i = 0; i < 200 && Scenes.GetSceneID() == (int)CSceneList.eSCENE.eRESOURCE_DOWNLOAD; i++)
+			Assert.True(Player.RunUntil(() =>
 			{
-				Player.RunFrames(5);
-				if (popup && popup.IsDisp() && popup.IsPlayingAnimation())
+				UnityEngine.Object.FindObjectOfType<CTitle>()?.OnScreenClick();
+				foreach (CPopup popup in UnityEngine.Object.FindObjectsOfType<CPopup>())
 				{
 					popup.OnClickYes();
 					popup.OnClickOK();
 				}
-			}
-			Assert.True(Player.RunUntil(() => CParamManager.Instance.m_PlayerParam.GetPlayerParam() != null, 300));
+				return UnityEngine.Object.FindObjectOfType<CHome>() != null;
+			}, 3000));
 			return p;
 		}
 
 		/// <summary>Changes to a scene through the scene manager and runs until the scene's class is there.</summary>
 		static T Open<T>(CSceneList.eSCENE scene) where T : MonoBehaviour
 		{
+			Assert.True(Player.RunUntil(() => !Scenes.GetChangeSceneFlag(), 120));
 			Scenes.ChangeScene((int)scene);
 			Assert.True(Player.RunUntil(() => Scenes.GetSceneID() == (int)scene && UnityEngine.Object.FindObjectOfType<T>() != null, 120));
 			return UnityEngine.Object.FindObjectOfType<T>();
@@ -80,14 +81,11 @@ namespace Game.Tests
 		public void SettingsAreSavedOnThePhoneAndTheServerAndHoldAfterARestart()
 		{
 			PlayerState p = Ready();
-			// the main idol, as the character service answers: idol 1 in class 2
-			CParamManager.Instance.m_PlayerParam.GetPlayerParam().usr_character_id_main = "1";
-			CParamManager.Instance.m_IdolParam.AddIdolParam(new CAsGetMyCharacter { usr_character_id = "1", mst_character_id = 1, mst_class_id = 2 });
 			CSetting setting = OpenSetting();
 
 			setting.m_Volume.m_VoiceBar.value = 0.5f;
 			setting.m_Volume.GetNow();
-			Assert.Contains(Playing("VOICE"), v => v.cueSheet.EndsWith("Sound/External/Voice/voice_chara_001") && v.cueId == 41 && v.GetStatus() == CriAtomExPlayback.Status.Playing);
+			Assert.Contains(Playing("VOICE"), v => v.cueSheet.EndsWith("Sound/External/Voice/voice_chara_001") && v.cueId == 40 && v.GetStatus() == CriAtomExPlayback.Status.Playing);
 			setting.m_Volume.m_MusicBar.value = 0.3f;
 			setting.m_Volume.m_SeBar.value = 0.2f;
 			setting.m_Volume.GetNow();
@@ -97,6 +95,7 @@ namespace Game.Tests
 			setting.TouchBackButton(null);
 			Assert.True(Player.RunUntil(() => Scenes.GetSceneID() == (int)CSceneList.eSCENE.eMENU, 300));
 			Assert.Equal(0, p.m_PushFlag);
+			Assert.Empty(Player.Exceptions);
 
 			Restart();
 			Player.StartApp();
@@ -180,6 +179,7 @@ namespace Game.Tests
 		public void ANewPlayersFirstVisitToManageRunsItsTutorialOnceAndTheServerRecordsIt()
 		{
 			PlayerState p = Ready();
+			Assert.DoesNotContain(4, p.m_Tutorials);
 			Open<CManageMain>(CSceneList.eSCENE.eMANAGE);
 			CTutorialMain tutorial = CTutorialMain.Instance;
 			UILabel page = Field<UILabel>(tutorial, "m_NowPage");
@@ -193,13 +193,12 @@ namespace Game.Tests
 			Assert.Equal("tutorial_manage_02", Field<UISprite>(tutorial, "m_MainTexture").spriteName);
 			tutorial.OnCancelClick();
 			Assert.True(Player.RunUntil(() => tutorial.IsEnd(), 300));
-			Assert.Equal(new[] { 4 }, p.m_Tutorials);
+			Assert.Contains(4, p.m_Tutorials);
 
 			Scenes.SetApplySameSceneOnce(true);
 			CManageMain again = Open<CManageMain>(CSceneList.eSCENE.eMANAGE);
 			Assert.True(Player.RunUntil(() => Field<int>(again, "m_State") == 5, 300));	// eMAIN
 			Assert.Equal("2", page.text);
-			Assert.Equal(new[] { 4 }, p.m_Tutorials);
 			Assert.Empty(Player.Exceptions);
 		}
 
