@@ -110,16 +110,22 @@ namespace Game.Tests
 			Assert.Empty(Player.Exceptions);
 		}
 
+		/// <summary>The data change screen, its password button and yes on the question.</summary>
+		static CDataChange AskForAPassword()
+		{
+			CDataChange screen = Open<CDataChange>(CSceneList.eSCENE.eDATA_CHANGE);
+			Assert.True(Player.RunUntil(() => !screen.m_CtrlStop.activeSelf, 300));
+			screen.OnClickMenu(Named("Pass"));
+			Assert.True(Player.RunUntil(() => screen.m_Popup.IsDisp() && screen.m_Popup.IsPlayingAnimation(), 300));
+			screen.m_Popup.OnClickYes();
+			return screen;
+		}
+
 		[Fact]
 		public void DataChangeShowsAndCopiesANewTakeOverPasswordWhichATakeOverRemoves()
 		{
 			PlayerState p = Ready();
-			CDataChange screen = Open<CDataChange>(CSceneList.eSCENE.eDATA_CHANGE);
-			Assert.True(Player.RunUntil(() => !screen.m_CtrlStop.activeSelf, 300));
-
-			screen.OnClickMenu(Named("Pass"));
-			Assert.True(Player.RunUntil(() => screen.m_Popup.IsDisp() && screen.m_Popup.IsPlayingAnimation(), 300));
-			screen.m_Popup.OnClickYes();
+			CDataChange screen = AskForAPassword();
 			Assert.True(Player.RunUntil(() => !string.IsNullOrEmpty(screen.m_UserPass.text), 300));
 			Assert.Equal(p.m_TransitionPassword, screen.m_UserPass.text);
 			Assert.Equal(p.m_Id, screen.m_UserID.text);
@@ -138,6 +144,24 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => done.IsDisp() && done.IsPlayingAnimation(), 600));
 			done.OnClickOK();
 			Assert.True(Player.RunUntil(() => p.m_TransitionPassword == string.Empty, 600));
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void APasswordRefusedInTheMonthAfterATakeOverShowsTheServersMessageAndTheMenuAgain()
+		{
+			PlayerState p = Ready();
+			p.m_TakenOver = Server.Now.AddDays(-29);
+			CDataChange screen = AskForAPassword();
+			CPopup error = CNetworkErrorManager.Instance.m_Popup;
+			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsPlayingAnimation(), 300));
+			Assert.Equal("データ移行後30日間は、新たなパスワードを発行できません。", error.m_Message.text);
+			error.OnClickOK();
+
+			Assert.True(Player.RunUntil(() => screen.m_Main.IsDisp() && !screen.m_CtrlStop.activeSelf, 300));
+			Assert.False(screen.m_Pass.IsDisp());
+			Assert.True(string.IsNullOrEmpty(screen.m_UserPass.text));
+			Assert.Equal(string.Empty, p.m_TransitionPassword);
 			Assert.Empty(Player.Exceptions);
 		}
 
@@ -186,6 +210,7 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => page.text == "1", 300));
 			Assert.Equal("アイテム", Field<UILabel>(tutorial, "m_Title").text);
 			Assert.Equal("2", Field<UILabel>(tutorial, "m_MaxPage").text);
+			Assert.Equal("tutorial_manage_01", Field<UISprite>(tutorial, "m_MainTexture").spriteName);
 			Assert.True(Player.RunUntil(() => Field<object>(tutorial, "m_State").ToString() == "eACTIVE", 300));
 
 			tutorial.OnNextClick();
@@ -199,6 +224,27 @@ namespace Game.Tests
 			CManageMain again = Open<CManageMain>(CSceneList.eSCENE.eMANAGE);
 			Assert.True(Player.RunUntil(() => Field<int>(again, "m_State") == 5, 300));	// eMAIN
 			Assert.Equal("2", page.text);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void AScreenWithoutATutorialStepGoesOnAtOnceAndAOnePageStepHidesItsPageButtons()
+		{
+			PlayerState p = Ready();
+			Open<CHelp>(CSceneList.eSCENE.eHELP);
+			CTutorialMain tutorial = CTutorialMain.Instance;
+			int asked = p.m_Sequence;
+
+			tutorial.TutorialStart((int)CSceneList.eSCENE.eCOSTUME);	// as CCostume starts it
+			Assert.True(Player.RunUntil(() => tutorial.IsEnd(), 60));
+			Assert.Equal(asked, p.m_Sequence);
+			Assert.False(CMonoSingleton<CControlMask>.Instance.GetActive());
+
+			tutorial.TutorialStart((int)CSceneList.eSCENE.eMUSIC_SELECT);
+			Assert.True(Player.RunUntil(() => Field<object>(tutorial, "m_State").ToString() == "eACTIVE", 300));
+			Assert.Equal("楽曲選択", Field<UILabel>(tutorial, "m_Title").text);
+			Assert.False(Field<GameObject>(tutorial, "m_PrevButton").activeSelf);
+			Assert.False(Field<GameObject>(tutorial, "m_NextButton").activeSelf);
 			Assert.Empty(Player.Exceptions);
 		}
 
