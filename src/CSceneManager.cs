@@ -13,7 +13,7 @@ public class CSceneManager : CMonoSingleton<CSceneManager>
 	/// </summary>
 	public delegate void ChangeEndFunc();
 
-	private int		m_iSceneID				= -1;		// 現在のシーンID
+	private int		m_iSceneID				= (int)CSceneList.eSCENE.eMAX;	// 現在のシーンID(まだ無い時は表の外の eMAX)
 	private int		m_iNextSceneID			= -1;		// 切り替え先のシーンID
 	private bool	m_bChangeScene			= false;	// 切り替え中
 	private bool	m_bApplySameSceneOnce	= false;	// 同じシーンへの切り替えを一度だけ許す

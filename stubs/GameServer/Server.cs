@@ -74,18 +74,23 @@ namespace GameServer
 		static System.Random s_Random = new System.Random(1);
 		static int s_NextPlayerId = kFirstPlayerId;
 
-		/// <summary>The store: player ID → player.</summary>
-		public static Dictionary<string, PlayerState> Players = new Dictionary<string, PlayerState>();
+		/// <summary>The store: player ID → player. It holds from the start the development account DownloadTestMain logs in as.</summary>
+		public static Dictionary<string, PlayerState> Players = new Dictionary<string, PlayerState> { { kDevPlayerId, DevPlayer() } };
+
+		const string kDevPlayerId = "PLAYER_ID_PLACEHOLDER";
+
+		static PlayerState DevPlayer() { return new PlayerState(kDevPlayerId, "PASSWORD_PLACEHOLDER", "Dev", "DEVDEV00"); }
 
 		/// <summary>The resource version the server holds; a login with an older one (not 0) answers 20003.</summary>
 		public static int ResourceVersion = 1;
 
 		public static DateTime Now { get { return DateTime.Now; } }
 
-		/// <summary>For tests: an empty store, no forced outcomes, the first IDs and random strings again.</summary>
+		/// <summary>For tests: a store holding only the development account, no forced outcomes, the first IDs and random strings again.</summary>
 		public static void Reset()
 		{
 			Players.Clear();
+			Players.Add(kDevPlayerId, DevPlayer());
 			s_Forced.Clear();
 			s_Random = new System.Random(1);
 			s_NextPlayerId = kFirstPlayerId;

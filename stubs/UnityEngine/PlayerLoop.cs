@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: one frame runs Start, Update, coroutines, Invoke and LateUpdate, then due destroys.
+// Stand-in for the Unity player loop: one frame runs Start, Update, coroutines, Invoke, LateUpdate and OnGUI (once, the repaint), then due destroys.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -343,6 +343,7 @@ namespace UnityEngine
 			ResumeCoroutines(false);
 			RunInvokes();
 			EachLive("LateUpdate");
+			EachLive("OnGUI");
 			ResumeCoroutines(true);
 			foreach (var d in s_Destroys.ToArray())
 			{

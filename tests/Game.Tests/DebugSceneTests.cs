@@ -1,0 +1,63 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class DebugSceneTests : GameTest
+	{
+		/// <summary>Each debug scene, started as `dotnet run -- NAME` from a working folder holding its input, runs 600 frames without an exception
+		/// (and writes what it makes: the zip, the downloaded voices, the thumbnails' folder).</summary>
+		[Theory]
+		[InlineData("CompressionTestMain", "AssetBundle/Data/3D/chara/compressionFiles.zip", "OnClickButtonOne", "OnClickButtonTwo")]
+		[InlineData("DownloadTestMain", "ExternalFile/Sound/External/Voice/voice_chara_002.acb")]
+		[InlineData("ModelLoadTestMain", null)]
+		[InlineData("MotionBlendTestMain", null)]
+		[InlineData("AssetBundleLoadTestMain", null)]
+		[InlineData("CaptureThumbnailMain", "Tools/TSDTool/CaptureThumbnail/Output/chara")]
+		[InlineData("CCaptureMain", null)]
+		[InlineData("FileDialogMain", null)]
+		[InlineData("CLoginBonusTest", null)]
+		[InlineData("CDbgViewCamera", null)]
+		[InlineData("CModelViewerChara", null)]
+		[InlineData("UIviewport", null)]
+		public void ADebugSceneRunsOnTheInputItFinds(string a_sScene, string a_sWritten, params string[] a_Taps)
+		{
+			string cwd = Directory.GetCurrentDirectory();
+			string work = Path.Combine(m_DataDir, "work");
+			// the files the scenes look for: a folder to zip, a model list beside the project, scripts to list
+			Write(Path.Combine(Application.persistentDataPath, "AssetBundle/Data/3D/chara/99_sample/a.txt"), "sample");
+			Write(Path.Combine(m_DataDir, "Tools/TSDTool/CaptureThumbnail/CaptureModelListData/chara.txt"), "0,1,5\n0,180,0\n1,1,1\nChara/chara_110411\nChara/chara_110111\n");
+			Write(Path.Combine(work, "data/Resources/Script/prologue.bytes"), "");
+			Environment("GAME_CONTENT_DIR", Path.Combine(FindRoot(cwd), "data"));
+			Directory.SetCurrentDirectory(work);
+			try
+			{
+				string[] args = new[] { a_sScene, "--frames", "600" }.Concat(a_Taps.SelectMany(t => new[] { "--tap", t })).ToArray();
+				Assert.Equal(0, Player.Main(args));
+				Assert.Empty(Player.Exceptions);
+				Assert.True(a_sWritten == null || Path.Exists(Path.Combine(m_DataDir, a_sWritten)));
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(cwd);
+				Environment("GAME_CONTENT_DIR", null);
+			}
+		}
+
+		static void Write(string a_sPath, string a_sText)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(a_sPath));
+			File.WriteAllText(a_sPath, a_sText);
+		}
+
+		static void Environment(string a_sName, string a_sValue) { System.Environment.SetEnvironmentVariable(a_sName, a_sValue); }
+
+		static string FindRoot(string a_sDir)
+		{
+			while (!File.Exists(Path.Combine(a_sDir, "Game.csproj"))) a_sDir = Path.GetDirectoryName(a_sDir);
+			return a_sDir;
+		}
+	}
+}
