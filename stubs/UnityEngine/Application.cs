@@ -43,6 +43,8 @@ namespace UnityEngine
 
 		internal static bool s_LevelRootPending;
 		internal static GameObject s_LevelRoot;
+		/// <summary>The level's root has not had its scene's values (Player.ReadLevel) yet.</summary>
+		internal static bool s_LevelUnread;
 
 		/// <summary>Every scene holds a main camera: under the level's root placeholder, one stands for it.</summary>
 		internal static Camera SceneCamera()

@@ -37,6 +37,7 @@ namespace UnityEngine
 			{
 				Application.s_LevelRootPending = false;
 				Application.s_LevelRoot = this;
+				Application.s_LevelUnread = true;
 				m_IsPlaceholder = true;
 			}
 		}
@@ -72,6 +73,11 @@ namespace UnityEngine
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			PlayerLoop.FillPlaceholders(c);
+			if (Application.s_LevelUnread && Application.s_LevelRoot == this && c is MonoBehaviour)
+			{
+				Application.s_LevelUnread = false;
+				Player.ReadLevel(this);
+			}
 			if (activeInHierarchy) PlayerLoop.Activate(c);
 			return c;
 		}

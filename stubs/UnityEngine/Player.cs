@@ -1,4 +1,4 @@
-// Stand-in for the Unity player: makes the first scene (a debug scene with what data/Scenes/NAME.json holds), runs frames until Application.Quit or --frames N; a reset for tests.
+// Stand-in for the Unity player: makes the first scene (a debug scene with what data/Scenes/NAME.json holds; a level loaded by name holds data/Scenes/LEVEL.json), runs frames until Application.Quit or --frames N; a reset for tests.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,7 +57,15 @@ namespace UnityEngine
 			if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
 			List<GameObject> roots = new List<GameObject>();
 			MonoBehaviour main = (MonoBehaviour)SceneObject(className, roots).AddComponent(type);
-			string file = Resources.ContentDir == null ? null : Path.Combine(Resources.ContentDir, "Scenes", className + ".json");
+			ReadScene(className, roots);
+			foreach (GameObject root in roots) root.SetActive(true);
+			return main;
+		}
+
+		/// <summary>What data/Scenes/NAME.json holds, into the scene's objects (made when missing).</summary>
+		static void ReadScene(string name, List<GameObject> roots)
+		{
+			string file = Resources.ContentDir == null ? null : Path.Combine(Resources.ContentDir, "Scenes", name + ".json");
 			if (file != null && File.Exists(file))
 				foreach (JProperty o in JObject.Parse(File.ReadAllText(file)).Properties())
 				{
@@ -68,8 +76,15 @@ namespace UnityEngine
 						JsonConvert.PopulateObject(c.Value.ToString(), go.GetComponent(ct) ?? go.AddComponent(ct));
 					}
 				}
+		}
+
+		/// <summary>A level loaded by name holds what data/Scenes/LEVEL.json holds ({"Level/Child": ...}): read into the level's root once
+		/// the scene's class is on it, before that class wakes.</summary>
+		internal static void ReadLevel(GameObject levelRoot)
+		{
+			List<GameObject> roots = new List<GameObject> { levelRoot };
+			ReadScene(levelRoot.name, roots);
 			foreach (GameObject root in roots) root.SetActive(true);
-			return main;
 		}
 
 		/// <summary>The scene's object at a path of names, made (the roots inactive until the scene is read) when missing.</summary>
@@ -142,6 +157,7 @@ namespace UnityEngine
 			Application.s_Quit = false;
 			Application.s_LevelRootPending = false;
 			Application.s_LevelRoot = null;
+			Application.s_LevelUnread = false;
 			Application.s_OpenedURLs.Clear();
 			Input.ResetInputAxes();
 			TouchScreenKeyboard.s_Shown = null;

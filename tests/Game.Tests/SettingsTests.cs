@@ -166,7 +166,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HelpChangesPageByCategoryAndSupportMailsThePlayersData()
+		public void HelpChangesPageByCategorySupportMailsThePlayersDataAndThePrivacyAndTermsPagesLoad()
 		{
 			PlayerState p = Ready();
 			CHelp help = Open<CHelp>(CSceneList.eSCENE.eHELP);
@@ -196,6 +196,20 @@ namespace Game.Tests
 			Assert.StartsWith("mailto:", mail);
 			Assert.Contains("ユーザー名:ひかり\nユーザーID:" + p.m_Id, mail);
 			Assert.Contains("システム情報:" + SystemInfo.deviceModel, mail);
+
+			Field<CSupport>(support, "m_Main").OnClickContact();
+			Player.RunFrames(30);
+			Field<CSupportContact>(support, "m_Contact").OnClickPrivacy();
+			WebViewObject privacy = Field<CWebView>(support, "m_PrivacyWebview").GetComponent<WebViewObject>();
+			Assert.True(Player.RunUntil(() => privacy.Visible, 300));
+			Assert.Equal(CAppSetting.CommonServerUrl + "html/privacy.html", privacy.Url);
+
+			CMenu menu = Open<CMenu>(CSceneList.eSCENE.eMENU);
+			Assert.True(Player.RunUntil(() => Field<int>(menu, "m_iMainProg") == 3, 300));	// ePROG_MAIN
+			menu.OnItemClick(Named("Agreement"));
+			WebViewObject terms = menu.m_AgreementWebview.GetComponent<WebViewObject>();
+			Assert.True(Player.RunUntil(() => terms.Visible, 300));
+			Assert.Equal(CAppSetting.CommonServerUrl + "html/agreement.html", terms.Url);
 			Assert.Empty(Player.Exceptions);
 		}
 
