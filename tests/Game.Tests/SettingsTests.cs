@@ -17,13 +17,6 @@ namespace Game.Tests
 
 		static GameObject Named(string name) { return new GameObject(name); }
 
-		static void Send(CRequestBase request)
-		{
-			CMonoSingleton<CNetworkManager>.Instance.Request(request);
-			Assert.True(Player.RunUntil(() => request.IsRequestEnd(), 60));
-			Assert.Equal(10000, request.GetStatusCode());
-		}
-
 		/// <summary>A player who owns idol 1 and has seen Home's tutorial, whose ID and password this install saved at an earlier start
 		/// with resources one version older than the server's; the app started and the title tapped (yes/OK on the download's popups) until Home comes up.</summary>
 		PlayerState Ready()
@@ -41,6 +34,13 @@ namespace Game.Tests
 			CSaveDataManager.Instance.Save(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA);
 			Server.ResourceVersion = 2;
 			Restart();
+			StartToHome();
+			return p;
+		}
+
+		/// <summary>The app started and the title tapped (yes/OK on the download's popups) until Home comes up.</summary>
+		static void StartToHome()
+		{
 			Player.StartApp();
 			Assert.True(Player.RunUntil(() =>
 			{
@@ -52,7 +52,6 @@ namespace Game.Tests
 				}
 				return UnityEngine.Object.FindObjectOfType<CHome>() != null;
 			}, 3000));
-			return p;
 		}
 
 		/// <summary>Changes to a scene through the scene manager and runs until the scene's class is there.</summary>
@@ -98,8 +97,7 @@ namespace Game.Tests
 			Assert.Empty(Player.Exceptions);
 
 			Restart();
-			Player.StartApp();
-			Player.RunFrames(30);
+			StartToHome();
 			setting = OpenSetting();
 			Assert.Equal(0.3f, setting.m_Volume.m_MusicBar.value, 4);
 			Assert.Equal(0.5f, setting.m_Volume.m_VoiceBar.value, 4);
@@ -107,6 +105,7 @@ namespace Game.Tests
 			Assert.Equal("set_judge_se_off", setting.m_LivePart.m_JudgeSe.normalSprite);
 			Assert.Equal("set_effect_off", setting.m_LivePart.m_Effect.normalSprite);
 			Assert.Equal("tex_06menu_setbtn_OFF_01", setting.m_Notice.m_EventOffButton.normalSprite);
+			Assert.Equal(0, p.m_PushFlag);
 			Assert.Empty(Player.Exceptions);
 		}
 
@@ -265,7 +264,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheStartRegistersForPushAndSendsTheIdOnce()
 		{
-			PlayerState p = Ready();
+			PlayerState p = Ready();	// the after-title scene registered and went on to Home
 			Player.RunFrames(120);
 
 			Assert.Equal(Prime31.GoogleCloudMessaging.RegistrationId, p.m_RemotePushId);
