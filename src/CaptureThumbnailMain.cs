@@ -57,9 +57,10 @@ public class CaptureThumbnailMain : MonoBehaviour
 	/// Capture ScreenShot Info
 	/// </summary>
 	string m_anchorName = "Anchor";	  //---AnchorObjectName
-	public string m_outputPath;		  //---OutputPath
-	public string m_outputFileType;   //---OutputFileType
-	public string m_outputPrefix;		//---OutputImagePrefix
+	// シーンの設定値が無いので、入力の隣の Output に png で書く
+	public string m_outputPath = "../Tools/TSDTool/CaptureThumbnail/Output";		  //---OutputPath
+	public string m_outputFileType = "png";   //---OutputFileType
+	public string m_outputPrefix = "thumb_";		//---OutputImagePrefix
 	/// <summary>
 	/// Relative path, resolved against the process working directory.
 	/// </summary>

@@ -32,6 +32,8 @@ public class DownloadTestMain : MonoBehaviour {
 
 	void Start ()
 	{
+		// シーンに常駐していた通信を先に作る(次のフレームで Start)
+		CMonoSingleton<CNetworkManager>.Instance.enabled = true;
 		CLoginParam param = CMonoSingleton<CParamManager>.Instance.m_LoginParam;
 		param.PlayerID = "PLAYER_ID_PLACEHOLDER";
 		param.Password = "PASSWORD_PLACEHOLDER";

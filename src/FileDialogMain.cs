@@ -8,7 +8,8 @@ using UnityEngine;
  * ファイルを選択するための画面
  */
 public class FileDialogMain : MonoBehaviour {
-	public string m_DataDirectory;		/**< ディレクトリパス */
+	// シーンの設定値が無いので、作業フォルダの data/ のスクリプトを並べる
+	public string m_DataDirectory = "data/Resources/Script";		/**< ディレクトリパス */
 	public string m_EditorDataDirectory;		/**< ディレクトリパス */
 
 	private GameObject m_UIGrid;	    /**< リストのGrid要素 */

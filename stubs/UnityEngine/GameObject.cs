@@ -160,7 +160,7 @@ namespace UnityEngine
 				}
 				else if (go.name == name) return go;
 			}
-			return null;
+			return name == "Main Camera" && Application.SceneCamera() != null ? Application.SceneCamera().gameObject : null;
 		}
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player: makes the first scene (a debug scene with what data/Scenes/NAME.json holds), runs frames until Application.Quit or --frames N; a reset for tests.
+// Stand-in for the Unity player: makes the first scene, runs frames until Application.Quit or --frames N; a reset for tests.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,48 +48,15 @@ namespace UnityEngine
 			if (manager != null) manager.GetMethod("StartApp", BindingFlags.Public | BindingFlags.Static)?.Invoke(null, null);
 		}
 
-		/// <summary>A root object named after a MonoBehaviour class, holding that component; with the scene's other objects
-		/// and serialized values when data/Scenes/NAME.json holds them: {"Object/Child": {"Component": {fields}}}.
-		/// As Unity loads a scene, every object is made and filled before the first Awake.</summary>
+		/// <summary>A root object named after a MonoBehaviour class, holding just that component. The root stands for the scene (a placeholder).</summary>
 		public static MonoBehaviour StartScene(string className)
 		{
 			Type type = FindType(className);
 			if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
-			List<GameObject> roots = new List<GameObject>();
-			MonoBehaviour main = (MonoBehaviour)SceneObject(className, roots).AddComponent(type);
-			string file = Resources.ContentDir == null ? null : Path.Combine(Resources.ContentDir, "Scenes", className + ".json");
-			if (file != null && File.Exists(file))
-				foreach (JProperty o in JObject.Parse(File.ReadAllText(file)).Properties())
-				{
-					GameObject go = SceneObject(o.Name, roots);
-					foreach (JProperty c in ((JObject)o.Value).Properties())
-					{
-						Type ct = FindType(c.Name) ?? typeof(Player).Assembly.GetType("UnityEngine." + c.Name, true);
-						JsonConvert.PopulateObject(c.Value.ToString(), go.GetComponent(ct) ?? go.AddComponent(ct));
-					}
-				}
-			foreach (GameObject root in roots) root.SetActive(true);
-			return main;
-		}
-
-		/// <summary>The scene's object at a path of names, made (the roots inactive until the scene is read) when missing.</summary>
-		static GameObject SceneObject(string path, List<GameObject> roots)
-		{
-			string[] names = path.Split('/');
-			GameObject go = roots.Find(r => r.name == names[0]);
-			if (go == null)
-			{
-				go = new GameObject(names[0]);
-				go.SetActive(false);
-				roots.Add(go);
-			}
-			for (int i = 1; i < names.Length; i++)
-			{
-				Transform child = go.transform.Find(names[i]);
-				if (child == null) (child = new GameObject(names[i]).transform).SetParent(go.transform, false);
-				go = child.gameObject;
-			}
-			return go;
+			GameObject root = new GameObject(type.Name);
+			root.m_IsPlaceholder = true;
+			Application.s_LevelRoot = root;
+			return (MonoBehaviour)root.AddComponent(type);
 		}
 
 		/// <summary>A tap on a button: the first active MonoBehaviour holding a public handler of that name (no parameters) gets the call, as NGUI's EventDelegate makes it.</summary>

@@ -15,7 +15,7 @@ namespace Game.Tests
 		[InlineData("ModelLoadTestMain", null)]
 		[InlineData("MotionBlendTestMain", null)]
 		[InlineData("AssetBundleLoadTestMain", null)]
-		[InlineData("CaptureThumbnailMain", "Tools/TSDTool/CaptureThumbnail/Output/chara")]
+		[InlineData("CaptureThumbnailMain", "Tools/TSDTool/CaptureThumbnail/Output")]
 		[InlineData("CCaptureMain", null)]
 		[InlineData("FileDialogMain", null)]
 		[InlineData("CLoginBonusTest", null)]
