@@ -37,7 +37,6 @@ namespace UnityEngine
 			{
 				Application.s_LevelRootPending = false;
 				Application.s_LevelRoot = this;
-				Application.s_LevelUnread = true;
 				m_IsPlaceholder = true;
 			}
 		}
@@ -73,11 +72,6 @@ namespace UnityEngine
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			PlayerLoop.FillPlaceholders(c);
-			if (Application.s_LevelUnread && Application.s_LevelRoot == this && c is MonoBehaviour)
-			{
-				Application.s_LevelUnread = false;
-				Player.ReadLevel(this);
-			}
 			if (activeInHierarchy) PlayerLoop.Activate(c);
 			return c;
 		}
@@ -166,7 +160,7 @@ namespace UnityEngine
 				}
 				else if (go.name == name) return go;
 			}
-			return null;
+			return name == "Main Camera" && Application.SceneCamera() != null ? Application.SceneCamera().gameObject : null;
 		}
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
