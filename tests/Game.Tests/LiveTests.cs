@@ -43,11 +43,11 @@ namespace Game.Tests
 			Player.RunFrames(10);
 		}
 
-		/// <summary>What the music select leaves for the live: the open songs and the chart chosen (DD style); then the Music scene until play starts.</summary>
-		CMusicMain StartLive(int music, int difficulty)
+		/// <summary>What the music select leaves for the live: the open songs and the chart chosen (DD style unless said); then the Music scene until play starts.</summary>
+		CMusicMain StartLive(int music, int difficulty, int style = 1)
 		{
 			Send(new CGetOpenMusicListRequest());
-			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(music, 1, difficulty);
+			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(music, style, difficulty);
 			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eMUSIC, new CMusicMain.CMusicMainCreateParam());
 			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CMusicMain>() != null, 60));
 			CMusicMain live = UnityEngine.Object.FindObjectOfType<CMusicMain>();
@@ -161,6 +161,7 @@ namespace Game.Tests
 			Assert.Contains(CMusicSkillDebug.Instance.m_LogList, l => l.m_iSkillID == 1 && l.m_iType == (int)CMusicSkillDebug.SKILL_LOG_TYPE.SKILL_LOG_START);
 			Assert.True(Saved.m_RandIndex > 0);
 			Assert.Equal("icon_skill_001", GameObject.Find("m_SkillNameSpr").GetComponent<UISprite>().spriteName);
+			Assert.Empty(Player.Exceptions);
 		}
 
 		/// <summary>Every note of chart 1 just in time: the taps, the hold and the slide held to their ends, the flick to the right.</summary>
@@ -317,6 +318,19 @@ namespace Game.Tests
 			Send(new CEndLiveRequest());
 			Assert.Null(CParamManager.Instance.m_MusicParam.m_EndLive);
 			Assert.Equal(50, m_Player.m_Characters[0].experience);
+		}
+
+		[Fact]
+		public void SongTwoPlaysInTheSSStyleAlongItsPlacementToTheResult()
+		{
+			LoggedIn();
+			StartLive(2, 1, 2);
+			At(Just(24));
+			Press("n2_tap_01", true);
+			Assert.Equal((int)CJudge.eJUDGE.ePERFECT, Note("n2_tap_01").m_judge_result);
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CResultMain>() != null, 600));
+			Assert.Equal(new[] { 100, 1, 4 }, new[] { CParamManager.Instance.m_MusicParam.m_EndLive.score, CParamManager.Instance.m_MusicParam.m_EndLive.perfect_count, CParamManager.Instance.m_MusicParam.m_EndLive.miss_count });
+			Assert.Empty(Player.Exceptions);
 		}
 	}
 }
