@@ -32,6 +32,10 @@ public class CSetSkillRequest : CRequestBase
 
     public override void Success(CAsResult a_result, string a_sTransactionId)
     {
+        if (a_result.code != StatusCodes.kStatusNormal)
+        {
+            return;
+        }
         // アイドルパラメータリストから該当アイドルを抽出してスキルIDを挿し替え
         int nCnt = CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetIdolMax();
         // Linear search by idol id; if no idol matches, the local list is left unchanged without

@@ -303,11 +303,7 @@ namespace Game.Tests
 			start = new CStartLiveRquest();
 			Send(start);
 			Assert.True(start.m_bSuccess);
-			Saved.score = 150;
-			Saved.max_combo = 2;
-			Saved.judge_count[0][0][3] = 2;
-			Saved.judge_count[0][0][0] = 3;
-			Saved.input_data.Add(new CNoteParameter { name = "n1_tap_01", type = 1, Frame = 30, IsPress = true });
+			Played(150, 2, 2, 3);
 			Send(new CEndLiveRequest());
 			CAsEndLive end = CParamManager.Instance.m_MusicParam.m_EndLive;
 			Assert.Equal(new[] { 150, 2, 2, 3, 2, 0 }, new[] { end.score, end.max_combo, end.perfect_count, end.miss_count, end.play_rank, end.new_record });
@@ -331,6 +327,57 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CResultMain>() != null, 600));
 			Assert.Equal(new[] { 100, 1, 4 }, new[] { CParamManager.Instance.m_MusicParam.m_EndLive.score, CParamManager.Instance.m_MusicParam.m_EndLive.perfect_count, CParamManager.Instance.m_MusicParam.m_EndLive.miss_count });
 			Assert.Empty(Player.Exceptions);
+		}
+
+		/// <summary>What a live's end reports (GetInputByte): its score, max combo and judge counts, one input at least.</summary>
+		static void Played(int score, int maxCombo, int perfect, int miss)
+		{
+			Saved.score = score;
+			Saved.max_combo = maxCombo;
+			Saved.judge_count[0][0][(int)CJudge.eJUDGE.ePERFECT] = perfect;
+			Saved.judge_count[0][0][(int)CJudge.eJUDGE.eMISS] = miss;
+			Saved.input_data.Add(new CNoteParameter { name = "n1_tap_01", type = 1, Frame = 30, IsPress = true });
+		}
+
+		[Fact]
+		public void AnEventLiveEarnsEventPointsAndTheRewardsReachedAndTheEventTopShowsThemAndTheNextReward()
+		{
+			LoggedIn();
+			Send(new CGetEventListRequest());
+			Assert.Equal("スターライトフェス", CParamManager.Instance.m_EventParam.m_EventList.Single().name);
+			m_Player.m_EventPoints[1] = 98;
+			CParamManager.Instance.m_EventParam.m_SelectMstEventID = 1;
+			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(1, 1, 1);
+			Send(new CStartLiveRquest());
+			Played(500, 5, 5, 0);
+			Send(new CEndLiveRequest());
+			CAsEndLive end = CParamManager.Instance.m_MusicParam.m_EndLive;
+			Assert.Equal(new[] { 5, 103 }, new[] { end.event_get_point, end.event_point });
+			Assert.Equal(1000, end.event_get_item.Single().num);
+			Assert.Equal(103, end.event_next_item.Single().obj_id);
+			Assert.Equal(500 / 10 + 1000, m_Player.m_Status.coin_num);
+
+			CGetTopDataRequest top = new CGetTopDataRequest { mst_event_id = 1 };
+			Send(top);
+			CAsGetEventTopData data = CParamManager.Instance.m_EventParam.m_TopData;
+			Assert.Equal(new object[] { 103, 500, "スターライトドレス" }, new object[] { data.point, data.next_reward_point, data.next_reward_name });
+		}
+
+		[Fact]
+		public void SetSkillGivesTheIdolOneOfHerSkillsOnTheServerAndInCParamManagerAndRefusesOneSheLacks()
+		{
+			LoggedIn();
+			CSetSkillRequest set = new CSetSkillRequest();
+			set.SetArg("c1", "k2");
+			Send(set);
+			Assert.Equal(new object[] { "k2", 2 }, new object[] { m_Player.m_Characters[0].usr_character_skill_id, m_Player.m_Characters[0].skill_level });
+			Assert.Equal("k2", CParamManager.Instance.m_IdolParam.GetIdolParam("c1").usr_character_skill_id);
+
+			set = new CSetSkillRequest();
+			set.SetArg("c1", "k9");
+			Send(set);
+			Assert.Equal("k2", m_Player.m_Characters[0].usr_character_skill_id);
+			Assert.Equal("k2", CParamManager.Instance.m_IdolParam.GetIdolParam("c1").usr_character_skill_id);
 		}
 	}
 }
