@@ -1,7 +1,6 @@
-// Stand-in for the game server's ActivityService: the open songs with the player's best results, the events running, and a live from its start (stamina spent) to its end (score, rank and combo taken from the client's input, experience, fans, coins and event points given, the best result kept).
+// Stand-in for the game server's ActivityService: the open songs with the player's best results, the events running, and a live from its start (stamina spent) to its end (score, rank and combo taken from the client's input, experience, fans, coins, event points and the event rewards reached given, the best result kept).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 namespace GameServer
@@ -50,18 +49,12 @@ namespace GameServer
 		public const int kScorePerCoin = 10;
 		/// <summary>Event points for every 100 points of score.</summary>
 		public const int kScorePerEventPoint = 100;
-		/// <summary>Reward type of coins (mst_event_reward), the only reward given here.</summary>
+		/// <summary>Reward types of mst_event_reward: a wear, an accessory (a wear too) and coins.</summary>
+		public const int kRewardWear = 1;
+		public const int kRewardAccessory = 2;
 		public const int kRewardCoin = 3;
 		/// <summary>Ranks 1 (D) to 6 (SS) of mst_play_rank: the least score, as a share in percent of every note judged perfect (100 points each), for ranks 2 to 6.</summary>
 		static readonly int[] kRankPercent = { 30, 50, 70, 85, 95 };
-
-		/// <summary>A client table as the client reads it (data/Download/Table).</summary>
-		public static T Table<T>(string name) { return Read<T>(Path.Combine("Download", "Table", name + ".json")); }
-
-		/// <summary>A table only the server holds (data/Server).</summary>
-		public static T ServerTable<T>(string name) { return Read<T>(Path.Combine("Server", name + ".json")); }
-
-		static T Read<T>(string path) { return JsonFx.Json.JsonReader.Deserialize<T>(File.ReadAllText(Path.Combine(Resources.ContentDir, path))); }
 
 		/// <summary>The player's main idol (usr_character_id_main), or null.</summary>
 		public static CAsGetMyCharacter MainCharacter(PlayerState p)
@@ -78,9 +71,9 @@ namespace GameServer
 		[Target("ActivityService.getOpenMusicList")]
 		static CAsResult getOpenMusicList(Call c)
 		{
-			CMstMusicStamina stamina = Table<CMstMusicStamina>("mst_music_stamina");
+			CMstMusicStamina stamina = MasterData.Table<CMstMusicStamina>("mst_music_stamina");
 			List<object> list = new List<object>();
-			foreach (CMstMusicNote.CMstMusicNoteData note in Table<CMstMusicNote>("mst_music_note").mst_music_notes)
+			foreach (CMstMusicNote.CMstMusicNoteData note in MasterData.Table<CMstMusicNote>("mst_music_note").mst_music_notes)
 			{
 				CAsGetOpenMusicList best = Record(c.m_Player, note.mst_music_id, note.mst_style_id, note.mst_rhythm_difficulty_id);
 				CAsGetOpenMusicList open = best == null ? new CAsGetOpenMusicList() : Server.Copy(best);
@@ -99,11 +92,11 @@ namespace GameServer
 		{
 			PlayerState p = c.m_Player;
 			int eventId = c.Int(1), music = c.Int(2), style = c.Int(3), difficulty = c.Int(4);
-			if (Table<CMstMusicNote>("mst_music_note").GetNoteData(music, style, difficulty) == null) return c.Fail(StatusCodes.kStatusNoData, "楽曲がありません。");
+			if (MasterData.Table<CMstMusicNote>("mst_music_note").GetNoteData(music, style, difficulty) == null) return c.Fail(StatusCodes.kStatusNoData, "楽曲がありません。");
 			if (eventId != 0 && OpenEvent(eventId) == null) return c.Fail(StatusCodes.kStatusNoData, "イベントは終了しました。");
 			CAsGetMyCharacter idol = MainCharacter(p);
 			if (idol == null) return c.Fail(StatusCodes.kStatusNoData, "アイドルがいません。");
-			int cost = Table<CMstMusicStamina>("mst_music_stamina").GetStamina(music, style, difficulty);
+			int cost = MasterData.Table<CMstMusicStamina>("mst_music_stamina").GetStamina(music, style, difficulty);
 			if (idol.stamina < cost) return c.Fail(StatusCodes.kStatusStaminaShortage, "ゲンキ！が不足しています。");
 			idol.stamina -= cost;
 			LiveLog log = new LiveLog { m_Seed = Server.RandomInt() };
@@ -137,7 +130,7 @@ namespace GameServer
 		/// <summary>(session, log_live_id, input bytes, tap timing) → CAsEndLive. The input ends with six ints, each offset by the live's seed
 		/// (CMusicParameter.GetInputByte): score, max combo, perfect, great, good and miss counts. The live closes (32001 when it already has);
 		/// the rank comes from the score, the idol gets experience (levels and max stamina from mst_character_experience) and fans, the player
-		/// coins and, in an event, points and the event's coin rewards reached; a better score is kept as the chart's best.</summary>
+		/// coins and, in an event, points and the event's rewards reached (coins, wears); a better score is kept as the chart's best.</summary>
 		[Target("ActivityService.endLive")]
 		static CAsResult endLive(Call c)
 		{
@@ -155,7 +148,7 @@ namespace GameServer
 			log.m_Open = false;
 
 			CAsLastLive live = log.m_Live;
-			int notes = Table<CMstMusicNote>("mst_music_note").GetNoteData(live.mst_music_id, live.mst_style_id, live.mst_rhythm_difficulty_id).total_notes;
+			int notes = MasterData.Table<CMstMusicNote>("mst_music_note").GetNoteData(live.mst_music_id, live.mst_style_id, live.mst_rhythm_difficulty_id).total_notes;
 			int rank = 1;
 			while (rank <= kRankPercent.Length && (long)score * 100 >= (long)notes * 100 * kRankPercent[rank - 1]) rank++;
 			bool fullCombo = miss == 0 && maxCombo >= notes;
@@ -203,16 +196,16 @@ namespace GameServer
 			{
 				end.before_experience = idol.experience;
 				end.before_fan_num = idol.fan_num;
-				idol.experience += kExpPerStamina * Table<CMstMusicStamina>("mst_music_stamina").GetStamina(live.mst_music_id, live.mst_style_id, live.mst_rhythm_difficulty_id);
+				idol.experience += kExpPerStamina * MasterData.Table<CMstMusicStamina>("mst_music_stamina").GetStamina(live.mst_music_id, live.mst_style_id, live.mst_rhythm_difficulty_id);
 				idol.fan_num += score / kScorePerFan;
-				foreach (CMstCharacterExperience.CMstCharacterExperienceData row in Table<CMstCharacterExperience>("mst_character_experience").mst_character_experience)
+				foreach (CMstCharacterExperience.CMstCharacterExperienceData row in MasterData.Table<CMstCharacterExperience>("mst_character_experience").mst_character_experience)
 				{
 					if (row.experience > idol.experience) continue;
 					if (row.level > idol.level) idol.stamina += row.max_stamina - idol.max_stamina;
 					idol.level = Math.Max(idol.level, row.level);
 					idol.max_stamina = Math.Max(idol.max_stamina, row.max_stamina);
 				}
-				idol.next_level_experience = Table<CMstCharacterExperience>("mst_character_experience").GetNextExpValue(idol.level);
+				idol.next_level_experience = MasterData.Table<CMstCharacterExperience>("mst_character_experience").GetNextExpValue(idol.level);
 				end.after_experience = idol.experience;
 				end.after_fan_num = idol.fan_num;
 				end.level = idol.level;
@@ -237,7 +230,7 @@ namespace GameServer
 				end.event_point = before + end.event_get_point;
 				p.m_EventPoints[live.mst_event_id] = end.event_point;
 				List<CAsLiveGetItem> got = new List<CAsLiveGetItem>();
-				foreach (CMstEventReward.CMstEventRewardData reward in Table<CMstEventReward>("mst_event_reward").mst_event_reward)
+				foreach (CMstEventReward.CMstEventRewardData reward in MasterData.Table<CMstEventReward>("mst_event_reward").mst_event_reward)
 				{
 					if (reward.mst_event_id != live.mst_event_id) continue;
 					CAsLiveGetItem item = new CAsLiveGetItem { mst_reward_type_id = reward.mst_reward_type_id, obj_id = reward.obj_id, num = reward.obj_num };
@@ -245,6 +238,8 @@ namespace GameServer
 					{
 						got.Add(item);
 						if (reward.mst_reward_type_id == kRewardCoin) p.m_Status.coin_num += reward.obj_num;
+						else if (reward.mst_reward_type_id == kRewardWear || reward.mst_reward_type_id == kRewardAccessory)
+							for (int n = 0; n < reward.obj_num; n++) WearService.AddWear(p, reward.obj_id, 1, string.Empty);
 					}
 					else if (reward.point > end.event_point && end.event_next_item.Length == 0) end.event_next_item = new CAsLiveGetItem[] { item };
 				}
@@ -276,7 +271,7 @@ namespace GameServer
 		public static EventData OpenEvent(int eventId)
 		{
 			DateTime now = Server.Now;
-			foreach (EventData e in ServerTable<EventTable>("event").event_list)
+			foreach (EventData e in MasterData.Server<EventTable>("event").event_list)
 				if (e.mst_event_id == eventId && now >= e.start_datetime && now <= e.close_datetime) return e;
 			return null;
 		}
@@ -286,7 +281,7 @@ namespace GameServer
 		static CAsResult getEventList(Call c)
 		{
 			List<object> list = new List<object>();
-			foreach (EventData e in ServerTable<EventTable>("event").event_list)
+			foreach (EventData e in MasterData.Server<EventTable>("event").event_list)
 			{
 				if (OpenEvent(e.mst_event_id) == null) continue;
 				list.Add(new CAsGetEventList

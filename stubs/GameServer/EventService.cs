@@ -19,7 +19,7 @@ namespace GameServer
 				if (p.m_EventPoints.TryGetValue(eventId, out each)) total += each;
 			}
 			CAsGetEventTopData top = new CAsGetEventTopData { event_name = e.name, start_datetime = e.start_datetime, close_datetaime = e.close_datetime, point = point, total_point = total };
-			foreach (CMstEventReward.CMstEventRewardData reward in ActivityService.Table<CMstEventReward>("mst_event_reward").mst_event_reward)
+			foreach (CMstEventReward.CMstEventRewardData reward in MasterData.Table<CMstEventReward>("mst_event_reward").mst_event_reward)
 			{
 				if (reward.mst_event_id != eventId || reward.point <= point) continue;
 				if (top.next_reward_point == 0 || reward.point < top.next_reward_point)

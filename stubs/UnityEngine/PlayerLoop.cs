@@ -102,7 +102,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Gives each null serialized GameObject or component field a blank child object standing for what the scene held;
-		/// a component of that type above it in the hierarchy is what the scene pointed at. [Serializable] class fields are made, as Unity makes them.</summary>
+		/// a component of that type above it in the hierarchy is what the scene pointed at, and data/Scene/SceneHeld.txt may say what else it held there (SceneHeld). [Serializable] class fields are made, as Unity makes them.</summary>
 		internal static void FillPlaceholders(Component c)
 		{
 			if (!(c is MonoBehaviour) || s_PlaceholderDepth >= kPlaceholderDepth) return;

@@ -345,22 +345,23 @@ namespace Game.Tests
 			LoggedIn();
 			Send(new CGetEventListRequest());
 			Assert.Equal("スターライトフェス", CParamManager.Instance.m_EventParam.m_EventList.Single().name);
-			m_Player.m_EventPoints[1] = 98;
+			m_Player.m_EventPoints[1] = 498;
 			CParamManager.Instance.m_EventParam.m_SelectMstEventID = 1;
 			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(1, 1, 1);
 			Send(new CStartLiveRquest());
 			Played(500, 5, 5, 0);
 			Send(new CEndLiveRequest());
 			CAsEndLive end = CParamManager.Instance.m_MusicParam.m_EndLive;
-			Assert.Equal(new[] { 5, 103 }, new[] { end.event_get_point, end.event_point });
-			Assert.Equal(1000, end.event_get_item.Single().num);
-			Assert.Equal(103, end.event_next_item.Single().obj_id);
-			Assert.Equal(500 / 10 + 1000, m_Player.m_Status.coin_num);
+			Assert.Equal(new[] { 5, 503 }, new[] { end.event_get_point, end.event_point });
+			Assert.Equal(103, end.event_get_item.Single().obj_id);
+			Assert.Equal(105, end.event_next_item.Single().obj_id);
+			Assert.Contains(m_Player.m_Wears, w => w.mst_wear_id == 103);
+			Assert.Equal(500 / 10, m_Player.m_Status.coin_num);
 
 			CGetTopDataRequest top = new CGetTopDataRequest { mst_event_id = 1 };
 			Send(top);
 			CAsGetEventTopData data = CParamManager.Instance.m_EventParam.m_TopData;
-			Assert.Equal(new object[] { 103, 500, "スターライトドレス" }, new object[] { data.point, data.next_reward_point, data.next_reward_name });
+			Assert.Equal(new object[] { 503, 1000, "ほしぞらイヤリング" }, new object[] { data.point, data.next_reward_point, data.next_reward_name });
 		}
 
 		[Fact]
