@@ -380,5 +380,28 @@ namespace Game.Tests
 			Assert.Equal("k2", m_Player.m_Characters[0].usr_character_skill_id);
 			Assert.Equal("k2", CParamManager.Instance.m_IdolParam.GetIdolParam("c1").usr_character_skill_id);
 		}
+
+		[Fact]
+		public void TheLastLiveIsAskedWhileOpenAndQuittingAPausedLiveGivesItUpAndReturnsToTheMusicSelect()
+		{
+			LoggedIn();
+			CMusicMain live = StartLive(1, 2);
+			string id = Saved.log_live_id;
+			CGetLastLiveRequest last = new CGetLastLiveRequest();
+			Send(last);
+			Assert.True(last.m_bSuccess);
+			Assert.Equal(new[] { 1, 1, 2 }, new[] { CParamManager.Instance.m_MusicParam.m_LastLive.mst_music_id, CParamManager.Instance.m_MusicParam.m_LastLive.mst_style_id, CParamManager.Instance.m_MusicParam.m_LastLive.mst_rhythm_difficulty_id });
+
+			live.m_Pause.OnClick();
+			Field<CPopup>(live.m_Pause, "m_Popup").OnClickYes();
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CMusicSelectMain>() != null, 300));
+			Assert.False(m_Player.m_Lives[id].m_Open);
+			Assert.False(Saved.m_isLive);
+			Assert.Equal(12, m_Player.m_Characters[0].stamina);
+			Assert.Empty(m_Player.m_MusicRecords);
+			last = new CGetLastLiveRequest();
+			Send(last);
+			Assert.False(last.m_bSuccess);
+		}
 	}
 }
