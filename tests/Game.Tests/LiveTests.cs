@@ -115,6 +115,7 @@ namespace Game.Tests
 			Assert.Equal(12, m_Player.m_Characters[0].stamina);
 			GameServer.LiveLog live = m_Player.m_Lives[Saved.log_live_id];
 			Assert.Equal(new[] { 2, 1, 2 }, new[] { live.m_Live.mst_music_id, live.m_Live.mst_style_id, live.m_Live.mst_rhythm_difficulty_id });
+			Assert.Empty(Player.Exceptions);
 		}
 
 		[Fact]
@@ -216,6 +217,7 @@ namespace Game.Tests
 			CMusicSelect select = UnityEngine.Object.FindObjectOfType<CMusicSelect>();
 			Assert.True(Player.RunUntil(() => Field<UILabel>(select, "m_MusicTitle").text != "", 300));
 			Assert.Equal(500, Digits(Field<UISprite[]>(Field<CMusicHiScore>(select, "m_MusicHiScore"), "m_ScoreObj")));
+			Assert.Empty(Player.Exceptions);
 		}
 
 		[Fact]
