@@ -1,7 +1,10 @@
 // Stand-in for the Unity player: makes the first scene, runs frames until Application.Quit or --frames N; a reset for tests.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
@@ -45,12 +48,15 @@ namespace UnityEngine
 			if (manager != null) manager.GetMethod("StartApp", BindingFlags.Public | BindingFlags.Static)?.Invoke(null, null);
 		}
 
-		/// <summary>A root object named after a MonoBehaviour class, holding just that component.</summary>
+		/// <summary>A root object named after a MonoBehaviour class, holding just that component. The root stands for the scene (a placeholder).</summary>
 		public static MonoBehaviour StartScene(string className)
 		{
 			Type type = FindType(className);
 			if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
-			return (MonoBehaviour)new GameObject(className).AddComponent(type);
+			GameObject root = new GameObject(type.Name);
+			root.m_IsPlaceholder = true;
+			Application.s_LevelRoot = root;
+			return (MonoBehaviour)root.AddComponent(type);
 		}
 
 		/// <summary>A tap on a button: the first active MonoBehaviour holding a public handler of that name (no parameters) gets the call, as NGUI's EventDelegate makes it.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: one frame runs Start, Update, coroutines, Invoke and LateUpdate, then due destroys.
+// Stand-in for the Unity player loop: one frame runs Start, Update, coroutines, Invoke, LateUpdate and OnGUI (once, the repaint), then due destroys.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -102,7 +102,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Gives each null serialized GameObject or component field a blank child object standing for what the scene held;
-		/// a component of that type above it in the hierarchy is what the scene pointed at. [Serializable] class fields are made, as Unity makes them.</summary>
+		/// a component of that type above it in the hierarchy is what the scene pointed at, and data/Scene/SceneHeld.txt may say what else it held there (SceneHeld). [Serializable] class fields are made, as Unity makes them.</summary>
 		internal static void FillPlaceholders(Component c)
 		{
 			if (!(c is MonoBehaviour) || s_PlaceholderDepth >= kPlaceholderDepth) return;
@@ -394,6 +394,7 @@ namespace UnityEngine
 			ResumeCoroutines(false);
 			RunInvokes();
 			EachLive("LateUpdate");
+			EachLive("OnGUI");
 			ResumeCoroutines(true);
 			foreach (var d in s_Destroys.ToArray())
 			{

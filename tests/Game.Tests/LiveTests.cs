@@ -43,11 +43,11 @@ namespace Game.Tests
 			Player.RunFrames(10);
 		}
 
-		/// <summary>What the music select leaves for the live: the open songs and the chart chosen (DD style); then the Music scene until play starts.</summary>
-		CMusicMain StartLive(int music, int difficulty)
+		/// <summary>What the music select leaves for the live: the open songs and the chart chosen (DD style unless said); then the Music scene until play starts.</summary>
+		CMusicMain StartLive(int music, int difficulty, int style = 1)
 		{
 			Send(new CGetOpenMusicListRequest());
-			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(music, 1, difficulty);
+			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(music, style, difficulty);
 			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eMUSIC, new CMusicMain.CMusicMainCreateParam());
 			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CMusicMain>() != null, 60));
 			CMusicMain live = UnityEngine.Object.FindObjectOfType<CMusicMain>();
@@ -115,6 +115,7 @@ namespace Game.Tests
 			Assert.Equal(12, m_Player.m_Characters[0].stamina);
 			GameServer.LiveLog live = m_Player.m_Lives[Saved.log_live_id];
 			Assert.Equal(new[] { 2, 1, 2 }, new[] { live.m_Live.mst_music_id, live.m_Live.mst_style_id, live.m_Live.mst_rhythm_difficulty_id });
+			Assert.Empty(Player.Exceptions);
 		}
 
 		[Fact]
@@ -161,6 +162,7 @@ namespace Game.Tests
 			Assert.Contains(CMusicSkillDebug.Instance.m_LogList, l => l.m_iSkillID == 1 && l.m_iType == (int)CMusicSkillDebug.SKILL_LOG_TYPE.SKILL_LOG_START);
 			Assert.True(Saved.m_RandIndex > 0);
 			Assert.Equal("icon_skill_001", GameObject.Find("m_SkillNameSpr").GetComponent<UISprite>().spriteName);
+			Assert.Empty(Player.Exceptions);
 		}
 
 		/// <summary>Every note of chart 1 just in time: the taps, the hold and the slide held to their ends, the flick to the right.</summary>
@@ -215,6 +217,7 @@ namespace Game.Tests
 			CMusicSelect select = UnityEngine.Object.FindObjectOfType<CMusicSelect>();
 			Assert.True(Player.RunUntil(() => Field<UILabel>(select, "m_MusicTitle").text != "", 300));
 			Assert.Equal(500, Digits(Field<UISprite[]>(Field<CMusicHiScore>(select, "m_MusicHiScore"), "m_ScoreObj")));
+			Assert.Empty(Player.Exceptions);
 		}
 
 		[Fact]
@@ -302,11 +305,7 @@ namespace Game.Tests
 			start = new CStartLiveRquest();
 			Send(start);
 			Assert.True(start.m_bSuccess);
-			Saved.score = 150;
-			Saved.max_combo = 2;
-			Saved.judge_count[0][0][3] = 2;
-			Saved.judge_count[0][0][0] = 3;
-			Saved.input_data.Add(new CNoteParameter { name = "n1_tap_01", type = 1, Frame = 30, IsPress = true });
+			Played(150, 2, 2, 3);
 			Send(new CEndLiveRequest());
 			CAsEndLive end = CParamManager.Instance.m_MusicParam.m_EndLive;
 			Assert.Equal(new[] { 150, 2, 2, 3, 2, 0 }, new[] { end.score, end.max_combo, end.perfect_count, end.miss_count, end.play_rank, end.new_record });
@@ -317,6 +316,94 @@ namespace Game.Tests
 			Send(new CEndLiveRequest());
 			Assert.Null(CParamManager.Instance.m_MusicParam.m_EndLive);
 			Assert.Equal(50, m_Player.m_Characters[0].experience);
+		}
+
+		[Fact]
+		public void SongTwoPlaysInTheSSStyleAlongItsPlacementToTheResult()
+		{
+			LoggedIn();
+			StartLive(2, 1, 2);
+			At(Just(24));
+			Press("n2_tap_01", true);
+			Assert.Equal((int)CJudge.eJUDGE.ePERFECT, Note("n2_tap_01").m_judge_result);
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CResultMain>() != null, 600));
+			Assert.Equal(new[] { 100, 1, 4 }, new[] { CParamManager.Instance.m_MusicParam.m_EndLive.score, CParamManager.Instance.m_MusicParam.m_EndLive.perfect_count, CParamManager.Instance.m_MusicParam.m_EndLive.miss_count });
+			Assert.Empty(Player.Exceptions);
+		}
+
+		/// <summary>What a live's end reports (GetInputByte): its score, max combo and judge counts, one input at least.</summary>
+		static void Played(int score, int maxCombo, int perfect, int miss)
+		{
+			Saved.score = score;
+			Saved.max_combo = maxCombo;
+			Saved.judge_count[0][0][(int)CJudge.eJUDGE.ePERFECT] = perfect;
+			Saved.judge_count[0][0][(int)CJudge.eJUDGE.eMISS] = miss;
+			Saved.input_data.Add(new CNoteParameter { name = "n1_tap_01", type = 1, Frame = 30, IsPress = true });
+		}
+
+		[Fact]
+		public void AnEventLiveEarnsEventPointsAndTheRewardsReachedAndTheEventTopShowsThemAndTheNextReward()
+		{
+			LoggedIn();
+			Send(new CGetEventListRequest());
+			Assert.Equal("スターライトフェス", CParamManager.Instance.m_EventParam.m_EventList.Single().name);
+			m_Player.m_EventPoints[1] = 498;
+			CParamManager.Instance.m_EventParam.m_SelectMstEventID = 1;
+			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(1, 1, 1);
+			Send(new CStartLiveRquest());
+			Played(500, 5, 5, 0);
+			Send(new CEndLiveRequest());
+			CAsEndLive end = CParamManager.Instance.m_MusicParam.m_EndLive;
+			Assert.Equal(new[] { 5, 503 }, new[] { end.event_get_point, end.event_point });
+			Assert.Equal(103, end.event_get_item.Single().obj_id);
+			Assert.Equal(105, end.event_next_item.Single().obj_id);
+			Assert.Contains(m_Player.m_Wears, w => w.mst_wear_id == 103);
+			Assert.Equal(500 / 10, m_Player.m_Status.coin_num);
+
+			CGetTopDataRequest top = new CGetTopDataRequest { mst_event_id = 1 };
+			Send(top);
+			CAsGetEventTopData data = CParamManager.Instance.m_EventParam.m_TopData;
+			Assert.Equal(new object[] { 503, 1000, "ほしぞらイヤリング" }, new object[] { data.point, data.next_reward_point, data.next_reward_name });
+		}
+
+		[Fact]
+		public void SetSkillGivesTheIdolOneOfHerSkillsOnTheServerAndInCParamManagerAndRefusesOneSheLacks()
+		{
+			LoggedIn();
+			CSetSkillRequest set = new CSetSkillRequest();
+			set.SetArg("c1", "k2");
+			Send(set);
+			Assert.Equal(new object[] { "k2", 2 }, new object[] { m_Player.m_Characters[0].usr_character_skill_id, m_Player.m_Characters[0].skill_level });
+			Assert.Equal("k2", CParamManager.Instance.m_IdolParam.GetIdolParam("c1").usr_character_skill_id);
+
+			set = new CSetSkillRequest();
+			set.SetArg("c1", "k9");
+			Send(set);
+			Assert.Equal("k2", m_Player.m_Characters[0].usr_character_skill_id);
+			Assert.Equal("k2", CParamManager.Instance.m_IdolParam.GetIdolParam("c1").usr_character_skill_id);
+		}
+
+		[Fact]
+		public void TheLastLiveIsAskedWhileOpenAndQuittingAPausedLiveGivesItUpAndReturnsToTheMusicSelect()
+		{
+			LoggedIn();
+			CMusicMain live = StartLive(1, 2);
+			string id = Saved.log_live_id;
+			CGetLastLiveRequest last = new CGetLastLiveRequest();
+			Send(last);
+			Assert.True(last.m_bSuccess);
+			Assert.Equal(new[] { 1, 1, 2 }, new[] { CParamManager.Instance.m_MusicParam.m_LastLive.mst_music_id, CParamManager.Instance.m_MusicParam.m_LastLive.mst_style_id, CParamManager.Instance.m_MusicParam.m_LastLive.mst_rhythm_difficulty_id });
+
+			live.m_Pause.OnClick();
+			Field<CPopup>(live.m_Pause, "m_Popup").OnClickYes();
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CMusicSelectMain>() != null, 300));
+			Assert.False(m_Player.m_Lives[id].m_Open);
+			Assert.False(Saved.m_isLive);
+			Assert.Equal(12, m_Player.m_Characters[0].stamina);
+			Assert.Empty(m_Player.m_MusicRecords);
+			last = new CGetLastLiveRequest();
+			Send(last);
+			Assert.False(last.m_bSuccess);
 		}
 	}
 }
