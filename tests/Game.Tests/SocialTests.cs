@@ -457,5 +457,29 @@ namespace Game.Tests
 			Assert.Equal((int)CSceneList.eSCENE.eMUSIC_SELECT, CMonoSingleton<CSceneManager>.Instance.GetSceneID());
 			Assert.Empty(Player.Exceptions);
 		}
+	
+
+		const int kItemListUpdate = 5;	// CItemList.ePROG.eUPDATE
+
+		static string ItemLabel(CItemList list, string id, string label) { return GameObjectExtensions.FindDeep(Row(list.m_ListGrid, id), label, true).GetComponent<UILabel>().text; }
+
+		[Fact]
+		public void TheItemListShowsWhatThePlayerHoldsWithTheTablesNamesAndUses()
+		{
+			PlayerState p = ReturningPlayer("ひかりP");
+			p.m_Status.free_stone_num = 3;
+			p.m_Status.stone_num = 2;
+			p.m_Status.drink_num = 4;
+			CItemList list = FromMenu<CItemList>(StartToHome(), "Item");
+			Assert.True(Player.RunUntil(() => System.Convert.ToInt32(Field<object>(list, "m_Progress")) == kItemListUpdate, 900), string.Join("\n", Player.Exceptions));
+
+			Assert.Equal(new[] { "1", "7" }, list.m_ListGrid.transform.Cast<Transform>().Select(t => t.name).OrderBy(n => n));
+			Assert.Equal("所持数：5", ItemLabel(list, "1", "ItemNum"));
+			Assert.Equal("スタミナドリンク", ItemLabel(list, "7", "ItemName"));
+			Assert.Equal("所持数：4", ItemLabel(list, "7", "ItemNum"));
+			Assert.Equal("ショップで使えます。", ItemLabel(list, "7", "ItemExp"));
+			Assert.False(list.m_NoList.activeSelf);
+			Assert.Empty(Player.Exceptions);
+		}
 	}
 }
