@@ -82,8 +82,10 @@ public class CSceneManager : CMonoSingleton<CSceneManager>
 		m_iSceneID = a_iSceneID;
 		CSceneBase.LoadSceneWithParam( a_Param, info.m_sceneName );
 
-		// シーンのルートに生成クラスを付ける
+		// シーンのルートに生成クラスを付ける。ルートはシーンそのものの代わり(シーンが生成クラスの横に
+		// 置いていた *Network などのコンポーネントは、求められた時に付く)
 		GameObject root = new GameObject( info.m_sceneName );
+		root.m_IsPlaceholder = true;
 		System.Type type = System.Type.GetType( info.m_className );
 		if( type != null && typeof( MonoBehaviour ).IsAssignableFrom( type ) )
 		{

@@ -7,6 +7,8 @@ namespace GameServer
 	{
 		/// <summary>Wear sets an idol's closet holds.</summary>
 		public const int kClosetMax = 5;
+		/// <summary>Wear sets an idol has, each made of her first wears; she wears the first.</summary>
+		public const int kWearSetCount = 3;
 
 		/// <summary>(session) → object[] of CAsGetMyCharacter: the player's idols (copies).</summary>
 		[Target("CharacterService.getMyCharacter")]
@@ -18,7 +20,7 @@ namespace GameServer
 		}
 
 		/// <summary>The idol of mst_character.json's row joins the player at level 1 with full stamina, wearing her first wears
-		/// (head, upper, lower, accessories) as a new wear set; the first idol becomes the main one. Null for an unknown ID.</summary>
+		/// (head, upper, lower, accessories) in the first of her kWearSetCount new wear sets; the first idol becomes the main one. Null for an unknown ID.</summary>
 		public static CAsGetMyCharacter AddCharacter(PlayerState p, int mstCharacterId)
 		{
 			CMstCharacter.CMstCharacterData mst = null;
@@ -35,6 +37,7 @@ namespace GameServer
 				wears[i] = wear == null ? string.Empty : wear.usr_wear_id;
 			}
 			CAsWearSet set = WearService.AddWearSet(p, id, wears);
+			for (int i = 1; i < kWearSetCount; i++) WearService.AddWearSet(p, id, (string[])wears.Clone());
 			CAsGetMyCharacter chara = new CAsGetMyCharacter
 			{
 				usr_character_id = id,

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-	public class PlayerState
+	public partial class PlayerState
 	{
 		public string m_Id;
 		public string m_Password;

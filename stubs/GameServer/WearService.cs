@@ -5,12 +5,11 @@ namespace GameServer
 {
 	static class WearService
 	{
-		/// <summary>(session) → CAsGetWearList: every wear and wear set the player holds (copies).</summary>
+		/// <summary>(session) → CAsGetWearList: every wear the player holds and the main idol's wear sets (copies).</summary>
 		[Target("WearService.getWearList")]
 		static CAsResult getWearList(Call c)
 		{
-			PlayerState p = c.m_Player;
-			return c.Ok(new CAsGetWearList { wear_list = Server.Copy(p.m_Wears).ToArray(), wear_set_list = Server.Copy(p.m_WearSets).ToArray() });
+			return c.Ok(WearCostumeService.WearList(c.m_Player));
 		}
 
 		/// <summary>A new wear of mst_wear.json's row in the player's closet, at its initial level; null for an unknown ID.</summary>
@@ -38,6 +37,7 @@ namespace GameServer
 					influence_notes = mst.influence_notes_adjust,
 				},
 				skill_level = mst.skill_level,
+				max_base_up = mst.max_grade - mst.grade_initial,
 				coin = mst.coin,
 				stone_crumb = mst.stone_crumb,
 			};
