@@ -33,6 +33,11 @@ namespace UnityEngine
 			m_Transform.m_GameObject = this;
 			m_Components.Add(m_Transform);
 			if (register) PlayerLoop.Register(this);
+			if (Application.s_LevelRootPending && name == Application.loadedLevelName)
+			{
+				Application.s_LevelRootPending = false;
+				m_IsPlaceholder = true;
+			}
 		}
 
 		public Transform transform { get { return m_Transform; } }
@@ -76,8 +81,11 @@ namespace UnityEngine
 		{
 			foreach (Component c in m_Components)
 				if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
-			if (m_IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
-			return null;
+			if (!m_IsPlaceholder || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+			Component added = AddComponent(type);
+			// a model's skinned renderer holds its mesh: a blank one here
+			if (added is SkinnedMeshRenderer skin) skin.sharedMesh = new Mesh { name = name };
+			return added;
 		}
 
 		public Component GetComponent(string type)
