@@ -19,7 +19,7 @@ namespace GameServer
 			return c.Ok(new CAsGetCharacterExistenceFlag { flag = c.m_Player.m_Characters.Count > 0 ? 1 : 0 });
 		}
 
-		/// <summary>(session) → object[] of CAsGetNewCharacter: each released idol the player does not have, as she would join (level 1, her first wears by slot).</summary>
+		/// <summary>(session) → object[] of CAsGetNewCharacter: each released idol the player does not have, as she would join (level 1, no class opened yet, her first wears by slot).</summary>
 		[Target("CharacterService.getNewCharacter")]
 		static CAsResult getNewCharacter(Call c)
 		{
@@ -31,6 +31,7 @@ namespace GameServer
 				PlayerState scratch = new PlayerState(string.Empty, string.Empty, string.Empty, string.Empty);
 				CAsGetMyCharacter chara = CharacterService.AddCharacter(scratch, mst.id);
 				chara.usr_character_id = string.Empty;
+				chara.open_mst_class_id = 0;	// まだどのクラスも開いていない
 				int[] first = { mst.mst_wear_id_head, mst.mst_wear_id_upper, mst.mst_wear_id_lower, mst.mst_wear_id_acce1, mst.mst_wear_id_acce2 };
 				CAsMstWear[] wears = new CAsMstWear[first.Length];
 				for (int i = 0; i < first.Length; i++) wears[i] = first[i] == 0 ? null : WearCostumeService.Catalog(c.m_Player, first[i]);

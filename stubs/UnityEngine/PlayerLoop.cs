@@ -101,7 +101,7 @@ namespace UnityEngine
 			Debug.LogException(ex);
 		}
 
-		/// <summary>Gives each null serialized GameObject or component field a blank child object standing for what the scene held;
+		/// <summary>Gives each null serialized GameObject or component field a blank child object standing for what the scene held (an empty list too, as the scene's values replace initializers);
 		/// a component of that type above it in the hierarchy is what the scene pointed at. [Serializable] class fields are made, as Unity makes them.</summary>
 		internal static void FillPlaceholders(Component c)
 		{
@@ -119,10 +119,17 @@ namespace UnityEngine
 				{
 					if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) continue;
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.GetValue(target) != null) continue;
 					Type ft = f.FieldType;
+					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneType(ft.GetGenericArguments()[0]))
+					{
+						// シーンの値は初期化子の空リストを上書きする
+						System.Collections.IList list = (System.Collections.IList)(f.GetValue(target) ?? Activator.CreateInstance(ft));
+						if (list.Count == 0) foreach (object o in SceneArray(owner, t.Name + "." + f.Name, f.Name, ft.GetGenericArguments()[0])) list.Add(o);
+						f.SetValue(target, list);
+						continue;
+					}
+					if (f.GetValue(target) != null) continue;
 					if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(target, SceneArray(owner, t.Name + "." + f.Name, f.Name, ft.GetElementType()));
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneType(ft.GetGenericArguments()[0])) f.SetValue(target, Activator.CreateInstance(ft));
 					else if (IsSceneType(ft) && !ft.IsAbstract)
 					{
 						Component above = typeof(MonoBehaviour).IsAssignableFrom(ft) ? Above(owner, ft) : null;

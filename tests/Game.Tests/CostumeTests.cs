@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+	public class CostumeTests : GameTest
+	{
+		readonly ITestOutputHelper m_Out;
+		public CostumeTests(ITestOutputHelper o) { m_Out = o; }
+
+		const int kIdolTicket = 8;	// CDefine.eITEM_LIST_ID.eIDOL_TICKET
+
+		static T Field<T>(object o, string name) { return TitleLoginTests.Field<T>(o, name); }
+
+		/// <summary>A player on the server with the idols given (else 1 and 2), logged in, with the downloads in place and the player's status loaded.</summary>
+		static GameServer.PlayerState LogIn(params int[] idols)
+		{
+			GameServer.PlayerState p = GameServer.Server.AddPlayer("ゆめ");
+			p.m_SessionId = "session";
+			foreach (int idol in idols.Length > 0 ? idols : new[] { 1, 2 }) GameServer.CharacterService.AddCharacter(p, idol);
+			p.m_Status.coin_num = 1000;
+			CLoginParam login = CParamManager.Instance.m_LoginParam;
+			login.PlayerID = p.m_Id;
+			login.Password = p.m_Password;
+			login.SessionCode = p.m_SessionId;
+			// 起動時からいる常駐マネージャー
+			Assert.NotNull(CTableManager.Instance);
+			// 各シーンが持つメインカメラ(背景の回転オブジェクトが付く)
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			Object.DontDestroyOnLoad(camera);
+			CDownloadManager.Instance.DownloadResourceListAndResource(CDownloadManager.eDownload_Mode.eDM_NORMAL);
+			Assert.True(Player.RunUntil(() => CDownloadManager.Instance.IsEnd(), 2000));
+			Assert.NotNull(CSoundManager.Instance);
+			CTableManager.Instance.LoadRequestResident();
+			Assert.True(Player.RunUntil(() => !CTableManager.Instance.isLoad(), 300));
+			TitleLoginTests.Send(new CGetNowPlayerStatusAllRequest());
+			TitleLoginTests.Send(new CAsGetMyCharacterRequest());
+			TitleLoginTests.Send(new CAsGetWearListRequest());
+			return p;
+		}
+
+		static T StartScene<T>(CSceneList.eSCENE scene, CSceneBase.CCreateSceneParameter param = null) where T : MonoBehaviour
+		{
+			CSceneManager.Instance.ChangeScene((int)scene, param);
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<T>() != null, 120));
+			return Object.FindObjectOfType<T>();
+		}
+
+		/// <summary>Waits until a popup is open, then presses a button on it.</summary>
+		static void Press(CPopup popup, bool yes = true)
+		{
+			Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsPlayingAnimation(), 300));
+			if (yes) popup.OnClickYes();
+			else popup.OnClickNo();
+			Player.RunFrames(2);
+		}
+
+		static void Dump(ITestOutputHelper o) { foreach (var e in Player.Exceptions) o.WriteLine(e.ToString()); }
+
+		[Fact]
+		public void TheIdolsAreListedOneBecomesTheMainIdolAndHomeShowsHer()
+		{
+			GameServer.PlayerState p = LogIn();
+			CIdolSelect select = StartScene<CIdolSelect>(CSceneList.eSCENE.eIDOL_SELECT);
+			Assert.True(Player.RunUntil(() => Field<int>(select, "m_iMainProg") == 4, 300));
+
+			// 二人が並び、レベルとゲンキが出る
+			List<Transform> items = select.m_ScrollGrid.transform.Cast<Transform>().ToList();
+			Assert.Equal(2, items.Count);
+			Assert.Equal("1", items[0].gameObject.FindDeep("IdolLvNum").GetComponent<UILabel>().text);
+			Assert.Equal("20/20", items[1].gameObject.FindDeep("Genki_Num").GetComponent<UILabel>().text);
+
+			// しずく (2人目) の初等部を選んで決定
+			GameObject shizuku = items.First(t => CParamManager.Instance.m_IdolParam.GetIdolParam(int.Parse(t.name)).mst_character_id == 2).gameObject;
+			select.SelectIdol(shizuku, shizuku.FindDeep("IdolThum").FindDeep("0"));
+			select.DecisionButtonClick();
+			Press(select.m_PopupWindow);
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CHome>() != null && CActorManager.Instance.GetMainCharacter<CCharacter>() != null, 900));
+
+			// ホームには しずく が自分の衣装で立つ
+			Assert.Equal("2", p.m_Status.usr_character_id_main);
+			Assert.Equal(2, CParamManager.Instance.m_PlayerParam.GetSelectIdolMstID());
+			CCharacter.CSetupParameter shown = Field<CCharacter.CSetupParameter>(CActorManager.Instance.GetMainCharacter<CCharacter>(), "m_SetupParam");
+			Assert.Equal(new[] { 210411, 210111, 210211, 210511, 0, 0 }, shown.m_iModelIDList);
+			Dump(m_Out);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void AnIdolTicketAddsANewIdolThroughAddIdolSelect()
+		{
+			GameServer.PlayerState p = LogIn(1);
+			p.m_Items[kIdolTicket] = 1;
+			CAddIdolSelect add = StartScene<CAddIdolSelect>(CSceneList.eSCENE.eADD_IDOL_SELECT, new CAddIdolSelect.CAddIdolSelectCreateParam { m_iUseItem = 1 });
+			Assert.True(Player.RunUntil(() => Field<int>(add, "m_iMainProgress") == 2, 600));
+			Dump(m_Out);
+
+			Assert.Equal(2, add.GetSelectIdolMstID());
+			add.OnEnterButtonClick();
+			Press(add.m_Popup);
+			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eITEM_LIST, 600));
+
+			Assert.Contains(p.m_Characters, ch => ch.mst_character_id == 2 && ch.level == 1);
+			Assert.Equal(0, p.Item(kIdolTicket));
+			Dump(m_Out);
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+}
