@@ -76,10 +76,14 @@ public class CPopupSort : CWindowBaseExtension
 	}
 
 	/// <summary>
-	/// 確定した選択肢のインデックス.
+	/// 確定した選択肢のインデックス。登録の無いカテゴリは -1.
 	/// </summary>
 	public int GetPopupSortListIndex( int a_iCategory )
 	{
+		if( a_iCategory < 0 || a_iCategory >= m_iIndex.Length )
+		{
+			return -1;
+		}
 		return m_iIndex[ a_iCategory ];
 	}
 

@@ -139,7 +139,7 @@ namespace GameServer
 
 		/// <summary>(session, wear_set_num, slot (CCharacterBase eResourceType), usr_wear_id or "0" to take off) → CAsGetWearList.
 		/// The wear must be in the set's idol's closet or the common one; from the common closet it moves into hers, which must have room (30004 otherwise).
-		/// A full-body wear in the body slot empties the hip; a top or bottom put on over a full body brings the first wear of the other half.</summary>
+		/// A full-body wear fills the body and hip slots both (the client loads one model when they match); a top or bottom put on over a full body brings the first wear of the other half.</summary>
 		[Target("WearService.setWearSet")]
 		static CAsResult setWearSet(Call c)
 		{
@@ -174,7 +174,7 @@ namespace GameServer
 			if (wear.mst_wear_part_id == (int)CCostumeParam.eCOSTUME_PARTS_ID.eFULLBODY && (slot == kBody || slot == kHip))
 			{
 				set.usr_wear_id_list[kBody] = wear.usr_wear_id;
-				set.usr_wear_id_list[kHip] = string.Empty;
+				set.usr_wear_id_list[kHip] = wear.usr_wear_id;
 			}
 			else
 			{

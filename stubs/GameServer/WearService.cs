@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-	static class WearService
+	public static class WearService
 	{
 		/// <summary>(session) → CAsGetWearList: every wear the player holds and the main idol's wear sets (copies).</summary>
 		[Target("WearService.getWearList")]

@@ -130,6 +130,7 @@ namespace UnityEngine
 					}
 					if (f.GetValue(target) != null) continue;
 					if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(target, SceneArray(owner, t.Name + "." + f.Name, f.Name, ft.GetElementType()));
+					else if (ft.IsArray && ft.GetElementType().IsPrimitive && SceneHeld(t.Name + "." + f.Name) != null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), int.Parse(SceneHeld(t.Name + "." + f.Name))));
 					else if (IsSceneType(ft) && !ft.IsAbstract)
 					{
 						Component above = typeof(MonoBehaviour).IsAssignableFrom(ft) ? Above(owner, ft) : null;

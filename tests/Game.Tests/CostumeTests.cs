@@ -111,5 +111,59 @@ namespace Game.Tests
 			Dump(m_Out);
 			Assert.Empty(Player.Exceptions);
 		}
+	
+		/// <summary>Types text on the keyboard that is shown and presses done.</summary>
+		static void Type(string text)
+		{
+			Assert.True(Player.RunUntil(() => TouchScreenKeyboard.shown != null, 60));
+			Player.RunFrames(2);
+			TouchScreenKeyboard.shown.text = text;
+			TouchScreenKeyboard.shown.done = true;
+			Player.RunFrames(2);
+		}
+
+		[Fact]
+		public void AWearSetIsDressedNamedAndMarkedFavourite()
+		{
+			GameServer.PlayerState p = LogIn();
+			CAsWear dress = GameServer.WearService.AddWear(p, 103, 1, GameServer.PlayerState.kCommonCloset);
+			CCostume costume = StartScene<CCostume>(CSceneList.eSCENE.eCOSTUME);
+			Assert.True(Player.RunUntil(() => Field<int>(costume, "m_iMainProgress") == 6, 600));
+			Dump(m_Out);
+
+			// トップスに共用衣装棚のドレスを着せる (ひかりの衣装棚へ移る)
+			costume.m_CostumeChange.OnButtonClick(new GameObject("Top"));
+			Assert.True(Player.RunUntil(() => costume.m_SceneID == CCostume.eCOS_SCENE_ID.eCOS_SELECT, 120));
+			CCostumeIcon icon = Field<CCostumeThumbList>(costume.m_CostumeSelect, "m_CostumeThumbList").GetCostumeIconList().Find(i => i.m_Wear != null && i.m_Wear.usr_wear_id == dress.usr_wear_id);
+			costume.m_CostumeSelect.OnIconClick(icon);
+			Player.RunFrames(2);
+			costume.m_CostumeSelect.OnDecideClick();
+			Press(Field<CPopup>(costume.m_CostumeSelect, "m_PopupWindow"));
+			Assert.True(Player.RunUntil(() => costume.m_SceneID == CCostume.eCOS_SCENE_ID.eCOS_CHANGE, 300));
+			CAsWearSet worn = p.FindWearSet(1);
+			Assert.Equal(new[] { "1", dress.usr_wear_id, dress.usr_wear_id, "", "" }, worn.usr_wear_id_list);
+			Assert.Equal("1", dress.usr_character_id);
+
+			// セット2を選び、名前を付け、お気に入りにして着る
+			costume.CostumeChangeToSet();
+			Assert.True(Player.RunUntil(() => costume.m_SceneID == CCostume.eCOS_SCENE_ID.eCOS_SET, 120));
+			CCostumeIcon set2 = costume.m_CostumeSet.GetComponentsInChildren<CCostumeIcon>().First(i => i.m_WearSet != null && i.m_WearSet.num == 2);
+			costume.m_CostumeSet.OnIconClick(set2);
+			costume.m_CostumeSet.OnNamaChangeClick();
+			Type("ステージ");
+			Assert.True(Player.RunUntil(() => !Field<bool[]>(costume.m_CostumeSet, "m_bModeFlag").Any(b => b), 120));
+			costume.m_CostumeSet.OnFavoriteClick();
+			Assert.True(Player.RunUntil(() => !Field<bool[]>(costume.m_CostumeSet, "m_bModeFlag").Any(b => b), 120));
+			costume.m_CostumeSet.OnDecideClick();
+			Assert.True(Player.RunUntil(() => costume.m_SceneID == CCostume.eCOS_SCENE_ID.eCOS_CHANGE, 300));
+			Dump(m_Out);
+
+			Assert.Equal("ステージ", p.FindWearSet(2).name);
+			Assert.Equal(1, p.FindWearSet(2).favorite_state);
+			Assert.Equal(2, p.FindCharacter("1").wear_set_num);
+			Assert.Equal(2, CParamManager.Instance.m_IdolParam.GetSelectIdolParam().wear_set_num);
+			Assert.Equal("ステージ", Field<UILabel>(costume.m_CostumeChange, "m_SetNameLabel").text);
+			Assert.Empty(Player.Exceptions);
+		}
 	}
 }
