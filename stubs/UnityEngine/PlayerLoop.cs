@@ -180,7 +180,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The scene object the field pointed at: with "@file", a copy of the prefab data/Scene/file.prefab writes out; else one of that
-		/// name already in this scene, or a new placeholder named so.</summary>
+		/// name already in this scene, or a new placeholder named so under the scene's root, its own fields filled as a scene object's.</summary>
 		static object SceneObject(Transform owner, string name, Type type)
 		{
 			if (name.StartsWith("@"))
@@ -193,8 +193,12 @@ namespace UnityEngine
 			}
 			GameObject found = null;
 			GameObject.Walk(owner.root.gameObject, go => { if (found == null && go.name == name && !go.m_Destroyed) found = go; });
-			if (found == null) return MakePlaceholder(owner, name, type);
-			return type == typeof(GameObject) ? (object)found : found.GetComponent(type);
+			if (found != null) return type == typeof(GameObject) ? (object)found : found.GetComponent(type);
+			// シーンに一つのオブジェクト: シーンのルートの下に置き、その中身もシーンの物として埋める
+			int depth = s_PlaceholderDepth;
+			s_PlaceholderDepth = 0;
+			try { return MakePlaceholder(owner.root, name, type); }
+			finally { s_PlaceholderDepth = depth; }
 		}
 
 		static Component Above(Transform owner, Type type)

@@ -131,7 +131,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>A prefab written out (a .prefab file holding JSON): {"name", "components": {"Type": {"member": value}}, "children": [...]}.
-	/// A member of a component type is a separate asset holding that component, its value that component's members (an NGUI atlas).
+	/// A member of a component type is a separate asset holding that component, its value that component's members (an NGUI atlas);
+	/// given as a name, it is that component of the prefab's object of that name (a child).
 	/// What it does not list is blank art: its objects are placeholders.</summary>
 	static class Prefab
 	{
@@ -142,10 +143,10 @@ namespace UnityEngine
 			go.m_IsPlaceholder = true;
 			go.m_ActiveSelf = parent != null;
 			if (parent != null) go.transform.SetParentRaw(parent);
-			if (node["components"] is Newtonsoft.Json.Linq.JObject components)
-				foreach (var pair in components) Fill(go.GetComponent(FindType(pair.Key)), (Newtonsoft.Json.Linq.JObject)pair.Value);
 			if (node["children"] is Newtonsoft.Json.Linq.JArray children)
 				foreach (Newtonsoft.Json.Linq.JObject child in children) Make("GameObject", child, go.transform);
+			if (node["components"] is Newtonsoft.Json.Linq.JObject components)
+				foreach (var pair in components) Fill(go.GetComponent(FindType(pair.Key)), (Newtonsoft.Json.Linq.JObject)pair.Value, go);
 			if (parent == null) go.m_ActiveSelf = true;
 			return go;
 		}
@@ -157,7 +158,7 @@ namespace UnityEngine
 			throw new ArgumentException("Prefab: no component " + name);
 		}
 
-		static void Fill(object target, Newtonsoft.Json.Linq.JObject members)
+		static void Fill(object target, Newtonsoft.Json.Linq.JObject members, GameObject owner)
 		{
 			const System.Reflection.BindingFlags kAny = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 			foreach (var pair in members)
@@ -166,13 +167,14 @@ namespace UnityEngine
 				System.Reflection.PropertyInfo p = f == null ? target.GetType().GetProperty(pair.Key, kAny) : null;
 				Type type = f != null ? f.FieldType : p.PropertyType;
 				object value;
-				if (typeof(Component).IsAssignableFrom(type))
+				if (typeof(Component).IsAssignableFrom(type) && pair.Value.Type == Newtonsoft.Json.Linq.JTokenType.String) value = owner.transform.Find((string)pair.Value).gameObject.GetComponent(type);
+				else if (typeof(Component).IsAssignableFrom(type))
 				{
 					GameObject asset = new GameObject(pair.Key, false);
 					asset.m_ActiveSelf = false;
 					value = asset.AddComponent(type);
 					asset.m_ActiveSelf = true;
-					Fill(value, (Newtonsoft.Json.Linq.JObject)pair.Value);
+					Fill(value, (Newtonsoft.Json.Linq.JObject)pair.Value, asset);
 				}
 				else value = pair.Value.ToObject(type);
 				if (f != null) f.SetValue(target, value);

@@ -23,6 +23,7 @@ namespace Game.Tests
 			p.m_SessionId = "session";
 			foreach (int idol in idols.Length > 0 ? idols : new[] { 1, 2 }) GameServer.CharacterService.AddCharacter(p, idol);
 			p.m_Status.coin_num = 1000;
+			p.m_Tutorials.UnionWith(Enumerable.Range(1, 10));	// 説明は見たことがある
 			CLoginParam login = CParamManager.Instance.m_LoginParam;
 			login.PlayerID = p.m_Id;
 			login.Password = p.m_Password;
@@ -47,8 +48,9 @@ namespace Game.Tests
 
 		static T StartScene<T>(CSceneList.eSCENE scene, CSceneBase.CCreateSceneParameter param = null) where T : MonoBehaviour
 		{
+			T before = Object.FindObjectOfType<T>();
 			CSceneManager.Instance.ChangeScene((int)scene, param);
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<T>() != null, 120));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<T>() != null && Object.FindObjectOfType<T>() != before, 120));
 			return Object.FindObjectOfType<T>();
 		}
 
@@ -163,6 +165,89 @@ namespace Game.Tests
 			Assert.Equal(2, p.FindCharacter("1").wear_set_num);
 			Assert.Equal(2, CParamManager.Instance.m_IdolParam.GetSelectIdolParam().wear_set_num);
 			Assert.Equal("ステージ", Field<UILabel>(costume.m_CostumeChange, "m_SetNameLabel").text);
+			Assert.Empty(Player.Exceptions);
+		}
+	
+		static CAsWear Give(GameServer.PlayerState p, int mstWearId) { return GameServer.WearService.AddWear(p, mstWearId, 1, GameServer.PlayerState.kCommonCloset); }
+
+		/// <summary>The wears the thumb list shows, in order.</summary>
+		static string Shown(CCostumeThumbList thumbs)
+		{
+			return string.Join(",", Field<GameObject>(thumbs, "m_IconRoot").transform.Cast<Transform>().Select(t => t.GetComponent<CCostumeIcon>()).Where(i => i.gameObject.activeSelf && i.m_Wear != null).Select(i => i.m_Wear.usr_wear_id));
+		}
+
+		/// <summary>Chooses in the thumb list's sort popup (category → choice) and presses OK.</summary>
+		static void Sort(CCostumeThumbList thumbs, params int[] choices)
+		{
+			thumbs.m_PopupSort.In(false);
+			for (int i = 0; i < choices.Length; i += 2) thumbs.m_PopupSort.OnClickSelect(choices[i], choices[i + 1]);
+			thumbs.m_PopupSort.OnClickOK();
+			Player.RunFrames(2);
+		}
+
+		// CCostumeThumbList の一覧 (eLIST) の並び替えカテゴリと選択肢
+		const int kShelf = 0, kType = 1, kStatus = 2, kOrder = 3;
+		const int kShelfCommon = 0, kShelfHikari = 1, kTypeAll = 0, kTypeTops = 2, kStatusRarity = 7, kStatusLevel = 9, kUp = 0, kDown = 1;
+
+		static CCostumeList OpenCloset()
+		{
+			CCostumeListMain main = StartScene<CCostumeListMain>(CSceneList.eSCENE.eCOSTUME_LIST);
+			Assert.True(Player.RunUntil(() => Field<int>(main, "m_iMainProgress") == 5, 600));
+			return main.m_CostumeList;
+		}
+
+		[Fact]
+		public void TheClosetSortsFiltersLocksSellsAndGrows()
+		{
+			GameServer.PlayerState p = LogIn();
+			p.m_Status.free_stone_num = 1;
+			CAsWear blazer = Give(p, 101), skirt = Give(p, 102), dress = Give(p, 103), blazer2 = Give(p, 101);
+			CCostumeList list = OpenCloset();
+			CCostumeThumbList thumbs = Field<CCostumeThumbList>(list, "m_CostumeThumbList");
+			Assert.Equal("4/5", Field<UILabel>(list, "m_ShelfNum").text);
+
+			// レアリティの高い順、トップスだけ、ひかりの衣装棚
+			Sort(thumbs, kStatus, kStatusRarity, kOrder, kDown);
+			Assert.Equal(string.Join(",", dress.usr_wear_id, skirt.usr_wear_id, blazer2.usr_wear_id, blazer.usr_wear_id), Shown(thumbs));
+			Sort(thumbs, kType, kTypeTops);
+			Assert.Equal(blazer2.usr_wear_id + "," + blazer.usr_wear_id, Shown(thumbs));
+			Sort(thumbs, kShelf, kShelfHikari);
+			Assert.Equal(p.m_WearSets[0].usr_wear_id_list[1], Shown(thumbs));
+			Sort(thumbs, kShelf, kShelfCommon, kType, kTypeAll);
+
+			// 長押しの詳細からブレザー2をロック
+			CCostumeIcon locked = thumbs.GetIcon(blazer2.usr_wear_id);
+			locked.SendMessage("OnPress", true);
+			Player.RunFrames(70);
+			CCostumeInfoDialog dialog = Field<CCostumeInfoDialog>(locked, "m_Dialog");
+			dialog.OnLockClick();
+			Assert.True(Player.RunUntil(() => !dialog.m_bVisible, 120));
+			locked.SendMessage("OnPress", false);
+			Assert.Equal(1, blazer2.lock_state);
+
+			// 2着を選んで売却: ロックした方は外され、もう1着だけが売れる
+			list.OnIconClick(thumbs.GetIcon(blazer.usr_wear_id).gameObject);
+			list.OnIconClick(thumbs.GetIcon(blazer2.usr_wear_id).gameObject);
+			Player.RunFrames(2);
+			Assert.Equal("200", Field<UILabel>(list, "m_SellCoinLabel").text);
+			list.OnSellClick();
+			CPopup popup = Field<CPopup>(list, "m_PopupWindow");
+			Press(popup);	// ロック中の衣装を外して続ける
+			Press(popup);	// 売却の確認
+			Press(popup);	// 売却完了
+			Assert.Null(p.FindWear(blazer.usr_wear_id));
+			Assert.NotNull(p.FindWear(blazer2.usr_wear_id));
+			Assert.Equal(1100, p.m_Status.coin_num);
+			Assert.Equal(1100, CParamManager.Instance.m_PlayerParam.GetPlayerParam().coin_num);
+			Assert.Equal("3/5", Field<UILabel>(list, "m_ShelfNum").text);
+
+			// ショップで共用衣装棚を広げる (スタークリスタル1個)
+			TitleLoginTests.Send(new CAsExpandCommonClosetRequest());
+			Assert.Equal(0, p.m_Status.free_stone_num);
+			CSceneManager.Instance.SetApplySameSceneOnce(true);
+			list = OpenCloset();
+			Assert.Equal("3/10", Field<UILabel>(list, "m_ShelfNum").text);
+			Dump(m_Out);
 			Assert.Empty(Player.Exceptions);
 		}
 	}
