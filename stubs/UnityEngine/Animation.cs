@@ -20,6 +20,8 @@ namespace UnityEngine
 			public string m_Name;
 			public string m_Tag;
 			public float m_Length;
+			/// <summary>The state it goes on to when it ends (a transition on exit time); null: it stays.</summary>
+			public string m_Next;
 		}
 
 		internal List<string> m_Layers = new List<string> { "Base Layer" };
@@ -38,9 +40,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Adds a state to a layer; the first state of a layer is its default state.</summary>
-		public void AddState(string stateName, string tag = "", float length = 1f, int layer = 0)
+		public void AddState(string stateName, string tag = "", float length = 1f, int layer = 0, string next = null)
 		{
-			m_States[layer].Add(new State { m_Name = stateName, m_Tag = tag ?? "", m_Length = length });
+			m_States[layer].Add(new State { m_Name = stateName, m_Tag = tag ?? "", m_Length = length, m_Next = next });
 		}
 
 		public void AddParameter(string paramName, AnimatorControllerParameterType type)
@@ -228,6 +230,15 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			Layer l = m_Layers[layerIndex];
+			// 終わった状態は次の状態へ (終了時刻での遷移)、残りの時間はそのまま
+			for (RuntimeAnimatorController.State cur = Source == null || l.m_State == null ? null : Source.FindState(layerIndex, l.m_State); cur != null && cur.m_Next != null; cur = Source.FindState(layerIndex, l.m_State))
+			{
+				Fold();
+				if (l.m_Norm < 1f) break;
+				float over = (l.m_Norm - 1f) * Length(layerIndex, l.m_State);
+				l.m_State = cur.m_Next;
+				l.m_Norm = over / Length(layerIndex, l.m_State);
+			}
 			RuntimeAnimatorController.State s = Source == null || l.m_State == null ? null : Source.FindState(layerIndex, l.m_State);
 			float len = Length(layerIndex, l.m_State);
 			return new AnimatorStateInfo

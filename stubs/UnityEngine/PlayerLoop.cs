@@ -128,6 +128,14 @@ namespace UnityEngine
 						f.SetValue(target, list);
 						continue;
 					}
+					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && ft.GetGenericArguments()[0].IsValueType && SceneHeld(t.Name + "." + f.Name) != null)
+					{
+						// 値 (Vector3 など) のリスト: シーンが持っていた数だけの既定値
+						System.Collections.IList list = (System.Collections.IList)(f.GetValue(target) ?? Activator.CreateInstance(ft));
+						if (list.Count == 0) for (int i = int.Parse(SceneHeld(t.Name + "." + f.Name)); i > 0; i--) list.Add(Activator.CreateInstance(ft.GetGenericArguments()[0]));
+						f.SetValue(target, list);
+						continue;
+					}
 					if (f.GetValue(target) != null) continue;
 					if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(target, SceneArray(owner, t.Name + "." + f.Name, f.Name, ft.GetElementType()));
 					else if (ft.IsArray && ft.GetElementType().IsPrimitive && SceneHeld(t.Name + "." + f.Name) != null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), int.Parse(SceneHeld(t.Name + "." + f.Name))));

@@ -68,7 +68,7 @@ namespace UnityEngine
 			return art;
 		}
 
-		/// <summary>An animator controller written out as JSON: {"layers": [{"name", "states": [{"name", "tag", "length" (s)}]}], "parameters": [{"name", "type"}]};
+		/// <summary>An animator controller written out as JSON: {"layers": [{"name", "states": [{"name", "tag", "length" (s), "next" (the state it goes on to when it ends)}]}], "parameters": [{"name", "type"}]};
 		/// an empty file is a controller without states.</summary>
 		static RuntimeAnimatorController Controller(string name, byte[] bytes)
 		{
@@ -81,7 +81,7 @@ namespace UnityEngine
 				{
 					if (i > 0) ctr.AddLayer((string)layers[i]["name"]);
 					foreach (Newtonsoft.Json.Linq.JToken st in (Newtonsoft.Json.Linq.JArray)layers[i]["states"] ?? new Newtonsoft.Json.Linq.JArray())
-						ctr.AddState((string)st["name"], (string)st["tag"] ?? "", (float?)st["length"] ?? 1f, i);
+						ctr.AddState((string)st["name"], (string)st["tag"] ?? "", (float?)st["length"] ?? 1f, i, (string)st["next"]);
 				}
 			if (json["parameters"] is Newtonsoft.Json.Linq.JArray parameters)
 				foreach (Newtonsoft.Json.Linq.JToken pa in parameters)
@@ -132,7 +132,7 @@ namespace UnityEngine
 
 	/// <summary>A prefab written out (a .prefab file holding JSON): {"name", "components": {"Type": {"member": value}}, "children": [...]}.
 	/// A member of a component type is a separate asset holding that component, its value that component's members (an NGUI atlas);
-	/// given as a name, it is that component of the prefab's object of that name (a child).
+	/// given as a name, it is that component of the prefab's object of that name (a child). A material is {"name", "mainTexture": {"width", "height"}}.
 	/// What it does not list is blank art: its objects are placeholders.</summary>
 	static class Prefab
 	{
@@ -168,6 +168,14 @@ namespace UnityEngine
 				Type type = f != null ? f.FieldType : p.PropertyType;
 				object value;
 				if (typeof(Component).IsAssignableFrom(type) && pair.Value.Type == Newtonsoft.Json.Linq.JTokenType.String) value = owner.transform.Find((string)pair.Value).gameObject.GetComponent(type);
+				else if (type == typeof(Material))
+				{
+					// 絵の材質: 名前と、大きさだけの絵
+					Newtonsoft.Json.Linq.JObject m = (Newtonsoft.Json.Linq.JObject)pair.Value;
+					Material mat = new Material((Shader)null) { name = (string)m["name"] ?? owner.name };
+					if (m["mainTexture"] is Newtonsoft.Json.Linq.JObject tex) mat.mainTexture = new Texture2D((int)tex["width"], (int)tex["height"]);
+					value = mat;
+				}
 				else if (typeof(Component).IsAssignableFrom(type))
 				{
 					GameObject asset = new GameObject(pair.Key, false);

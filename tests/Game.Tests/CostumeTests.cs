@@ -250,5 +250,48 @@ namespace Game.Tests
 			Dump(m_Out);
 			Assert.Empty(Player.Exceptions);
 		}
+	
+		[Fact]
+		public void SynthesisSpendsCoinsAndMaterialsAndRaisesTheBaseLevel()
+		{
+			GameServer.PlayerState p = LogIn();
+			CAsWear dress = Give(p, 103), ticket1 = Give(p, 1), ticket2 = Give(p, 1);
+			CCostumeStrengtheningMain main = StartScene<CCostumeStrengtheningMain>(CSceneList.eSCENE.eCOSTUME_STRENGTHENING);
+			Assert.True(Player.RunUntil(() => Field<int>(main, "m_iMainProgress") == 5, 600));
+			Dump(m_Out);
+
+			// ベースにドレスを選ぶ
+			CCostumeThumbList baseThumbs = Field<CCostumeThumbList>(main.m_CostumeBaseSelect, "m_CostumeThumbList");
+			baseThumbs.GetIcon(dress.usr_wear_id).SelectState = true;
+			main.m_CostumeBaseSelect.OnEnterClick();
+			Assert.True(Player.RunUntil(() => main.m_SceneID == CCostumeStrengtheningMain.eCOS_SCENE_ID.eCOS_STR, 120));
+
+			// 素材にチケット2枚: 経験値 200 でレベル3、コインはレベル1 × 100 × 2枚
+			CCostumeStrengthening str = main.m_CostumeStringThening;
+			CCostumeThumbList materials = Field<CCostumeThumbList>(str, "m_CostumeThumbList");
+			materials.OnChangeSelectIcon(materials.GetIcon(ticket1.usr_wear_id).gameObject);
+			materials.OnChangeSelectIcon(materials.GetIcon(ticket2.usr_wear_id).gameObject);
+			Player.RunFrames(2);
+			Assert.Equal("200枚", Field<UILabel>(str, "m_Money").text);
+			Assert.Equal("3", Field<UILabel>(str, "m_NextCosLv").text);
+			str.CostumeStrDialogIn();
+			Player.RunFrames(30);
+			str.CostumeStrDialogOut(new GameObject("Yes"));
+			Assert.True(Player.RunUntil(() => Field<int>(str, "m_iSceneType") == 2, 300));
+			// 演出: 飛ばせるようになったらタップ
+			Assert.True(Player.RunUntil(() => main.GetComponent<CCostumeStrengtheningEvent>().GetSkipPossible(), 600));
+			str.ClickEventEnd();
+			Assert.True(Player.RunUntil(() => Field<int>(str, "m_iSubProgress") == 4, 600));
+			Dump(m_Out);
+
+			Assert.Equal(3, dress.wear_status.level);
+			Assert.Equal(200, dress.experience);
+			Assert.Null(p.FindWear(ticket1.usr_wear_id));
+			Assert.Null(p.FindWear(ticket2.usr_wear_id));
+			Assert.Equal(800, p.m_Status.coin_num);
+			Assert.Equal(800, CParamManager.Instance.m_PlayerParam.GetPlayerParam().coin_num);
+			Assert.Equal("3", Field<CStrengtheningWindow>(str, "m_CostumeStrDialog").m_NextCosLv.text);
+			Assert.Empty(Player.Exceptions);
+		}
 	}
 }
