@@ -101,7 +101,7 @@ namespace UnityEngine
 			Debug.LogException(ex);
 		}
 
-		/// <summary>Gives each null serialized GameObject or component field a blank child object standing for what the scene held (an empty list too, as the scene's values replace initializers);
+		/// <summary>Gives each null serialized GameObject or component field a blank child object standing for what the scene held (an empty list too, as the scene's values replace initializers; a null string is empty, as Unity serializes it);
 		/// a component of that type above it in the hierarchy is what the scene pointed at. [Serializable] class fields are made, as Unity makes them.</summary>
 		internal static void FillPlaceholders(Component c)
 		{
@@ -137,6 +137,7 @@ namespace UnityEngine
 						continue;
 					}
 					if (f.GetValue(target) != null) continue;
+					if (ft == typeof(string)) { f.SetValue(target, string.Empty); continue; }	// Unity は文字列を null のまま残さない
 					if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(target, SceneArray(owner, t.Name + "." + f.Name, f.Name, ft.GetElementType()));
 					else if (ft.IsArray && ft.GetElementType().IsPrimitive && SceneHeld(t.Name + "." + f.Name) != null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), int.Parse(SceneHeld(t.Name + "." + f.Name))));
 					else if (IsSceneType(ft) && !ft.IsAbstract)

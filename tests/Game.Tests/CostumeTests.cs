@@ -293,5 +293,47 @@ namespace Game.Tests
 			Assert.Equal("3", Field<CStrengtheningWindow>(str, "m_CostumeStrDialog").m_NextCosLv.text);
 			Assert.Empty(Player.Exceptions);
 		}
+	
+		[Fact]
+		public void TheIdolStatusShowsHerWearsAndSkill()
+		{
+			GameServer.PlayerState p = LogIn();
+			CCostumeIdolStatusMain main = StartScene<CCostumeIdolStatusMain>(CSceneList.eSCENE.eCOSTUME_IDOL_STATUS);
+			Assert.True(Player.RunUntil(() => Field<int>(main, "m_iMainProgress") == 4, 600));
+			Player.RunFrames(30);
+			Dump(m_Out);
+
+			CCostumeIdolStatus status = Field<CCostumeIdolStatus>(main, "m_IdolStatus");
+			Assert.Equal("1", Field<UILabel>(status, "m_LvLabel").text);
+			Assert.Equal("90", status.m_ParameterLabel[0].text);
+			Assert.Equal("120", status.m_ParameterLabel[1].text);
+			Assert.Equal("スコアアップ Lv1", status.m_SkillLabel.text);
+			Assert.Equal(new[] { 104, 101, 102, 0, 0 }, Field<List<int>>(Field<CCharacterPreview>(main, "m_IdolPreview"), "m_MstWearIDList"));
+			Assert.Empty(Player.Exceptions);
+		}
+	
+		[Fact]
+		public void TheCatalogListsTheWearsOfTheDataWithOwnedOnesMarked()
+		{
+			GameServer.PlayerState p = LogIn(1);
+			Give(p, 103);
+			CCosCatalog catalog = StartScene<CCosCatalog>(CSceneList.eSCENE.eCOS_CATALOG);
+			Assert.True(Player.RunUntil(() => System.Convert.ToInt32(Field<object>(catalog, "m_Progress")) == 4, 600));
+			Dump(m_Out);
+
+			// カタログ番号のある5着。105 (ほしぞらイヤリング) だけ持っていない
+			List<CCostumeIcon> icons = catalog.m_ThumbList.GetCostumeIconList().OrderBy(i => i.m_MstWear.catalog_no).ToList();
+			Assert.Equal(new[] { 101, 102, 103, 104, 105 }, icons.Select(i => i.m_MstWear.mst_wear_id));
+			Assert.Equal(new[] { 1, 1, 1, 1, 0 }, icons.Select(i => i.m_MstWear.possess_flag));
+			Assert.Equal("tex_21thum_cos_99common_001", icons[4].m_IconSpriteName);
+			Assert.Equal("thumb_wear_103_1", icons[2].m_IconSpriteName);
+
+			// 持っている衣装をタップすると詳細
+			catalog.ThumbClick(icons[2].gameObject);
+			Player.RunFrames(60);
+			Dump(m_Out);
+			Assert.Equal("スターライトドレス", catalog.m_CosStatusDialog.gameObject.FindDeep("CosName").GetComponent<UILabel>().text);
+			Assert.Empty(Player.Exceptions);
+		}
 	}
 }
