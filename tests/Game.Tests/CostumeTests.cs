@@ -16,12 +16,12 @@ namespace Game.Tests
 
 		static T Field<T>(object o, string name) { return TitleLoginTests.Field<T>(o, name); }
 
-		/// <summary>A player on the server with the idols given (else 1 and 2), logged in, with the downloads in place and the player's status loaded.</summary>
+		/// <summary>A player on the server with the idols given, logged in, with the downloads in place and the player's status loaded.</summary>
 		static GameServer.PlayerState LogIn(params int[] idols)
 		{
 			GameServer.PlayerState p = GameServer.Server.AddPlayer("ゆめ");
 			p.m_SessionId = "session";
-			foreach (int idol in idols.Length > 0 ? idols : new[] { 1, 2 }) GameServer.CharacterService.AddCharacter(p, idol);
+			foreach (int idol in idols) GameServer.CharacterService.AddCharacter(p, idol);
 			p.m_Status.coin_num = 1000;
 			p.m_Tutorials.UnionWith(Enumerable.Range(1, 10));	// 説明は見たことがある
 			CLoginParam login = CParamManager.Instance.m_LoginParam;
@@ -68,7 +68,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheIdolsAreListedOneBecomesTheMainIdolAndHomeShowsHer()
 		{
-			GameServer.PlayerState p = LogIn();
+			GameServer.PlayerState p = LogIn(1, 2);
 			CIdolSelect select = StartScene<CIdolSelect>(CSceneList.eSCENE.eIDOL_SELECT);
 			Assert.True(Player.RunUntil(() => Field<int>(select, "m_iMainProg") == 4, 300));
 
@@ -127,7 +127,7 @@ namespace Game.Tests
 		[Fact]
 		public void AWearSetIsDressedNamedAndMarkedFavourite()
 		{
-			GameServer.PlayerState p = LogIn();
+			GameServer.PlayerState p = LogIn(1, 2);
 			CAsWear dress = GameServer.WearService.AddWear(p, 103, 1, GameServer.PlayerState.kCommonCloset);
 			CCostume costume = StartScene<CCostume>(CSceneList.eSCENE.eCOSTUME);
 			Assert.True(Player.RunUntil(() => Field<int>(costume, "m_iMainProgress") == 6, 600));
@@ -199,7 +199,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheClosetSortsFiltersLocksSellsAndGrows()
 		{
-			GameServer.PlayerState p = LogIn();
+			GameServer.PlayerState p = LogIn(1, 2);
 			p.m_Status.free_stone_num = 1;
 			CAsWear blazer = Give(p, 101), skirt = Give(p, 102), dress = Give(p, 103), blazer2 = Give(p, 101);
 			CCostumeList list = OpenCloset();
@@ -254,7 +254,7 @@ namespace Game.Tests
 		[Fact]
 		public void SynthesisSpendsCoinsAndMaterialsAndRaisesTheBaseLevel()
 		{
-			GameServer.PlayerState p = LogIn();
+			GameServer.PlayerState p = LogIn(1, 2);
 			CAsWear dress = Give(p, 103), ticket1 = Give(p, 1), ticket2 = Give(p, 1);
 			CCostumeStrengtheningMain main = StartScene<CCostumeStrengtheningMain>(CSceneList.eSCENE.eCOSTUME_STRENGTHENING);
 			Assert.True(Player.RunUntil(() => Field<int>(main, "m_iMainProgress") == 5, 600));
@@ -297,7 +297,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheIdolStatusShowsHerWearsAndSkill()
 		{
-			GameServer.PlayerState p = LogIn();
+			GameServer.PlayerState p = LogIn(1, 2);
 			CCostumeIdolStatusMain main = StartScene<CCostumeIdolStatusMain>(CSceneList.eSCENE.eCOSTUME_IDOL_STATUS);
 			Assert.True(Player.RunUntil(() => Field<int>(main, "m_iMainProgress") == 4, 600));
 			Player.RunFrames(30);
@@ -334,6 +334,150 @@ namespace Game.Tests
 			Dump(m_Out);
 			Assert.Equal("スターライトドレス", catalog.m_CosStatusDialog.gameObject.FindDeep("CosName").GetComponent<UILabel>().text);
 			Assert.Empty(Player.Exceptions);
+		}
+	
+		static int Status(CRequestBase request) { return TitleLoginTests.Send(request).GetStatusCode(); }
+
+		static CAsSellWearRequest Sell(params CAsWear[] wears) { CAsSellWearRequest r = new CAsSellWearRequest(); r.SetArg(wears.Select(w => w.usr_wear_id).ToArray()); return r; }
+
+		static CAsSynthWearRequest Synth(CAsWear target, params CAsWear[] materials) { CAsSynthWearRequest r = new CAsSynthWearRequest(); r.SetArg(target.usr_wear_id, materials.Select(w => w.usr_wear_id).ToArray()); return r; }
+
+		static CMoveClosetRequest Move(string idol, params CAsWear[] wears) { CMoveClosetRequest r = new CMoveClosetRequest(); r.SetArg(wears.Select(w => w.usr_wear_id).ToArray(), idol); return r; }
+
+		[Fact]
+		public void TheClosetsRefuseALockedOrWornSaleAFullClosetAndGrowthBeyondTheStonesOrTheLimit()
+		{
+			GameServer.PlayerState p = LogIn(1);
+			CAsWear locked = Give(p, 101), worn = p.FindWear(p.m_WearSets[0].usr_wear_id_list[1]);
+			locked.lock_state = 1;
+
+			// ロック中、セットで着ている衣装は売れない (何も売れない)
+			Assert.Equal(30004, Status(Sell(Give(p, 102), locked)));
+			Assert.Equal(30004, Status(Sell(worn)));
+			Assert.Equal(1000, p.m_Status.coin_num);
+			Assert.Equal(2, p.m_Wears.Count(w => w.usr_character_id == "0"));
+
+			// ひかりの衣装棚は 3/5: 3着は入らず、2着は入る
+			CAsWear[] three = { Give(p, 103), Give(p, 104), Give(p, 105) };
+			Assert.Equal(30004, Status(Move("1", three)));
+			Assert.Equal(10000, Status(Move("1", three[0], three[1])));
+			Assert.Equal(5, p.ClosetCount("1"));
+
+			// 衣装棚の拡張はスタークリスタル1個: 無ければ断られ、上限を越えても断られる
+			CAsExpandClosetRequest expand = new CAsExpandClosetRequest();
+			expand.SetCharacterID("1");
+			Assert.Equal(30100, Status(expand));
+			Assert.Equal(30100, Status(new CAsExpandCommonClosetRequest()));
+			p.m_Status.stone_num = 20;
+			for (int i = 0; i < 9; i++) Assert.Equal(10000, Status(expand));
+			Assert.Equal(95, p.FindCharacter("1").max_closet);
+			Assert.Equal(95, CParamManager.Instance.m_IdolParam.GetIdolParam("1").max_closet);
+			Assert.Equal(30800, Status(expand));
+			Assert.Equal(11, p.m_Status.stone_num);
+		}
+
+		[Fact]
+		public void SynthesisWeighsTheMaterialsGenreAndLevelGradesUpOnTheSameWearAndNeedsTheCoins()
+		{
+			GameServer.PlayerState p = LogIn(1);
+			CAsWear dress = Give(p, 103), dress2 = Give(p, 103), ribbon = Give(p, 104);
+			ribbon.wear_status.level = 3;
+
+			// コインが足りなければ何も変わらない
+			p.m_Status.coin_num = 199;
+			Assert.Equal(30700, Status(Synth(dress, dress2, ribbon)));
+			Assert.Equal(4 + 2, p.m_Wears.Count);
+
+			// 同じドレス: 60 × 1.2 (同じジャンル) = 72、レベル3のリボン: 30 × 1.2 (レベル) = 36 → 108 でレベル2、グレード+1
+			p.m_Status.coin_num = 1000;
+			Assert.Equal(10000, Status(Synth(dress, dress2, ribbon)));
+			Assert.Equal(108, dress.experience);
+			Assert.Equal(2, dress.wear_status.level);
+			Assert.Equal(1, dress.wear_status.base_up);
+			Assert.Equal(50, dress.max_experience);
+			Assert.Equal(800, p.m_Status.coin_num);
+			CCostumeParam.stSynthWearResult result = CParamManager.Instance.m_CostumeParam.GetSynthWearResult();
+			Assert.Equal(120, result.next_experience);
+			Assert.Equal(1, result.after_synth_state.before_wear_status.level);
+			Assert.Equal(2, CParamManager.Instance.m_CostumeParam.GetCostumeParameter(dress.usr_wear_id).wear_status.level);
+			Assert.Null(CParamManager.Instance.m_CostumeParam.GetCostumeParameter(dress2.usr_wear_id));
+
+			// ロック中の素材、自分自身は素材にならない
+			CAsWear ticket = Give(p, 1);
+			ticket.lock_state = 1;
+			Assert.Equal(30004, Status(Synth(dress, ticket)));
+			Assert.Equal(30004, Status(Synth(dress, dress)));
+		}
+	
+		/// <summary>The idols the idol select lists, by master ID in order.</summary>
+		static string Idols(CIdolSelect select)
+		{
+			return string.Join(",", select.m_ScrollGrid.transform.Cast<Transform>().Select(t => CParamManager.Instance.m_IdolParam.GetIdolParam(int.Parse(t.name)).mst_character_id));
+		}
+
+		[Fact]
+		public void TheIdolListSortsByLevelOrGenkiEitherWayWithTheMasterIdOnTies()
+		{
+			GameServer.PlayerState p = LogIn(1, 2);
+			p.FindCharacter("1").level = 3;
+			p.FindCharacter("1").stamina = 10;
+			CIdolSelect select = StartScene<CIdolSelect>(CSceneList.eSCENE.eIDOL_SELECT);
+			Assert.True(Player.RunUntil(() => Field<int>(select, "m_iMainProg") == 4, 300));
+
+			// 既定: レベル「昇順」は高い方から
+			Assert.Equal("1,2", Idols(select));
+			Assert.Equal("レベル", select.m_SortNameType.text);
+			select.SortButtonClick();
+			select.m_PopupSort.OnClickSelect((int)CIdolSelect.eSORT_CAT.eTYPE, 1);
+			select.m_PopupSort.OnClickOK();
+			Assert.Equal("2,1", Idols(select));
+			Assert.Equal("ゲンキ！", select.m_SortNameType.text);
+			select.SortButtonClick();
+			select.m_PopupSort.OnClickSelect((int)CIdolSelect.eSORT_CAT.eUPDOWN, 1);
+			select.m_PopupSort.OnClickOK();
+			Assert.Equal("1,2", Idols(select));
+			Assert.Equal("降順", select.m_SortNameUpDown.text);
+
+			// 同じゲンキ (ともに満タン) なら ID 順 (降順は低い方から、昇順はその逆)
+			CParamManager.Instance.m_IdolParam.GetIdolParamFromMstID(1).stamina = 20;
+			select.CallPopupSortDone();
+			Assert.Equal("1,2", Idols(select));
+			select.SortButtonClick();
+			select.m_PopupSort.OnClickSelect((int)CIdolSelect.eSORT_CAT.eUPDOWN, 0);
+			select.m_PopupSort.OnClickOK();
+			Assert.Equal("2,1", Idols(select));
+			Assert.Empty(Player.Exceptions);
+		}
+	
+		static CAsSetMainCharacterRequest Lead(string idol, int classId) { CAsSetMainCharacterRequest r = new CAsSetMainCharacterRequest(); r.SetArg(idol, classId); return r; }
+
+		static CSetNewCharacterRequest Join(int mstId, int useItem) { CSetNewCharacterRequest r = new CSetNewCharacterRequest(); r.SetArg(mstId, useItem); return r; }
+
+		[Fact]
+		public void AnIdolJoinsFirstFreeThenForATicketAndLeadsOnlyInAnOpenedClass()
+		{
+			GameServer.PlayerState p = LogIn();
+			TitleLoginTests.Send(new CGetCharacterExistenceFlagRequest());
+			Assert.Equal(0, CParamManager.Instance.m_PlayerParam.GetManageMentFlag());
+
+			// 最初の一人は無料、二人目はアイドルチケットが要る
+			Assert.Equal(10000, Status(Join(2, 0)));
+			Assert.Equal("1", p.m_Status.usr_character_id_main);
+			Assert.Equal(30004, Status(Join(2, 1)));
+			Assert.Equal(30004, Status(Join(1, 0)));
+			Assert.Equal(30700, Status(Join(1, 1)));
+			TitleLoginTests.Send(new CGetNewCharacterRequest());
+			Assert.Equal(1, CParamManager.Instance.m_IdolParam.GetNewIdolMax());
+			Assert.Equal(new[] { 104, 101, 102, 0, 0 }, CParamManager.Instance.m_IdolParam.GetNewIdolParam(0).first_mst_wear.Select(w => w == null ? 0 : w.mst_wear_id));
+			TitleLoginTests.Send(new CGetCharacterExistenceFlagRequest());
+			Assert.Equal(1, CParamManager.Instance.m_PlayerParam.GetManageMentFlag());
+
+			// 開いていないクラスでは主役にできない
+			TitleLoginTests.Send(new CGetNowPlayerStatusAllRequest());
+			TitleLoginTests.Send(new CAsGetMyCharacterRequest());
+			Assert.Equal(30004, Status(Lead("1", 2)));
+			Assert.Equal(10000, Status(Lead("1", 1)));
+			Assert.Equal(1, p.FindCharacter("1").mst_class_id);
 		}
 	}
 }
