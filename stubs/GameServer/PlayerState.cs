@@ -27,6 +27,11 @@ namespace GameServer
 		/// <summary>The tutorial IDs the player has seen.</summary>
 		public HashSet<int> m_Tutorials = new HashSet<int>();
 
+		/// <summary>The stories (mst_story id) the player has read to the end.</summary>
+		public HashSet<int> m_ReadStories = new HashSet<int>();
+		/// <summary>The wears (mst_wear id) the player was given, one entry a piece.</summary>
+		public List<int> m_Wears = new List<int>();
+
 		/// <summary>What PlayerService.getNowPlayerStatusAll answers (a copy of it).</summary>
 		public CAsGetNowPlayerStatusAll m_Status = new CAsGetNowPlayerStatusAll();
 

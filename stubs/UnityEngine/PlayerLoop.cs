@@ -119,8 +119,14 @@ namespace UnityEngine
 				{
 					if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) continue;
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.GetValue(target) != null) continue;
 					Type ft = f.FieldType;
+					object held = f.GetValue(target);
+					if (held != null)
+					{
+						// a [Serializable] class the field already holds is filled from the scene as well
+						if (IsOwnSerializable(ft)) FillFields(held, ft, typeof(object), owner);
+						continue;
+					}
 					if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneType(ft.GetGenericArguments()[0])) f.SetValue(target, Activator.CreateInstance(ft));
 					else if (IsSceneType(ft) && !ft.IsAbstract)
@@ -128,7 +134,7 @@ namespace UnityEngine
 						Component above = typeof(MonoBehaviour).IsAssignableFrom(ft) ? Above(owner, ft) : null;
 						f.SetValue(target, above ?? MakePlaceholder(owner, f.Name, ft));
 					}
-					else if (ft.IsClass && ft.IsSerializable && ft.Namespace == null && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					else if (IsOwnSerializable(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
 					{
 						object value = Activator.CreateInstance(ft);
 						f.SetValue(target, value);
@@ -145,6 +151,8 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
 			return null;
 		}
+
+		static bool IsOwnSerializable(Type t) { return t.IsClass && t.IsSerializable && t.Namespace == null && !typeof(Object).IsAssignableFrom(t); }
 
 		static bool IsSceneType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 

@@ -1,0 +1,146 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+	public class StoryTests : GameTest
+	{
+		readonly ITestOutputHelper m_Out;
+		public StoryTests(ITestOutputHelper o) { m_Out = o; }
+
+		/// <summary>A player on the server, logged in, with the downloads in place (the tables).</summary>
+		static GameServer.PlayerState LogIn()
+		{
+			GameServer.PlayerState p = GameServer.Server.AddPlayer("ゆめ");
+			p.m_SessionId = "session";
+			CLoginParam login = CParamManager.Instance.m_LoginParam;
+			login.PlayerID = p.m_Id;
+			login.Password = p.m_Password;
+			login.SessionCode = p.m_SessionId;
+			CDownloadManager.Instance.DownloadResourceListAndResource(CDownloadManager.eDownload_Mode.eDM_NORMAL);
+			Assert.True(Player.RunUntil(() => CDownloadManager.Instance.IsEnd(), 2000));
+			return p;
+		}
+
+		static T Child<T>(Component parent, string name) where T : Component
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			return go.AddComponent<T>();
+		}
+
+		/// <summary>What the Story scene held: the top's four panels and badges, the three class panels, and each list's row template
+		/// (the row carries its panel, whose label is the row's title; the other parts are moved into the row).</summary>
+		static CStoryMain OpenStoryScene()
+		{
+			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eSTORY);
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CStoryMain>() != null, 60));
+			CStoryMain main = Object.FindObjectOfType<CStoryMain>();
+			CStoryTop top = main.m_StoryTop;
+			CStoryTop.stUnreadStruct[] unread = new CStoryTop.stUnreadStruct[4];
+			top.m_SchoolPanel = new CStoryTopPanel[4];
+			for (int i = 0; i < 4; i++)
+			{
+				top.m_SchoolPanel[i] = Child<CStoryTopPanel>(top, "Panel" + i);
+				top.m_SchoolPanel[i].m_iCategory = i + 1;
+				unread[i].m_Label = Child<UILabel>(top.m_SchoolPanel[i], "Unread");
+				unread[i].m_Object = unread[i].m_Label.gameObject;
+			}
+			typeof(CStoryTop).GetField("m_SchoolUnread", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(top, unread);
+			CStorySchool school = main.m_StorySchool;
+			school.m_SchoolClassPanel = new CStoryBase.CFixedListParam[3];
+			for (int i = 0; i < 3; i++)
+			{
+				CStorySchoolClassPanel panel = Child<CStorySchoolClassPanel>(school.m_SchoolClassParent.transform, "Class" + i);
+				panel.gameObject.AddComponent<UIButton>();
+				panel.m_iCategory = i + 1;
+				school.m_SchoolClassPanel[i] = new CStoryBase.CFixedListParam { m_Panel = panel, m_UnreadLabel = Child<UILabel>(panel, "Unread") };
+				school.m_SchoolClassPanel[i].m_UnreadObj = school.m_SchoolClassPanel[i].m_UnreadLabel.gameObject;
+			}
+			Row<CStorySchoolTitlePanel>(school.m_SchoolTitleListParam);
+			Row<CStorySchoolStoryPanel>(school.m_SchoolStoryListParam);
+			Row<CStoryEventTitlePanel>(main.m_StoryEvent.m_EventTitleListParam);
+			Row<CStoryEventStoryPanel>(main.m_StoryEvent.m_EventStoryListParam);
+			Row<CStoryIdolPanel>(main.m_StoryIdol.m_ListParam);
+			return main;
+		}
+
+		static void Row<TPanel>(CStoryBase.CDynamicListParam list) where TPanel : CStoryPanelBase
+		{
+			Transform row = list.m_OriginalList.transform;
+			TPanel panel = list.m_OriginalList.AddComponent<TPanel>();
+			list.m_OriginalPanel = panel;
+			list.m_OriginalTitleLabel = panel.m_LabelObj;
+			list.m_OriginalNewIcon.transform.parent = row;
+			list.m_OriginalChapterLabel.transform.parent = row;
+			list.m_OriginalLinesNumLabel.transform.parent = row;
+			list.m_OriginalList.SetActive(false);
+		}
+
+		/// <summary>The rows a list shows: the panel of each, in order.</summary>
+		static List<CStoryPanelBase> Rows(CStoryBase.CDynamicListParam list)
+		{
+			List<CStoryPanelBase> rows = new List<CStoryPanelBase>();
+			foreach (Transform t in list.m_Grid.transform) rows.Add(t.GetComponent<CStoryPanelBase>());
+			return rows;
+		}
+
+		static string Titles(CStoryBase.CDynamicListParam list) { return string.Join(",", Rows(list).Select(r => r.m_LabelObj.text)); }
+
+		static string NewIcons(CStoryBase.CDynamicListParam list) { return string.Join(",", Rows(list).Select(r => r.transform.Find("m_OriginalNewIcon").gameObject.activeSelf ? "new" : "-")); }
+
+		static void Tap(CStoryPanelBase panel)
+		{
+			panel.ButtonTap();
+			Player.RunFrames(2);
+		}
+
+		[Fact]
+		public void TheStoryListsShowTheStoriesByIdolClassAndEventWithReadMarksAndSort()
+		{
+			GameServer.PlayerState p = LogIn();
+			p.m_ReadStories.Add(4);
+			CStoryMain main = OpenStoryScene();
+			Player.RunFrames(30);
+
+			CStoryTop top = main.m_StoryTop;
+			Assert.Equal(new[] { "2", "1", "1", "1" }, top.m_SchoolPanel.Select(x => x.transform.Find("Unread").GetComponent<UILabel>().text));
+
+			// アイドル: 既読の4に NEW なし、並び替えで降順
+			Tap(top.m_SchoolPanel[1]);
+			CStoryBase.CDynamicListParam idol = main.m_StoryIdol.m_ListParam;
+			Assert.Equal("星に願いを,雨上がりの歌", Titles(idol));
+			Assert.Equal("-,new", NewIcons(idol));
+			Assert.Equal("ひかりの物語　1", Rows(idol)[0].transform.Find("m_OriginalChapterLabel").GetComponent<UILabel>().text);
+			Tap(Child<CStoryIdolSortButton>(main.m_StoryIdol, "Sort"));
+			main.m_StoryIdol.m_PopupSort.OnClickSelect((int)CStorySortBase.eSORT_CATEGORY.eORDER, (int)CStorySortBase.eSORT_ORDER.eDOWN);
+			main.m_StoryIdol.m_PopupSort.OnClickOK();
+			Assert.Equal("雨上がりの歌,星に願いを", Titles(idol));
+
+			// 学園: クラス → タイトル → 話
+			main.OnClickBack();
+			Tap(top.m_SchoolPanel[0]);
+			CStoryBase.CFixedListParam[] classes = main.m_StorySchool.m_SchoolClassPanel;
+			Assert.Equal("2", classes[0].m_UnreadLabel.text);
+			Assert.False(classes[1].m_Panel.GetComponent<UIButton>().isEnabled);
+			Tap(classes[0].m_Panel);
+			Assert.Equal("はじまりのステージ", Titles(main.m_StorySchool.m_SchoolTitleListParam));
+			Tap(Rows(main.m_StorySchool.m_SchoolTitleListParam)[0]);
+			Assert.Equal("出会い,初めてのレッスン", Titles(main.m_StorySchool.m_SchoolStoryListParam));
+
+			// イベント: タイトル → 話
+			main.OnClickBack();
+			main.OnClickBack();
+			main.OnClickBack();
+			Tap(top.m_SchoolPanel[2]);
+			Assert.Equal("星空フェスティバル", Titles(main.m_StoryEvent.m_EventTitleListParam));
+			Tap(Rows(main.m_StoryEvent.m_EventTitleListParam)[0]);
+			Assert.Equal("前夜祭", Titles(main.m_StoryEvent.m_EventStoryListParam));
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+}
