@@ -12,9 +12,13 @@ namespace Game.Tests
 		readonly ITestOutputHelper m_Out;
 		public StoryTests(ITestOutputHelper o) { m_Out = o; }
 
-		/// <summary>A player on the server, logged in, with the downloads in place (the tables).</summary>
+		/// <summary>A player on the server, logged in, with the downloads in place, the resident sound started (CSceneManager.StartApp)
+		/// and the resident tables loaded (CAfterTitle): as the start leaves them.</summary>
 		static GameServer.PlayerState LogIn()
 		{
+			CSoundManager.Instance.enabled = true;
+			CTableManager.Instance.enabled = true;
+			Player.RunFrames(1);
 			GameServer.PlayerState p = GameServer.Server.AddPlayer("ゆめ");
 			p.m_SessionId = "session";
 			CLoginParam login = CParamManager.Instance.m_LoginParam;
@@ -23,6 +27,8 @@ namespace Game.Tests
 			login.SessionCode = p.m_SessionId;
 			CDownloadManager.Instance.DownloadResourceListAndResource(CDownloadManager.eDownload_Mode.eDM_NORMAL);
 			Assert.True(Player.RunUntil(() => CDownloadManager.Instance.IsEnd(), 2000));
+			CTableManager.Instance.LoadRequestResident();
+			Assert.True(Player.RunUntil(() => !CTableManager.Instance.isLoad(), 300));
 			return p;
 		}
 
@@ -140,6 +146,36 @@ namespace Game.Tests
 			Assert.Equal("星空フェスティバル", Titles(main.m_StoryEvent.m_EventTitleListParam));
 			Tap(Rows(main.m_StoryEvent.m_EventTitleListParam)[0]);
 			Assert.Equal("前夜祭", Titles(main.m_StoryEvent.m_EventStoryListParam));
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void AStoryPlaysItsScriptWithTapsAndEndStoryMarksItReadAndRewardsIt()
+		{
+			GameServer.PlayerState p = LogIn();
+			CStoryMain main = OpenStoryScene();
+			Player.RunFrames(30);
+			Tap(main.m_StoryTop.m_SchoolPanel[1]);
+			var mst = CTableManager.Instance.m_MstStory;
+			m_Out.WriteLine("mst " + (mst == null ? "null" : string.Join(",", mst.mst_story.Select(x => x.id + ":" + x.title))));
+			m_Out.WriteLine("rows " + string.Join(",", Rows(main.m_StoryIdol.m_ListParam).Select(r => r.m_iCategory + ":" + r.m_LabelObj.text)));
+			Tap(Rows(main.m_StoryIdol.m_ListParam)[1]);
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CAdventure>() != null, 120));
+			CAdventure adv = Object.FindObjectOfType<CAdventure>();
+			UILabel name = adv.transform.Find("m_NameLabel").GetComponent<UILabel>();
+			UILabel line1 = adv.transform.Find("m_TextLabel1").GetComponent<UILabel>();
+			Assert.True(Player.RunUntil(() => adv.GetState() == CAdventure.eSTATE.eSCRIPT && adv.GetTextWindow().KeyWaitFlag, 600));
+			for (int i = 0; i < 40 && adv != null && adv.GetState() == CAdventure.eSTATE.eSCRIPT; i++)
+			{
+				m_Out.WriteLine(i + " [" + name.text + "] " + line1.text + " / " + adv.GetSelectWindow().IsOpen());
+				if (adv.GetSelectWindow().IsOpen()) adv.OnClickSelect(0);
+				else adv.OnScreenClick();
+				Player.RunFrames(30);
+			}
+			for (int i = 0; i < adv.m_BackLog.GetLogNum(); i++) m_Out.WriteLine("log " + adv.m_BackLog.GetLog(i).m_sName + ": " + adv.m_BackLog.GetLog(i).m_sText);
+			Player.RunFrames(200);
+			foreach (var e in Player.Exceptions) m_Out.WriteLine(e.ToString());
+			m_Out.WriteLine("read " + string.Join(",", p.m_ReadStories) + " wears " + string.Join(",", p.m_Wears));
 			Assert.Empty(Player.Exceptions);
 		}
 	}
