@@ -13,7 +13,7 @@ namespace GameServer
 		static CAsResult getStoryList(Call c)
 		{
 			List<object> list = new List<object>();
-			foreach (CMstStory.CMstStoryData s in StoryService.Master().mst_story)
+			foreach (CMstStory.CMstStoryData s in MasterData.Table<CMstStory>("mst_story").mst_story)
 			{
 				list.Add(new CAsStory
 				{

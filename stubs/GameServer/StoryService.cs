@@ -1,7 +1,4 @@
 // Stand-in for the game server's StoryService: the prologue and the end of a story (read once, its reward once); the story master as the client reads it.
-using System.IO;
-using Newtonsoft.Json;
-
 namespace GameServer
 {
 	static class StoryService
@@ -9,15 +6,9 @@ namespace GameServer
 		/// <summary>The story the first login plays (mst_story id).</summary>
 		public const int kPrologueStoryId = 1;
 
-		/// <summary>mst_story of data/, as the client's table has it.</summary>
-		public static CMstStory Master()
-		{
-			return JsonConvert.DeserializeObject<CMstStory>(File.ReadAllText(Path.Combine(ResourceBuild.DownloadDir, "Table", "mst_story.json")));
-		}
-
 		public static CMstStory.CMstStoryData Find(int id)
 		{
-			foreach (CMstStory.CMstStoryData s in Master().mst_story)
+			foreach (CMstStory.CMstStoryData s in MasterData.Table<CMstStory>("mst_story").mst_story)
 				if (s.id == id) return s;
 			return null;
 		}
@@ -41,7 +32,7 @@ namespace GameServer
 			return c.Ok(null);
 		}
 
-		/// <summary>A reward of CDefine.eITEM_TYPE: coins, or obj_num pieces of the wear obj_id.</summary>
+		/// <summary>A reward of CDefine.eITEM_TYPE: coins, or obj_num pieces of the wear obj_id (first colour, in the common closet: usr_character_id "0").</summary>
 		static void Give(PlayerState p, int type, int objId, int num)
 		{
 			switch ((CDefine.eITEM_TYPE)type)
@@ -51,7 +42,7 @@ namespace GameServer
 				break;
 			case CDefine.eITEM_TYPE.eCOSTUME:
 			case CDefine.eITEM_TYPE.eACCESSORY:
-				for (int i = 0; i < num; i++) p.m_Wears.Add(objId);
+				for (int i = 0; i < num; i++) WearService.AddWear(p, objId, 1, "0");
 				break;
 			}
 		}

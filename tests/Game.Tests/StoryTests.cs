@@ -175,7 +175,7 @@ namespace Game.Tests
 			for (int i = 0; i < adv.m_BackLog.GetLogNum(); i++) m_Out.WriteLine("log " + adv.m_BackLog.GetLog(i).m_sName + ": " + adv.m_BackLog.GetLog(i).m_sText);
 			Player.RunFrames(200);
 			foreach (var e in Player.Exceptions) m_Out.WriteLine(e.ToString());
-			m_Out.WriteLine("read " + string.Join(",", p.m_ReadStories) + " wears " + string.Join(",", p.m_Wears));
+			m_Out.WriteLine("read " + string.Join(",", p.m_ReadStories) + " wears " + string.Join(",", p.m_Wears.Select(w => w.mst_wear_id)));
 			Assert.Empty(Player.Exceptions);
 		}
 	}
