@@ -28,7 +28,9 @@ namespace Game.Tests
 			CDownloadManager.Instance.DownloadResourceListAndResource(CDownloadManager.eDownload_Mode.eDM_NORMAL);
 			Assert.True(Player.RunUntil(() => CDownloadManager.Instance.IsEnd(), 2000));
 			CTableManager.Instance.LoadRequestResident();
-			Assert.True(Player.RunUntil(() => !CTableManager.Instance.isLoad(), 300));
+			CGetNowPlayerStatusAllRequest status = new CGetNowPlayerStatusAllRequest();
+			CNetworkManager.Instance.Request(status);
+			Assert.True(Player.RunUntil(() => !CTableManager.Instance.isLoad() && status.IsRequestEnd(), 300));
 			return p;
 		}
 
@@ -44,7 +46,12 @@ namespace Game.Tests
 		static CStoryMain OpenStoryScene()
 		{
 			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eSTORY);
-			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CStoryMain>() != null, 60));
+			return BuildStoryScene();
+		}
+
+		static CStoryMain BuildStoryScene()
+		{
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CStoryMain>() != null, 120));
 			CStoryMain main = Object.FindObjectOfType<CStoryMain>();
 			CStoryTop top = main.m_StoryTop;
 			CStoryTop.stUnreadStruct[] unread = new CStoryTop.stUnreadStruct[4];
@@ -149,6 +156,15 @@ namespace Game.Tests
 			Assert.Empty(Player.Exceptions);
 		}
 
+		/// <summary>Runs the adventure until its window waits for a tap with the text typed (or a choice is open, or the script is over): "name|text".</summary>
+		static string Shown(CAdventure adv)
+		{
+			Assert.True(Player.RunUntil(() => adv.GetState() > CAdventure.eSTATE.eSCRIPT || (adv.GetState() == CAdventure.eSTATE.eSCRIPT && (adv.GetSelectWindow().IsOpen() || (adv.GetTextWindow().KeyWaitFlag && adv.GetTextWindow().GetAnimEnd()))), 600));
+			return Label(adv, "m_NameLabel") + "|" + Label(adv, "m_TextLabel1") + Label(adv, "m_TextLabel2") + Label(adv, "m_TextLabel3");
+		}
+
+		static string Label(Component scene, string name) { return scene.transform.Find(name).GetComponent<UILabel>().text; }
+
 		[Fact]
 		public void AStoryPlaysItsScriptWithTapsAndEndStoryMarksItReadAndRewardsIt()
 		{
@@ -156,26 +172,38 @@ namespace Game.Tests
 			CStoryMain main = OpenStoryScene();
 			Player.RunFrames(30);
 			Tap(main.m_StoryTop.m_SchoolPanel[1]);
-			var mst = CTableManager.Instance.m_MstStory;
-			m_Out.WriteLine("mst " + (mst == null ? "null" : string.Join(",", mst.mst_story.Select(x => x.id + ":" + x.title))));
-			m_Out.WriteLine("rows " + string.Join(",", Rows(main.m_StoryIdol.m_ListParam).Select(r => r.m_iCategory + ":" + r.m_LabelObj.text)));
 			Tap(Rows(main.m_StoryIdol.m_ListParam)[1]);
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CAdventure>() != null, 120));
 			CAdventure adv = Object.FindObjectOfType<CAdventure>();
-			UILabel name = adv.transform.Find("m_NameLabel").GetComponent<UILabel>();
-			UILabel line1 = adv.transform.Find("m_TextLabel1").GetComponent<UILabel>();
-			Assert.True(Player.RunUntil(() => adv.GetState() == CAdventure.eSTATE.eSCRIPT && adv.GetTextWindow().KeyWaitFlag, 600));
-			for (int i = 0; i < 40 && adv != null && adv.GetState() == CAdventure.eSTATE.eSCRIPT; i++)
-			{
-				m_Out.WriteLine(i + " [" + name.text + "] " + line1.text + " / " + adv.GetSelectWindow().IsOpen());
-				if (adv.GetSelectWindow().IsOpen()) adv.OnClickSelect(0);
-				else adv.OnScreenClick();
-				Player.RunFrames(30);
-			}
-			for (int i = 0; i < adv.m_BackLog.GetLogNum(); i++) m_Out.WriteLine("log " + adv.m_BackLog.GetLog(i).m_sName + ": " + adv.m_BackLog.GetLog(i).m_sText);
-			Player.RunFrames(200);
-			foreach (var e in Player.Exceptions) m_Out.WriteLine(e.ToString());
-			m_Out.WriteLine("read " + string.Join(",", p.m_ReadStories) + " wears " + string.Join(",", p.m_Wears.Select(w => w.mst_wear_id)));
+
+			Assert.Equal("|放課後のレッスン室。", Shown(adv));
+			Assert.Equal(2, adv.GetBackGroundID());
+			adv.OnScreenClick();
+			Assert.Equal("ひかり|ゆめさん、今日もよろしくお願いします！", Shown(adv));
+			adv.OnScreenClick();
+			Shown(adv);
+			Assert.Equal("一緒に練習する", Label(adv, "m_SelectLabel1"));
+			adv.OnClickSelect(0);
+			Assert.Equal("ひかり|よーし、一緒にがんばろう！", Shown(adv));
+
+			// メニューからバックログ
+			CAdvMenuWindow menu = Child<CAdvMenuWindow>(adv, "Menu");
+			menu.m_BackLog = adv.m_BackLog;
+			menu.ClickMenuButton();
+			menu.ClickItemIcon(new GameObject("LogIcon"));
+			Assert.Equal("放課後のレッスン室。\n\n【ひかり】\nゆめさん、今日もよろしくお願いします！\n\n一緒に練習する\n\n【ひかり】\nよーし、一緒にがんばろう！", Label(adv.m_BackLog, "m_LogLabel"));
+			adv.m_BackLog.OnClickClose();
+			Player.RunFrames(2);
+			adv.OnScreenClick();
+			Assert.Equal("ひかり|今日はありがとうございました。", Shown(adv));
+			adv.OnScreenClick();
+
+			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eSTORY, 600));
+			main = BuildStoryScene();
+			Player.RunFrames(30);
+			Assert.Equal(new[] { 5 }, p.m_ReadStories);
+			Assert.Equal(new[] { 105 }, p.m_Wears.Select(w => w.mst_wear_id));
+			Assert.Equal("new,-", NewIcons(main.m_StoryIdol.m_ListParam));
 			Assert.Empty(Player.Exceptions);
 		}
 	}
