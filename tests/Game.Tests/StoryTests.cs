@@ -206,5 +206,142 @@ namespace Game.Tests
 			Assert.Equal("new,-", NewIcons(main.m_StoryIdol.m_ListParam));
 			Assert.Empty(Player.Exceptions);
 		}
+
+		[Fact]
+		public void TheFirstLoginPlaysThePrologueAndGoesHome()
+		{
+			GameServer.PlayerState p = LogIn();
+			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eAFTER_TITLE);
+			bool ok = Player.RunUntil(() => Object.FindObjectOfType<CAdventure>() != null, 900);
+			var at = Object.FindObjectOfType<CAfterTitle>();
+			if (at != null) m_Out.WriteLine("at " + typeof(CAfterTitle).GetField("m_iMainProgress", BindingFlags.NonPublic|BindingFlags.Instance).GetValue(at) + " " + typeof(CAfterTitle).GetField("m_iSubProgress", BindingFlags.NonPublic|BindingFlags.Instance).GetValue(at));
+			Assert.True(ok);
+			CAdventure adv = Object.FindObjectOfType<CAdventure>();
+
+			Assert.Equal("|ここは星の見える丘の上の芸能事務所。", Shown(adv));
+			Assert.Equal(1, adv.GetBackGroundID());
+			adv.OnScreenClick();
+			Assert.Equal("社長|ようこそ、ゆめくん。今日から君がこの事務所のマネージャーだ。", Shown(adv));
+			adv.OnScreenClick();
+			Assert.Equal("社長|さっそくアイドルたちに会いに行こう！", Shown(adv));
+			adv.OnScreenClick();
+
+			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eHOME, 600));
+			Assert.Equal(1, CParamManager.Instance.m_StoryParam.GetPrologueParam().mst_story_id);
+			Assert.Empty(p.m_ReadStories);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		/// <summary>The Adventure scene as the story list starts it: story0001 (scripts 4, 5) of the given story, back to the Story scene.</summary>
+		static CAdventure StartAdventure(int storyId)
+		{
+			CAdventure.CAdventureCreateParam param = new CAdventure.CAdventureCreateParam { m_iScriptID = 4, m_iWordsID = 5, m_iStoryID = storyId, m_iBackSceneID = (int)CSceneList.eSCENE.eSTORY };
+			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eADVENTURE, param);
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CAdventure>() != null, 120));
+			return Object.FindObjectOfType<CAdventure>();
+		}
+
+		[Fact]
+		public void TheOtherChoiceJumpsPastTheFirstAndTheParallelWaitIsEndedEarly()
+		{
+			LogIn();
+			CAdventure adv = StartAdventure(5);
+			Shown(adv);
+			adv.OnScreenClick();
+			Shown(adv);
+			adv.OnScreenClick();
+			Shown(adv);
+			adv.OnClickSelect(1);
+			Assert.Equal("ひかり|見ててくださいね！", Shown(adv));
+			adv.OnScreenClick();
+			// 並列側の10秒待ちは本体の終了要求で打ち切られ、両方のSEが鳴る
+			float start = Time.time;
+			Assert.Equal("ひかり|今日はありがとうございました。", Shown(adv));
+			Assert.True(Time.time - start < 2.0f);
+			CScriptParam.stSoundParam[] se = adv.GetScriptEngine().GetScriptParam().m_SoundParam[(int)CScriptParam.ePARAM_TYPE.eSE];
+			Assert.Equal(new[] { 1, 2 }, se.Take(2).Select(x => x.m_iCueID));
+			Assert.Equal("見守る", adv.m_BackLog.GetLog(2).m_sText);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void TheConditionStackCombinesAndOrAndBrackets()
+		{
+			const int T = (int)CScriptEngine.eIF_STACK_DATA.eIF_STACK_TRUE, F = (int)CScriptEngine.eIF_STACK_DATA.eIF_STACK_FALSE;
+			const int AND = (int)CScriptEngine.eIF_STACK_DATA.eIF_STACK_AND, OR = (int)CScriptEngine.eIF_STACK_DATA.eIF_STACK_OR;
+			const int OPEN = (int)CScriptEngine.eIF_STACK_DATA.eIF_STACK_BRACKET_START, CLOSE = (int)CScriptEngine.eIF_STACK_DATA.eIF_STACK_BRACKET_END;
+			CScriptEngine engine = new CScriptEngine();
+			engine.Create(new CScriptEngine.stEngineCreateParam { m_iBuffMax = 1, m_CmdTable = new CCmdTable(), m_ScriptParam = new CScriptParam() });
+			bool Calc(params int[] stack)
+			{
+				foreach (int v in stack) engine.SetIfStackData(v);
+				int end = 0;
+				return engine.IfStackCalc(ref end);
+			}
+			Assert.False(Calc(T, AND, F));
+			Assert.True(Calc(F, OR, T));
+			Assert.True(Calc(T, OR, OPEN, F, AND, T, CLOSE));
+			Assert.False(Calc(OPEN, T, OR, F, CLOSE, AND, F));
+			// 一度の計算でスタックは空になる
+			Assert.True(Calc(T));
+		}
+
+		[Fact]
+		public void ACommandTheTableDoesNotKnowEndsTheScript()
+		{
+			CScriptEngine engine = new CScriptEngine();
+			CCmdTable table = new CCmdTable();
+			table.Create();
+			engine.Create(new CScriptEngine.stEngineCreateParam { m_iBuffMax = 1, m_iIntVarMax = 1, m_iFloatVarMax = 1, m_iStringVarMax = 1, m_CmdTable = table, m_ScriptParam = new CScriptParam() });
+			// ヘッダ (型名, コマンド数, 予約 x4) とコマンド1つ (サイズ, 引数0, カテゴリ 9, ID 0)
+			byte[] script = new byte[22 + 10];
+			System.Text.Encoding.ASCII.GetBytes("SCRP").CopyTo(script, 0);
+			System.BitConverter.GetBytes((short)1).CopyTo(script, 4);
+			System.BitConverter.GetBytes(10).CopyTo(script, 22);
+			System.BitConverter.GetBytes((ushort)9).CopyTo(script, 28);
+			engine.AnalyzeScript(script);
+			Assert.False(engine.IsEnd());
+
+			engine.Update(1.0f / 60);
+			Assert.True(engine.IsEnd());
+		}
+
+		[Fact]
+		public void EndStoryMarksAStoryReadAndGivesItsRewardOnlyTheFirstTime()
+		{
+			GameServer.PlayerState p = LogIn();
+			CParamManager.Instance.m_StoryParam.m_SelectedStoryMstID = 2;
+			for (int i = 0; i < 2; i++)
+			{
+				CEndStoryRequest end = new CEndStoryRequest();
+				CNetworkManager.Instance.Request(end);
+				Assert.True(Player.RunUntil(() => end.IsRequestEnd(), 120));
+				Assert.Equal(CNetworkError.NO_ERROR, end.GetStatusCode());
+			}
+			Assert.Equal(1000, p.m_Status.coin_num);
+			CGetStoryListRequest list = new CGetStoryListRequest();
+			CNetworkManager.Instance.Request(list);
+			Assert.True(Player.RunUntil(() => list.IsRequestEnd(), 120));
+			Assert.Equal(new[] { 2 }, CParamManager.Instance.m_StoryParam.GetAsStoryArray().Where(x => !CStoryMain.IsUnread(x)).Select(x => x.mst_story_id));
+		}
+
+		[Fact]
+		public void TheMenuPlaysOnWithoutTapsInAutoAndSkipEndsTheStory()
+		{
+			GameServer.PlayerState p = LogIn();
+			CAdventure adv = StartAdventure(6);
+			CAdvMenuWindow menu = Child<CAdvMenuWindow>(adv, "Menu");
+			Assert.Equal("|放課後のレッスン室。", Shown(adv));
+			menu.ClickMenuButton();
+			menu.ClickItemIcon(new GameObject("AutoIcon"));
+			Assert.True(Player.RunUntil(() => Label(adv, "m_NameLabel") == "ひかり", 300));
+			Assert.Equal("ひかり|ゆめさん、今日もよろしくお願いします！", Shown(adv));
+
+			Assert.True(Player.RunUntil(() => { menu.ClickMenuButton(); return menu.GetVisible(); }, 120));
+			menu.ClickItemIcon(new GameObject("SkipIcon"));
+			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eSTORY, 600));
+			Assert.Equal(new[] { 6 }, p.m_ReadStories);
+			Assert.Equal(500, p.m_Status.coin_num);
+		}
 	}
 }
