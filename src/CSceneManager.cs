@@ -32,6 +32,17 @@ public class CSceneManager : CMonoSingleton<CSceneManager>
 	{
 		// シーンを跨いで切り替えを続けるため
 		DontDestroyOnLoad( gameObject );
+
+		// シーンから直接起動された時は、そのシーンの生成クラスから現在のシーンIDを決める
+		for( int i = 0; i < CSceneList.m_SceneInfo.Length; i++ )
+		{
+			System.Type type = System.Type.GetType( CSceneList.m_SceneInfo[ i ].m_className );
+			if( type != null && FindObjectOfType( type ) != null )
+			{
+				m_iSceneID = i;
+				break;
+			}
+		}
 	}
 
 	/// <summary>
@@ -82,7 +93,7 @@ public class CSceneManager : CMonoSingleton<CSceneManager>
 		m_iSceneID = a_iSceneID;
 		CSceneBase.LoadSceneWithParam( a_Param, info.m_sceneName );
 
-		// シーンのルートに生成クラスを付ける
+		// シーン名のルートオブジェクトに生成クラスを付ける
 		GameObject root = new GameObject( info.m_sceneName );
 		System.Type type = System.Type.GetType( info.m_className );
 		if( type != null && typeof( MonoBehaviour ).IsAssignableFrom( type ) )
