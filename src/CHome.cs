@@ -3,7 +3,6 @@ using System;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 
-[RequireComponent(typeof(CHomeNetwork))]
 public class CHome : CSceneBase
 {
 	/// <summary>
