@@ -50,6 +50,11 @@ namespace GameServer
 		/// <summary>The stories (mst_story id) the player has read to the end.</summary>
 		public HashSet<int> m_ReadStories = new HashSet<int>();
 
+		/// <summary>The push flag (1: pushes on, as a new install's notices are), the device's push registration id and how many times one was sent.</summary>
+		public int m_PushFlag = 1;
+		public string m_RemotePushId;
+		public int m_RemotePushIdSent;
+
 		/// <summary>What PlayerService.getNowPlayerStatusAll answers (a copy of it).</summary>
 		public CAsGetNowPlayerStatusAll m_Status = new CAsGetNowPlayerStatusAll();
 
