@@ -3,15 +3,11 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
 	public class StoryTests : GameTest
 	{
-		readonly ITestOutputHelper m_Out;
-		public StoryTests(ITestOutputHelper o) { m_Out = o; }
-
 		/// <summary>A player on the server, logged in, with the downloads in place, the resident sound started (CSceneManager.StartApp)
 		/// and the resident tables loaded (CAfterTitle): as the start leaves them.</summary>
 		static GameServer.PlayerState LogIn()
@@ -212,10 +208,7 @@ namespace Game.Tests
 		{
 			GameServer.PlayerState p = LogIn();
 			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eAFTER_TITLE);
-			bool ok = Player.RunUntil(() => Object.FindObjectOfType<CAdventure>() != null, 900);
-			var at = Object.FindObjectOfType<CAfterTitle>();
-			if (at != null) m_Out.WriteLine("at " + typeof(CAfterTitle).GetField("m_iMainProgress", BindingFlags.NonPublic|BindingFlags.Instance).GetValue(at) + " " + typeof(CAfterTitle).GetField("m_iSubProgress", BindingFlags.NonPublic|BindingFlags.Instance).GetValue(at));
-			Assert.True(ok);
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CAdventure>() != null, 900));
 			CAdventure adv = Object.FindObjectOfType<CAdventure>();
 
 			Assert.Equal("|ここは星の見える丘の上の芸能事務所。", Shown(adv));
