@@ -8,8 +8,8 @@ namespace Game.Tests
 {
 	public class StoryTests : GameTest
 	{
-		/// <summary>A player on the server, logged in, with the downloads in place, the resident sound started (CSceneManager.StartApp)
-		/// and the resident tables loaded (CAfterTitle): as the start leaves them.</summary>
+		/// <summary>A player on the server, logged in, with the downloads in place, the resident sound and table manager started (the first scene)
+		/// and the resident tables and the player's status loaded (CAfterTitle): as the start leaves them.</summary>
 		static GameServer.PlayerState LogIn()
 		{
 			CSoundManager.Instance.enabled = true;
@@ -37,14 +37,14 @@ namespace Game.Tests
 			return go.AddComponent<T>();
 		}
 
-		/// <summary>What the Story scene held: the top's four panels and badges, the three class panels, and each list's row template
-		/// (the row carries its panel, whose label is the row's title; the other parts are moved into the row).</summary>
 		static CStoryMain OpenStoryScene()
 		{
 			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eSTORY);
 			return BuildStoryScene();
 		}
 
+		/// <summary>What the Story scene held: the top's four panels and badges, the three class panels, and each list's row template
+		/// (the row carries its panel, whose label is the row's title; the other parts are moved into the row).</summary>
 		static CStoryMain BuildStoryScene()
 		{
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CStoryMain>() != null, 120));
