@@ -1,4 +1,4 @@
-// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, .controller an animator controller (JSON in it: its parameters), any other file blank art (a placeholder GameObject; a .prefab holding JSON {"Component": {fields}} carries those components and values), a missing one null; a bundle is a zip of such files.
+// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, .controller an animator controller (JSON in it: its layers' states and their lengths, its parameters), any other file blank art (a placeholder GameObject; a .prefab holding JSON {"Component": {fields}, "children": [{"name", ...}]} carries those components, values and children), a missing one null; a bundle is a zip of such files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,19 +67,47 @@ namespace UnityEngine
 			if (Path.GetExtension(fileName).ToLowerInvariant() == ".controller") return MakeController(name, bytes);
 			GameObject art = new GameObject(name, false);
 			art.m_IsPlaceholder = true;
-			// a prefab's components with their serialized values, e.g. {"UIAtlas": {"spriteList": [{"name": "a"}]}}
-			if (Path.GetExtension(fileName).ToLowerInvariant() == ".prefab" && bytes.Length > 0)
-				foreach (JProperty c in JObject.Parse(Encoding.UTF8.GetString(bytes)).Properties())
-					JsonConvert.PopulateObject(c.Value.ToString(), art.GetComponent(typeof(Resources).Assembly.GetType(c.Name, true)));
+			if (Path.GetExtension(fileName).ToLowerInvariant() == ".prefab" && bytes.Length > 0) Populate(art, JObject.Parse(Encoding.UTF8.GetString(bytes)));
 			return art;
 		}
 
-		/// <summary>An animator controller; a file holding JSON {"parameters": ["Wait", ...]} gives it bool parameters, each starting the state of its name.</summary>
+		/// <summary>A prefab's components with their serialized values, e.g. {"UIAtlas": {"spriteList": [{"name": "a"}]}}, and its children, each
+		/// {"name": "Judge", "UISprite": {...}}; what it does not say stays blank.</summary>
+		static void Populate(GameObject go, JObject json)
+		{
+			foreach (JProperty c in json.Properties())
+			{
+				if (c.Name == "name") continue;
+				if (c.Name != "children")
+				{
+					JsonConvert.PopulateObject(c.Value.ToString(), go.GetComponent(typeof(Resources).Assembly.GetType(c.Name, true)));
+					continue;
+				}
+				foreach (JObject node in (JArray)c.Value)
+				{
+					GameObject child = new GameObject((string)node["name"] ?? "GameObject", false);
+					child.m_IsPlaceholder = true;
+					child.transform.SetParentRaw(go.transform);
+					Populate(child, node);
+				}
+			}
+		}
+
+		/// <summary>An animator controller; a file holding JSON gives it {"layers": [{"name", "states": [{"name", "tag", "length" (s)}]}]}, and
+		/// {"parameters": ["Wait", ...]}: bool parameters, each starting the state of its name.</summary>
 		static RuntimeAnimatorController MakeController(string name, byte[] bytes)
 		{
 			RuntimeAnimatorController controller = new RuntimeAnimatorController { name = name };
 			if (bytes.Length == 0) return controller;
-			foreach (JToken p in JObject.Parse(Encoding.UTF8.GetString(bytes))["parameters"])
+			JObject json = JObject.Parse(Encoding.UTF8.GetString(bytes));
+			if (json["layers"] is JArray layers)
+				for (int i = 0; i < layers.Count; i++)
+				{
+					if (i > 0) controller.AddLayer((string)layers[i]["name"]);
+					foreach (JToken st in (JArray)layers[i]["states"] ?? new JArray())
+						controller.AddState((string)st["name"], (string)st["tag"] ?? "", (float?)st["length"] ?? 1f, i);
+				}
+			foreach (JToken p in (JArray)json["parameters"] ?? new JArray())
 			{
 				controller.AddState((string)p);
 				controller.AddParameter((string)p, AnimatorControllerParameterType.Bool);
