@@ -301,7 +301,7 @@ public class CAfterTitle : CSceneBase
 			CAdventure.CAdventureCreateParam AdvParam = new CAdventure.CAdventureCreateParam();
 			AdvParam.m_iScriptID = CMonoSingleton<CParamManager>.Instance.m_StoryParam.GetPrologueParam().script_resource_id;
 			AdvParam.m_iWordsID = CMonoSingleton<CParamManager>.Instance.m_StoryParam.GetPrologueParam().script_word_resource_id;
-			// After the prologue, the adventure returns to CInitialEnd and not to home.
+			// After the prologue, the adventure returns to home (the first-launch end, CInitialEnd, is the home scene).
 			AdvParam.m_iBackSceneID = (int)CSceneList.eSCENE.eHOME;
 			CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eADVENTURE, AdvParam, false );
 				
