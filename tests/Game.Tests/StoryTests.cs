@@ -204,7 +204,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheFirstLoginPlaysThePrologueAndGoesHome()
+		public void TheFirstLoginPlaysThePrologueAndGoesToTheFirstIdolSelect()
 		{
 			GameServer.PlayerState p = LogIn();
 			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eAFTER_TITLE);
@@ -219,7 +219,7 @@ namespace Game.Tests
 			Assert.Equal("社長|さっそくアイドルたちに会いに行こう！", Shown(adv));
 			adv.OnScreenClick();
 
-			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eHOME, 600));
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CAddIdolSelect>() != null, 600));
 			Assert.Equal(1, CParamManager.Instance.m_StoryParam.GetPrologueParam().mst_story_id);
 			Assert.Empty(p.m_ReadStories);
 			Assert.Empty(Player.Exceptions);
