@@ -1,4 +1,4 @@
-// Stand-in for the game server's CharacterService, its idol and closet part: which idols the player has and may add, the main idol and her wear set, an idol's closet.
+// Stand-in for the game server's CharacterService, its idol and closet part: the idols the player may add, the main idol, an idol's closet.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -11,13 +11,6 @@ namespace GameServer
 		public const int kClosetLimit = 100;
 
 		static CMstCharacter.CMstCharacterData[] Characters { get { return MasterData.Table<CMstCharacter>("mst_character").mst_character; } }
-
-		/// <summary>(session) → CAsGetCharacterExistenceFlag: 1 when the player manages an idol, else 0.</summary>
-		[Target("CharacterService.getCharacterExistenceFlag")]
-		static CAsResult getCharacterExistenceFlag(Call c)
-		{
-			return c.Ok(new CAsGetCharacterExistenceFlag { flag = c.m_Player.m_Characters.Count > 0 ? 1 : 0 });
-		}
 
 		/// <summary>(session) → object[] of CAsGetNewCharacter: each released idol the player does not have, as she would join (level 1, no class opened yet, her first wears by slot).</summary>
 		[Target("CharacterService.getNewCharacter")]
@@ -71,17 +64,6 @@ namespace GameServer
 			chara.mst_class_id = classId;
 			c.m_Player.m_Status.usr_character_id_main = chara.usr_character_id;
 			return c.Ok(new CAsSetMainCharacter { usr_character_id = chara.usr_character_id, mst_class_id = classId });
-		}
-
-		/// <summary>(session, usr_character_id, wear_set_num): the idol wears that set of hers (30004 for another's set or an unknown idol).</summary>
-		[Target("CharacterService.setMainWearSet")]
-		static CAsResult setMainWearSet(Call c)
-		{
-			CAsGetMyCharacter chara = c.m_Player.FindCharacter(c.Str(1));
-			CAsWearSet set = c.m_Player.FindWearSet(c.Int(2));
-			if (chara == null || set == null || set.usr_character_id != chara.usr_character_id) return c.Fail(StatusCodes.kStatusConsistencyError);
-			chara.wear_set_num = set.num;
-			return c.Ok(Server.Copy(chara));
 		}
 
 		/// <summary>(session, usr_character_id) → CAsExpandCloset: a star crystal buys the idol's closet kExpandClosetAdd more room,

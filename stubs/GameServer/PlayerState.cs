@@ -47,6 +47,14 @@ namespace GameServer
 		/// <summary>The newest announcement the player has read (PlayerService.checkAnnouncement).</summary>
 		public int m_ReadAnnouncementId;
 
+		/// <summary>The stories (mst_story id) the player has read to the end.</summary>
+		public HashSet<int> m_ReadStories = new HashSet<int>();
+
+		/// <summary>The push flag (1: pushes on, as a new install's notices are), the device's push registration id and how many times one was sent.</summary>
+		public int m_PushFlag = 1;
+		public string m_RemotePushId;
+		public int m_RemotePushIdSent;
+
 		/// <summary>Lives (ActivityService): each started one by log_live_id and the last ID given; the best result of each chart played; event points by mst_event_id.</summary>
 		public Dictionary<string, LiveLog> m_Lives = new Dictionary<string, LiveLog>();
 		public int m_LastLiveId;

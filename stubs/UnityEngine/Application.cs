@@ -14,6 +14,9 @@ namespace UnityEngine
 		internal static bool s_Quit;
 		internal static List<string> s_OpenedURLs = new List<string>();
 
+		/// <summary>The URLs OpenURL was given, oldest first.</summary>
+		public static IReadOnlyList<string> OpenedURLs { get { return s_OpenedURLs; } }
+
 		public static string loadedLevelName { get; private set; } = "";
 
 		/// <summary>GAME_DATA_DIR, else save/ under the working folder.</summary>
@@ -39,6 +42,16 @@ namespace UnityEngine
 		}
 
 		internal static bool s_LevelRootPending;
+		internal static GameObject s_LevelRoot;
+
+		/// <summary>Every scene holds a main camera: under the level's root placeholder, one stands for it.</summary>
+		internal static Camera SceneCamera()
+		{
+			if (s_LevelRoot == null || !s_LevelRoot.activeInHierarchy) return null;
+			Transform t = s_LevelRoot.transform.Find("Main Camera");
+			t.gameObject.tag = "MainCamera";
+			return t.gameObject.GetComponent<Camera>();
+		}
 
 		public static void LoadLevelAdditive(string name) { Debug.Log("LoadLevelAdditive " + name); }
 

@@ -36,6 +36,7 @@ namespace UnityEngine
 			if (Application.s_LevelRootPending && name == Application.loadedLevelName)
 			{
 				Application.s_LevelRootPending = false;
+				Application.s_LevelRoot = this;
 				m_IsPlaceholder = true;
 			}
 		}
@@ -159,7 +160,7 @@ namespace UnityEngine
 				}
 				else if (go.name == name) return go;
 			}
-			return null;
+			return name == "Main Camera" && Application.SceneCamera() != null ? Application.SceneCamera().gameObject : null;
 		}
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
@@ -172,7 +173,9 @@ namespace UnityEngine
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
-			return PlayerLoop.AllObjects().FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
+			GameObject[] found = PlayerLoop.AllObjects().FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
+			if (found.Length == 0 && tag == "MainCamera" && Application.SceneCamera() != null) return new[] { Application.SceneCamera().gameObject };
+			return found;
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: one frame runs Start, Update, coroutines, Invoke and LateUpdate, then due destroys.
+// Stand-in for the Unity player loop: one frame runs Start, Update, coroutines, Invoke, LateUpdate and OnGUI (once, the repaint), then due destroys.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -101,8 +101,8 @@ namespace UnityEngine
 			Debug.LogException(ex);
 		}
 
-		/// <summary>Gives each null serialized GameObject or component field a blank child object standing for what the scene held (an empty list too, as the scene's values replace initializers; a null string is empty, as Unity serializes it);
-		/// a component of that type above it in the hierarchy is what the scene pointed at. [Serializable] class fields are made, as Unity makes them.</summary>
+		/// <summary>Gives each null serialized GameObject or component field the child of its name, else a blank child object standing for what the scene held (an empty list too, as the scene's values replace initializers; a null string is empty, as Unity serializes it);
+		/// a component of that type above it in the hierarchy is what the scene pointed at, and data/Scene/SceneHeld.txt may say what else it held there (SceneHeld). [Serializable] class fields are made, as Unity makes them.</summary>
 		internal static void FillPlaceholders(Component c)
 		{
 			if (!(c is MonoBehaviour) || s_PlaceholderDepth >= kPlaceholderDepth) return;
@@ -136,7 +136,13 @@ namespace UnityEngine
 						f.SetValue(target, list);
 						continue;
 					}
-					if (f.GetValue(target) != null) continue;
+					object current = f.GetValue(target);
+					if (current != null)
+					{
+						// a [Serializable] class the field already holds is filled from the scene as well
+						if (IsOwnSerializable(ft)) FillFields(current, ft, typeof(object), owner);
+						continue;
+					}
 					if (ft == typeof(string)) { f.SetValue(target, string.Empty); continue; }	// Unity は文字列を null のまま残さない
 					if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(target, SceneArray(owner, t.Name + "." + f.Name, f.Name, ft.GetElementType()));
 					else if (ft.IsArray && ft.GetElementType().IsPrimitive && SceneHeld(t.Name + "." + f.Name) != null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), int.Parse(SceneHeld(t.Name + "." + f.Name))));
@@ -144,9 +150,9 @@ namespace UnityEngine
 					{
 						Component above = typeof(MonoBehaviour).IsAssignableFrom(ft) ? Above(owner, ft) : null;
 						string held = above == null ? SceneHeld(t.Name + "." + f.Name) : null;
-						f.SetValue(target, above ?? (held != null ? SceneObject(owner, held, ft) : MakePlaceholder(owner, f.Name, ft)));
+						f.SetValue(target, above ?? (held != null ? SceneObject(owner, held, ft) : Child(owner, f.Name, ft) ?? MakePlaceholder(owner, f.Name, ft)));
 					}
-					else if (ft.IsClass && ft.IsSerializable && ft.Namespace == null && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					else if (IsOwnSerializable(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
 					{
 						object value = Activator.CreateInstance(ft);
 						f.SetValue(target, value);
@@ -210,6 +216,17 @@ namespace UnityEngine
 			finally { s_PlaceholderDepth = depth; }
 		}
 
+		/// <summary>A child the object already has under the field's name (a written-out prefab's), or null.</summary>
+		static object Child(Transform owner, string name, Type type)
+		{
+			for (int i = 0; i < owner.childCount; i++)
+			{
+				GameObject go = owner.GetChild(i).gameObject;
+				if (go.name == name && !go.m_Destroyed) return type == typeof(GameObject) ? (object)go : go.GetComponent(type);
+			}
+			return null;
+		}
+
 		static Component Above(Transform owner, Type type)
 		{
 			for (Transform t = owner.parent; t != null; t = t.parent)
@@ -217,6 +234,8 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
 			return null;
 		}
+
+		static bool IsOwnSerializable(Type t) { return t.IsClass && t.IsSerializable && t.Namespace == null && !typeof(Object).IsAssignableFrom(t); }
 
 		static bool IsSceneType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
@@ -415,6 +434,7 @@ namespace UnityEngine
 			ResumeCoroutines(false);
 			RunInvokes();
 			EachLive("LateUpdate");
+			EachLive("OnGUI");
 			ResumeCoroutines(true);
 			foreach (var d in s_Destroys.ToArray())
 			{

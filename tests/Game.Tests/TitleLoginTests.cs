@@ -19,7 +19,7 @@ namespace Game.Tests
 		static int Progress(CTitle title) { return Field<int>(title, "m_iMainProgress"); }
 
 		/// <summary>The app started as a phone starts it, run until the title waits for a tap.</summary>
-		static CTitle StartTitle()
+		internal static CTitle StartTitle()
 		{
 			Player.StartApp();
 			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CTitle>() != null && Progress(UnityEngine.Object.FindObjectOfType<CTitle>()) == kTapWait, 600));
@@ -120,6 +120,8 @@ namespace Game.Tests
 			TapTitle(title);
 			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eAFTER_TITLE, 900));
 			Assert.Equal(p.m_SessionId, Login.SessionCode);
+			// (this install holds no downloads, so the next scene cannot load its tables: only the login is checked for exceptions)
+			Assert.Empty(Player.Exceptions);
 
 			p.m_SessionId = "expired";
 			CGetNowPlayerStatusAllRequest status = new CGetNowPlayerStatusAllRequest();
@@ -130,7 +132,6 @@ namespace Game.Tests
 			Assert.Equal("しずく", CParamManager.Instance.m_PlayerParam.GetPlayerParam().name);
 			Assert.NotEqual("expired", p.m_SessionId);
 			Assert.Equal(p.m_SessionId, Login.SessionCode);
-			Assert.Empty(Player.Exceptions);
 		}
 
 		/// <summary>Sends a request through the network manager as a scene does and runs until it ends.</summary>
@@ -158,7 +159,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The take-over button on the title, the terms if they come first, then ID and password typed and OK.</summary>
-		static void TakeOver(CTitle title, string id, string pass)
+		internal static void TakeOver(CTitle title, string id, string pass)
 		{
 			title.OnDataTakeOverClick();
 			Player.RunFrames(2);
