@@ -3,15 +3,11 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
 	public class CostumeTests : GameTest
 	{
-		readonly ITestOutputHelper m_Out;
-		public CostumeTests(ITestOutputHelper o) { m_Out = o; }
-
 		const int kIdolTicket = 8;	// CDefine.eITEM_LIST_ID.eIDOL_TICKET
 
 		static T Field<T>(object o, string name) { return TitleLoginTests.Field<T>(o, name); }
@@ -30,11 +26,6 @@ namespace Game.Tests
 			login.SessionCode = p.m_SessionId;
 			// 起動時からいる常駐マネージャー
 			Assert.NotNull(CTableManager.Instance);
-			// 各シーンが持つメインカメラ(背景の回転オブジェクトが付く)
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
-			Object.DontDestroyOnLoad(camera);
 			CDownloadManager.Instance.DownloadResourceListAndResource(CDownloadManager.eDownload_Mode.eDM_NORMAL);
 			Assert.True(Player.RunUntil(() => CDownloadManager.Instance.IsEnd(), 2000));
 			Assert.NotNull(CSoundManager.Instance);
@@ -63,8 +54,6 @@ namespace Game.Tests
 			Player.RunFrames(2);
 		}
 
-		static void Dump(ITestOutputHelper o) { foreach (var e in Player.Exceptions) o.WriteLine(e.ToString()); }
-
 		[Fact]
 		public void TheIdolsAreListedOneBecomesTheMainIdolAndHomeShowsHer()
 		{
@@ -90,7 +79,7 @@ namespace Game.Tests
 			Assert.Equal(2, CParamManager.Instance.m_PlayerParam.GetSelectIdolMstID());
 			CCharacter.CSetupParameter shown = Field<CCharacter.CSetupParameter>(CActorManager.Instance.GetMainCharacter<CCharacter>(), "m_SetupParam");
 			Assert.Equal(new[] { 210411, 210111, 210211, 210511, 0, 0 }, shown.m_iModelIDList);
-			Dump(m_Out);
+			Player.RunFrames(120);
 			Assert.Empty(Player.Exceptions);
 		}
 
@@ -101,7 +90,6 @@ namespace Game.Tests
 			p.m_Items[kIdolTicket] = 1;
 			CAddIdolSelect add = StartScene<CAddIdolSelect>(CSceneList.eSCENE.eADD_IDOL_SELECT, new CAddIdolSelect.CAddIdolSelectCreateParam { m_iUseItem = 1 });
 			Assert.True(Player.RunUntil(() => Field<int>(add, "m_iMainProgress") == 2, 600));
-			Dump(m_Out);
 
 			Assert.Equal(2, add.GetSelectIdolMstID());
 			add.OnEnterButtonClick();
@@ -110,7 +98,6 @@ namespace Game.Tests
 
 			Assert.Contains(p.m_Characters, ch => ch.mst_character_id == 2 && ch.level == 1);
 			Assert.Equal(0, p.Item(kIdolTicket));
-			Dump(m_Out);
 			Assert.Empty(Player.Exceptions);
 		}
 	
@@ -131,7 +118,6 @@ namespace Game.Tests
 			CAsWear dress = GameServer.WearService.AddWear(p, 103, 1, GameServer.PlayerState.kCommonCloset);
 			CCostume costume = StartScene<CCostume>(CSceneList.eSCENE.eCOSTUME);
 			Assert.True(Player.RunUntil(() => Field<int>(costume, "m_iMainProgress") == 6, 600));
-			Dump(m_Out);
 
 			// トップスに共用衣装棚のドレスを着せる (ひかりの衣装棚へ移る)
 			costume.m_CostumeChange.OnButtonClick(new GameObject("Top"));
@@ -158,7 +144,6 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => !Field<bool[]>(costume.m_CostumeSet, "m_bModeFlag").Any(b => b), 120));
 			costume.m_CostumeSet.OnDecideClick();
 			Assert.True(Player.RunUntil(() => costume.m_SceneID == CCostume.eCOS_SCENE_ID.eCOS_CHANGE, 300));
-			Dump(m_Out);
 
 			Assert.Equal("ステージ", p.FindWearSet(2).name);
 			Assert.Equal(1, p.FindWearSet(2).favorite_state);
@@ -247,7 +232,6 @@ namespace Game.Tests
 			CSceneManager.Instance.SetApplySameSceneOnce(true);
 			list = OpenCloset();
 			Assert.Equal("3/10", Field<UILabel>(list, "m_ShelfNum").text);
-			Dump(m_Out);
 			Assert.Empty(Player.Exceptions);
 		}
 	
@@ -258,7 +242,6 @@ namespace Game.Tests
 			CAsWear dress = Give(p, 103), ticket1 = Give(p, 1), ticket2 = Give(p, 1);
 			CCostumeStrengtheningMain main = StartScene<CCostumeStrengtheningMain>(CSceneList.eSCENE.eCOSTUME_STRENGTHENING);
 			Assert.True(Player.RunUntil(() => Field<int>(main, "m_iMainProgress") == 5, 600));
-			Dump(m_Out);
 
 			// ベースにドレスを選ぶ
 			CCostumeThumbList baseThumbs = Field<CCostumeThumbList>(main.m_CostumeBaseSelect, "m_CostumeThumbList");
@@ -282,7 +265,6 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => main.GetComponent<CCostumeStrengtheningEvent>().GetSkipPossible(), 600));
 			str.ClickEventEnd();
 			Assert.True(Player.RunUntil(() => Field<int>(str, "m_iSubProgress") == 4, 600));
-			Dump(m_Out);
 
 			Assert.Equal(3, dress.wear_status.level);
 			Assert.Equal(200, dress.experience);
@@ -301,7 +283,6 @@ namespace Game.Tests
 			CCostumeIdolStatusMain main = StartScene<CCostumeIdolStatusMain>(CSceneList.eSCENE.eCOSTUME_IDOL_STATUS);
 			Assert.True(Player.RunUntil(() => Field<int>(main, "m_iMainProgress") == 4, 600));
 			Player.RunFrames(30);
-			Dump(m_Out);
 
 			CCostumeIdolStatus status = Field<CCostumeIdolStatus>(main, "m_IdolStatus");
 			Assert.Equal("1", Field<UILabel>(status, "m_LvLabel").text);
@@ -319,7 +300,6 @@ namespace Game.Tests
 			Give(p, 103);
 			CCosCatalog catalog = StartScene<CCosCatalog>(CSceneList.eSCENE.eCOS_CATALOG);
 			Assert.True(Player.RunUntil(() => System.Convert.ToInt32(Field<object>(catalog, "m_Progress")) == 4, 600));
-			Dump(m_Out);
 
 			// カタログ番号のある5着。105 (ほしぞらイヤリング) だけ持っていない
 			List<CCostumeIcon> icons = catalog.m_ThumbList.GetCostumeIconList().OrderBy(i => i.m_MstWear.catalog_no).ToList();
@@ -331,7 +311,6 @@ namespace Game.Tests
 			// 持っている衣装をタップすると詳細
 			catalog.ThumbClick(icons[2].gameObject);
 			Player.RunFrames(60);
-			Dump(m_Out);
 			Assert.Equal("スターライトドレス", catalog.m_CosStatusDialog.gameObject.FindDeep("CosName").GetComponent<UILabel>().text);
 			Assert.Empty(Player.Exceptions);
 		}
