@@ -101,7 +101,7 @@ namespace UnityEngine
 			Debug.LogException(ex);
 		}
 
-		/// <summary>Gives each null serialized GameObject or component field a blank child object standing for what the scene held;
+		/// <summary>Gives each null serialized GameObject or component field the child of its name, else a blank child object standing for what the scene held (an empty list too, as the scene's values replace initializers; a null string is empty, as Unity serializes it);
 		/// a component of that type above it in the hierarchy is what the scene pointed at, and data/Scene/SceneHeld.txt may say what else it held there (SceneHeld). [Serializable] class fields are made, as Unity makes them.</summary>
 		internal static void FillPlaceholders(Component c)
 		{
@@ -119,17 +119,40 @@ namespace UnityEngine
 				{
 					if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) continue;
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.GetValue(target) != null) continue;
 					Type ft = f.FieldType;
+					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneType(ft.GetGenericArguments()[0]))
+					{
+						// シーンの値は初期化子の空リストを上書きする
+						System.Collections.IList list = (System.Collections.IList)(f.GetValue(target) ?? Activator.CreateInstance(ft));
+						if (list.Count == 0) foreach (object o in SceneArray(owner, t.Name + "." + f.Name, f.Name, ft.GetGenericArguments()[0])) list.Add(o);
+						f.SetValue(target, list);
+						continue;
+					}
+					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && ft.GetGenericArguments()[0].IsValueType && SceneHeld(t.Name + "." + f.Name) != null)
+					{
+						// 値 (Vector3 など) のリスト: シーンが持っていた数だけの既定値
+						System.Collections.IList list = (System.Collections.IList)(f.GetValue(target) ?? Activator.CreateInstance(ft));
+						if (list.Count == 0) for (int i = int.Parse(SceneHeld(t.Name + "." + f.Name)); i > 0; i--) list.Add(Activator.CreateInstance(ft.GetGenericArguments()[0]));
+						f.SetValue(target, list);
+						continue;
+					}
+					object current = f.GetValue(target);
+					if (current != null)
+					{
+						// a [Serializable] class the field already holds is filled from the scene as well
+						if (IsOwnSerializable(ft)) FillFields(current, ft, typeof(object), owner);
+						continue;
+					}
+					if (ft == typeof(string)) { f.SetValue(target, string.Empty); continue; }	// Unity は文字列を null のまま残さない
 					if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(target, SceneArray(owner, t.Name + "." + f.Name, f.Name, ft.GetElementType()));
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneType(ft.GetGenericArguments()[0])) f.SetValue(target, Activator.CreateInstance(ft));
+					else if (ft.IsArray && ft.GetElementType().IsPrimitive && SceneHeld(t.Name + "." + f.Name) != null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), int.Parse(SceneHeld(t.Name + "." + f.Name))));
 					else if (IsSceneType(ft) && !ft.IsAbstract)
 					{
 						Component above = typeof(MonoBehaviour).IsAssignableFrom(ft) ? Above(owner, ft) : null;
 						string held = above == null ? SceneHeld(t.Name + "." + f.Name) : null;
-						f.SetValue(target, above ?? (held != null ? SceneObject(owner, held, ft) : MakePlaceholder(owner, f.Name, ft)));
+						f.SetValue(target, above ?? (held != null ? SceneObject(owner, held, ft) : Child(owner, f.Name, ft) ?? MakePlaceholder(owner, f.Name, ft)));
 					}
-					else if (ft.IsClass && ft.IsSerializable && ft.Namespace == null && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					else if (IsOwnSerializable(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
 					{
 						object value = Activator.CreateInstance(ft);
 						f.SetValue(target, value);
@@ -172,7 +195,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The scene object the field pointed at: with "@file", a copy of the prefab data/Scene/file.prefab writes out; else one of that
-		/// name already in this scene, or a new placeholder named so.</summary>
+		/// name already in this scene, or a new placeholder named so under the scene's root, its own fields filled as a scene object's.</summary>
 		static object SceneObject(Transform owner, string name, Type type)
 		{
 			if (name.StartsWith("@"))
@@ -185,8 +208,23 @@ namespace UnityEngine
 			}
 			GameObject found = null;
 			GameObject.Walk(owner.root.gameObject, go => { if (found == null && go.name == name && !go.m_Destroyed) found = go; });
-			if (found == null) return MakePlaceholder(owner, name, type);
-			return type == typeof(GameObject) ? (object)found : found.GetComponent(type);
+			if (found != null) return type == typeof(GameObject) ? (object)found : found.GetComponent(type);
+			// シーンに一つのオブジェクト: シーンのルートの下に置き、その中身もシーンの物として埋める
+			int depth = s_PlaceholderDepth;
+			s_PlaceholderDepth = 0;
+			try { return MakePlaceholder(owner.root, name, type); }
+			finally { s_PlaceholderDepth = depth; }
+		}
+
+		/// <summary>A child the object already has under the field's name (a written-out prefab's), or null.</summary>
+		static object Child(Transform owner, string name, Type type)
+		{
+			for (int i = 0; i < owner.childCount; i++)
+			{
+				GameObject go = owner.GetChild(i).gameObject;
+				if (go.name == name && !go.m_Destroyed) return type == typeof(GameObject) ? (object)go : go.GetComponent(type);
+			}
+			return null;
 		}
 
 		static Component Above(Transform owner, Type type)
@@ -196,6 +234,8 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
 			return null;
 		}
+
+		static bool IsOwnSerializable(Type t) { return t.IsClass && t.IsSerializable && t.Namespace == null && !typeof(Object).IsAssignableFrom(t); }
 
 		static bool IsSceneType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 

@@ -71,8 +71,27 @@ namespace UnityEngine
 			return art;
 		}
 
-		/// <summary>A prefab's components with their serialized values, e.g. {"UIAtlas": {"spriteList": [{"name": "a"}]}}, and its children, each
-		/// {"name": "Judge", "UISprite": {...}}; what it does not say stays blank.</summary>
+		/// <summary>A material written out: {"name", "mainTexture": {"width", "height"}}; a texture: {"width", "height"} (blank, of that size).</summary>
+		class MaterialConverter : JsonConverter
+		{
+			public override bool CanConvert(Type t) { return t == typeof(Material) || t == typeof(Texture); }
+
+			public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer)
+			{
+				JObject m = JObject.Load(reader);
+				if (t == typeof(Texture)) return new Texture2D((int)m["width"], (int)m["height"]);
+				Material mat = new Material((Shader)null) { name = (string)m["name"] ?? "" };
+				if (m["mainTexture"] is JObject tex) mat.mainTexture = new Texture2D((int)tex["width"], (int)tex["height"]);
+				return mat;
+			}
+
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
+		}
+
+		static readonly JsonSerializerSettings s_PrefabSettings = new JsonSerializerSettings { Converters = { new MaterialConverter() } };
+
+		/// <summary>A prefab's components with their serialized values, e.g. {"UIAtlas": {"spriteList": [{"name": "a"}]}} (a renderer's material, an
+		/// atlas's texture as MaterialConverter reads them), and its children, each {"name": "Judge", "UISprite": {...}}; what it does not say stays blank.</summary>
 		static void Populate(GameObject go, JObject json)
 		{
 			foreach (JProperty c in json.Properties())
@@ -80,7 +99,7 @@ namespace UnityEngine
 				if (c.Name == "name") continue;
 				if (c.Name != "children")
 				{
-					JsonConvert.PopulateObject(c.Value.ToString(), go.GetComponent(typeof(Resources).Assembly.GetType(c.Name, true)));
+					JsonConvert.PopulateObject(c.Value.ToString(), go.GetComponent(typeof(Resources).Assembly.GetType(c.Name, true)), s_PrefabSettings);
 					continue;
 				}
 				foreach (JObject node in (JArray)c.Value)
@@ -93,7 +112,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>An animator controller; a file holding JSON gives it {"layers": [{"name", "states": [{"name", "tag", "length" (s)}]}]}, and
+		/// <summary>An animator controller; a file holding JSON gives it {"layers": [{"name", "states": [{"name", "tag", "length" (s), "next" (the state it goes on to when it ends)}]}]}, and
 		/// {"parameters": ["Wait", ...]}: bool parameters, each starting the state of its name.</summary>
 		static RuntimeAnimatorController MakeController(string name, byte[] bytes)
 		{
@@ -105,7 +124,7 @@ namespace UnityEngine
 				{
 					if (i > 0) controller.AddLayer((string)layers[i]["name"]);
 					foreach (JToken st in (JArray)layers[i]["states"] ?? new JArray())
-						controller.AddState((string)st["name"], (string)st["tag"] ?? "", (float?)st["length"] ?? 1f, i);
+						controller.AddState((string)st["name"], (string)st["tag"] ?? "", (float?)st["length"] ?? 1f, i, (string)st["next"]);
 				}
 			foreach (JToken p in (JArray)json["parameters"] ?? new JArray())
 			{
