@@ -1,10 +1,7 @@
-// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, any other file blank art (a placeholder GameObject; a .prefab holding JSON {"Component": {fields}} carries those components and values), a missing one null; a bundle is a zip of such files.
+// Stand-in for Resources, TextAsset and AssetBundle, reading the repo's data/ folder (env GAME_CONTENT_DIR, else the first folder from the working folder up that holds Game.csproj and data/): .txt/.json/.bytes give a TextAsset, .controller an animator controller (empty, or the layers and states its JSON writes out), a .prefab holding JSON the prefab it writes out, any other file blank art (a placeholder GameObject), a missing one null; a bundle is a zip of such files.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 
 namespace UnityEngine
@@ -64,13 +61,32 @@ namespace UnityEngine
 		{
 			string name = Path.GetFileNameWithoutExtension(fileName);
 			if (Array.IndexOf(kTextExtensions, Path.GetExtension(fileName).ToLowerInvariant()) >= 0) return new TextAsset(name, bytes);
+			if (Path.GetExtension(fileName).ToLowerInvariant() == ".controller") return Controller(name, bytes);
+			if (Path.GetExtension(fileName).ToLowerInvariant() == ".prefab" && bytes.Length > 0) return Prefab.Make(name, Newtonsoft.Json.Linq.JObject.Parse(System.Text.Encoding.UTF8.GetString(bytes)), null);
 			GameObject art = new GameObject(name, false);
 			art.m_IsPlaceholder = true;
-			// a prefab's components with their serialized values, e.g. {"UIAtlas": {"spriteList": [{"name": "a"}]}}
-			if (Path.GetExtension(fileName).ToLowerInvariant() == ".prefab" && bytes.Length > 0)
-				foreach (JProperty c in JObject.Parse(Encoding.UTF8.GetString(bytes)).Properties())
-					JsonConvert.PopulateObject(c.Value.ToString(), art.GetComponent(typeof(Resources).Assembly.GetType(c.Name, true)));
 			return art;
+		}
+
+		/// <summary>An animator controller written out as JSON: {"layers": [{"name", "states": [{"name", "tag", "length" (s)}]}], "parameters": [{"name", "type"}]};
+		/// an empty file is a controller without states.</summary>
+		static RuntimeAnimatorController Controller(string name, byte[] bytes)
+		{
+			RuntimeAnimatorController ctr = new RuntimeAnimatorController();
+			ctr.name = name;
+			if (bytes.Length == 0) return ctr;
+			Newtonsoft.Json.Linq.JObject json = Newtonsoft.Json.Linq.JObject.Parse(System.Text.Encoding.UTF8.GetString(bytes));
+			if (json["layers"] is Newtonsoft.Json.Linq.JArray layers)
+				for (int i = 0; i < layers.Count; i++)
+				{
+					if (i > 0) ctr.AddLayer((string)layers[i]["name"]);
+					foreach (Newtonsoft.Json.Linq.JToken st in (Newtonsoft.Json.Linq.JArray)layers[i]["states"] ?? new Newtonsoft.Json.Linq.JArray())
+						ctr.AddState((string)st["name"], (string)st["tag"] ?? "", (float?)st["length"] ?? 1f, i);
+				}
+			if (json["parameters"] is Newtonsoft.Json.Linq.JArray parameters)
+				foreach (Newtonsoft.Json.Linq.JToken pa in parameters)
+					ctr.AddParameter((string)pa["name"], (AnimatorControllerParameterType)Enum.Parse(typeof(AnimatorControllerParameterType), (string)pa["type"] ?? "Bool"));
+			return ctr;
 		}
 
 		/// <summary>data/Resources/path.* ; null when no such file is shipped.</summary>
@@ -111,6 +127,57 @@ namespace UnityEngine
 		{
 			s_Loaded.Clear();
 			return new AsyncOperation();
+		}
+	}
+
+	/// <summary>A prefab written out (a .prefab file holding JSON): {"name", "components": {"Type": {"member": value}}, "children": [...]}.
+	/// A member of a component type is a separate asset holding that component, its value that component's members (an NGUI atlas).
+	/// What it does not list is blank art: its objects are placeholders.</summary>
+	static class Prefab
+	{
+		/// <summary>Built inactive, so that no script of an asset wakes (as in Unity); its copies are active.</summary>
+		internal static GameObject Make(string name, Newtonsoft.Json.Linq.JObject node, Transform parent)
+		{
+			GameObject go = new GameObject((string)node["name"] ?? name, false);
+			go.m_IsPlaceholder = true;
+			go.m_ActiveSelf = parent != null;
+			if (parent != null) go.transform.SetParentRaw(parent);
+			if (node["components"] is Newtonsoft.Json.Linq.JObject components)
+				foreach (var pair in components) Fill(go.GetComponent(FindType(pair.Key)), (Newtonsoft.Json.Linq.JObject)pair.Value);
+			if (node["children"] is Newtonsoft.Json.Linq.JArray children)
+				foreach (Newtonsoft.Json.Linq.JObject child in children) Make("GameObject", child, go.transform);
+			if (parent == null) go.m_ActiveSelf = true;
+			return go;
+		}
+
+		static Type FindType(string name)
+		{
+			foreach (Type t in typeof(Prefab).Assembly.GetTypes())
+				if (t.Name == name && (t.Namespace == null || t.Namespace == "UnityEngine") && typeof(Component).IsAssignableFrom(t)) return t;
+			throw new ArgumentException("Prefab: no component " + name);
+		}
+
+		static void Fill(object target, Newtonsoft.Json.Linq.JObject members)
+		{
+			const System.Reflection.BindingFlags kAny = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+			foreach (var pair in members)
+			{
+				System.Reflection.FieldInfo f = target.GetType().GetField(pair.Key, kAny);
+				System.Reflection.PropertyInfo p = f == null ? target.GetType().GetProperty(pair.Key, kAny) : null;
+				Type type = f != null ? f.FieldType : p.PropertyType;
+				object value;
+				if (typeof(Component).IsAssignableFrom(type))
+				{
+					GameObject asset = new GameObject(pair.Key, false);
+					asset.m_ActiveSelf = false;
+					value = asset.AddComponent(type);
+					asset.m_ActiveSelf = true;
+					Fill(value, (Newtonsoft.Json.Linq.JObject)pair.Value);
+				}
+				else value = pair.Value.ToObject(type);
+				if (f != null) f.SetValue(target, value);
+				else p.SetValue(target, value);
+			}
 		}
 	}
 
