@@ -395,7 +395,7 @@ public class CGachaProduction : CSceneBase
 						param.m_iMstGachaID = CMonoSingleton<CParamManager>.Instance.m_GachaParam.m_SelectGachaId;
 						param.m_iGachaType = m_ProductionInfo.m_GachaType;
 
-						CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eGACHA, param, false);
+						CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eGACHA_WAIT, param, false);
 					}
 
 					m_iState++;

@@ -182,6 +182,9 @@ namespace GameServer
 		/// <summary>A non-negative random int from the server's generator (a live's seed).</summary>
 		public static int RandomInt() { return s_Random.Next(); }
 
+		/// <summary>A number from 0 to a_Max - 1 from the server's random (what a draw rolls).</summary>
+		public static int Roll(int a_Max) { return s_Random.Next(a_Max); }
+
 		public static string RandomString(int length, string alphabet)
 		{
 			StringBuilder sb = new StringBuilder(length);
