@@ -112,5 +112,181 @@ namespace Game.Tests
 			Assert.Equal(1, Field<int>(wait, "m_GachaMstID"));
 			Assert.Empty(Player.Exceptions);
 		}
+
+		static int ShopProgress(CShop shop) { return Convert.ToInt32(Field<object>(shop, "m_Progress")); }
+
+		// CShop.ePROG
+		const int kShopMain = 4, kShopPopup = 6;
+
+		CShop OpenShop()
+		{
+			CShop shop = Scene<CShop>((int)CSceneList.eSCENE.eSHOP);
+			Assert.True(Player.RunUntil(() => ShopProgress(shop) == kShopMain && !shop.m_CtrlStop.activeSelf, 600));
+			return shop;
+		}
+
+		/// <summary>Waits for the shop's dialog and gives its text.</summary>
+		static string Dialog(CShop shop)
+		{
+			Assert.True(Player.RunUntil(() => ShopProgress(shop) == kShopPopup && shop.m_PopupWindow.IsPlayingAnimation() && !shop.m_CtrlStop.activeSelf, 300));
+			return shop.m_PopupWindow.m_Message.text;
+		}
+
+		/// <summary>Presses a button of the shop's dialog and waits until the shop is idle again.</summary>
+		static void Answer(CShop shop, bool yes)
+		{
+			if (yes) shop.m_PopupWindow.OnClickYes();
+			else shop.m_PopupWindow.OnClickNo();
+			Player.RunFrames(1);
+		}
+
+		[Fact]
+		public void ShopItemsClosetsAndStaminaChangeThePlayer()
+		{
+			LoggedIn(10);
+			m_Player.m_Status.drink_num = 1;
+			m_Player.m_Characters[0].stamina = 3;
+			Send(new CGetNowPlayerStatusAllRequest(), new CAsGetMyCharacterRequest());
+			CShop shop = OpenShop();
+			CAsGetNowPlayerStatusAll status = CParamManager.Instance.m_PlayerParam.GetPlayerParam();
+
+			// スタミナドリンクの店で1本買う
+			shop.MainToExtraBuy(new GameObject("0"));
+			Assert.True(Player.RunUntil(() => ShopProgress(shop) == kShopMain && !shop.m_CtrlStop.activeSelf, 300));
+			shop.ExtraBuySelect(new GameObject("0"));
+			Assert.StartsWith("スタークリスタルを5個消費して\nスタミナドリンク×1\nを購入します。", Dialog(shop));
+			Answer(shop, true);
+			Assert.Equal("スタミナドリンク×1の購入が完了しました！", Dialog(shop));
+			shop.m_PopupWindow.OnClickOK();
+			Assert.Equal(2, m_Player.m_Status.drink_num);
+			Assert.Equal(5, m_Player.m_Status.stone_num);
+			Assert.Equal(2, status.drink_num);
+			Assert.Equal(5, CParamManager.Instance.m_PlayerParam.GetAllStarStoneNum());
+			Assert.True(Player.RunUntil(() => ShopProgress(shop) == kShopMain && !shop.m_CtrlStop.activeSelf, 300));
+			shop.TouchBackButton(CBackButtonView.Instance);
+			Player.RunFrames(30);
+
+			// 共用衣装棚を5枠
+			shop.CommonShelfIn();
+			Assert.StartsWith("スタークリスタルを1個消費して\n共用衣装棚を5枠拡張します。", Dialog(shop));
+			Answer(shop, true);
+			Assert.Equal("共用衣装棚の拡張が完了しました！", Dialog(shop));
+			shop.m_PopupWindow.OnClickOK();
+			Assert.Equal(10, m_Player.m_Status.max_common_closet);
+			Assert.Equal(10, status.max_common_closet);
+
+			// アイドルの衣装棚を10枠
+			Assert.True(Player.RunUntil(() => ShopProgress(shop) == kShopMain && !shop.m_CtrlStop.activeSelf, 300));
+			shop.IdleShelfIn();
+			Assert.StartsWith("スタークリスタルを1個消費して\nアイドル用衣装棚(星乃ひかり)を10枠拡張します。", Dialog(shop));
+			Answer(shop, true);
+			Assert.Equal("アイドル用衣装棚(星乃ひかり)の拡張が\n完了しました！", Dialog(shop));
+			shop.m_PopupWindow.OnClickOK();
+			Assert.Equal(15, m_Player.m_Characters[0].max_closet);
+			Assert.Equal(15, CParamManager.Instance.m_IdolParam.GetSelectIdolParam().max_closet);
+
+			// ドリンクでゲンキ！を全回復
+			Assert.True(Player.RunUntil(() => ShopProgress(shop) == kShopMain && !shop.m_CtrlStop.activeSelf, 300));
+			shop.GenkiDrinkUseIn();
+			shop.GetnkiDrinkUseDrink();
+			Assert.StartsWith("モアエナジー！を1個消費して\n星乃ひかりのゲンキ！を全回復します。", Dialog(shop));
+			Answer(shop, true);
+			Assert.Equal("ゲンキ！いっぱいです！", Dialog(shop));
+			CAsGetMyCharacter idol = m_Player.m_Characters[0];
+			Assert.Equal(idol.max_stamina, idol.stamina);
+			Assert.Equal(1, m_Player.m_Status.drink_num);
+			Assert.Equal(idol.max_stamina, CParamManager.Instance.m_IdolParam.GetSelectIdolParam().stamina);
+			Assert.Equal(1, CParamManager.Instance.m_PlayerParam.GetPlayerParam().drink_num);
+			Assert.Equal(3, m_Player.m_Status.stone_num);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void ADrawWithTooFewStonesShowsTheShortageOffersTheShopAndSpendsNothing()
+		{
+			LoggedIn(3);
+			CGachaWait wait = OpenFirstGacha();
+			CPopup popup = Confirm(wait);
+			Assert.Equal("スタークリスタルが足りません。\n購入しますか？", popup.m_Message.text);
+			popup.OnClickYes();
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CShop>() != null, 300));
+
+			// サーバーも足りない石では引かせない
+			CGachaParam gacha = CParamManager.Instance.m_GachaParam;
+			gacha.m_SelectGachaId = 1;
+			gacha.m_SelectUseType = 1;
+			CGacharuRequest draw = new CGacharuRequest();
+			Send(draw);
+			Assert.Equal(StatusCodes.kStatusGemShortage, draw.GetStatusCode());
+			Assert.Equal(3, m_Player.m_Status.stone_num);
+			Assert.DoesNotContain(m_Player.m_Wears, w => w.usr_character_id == PlayerState.kCommonCloset);
+		}
+
+		[Fact]
+		public void ATicketDrawSpendsTheGachasTicketNotStonesAndTooFewTicketsAreRefused()
+		{
+			LoggedIn(10);
+			m_Player.m_Status.wear_ticket_num = 1;
+			Send(new CGetGachaListRequest());
+			CAsGachaTicket ticket = CParamManager.Instance.m_GachaParam.GetGachaInfo(1).gacha_ticket_list.Single();
+			Assert.Equal(4, ticket.usr_ticket_id);
+			Assert.Equal("衣装チケット", ticket.name);
+			Assert.Equal(1, ticket.ticket_num);
+
+			CGachaParam gacha = CParamManager.Instance.m_GachaParam;
+			gacha.m_SelectGachaId = 1;
+			gacha.m_SelectUseType = 0;
+			gacha.m_SelectUseTicketID = 4;
+			CGacharuRequest draw = new CGacharuRequest();
+			Send(draw);
+			Assert.Equal(10000, draw.GetStatusCode());
+			Assert.Equal(0, m_Player.m_Status.wear_ticket_num);
+			Assert.Equal(10, m_Player.m_Status.stone_num);
+			Assert.Equal(0, gacha.GetGachaTicketInfo(1, 4).ticket_num);
+			Assert.Single(m_Player.m_Wears, w => w.usr_character_id == PlayerState.kCommonCloset);
+
+			Send(draw);
+			Assert.Equal(StatusCodes.kStatusMaterialErrorCode, draw.GetStatusCode());
+			Assert.Single(m_Player.m_Wears, w => w.usr_character_id == PlayerState.kCommonCloset);
+
+			// ほかのガチャのチケットでは引けない
+			gacha.m_SelectGachaId = 2;
+			m_Player.m_Status.wear_ticket_num = 1;
+			Send(draw);
+			Assert.Equal(StatusCodes.kStatusConsistencyError, draw.GetStatusCode());
+			Assert.Equal(1, m_Player.m_Status.wear_ticket_num);
+		}
+
+		[Fact]
+		public void DrawsFollowTheLineupsRatesAndAFullClosetSendsTheWearToThePresentBox()
+		{
+			const int kDraws = 1000;
+			LoggedIn(5 * kDraws);
+			Send(new CGetGachaListRequest());
+			CGachaParam gacha = CParamManager.Instance.m_GachaParam;
+			gacha.m_SelectGachaId = 1;
+			gacha.m_SelectUseType = 1;
+			CGacharuRequest draw = new CGacharuRequest();
+			var drawn = new System.Collections.Generic.List<CAsGachaEject>();
+			for (int i = 0; i < kDraws; i++)
+			{
+				CNetworkManager.Instance.Request(draw);
+				Assert.True(Player.RunUntil(() => draw.IsRequestEnd(), 30));
+				drawn.Add(gacha.m_EjectWear);
+			}
+
+			// 衣装ガチャ: 101 と 102 が 40、104 が 15、103 が 5
+			Func<int, double> share = id => drawn.Count(d => d.mst_wear_id == id) / (double)kDraws;
+			Assert.InRange(share(101), 0.35, 0.45);
+			Assert.InRange(share(102), 0.35, 0.45);
+			Assert.InRange(share(104), 0.11, 0.19);
+			Assert.InRange(share(103), 0.02, 0.08);
+			Assert.Equal(0, m_Player.m_Status.stone_num + m_Player.m_Status.free_stone_num);
+			// 共用衣装棚 (5枠) が埋まったら残りはプレゼントボックスへ
+			Assert.Equal(PlayerState.kCommonClosetMax, m_Player.ClosetCount(PlayerState.kCommonCloset));
+			Assert.Equal(kDraws - PlayerState.kCommonClosetMax, m_Player.m_Presents.Count);
+			Assert.All(drawn.Skip(PlayerState.kCommonClosetMax), d => Assert.Equal(1, d.place));
+			Assert.Equal(kDraws - PlayerState.kCommonClosetMax, gacha.m_GachaItem.now_present_num);
+		}
 	}
 }
