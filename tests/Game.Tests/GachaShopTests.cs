@@ -288,5 +288,120 @@ namespace Game.Tests
 			Assert.All(drawn.Skip(PlayerState.kCommonClosetMax), d => Assert.Equal(1, d.place));
 			Assert.Equal(kDraws - PlayerState.kCommonClosetMax, gacha.m_GachaItem.now_present_num);
 		}
+
+		/// <summary>Waits for the shop to be idle on its current page.</summary>
+		static void Idle(CShop shop) { Assert.True(Player.RunUntil(() => ShopProgress(shop) == kShopMain && !shop.m_CtrlStop.activeSelf, 300)); }
+
+		[Fact]
+		public void WithoutStonesOrDrinksEachShopActionRefusesWithItsMessageAndChangesNothing()
+		{
+			LoggedIn(0);
+			m_Player.m_Characters[0].stamina = 3;
+			CShop shop = OpenShop();
+			string[] refusals =
+			{
+				"スタミナドリンク×1の購入に必要なスタークリスタルを\n所持していません。\n\nスタークリスタルを購入しますか？",
+				"共有衣装棚の拡張に必要な\nスタークリスタルが不足しています。\n\n共有衣装棚を拡張するには\nスタークリスタルが1個必要です。\n\nスタークリスタルを購入しますか？",
+				"アイドル用衣装棚の拡張に必要な\nスタークリスタルが不足しています。\n\nアイドル用衣装棚を拡張するには\nスタークリスタルが1個必要です。\n\nスタークリスタルを購入しますか？",
+				"ゲンキ！の回復に必要なモアエナジー！を\n所持していません。",
+				"ゲンキ！の回復に必要なスタークリスタルを\n所持していません。\n\nスタークリスタルを購入しますか？",
+			};
+			Action[] taps =
+			{
+				() => { shop.MainToExtraBuy(new GameObject("0")); Idle(shop); shop.ExtraBuySelect(new GameObject("0")); },
+				shop.CommonShelfIn,
+				shop.IdleShelfIn,
+				() => { shop.GenkiDrinkUseIn(); shop.GetnkiDrinkUseDrink(); },
+				() => { shop.GenkiDrinkUseIn(); shop.GetnkiDrinkUseStone(); },
+			};
+			for (int i = 0; i < taps.Length; i++)
+			{
+				taps[i]();
+				Assert.Equal(refusals[i], Dialog(shop));
+				// 「いいえ」か、ボタンがひとつなら「OK」
+				shop.m_PopupWindow.OnClickNo();
+				shop.m_PopupWindow.OnClickOK();
+				Idle(shop);
+			}
+			Assert.Equal(0, m_Player.m_Status.drink_num);
+			Assert.Equal(PlayerState.kCommonClosetMax, m_Player.m_Status.max_common_closet);
+			Assert.Equal(CharacterService.kClosetMax, m_Player.m_Characters[0].max_closet);
+			Assert.Equal(3, m_Player.m_Characters[0].stamina);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void AnItemWithABuyLimitSellsThatManyTimesAndThenRefuses()
+		{
+			LoggedIn(20);
+			CShop shop = OpenShop();
+			// 衣装チケット×5 (3回まで、石3個) はメニューから直接買う店
+			for (int i = 1; i <= 3; i++)
+			{
+				shop.MainToExtraBuy(new GameObject("1"));
+				Assert.EndsWith("※このアイテムの購入は3回までです。\n　あと" + (4 - i) + "回購入できます。", Dialog(shop));
+				Answer(shop, true);
+				Assert.Equal("衣装チケット×5の購入が完了しました！", Dialog(shop));
+				shop.m_PopupWindow.OnClickOK();
+				Idle(shop);
+				Assert.Equal(5 * i, m_Player.m_Status.wear_ticket_num);
+				Assert.Equal(5 * i, CParamManager.Instance.m_PlayerParam.GetPlayerParam().wear_ticket_num);
+				Assert.Equal(i, CParamManager.Instance.m_ShopParam.GetItemStoreListData("2").item_buy_list[0].buy_num);
+			}
+			shop.MainToExtraBuy(new GameObject("1"));
+			Assert.Equal("衣装チケット×5の購入は3回までです。", Dialog(shop));
+			shop.m_PopupWindow.OnClickOK();
+			Idle(shop);
+
+			// サーバーも4回目は売らない
+			CAsBuyItemRequest buy = new CAsBuyItemRequest();
+			buy.SetMstItemStoreID("2");
+			Send(buy);
+			Assert.Equal(StatusCodes.kStatusLimitedItemBuyed, buy.GetStatusCode());
+			Assert.Equal(15, m_Player.m_Status.wear_ticket_num);
+			Assert.Equal(11, m_Player.m_Status.stone_num);
+			// 上限のない品はいくらでも
+			buy.SetMstItemStoreID("1");
+			Send(buy);
+			Send(buy);
+			Assert.Equal(10000, buy.GetStatusCode());
+			Assert.Equal(2, m_Player.m_Status.drink_num);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		/// <summary>A star crystal purchase of this month (or another) in the server's store.</summary>
+		void Bought(int price, DateTime date)
+		{
+			m_Player.m_StonePurchases.Add(new PlayerState.StonePurchase { m_Date = date, m_MstStoneStoreId = 1, m_Price = price });
+		}
+
+		/// <summary>The crystal menu opened and an age group chosen (YearType1: under 16, 2: 16-19, 3: 20 and over).</summary>
+		static void ChooseAge(CShop shop, string ageGroup)
+		{
+			shop.MainToStartCrystalBuy();
+			Assert.True(Player.RunUntil(() => shop.m_YearCheck.IsDisp() && shop.m_YearCheck.IsPlayingAnimation(), 60));
+			shop.YearCheckSelect(new GameObject(ageGroup));
+		}
+
+		const string kBillingNone = "スタークリスタルの購入を\nご利用いただけません。\n\nデバイスの設定をご確認のうえ\n再度お試しください。";
+
+		[Fact]
+		public void TheCrystalMenuAsksTheAgeChecksTheMonthsAmountAndEndsUnpaidThroughTheBilling()
+		{
+			LoggedIn(10);
+			Server.Now = new DateTime(2026, 5, 20, 12, 0, 0);
+			Bought(120, new DateTime(2026, 5, 2));
+			CShop shop = OpenShop();
+			ChooseAge(shop, "YearType2");
+			Assert.Equal("16歳～19歳の方は月20,000円までご購入いただけます。", shop.m_YearCheckText2.text);
+			Assert.Equal(kBillingNone, Dialog(shop));
+			Assert.Equal(120, CParamManager.Instance.m_ShopParam.GetAmoutThisMonthData().amount);
+			shop.m_PopupWindow.OnClickOK();
+			Idle(shop);
+			Assert.Equal(10, m_Player.m_Status.stone_num);
+			Assert.Equal(10, CParamManager.Instance.m_PlayerParam.GetAllStarStoneNum());
+			Assert.Single(m_Player.m_StonePurchases);
+			Assert.Empty(Player.Exceptions);
+		}
 	}
 }
