@@ -132,7 +132,7 @@ namespace GameServer
 			return c.Ok(new CAsAndroidKey { rsa_key = string.Empty });
 		}
 
-		/// <summary>(session, receipt, signature): refused (30001), whatever is sent — no key is held to verify a store's receipt, so no crystals are given.</summary>
+		/// <summary>(session, receipt, signature): refused as a server error (30001: the client offers to resend or go to the title), whatever is sent — no key is held to verify a store's receipt, so no crystals are given.</summary>
 		[Target("ShopService.buyStoneAndroid")]
 		static CAsResult buyStoneAndroid(Call c)
 		{

@@ -403,5 +403,95 @@ namespace Game.Tests
 			Assert.Single(m_Player.m_StonePurchases);
 			Assert.Empty(Player.Exceptions);
 		}
+
+		/// <summary>A device whose store sells the two packs of mst_stone_store.</summary>
+		static void StoreSells()
+		{
+			GoogleIAB.TestSetsBillingSupported(true,
+				new GoogleSkuInfo { productId = "stone_010", title = "スタークリスタル10個", price = "¥120" },
+				new GoogleSkuInfo { productId = "stone_050", title = "スタークリスタル50個", price = "¥480" });
+		}
+
+		/// <summary>From the crystal page back to the shop's main page.</summary>
+		static void Back(CShop shop)
+		{
+			shop.TouchBackButton(CBackButtonView.Instance);
+			Player.RunFrames(30);
+			Idle(shop);
+		}
+
+		[Fact]
+		public void EachAgeGroupMayBuyUpToItsMonthlyAmount()
+		{
+			LoggedIn(10);
+			Server.Now = new DateTime(2026, 5, 20, 12, 0, 0);
+			Bought(4600, new DateTime(2026, 5, 3));
+			Bought(9000, new DateTime(2026, 4, 28));
+			StoreSells();
+			CShop shop = OpenShop();
+
+			// 16歳未満 (月5,000円): 4,600円 + 120円 は買えるが、+ 480円 は超える
+			ChooseAge(shop, "YearType1");
+			Idle(shop);
+			Assert.Equal(4600, CParamManager.Instance.m_ShopParam.GetAmoutThisMonthData().amount);
+			shop.CrystalBuySelect(new GameObject("1"));
+			Assert.Equal("スタークリスタルを購入可能な金額を\n超えてしまう為、\nこの商品は購入する事ができません。\n\n今月中にスタークリスタルを購入可能な\n金額は\n　400円です。\n\n※スタークリスタルを購入可能な金額は\n　毎月1日の0時にクリアされます。", Dialog(shop));
+			shop.m_PopupWindow.OnClickOK();
+			Idle(shop);
+			shop.CrystalBuySelect(new GameObject("0"));
+			Assert.Equal("スタークリスタルを購入します。\nよろしいですか？\n\nスタークリスタル10個　¥120", Dialog(shop));
+			Answer(shop, false);
+			Idle(shop);
+			Back(shop);
+
+			// 16～19歳 (月20,000円): 480円も買える
+			ChooseAge(shop, "YearType2");
+			Idle(shop);
+			shop.CrystalBuySelect(new GameObject("1"));
+			Assert.Equal("スタークリスタルを購入します。\nよろしいですか？\n\nスタークリスタル50個　¥480", Dialog(shop));
+			Answer(shop, false);
+			Idle(shop);
+			Back(shop);
+
+			// 16歳未満で上限に達していたら、クリスタルの一覧も出ない
+			Bought(400, new DateTime(2026, 5, 19));
+			ChooseAge(shop, "YearType1");
+			Assert.Equal("スタークリスタルを購入可能な\n金額の上限に達しています。\n\n※スタークリスタルを購入可能な金額は\n　毎月1日の0時にクリアされます。", Dialog(shop));
+			shop.m_PopupWindow.OnClickOK();
+			Idle(shop);
+
+			// 20歳以上は上限なし: 今月の金額は問い合わせない
+			CParamManager.Instance.m_ShopParam.SetAmoutThisMonthData(new CAsGetAmountThisMonth());
+			ChooseAge(shop, "YearType3");
+			Idle(shop);
+			shop.CrystalBuySelect(new GameObject("1"));
+			Assert.StartsWith("スタークリスタルを購入します。", Dialog(shop));
+			Assert.Equal(0, CParamManager.Instance.m_ShopParam.GetAmoutThisMonthData().amount);
+			Answer(shop, false);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void AStorePurchaseTheServerCannotVerifyAddsNoStones()
+		{
+			LoggedIn(10);
+			StoreSells();
+			CShop shop = OpenShop();
+			ChooseAge(shop, "YearType3");
+			Idle(shop);
+			shop.CrystalBuySelect(new GameObject("0"));
+			Dialog(shop);
+			Answer(shop, true);
+			// ストアでは買えたが、サーバーはレシートを確かめられない: 通信エラーとして再送かタイトルへ
+			CPopup error = CNetworkErrorManager.Instance.m_Popup;
+			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsPlayingAnimation(), 300));
+			Assert.Equal("購入を確認できませんでした。\nスタークリスタルは付与されていません。", error.m_Message.text);
+			Assert.Equal(10, m_Player.m_Status.stone_num);
+			Assert.Empty(m_Player.m_StonePurchases);
+			Assert.Equal(10, CParamManager.Instance.m_PlayerParam.GetAllStarStoneNum());
+			// レシートは届けるまで端末に残る (CShopBilling の再送用)
+			Assert.Contains("stone_010", CSaveDataManager.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA).store_receipt);
+			Assert.Empty(Player.Exceptions);
+		}
 	}
 }
