@@ -1,6 +1,7 @@
 // Stand-in for the game server's ShopService: the item store and star crystal sale lists of the client's tables, items bought with star crystals within their buy limits, the month's crystal spending; crystals themselves are never sold (no purchase can be verified here).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace GameServer
 {
@@ -25,7 +26,7 @@ namespace GameServer
 		static bool OnSale(string start, string finish)
 		{
 			DateTime now = Server.Now;
-			return DateTime.Parse(start) <= now && now <= DateTime.Parse(finish);
+			return DateTime.Parse(start, CultureInfo.InvariantCulture) <= now && now <= DateTime.Parse(finish, CultureInfo.InvariantCulture);
 		}
 
 		static int Bought(PlayerState p, int mstItemBuyId)
