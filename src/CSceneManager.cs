@@ -13,17 +13,18 @@ public class CSceneManager : CMonoSingleton<CSceneManager>
 	/// </summary>
 	public delegate void ChangeEndFunc();
 
-	private int		m_iSceneID				= -1;		// 現在のシーンID
+	private int		m_iSceneID				= (int)CSceneList.eSCENE.eMAX;	// 現在のシーンID(まだ無い時は表の外の eMAX)
 	private int		m_iNextSceneID			= -1;		// 切り替え先のシーンID
 	private bool	m_bChangeScene			= false;	// 切り替え中
 	private bool	m_bApplySameSceneOnce	= false;	// 同じシーンへの切り替えを一度だけ許す
 
 	/// <summary>
-	/// アプリ起動時にプレイヤーから呼ばれる。起動シーンに常駐するサウンドと通信を先に作り(次のフレームで Start)、タイトルシーンへ。
+	/// アプリ起動時にプレイヤーから呼ばれる。起動シーンに常駐するサウンド、テーブルと通信を先に作り(次のフレームで Start)、タイトルシーンへ。
 	/// </summary>
 	public static void StartApp()
 	{
 		CMonoSingleton<CSoundManager>.Instance.enabled = true;
+		CMonoSingleton<CTableManager>.Instance.enabled = true;
 		CMonoSingleton<CNetworkManager>.Instance.enabled = true;
 		CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eTITLE );
 	}
@@ -93,10 +94,8 @@ public class CSceneManager : CMonoSingleton<CSceneManager>
 		m_iSceneID = a_iSceneID;
 		CSceneBase.LoadSceneWithParam( a_Param, info.m_sceneName );
 
-		// シーンのルートに生成クラスを付ける。ルートはシーンそのものの代わり(シーンが生成クラスの横に
-		// 置いていた *Network などのコンポーネントは、求められた時に付く)
+		// シーン名のルートオブジェクトに生成クラスを付ける
 		GameObject root = new GameObject( info.m_sceneName );
-		root.m_IsPlaceholder = true;
 		System.Type type = System.Type.GetType( info.m_className );
 		if( type != null && typeof( MonoBehaviour ).IsAssignableFrom( type ) )
 		{

@@ -10,6 +10,13 @@ namespace GameServer
 		/// <summary>Wear sets an idol has, each made of her first wears; she wears the first.</summary>
 		public const int kWearSetCount = 3;
 
+		/// <summary>(session) → CAsGetCharacterExistenceFlag: flag 1 when the player owns an idol (the client then ends its first-start handling).</summary>
+		[Target("CharacterService.getCharacterExistenceFlag")]
+		static CAsResult getCharacterExistenceFlag(Call c)
+		{
+			return c.Ok(new CAsGetCharacterExistenceFlag { flag = c.m_Player.m_Characters.Count > 0 ? 1 : 0 });
+		}
+
 		/// <summary>(session) → object[] of CAsGetMyCharacter: the player's idols (copies).</summary>
 		[Target("CharacterService.getMyCharacter")]
 		static CAsResult getMyCharacter(Call c)
@@ -17,6 +24,17 @@ namespace GameServer
 			List<object> list = new List<object>();
 			foreach (CAsGetMyCharacter chara in c.m_Player.m_Characters) list.Add(Server.Copy(chara));
 			return c.Ok(list.ToArray());
+		}
+
+		/// <summary>(session, usr_character_id, wear set number): the idol wears that set of hers from now on (10001 when she or the set is not the player's).</summary>
+		[Target("CharacterService.setMainWearSet")]
+		static CAsResult setMainWearSet(Call c)
+		{
+			CAsGetMyCharacter idol = c.m_Player.m_Characters.Find(ch => ch.usr_character_id == c.Str(1));
+			int num = c.Int(2);
+			if (idol == null || !c.m_Player.m_WearSets.Exists(s => s.num == num && s.usr_character_id == idol.usr_character_id)) return c.Fail(StatusCodes.kStatusNoData, "衣装セットがありません。");
+			idol.wear_set_num = num;
+			return c.Ok(null);
 		}
 
 		/// <summary>The idol of mst_character.json's row joins the player at level 1 with full stamina, wearing her first wears
