@@ -22,11 +22,6 @@ namespace Game.Tests
 			CharacterService.AddCharacter(m_Player, 1);
 			CParamManager.Instance.m_LoginParam.PlayerID = m_Player.m_Id;
 			CParamManager.Instance.m_LoginParam.SessionCode = "session";
-			// 各シーンが持つメインカメラ (背景の回転オブジェクトが付く)
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
-			UnityEngine.Object.DontDestroyOnLoad(camera);
 			CDownloadManager.Instance.DownloadResourceListAndResource(CDownloadManager.eDownload_Mode.eDM_NORMAL);
 			Player.RunFrames(2);
 			Assert.True(Player.RunUntil(() => CDownloadManager.Instance.IsEnd(), 3000));
