@@ -387,7 +387,7 @@ public class CGachaProduction : CSceneBase
 					}
 					else
 					{
-						// ガチャ画面へ遷移.
+						// ガチャ待機画面へ遷移.
 						CGachaWait.CGachaWaitCreateParam param = new CGachaWait.CGachaWaitCreateParam();
 
 						// The draw screen is reopened on the gacha that was selected, with the

@@ -13,12 +13,11 @@ namespace Game.Tests
 
 		/// <summary>What the title and home leave: a player logged in with idol 1 (her first wears), the downloads done, the resident tables,
 		/// the player's status, idols and wears from the server.</summary>
-		void LoggedIn(int stones, int freeStones = 0)
+		void LoggedIn(int stones)
 		{
 			m_Player = Server.AddPlayer("テスト");
 			m_Player.m_SessionId = "session";
 			m_Player.m_Status.stone_num = stones;
-			m_Player.m_Status.free_stone_num = freeStones;
 			CharacterService.AddCharacter(m_Player, 1);
 			CParamManager.Instance.m_LoginParam.PlayerID = m_Player.m_Id;
 			CParamManager.Instance.m_LoginParam.SessionCode = "session";
@@ -58,11 +57,17 @@ namespace Game.Tests
 
 		static CGachaList[] Banners(CGachaMain main) { return Field<GameObject>(main, "m_Grid").GetComponentsInChildren<CGachaList>(); }
 
-		/// <summary>The gacha scene up to the draw screen of its first gacha, idle.</summary>
-		CGachaWait OpenFirstGacha()
+		/// <summary>The gacha scene with its banners made.</summary>
+		static CGachaMain OpenGacha()
 		{
 			CGachaMain list = Scene<CGachaMain>((int)CSceneList.eSCENE.eGACHA);
 			Assert.True(Player.RunUntil(() => Banners(list).Length > 0, 300));
+			return list;
+		}
+
+		/// <summary>The first banner tapped: its draw screen, idle.</summary>
+		static CGachaWait OpenFirstGacha(CGachaMain list)
+		{
 			Banners(list)[0].OnBannerClick(new GameObject("Start"));
 			CGachaWait wait = null;
 			Assert.True(Player.RunUntil(() => (wait = UnityEngine.Object.FindObjectOfType<CGachaWait>()) != null && wait.m_iState == CGachaWait.eSTATE.eSCRIPT, 600));
@@ -82,8 +87,11 @@ namespace Game.Tests
 		public void TheGachaListShowsTheRunningGachasAndADrawSpendsStonesAndGivesTheWear()
 		{
 			LoggedIn(12);
-			CGachaWait wait = OpenFirstGacha();
-			Assert.Equal(new[] { 1, 2 }, CParamManager.Instance.m_GachaParam.m_GachaListArray.Select(g => g.mst_gacha_id));
+			CGachaMain list = OpenGacha();
+			Assert.Equal(new[] { 1, 2 }, Banners(list).Select(b => b.m_MstGachaId));
+			Assert.Equal(new[] { "tex_24gbanner_01", "tex_24gbanner_02" }, Banners(list).Select(b => b.GetComponent<UISprite>().spriteName));
+			Assert.Equal("衣装ガチャ", CParamManager.Instance.m_GachaParam.GetGachaInfo(1).name);
+			CGachaWait wait = OpenFirstGacha(list);
 			Assert.Equal("12", Field<UILabel>(wait, "m_StarNumLabel").text);
 
 			CPopup popup = Confirm(wait);
@@ -127,7 +135,7 @@ namespace Game.Tests
 			return shop.m_PopupWindow.m_Message.text;
 		}
 
-		/// <summary>Presses a button of the shop's dialog and waits until the shop is idle again.</summary>
+		/// <summary>Presses Yes or No on the shop's dialog.</summary>
 		static void Answer(CShop shop, bool yes)
 		{
 			if (yes) shop.m_PopupWindow.OnClickYes();
@@ -200,7 +208,7 @@ namespace Game.Tests
 		public void ADrawWithTooFewStonesShowsTheShortageOffersTheShopAndSpendsNothing()
 		{
 			LoggedIn(3);
-			CGachaWait wait = OpenFirstGacha();
+			CGachaWait wait = OpenFirstGacha(OpenGacha());
 			CPopup popup = Confirm(wait);
 			Assert.Equal("スタークリスタルが足りません。\n購入しますか？", popup.m_Message.text);
 			popup.OnClickYes();
