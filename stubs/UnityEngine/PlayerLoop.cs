@@ -107,11 +107,12 @@ namespace UnityEngine
 		{
 			if (!(c is MonoBehaviour) || s_PlaceholderDepth >= kPlaceholderDepth) return;
 			s_PlaceholderDepth++;
-			try { FillFields(c, c.GetType(), typeof(MonoBehaviour), c.transform); }
+			try { FillFields(c, c.GetType(), typeof(MonoBehaviour), c.transform, new HashSet<GameObject>()); }
 			finally { s_PlaceholderDepth--; }
 		}
 
-		static void FillFields(object target, Type type, Type stop, Transform owner)
+		/// <summary>made: the placeholders made for this component's fields so far (two [Serializable] class fields' members of one name are two objects).</summary>
+		static void FillFields(object target, Type type, Type stop, Transform owner, HashSet<GameObject> made)
 		{
 			for (Type t = type; t != stop && t != null; t = t.BaseType)
 			{
@@ -140,7 +141,7 @@ namespace UnityEngine
 					if (current != null)
 					{
 						// a [Serializable] class the field already holds is filled from the scene as well
-						if (IsOwnSerializable(ft)) FillFields(current, ft, typeof(object), owner);
+						if (IsOwnSerializable(ft)) FillFields(current, ft, typeof(object), owner, made);
 						continue;
 					}
 					if (ft == typeof(string)) { f.SetValue(target, string.Empty); continue; }	// Unity は文字列を null のまま残さない
@@ -150,13 +151,19 @@ namespace UnityEngine
 					{
 						Component above = typeof(MonoBehaviour).IsAssignableFrom(ft) ? Above(owner, ft) : null;
 						string held = above == null ? SceneHeld(t.Name + "." + f.Name) : null;
-						f.SetValue(target, above ?? (held != null ? SceneObject(owner, held, ft) : Child(owner, f.Name, ft) ?? MakePlaceholder(owner, f.Name, ft)));
+						object value = above ?? (held != null ? SceneObject(owner, held, ft) : Child(owner, f.Name, ft, made));
+						if (value == null)
+						{
+							value = MakePlaceholder(owner, f.Name, ft);
+							made.Add(value as GameObject ?? ((Component)value).gameObject);
+						}
+						f.SetValue(target, value);
 					}
 					else if (IsOwnSerializable(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
 					{
 						object value = Activator.CreateInstance(ft);
 						f.SetValue(target, value);
-						FillFields(value, ft, typeof(object), owner);
+						FillFields(value, ft, typeof(object), owner, made);
 					}
 				}
 			}
@@ -216,13 +223,13 @@ namespace UnityEngine
 			finally { s_PlaceholderDepth = depth; }
 		}
 
-		/// <summary>A child the object already has under the field's name (a written-out prefab's), or null.</summary>
-		static object Child(Transform owner, string name, Type type)
+		/// <summary>A child the object already has under the field's name (a written-out prefab's, not one made for another field), or null.</summary>
+		static object Child(Transform owner, string name, Type type, HashSet<GameObject> made)
 		{
 			for (int i = 0; i < owner.childCount; i++)
 			{
 				GameObject go = owner.GetChild(i).gameObject;
-				if (go.name == name && !go.m_Destroyed) return type == typeof(GameObject) ? (object)go : go.GetComponent(type);
+				if (go.name == name && !go.m_Destroyed && !made.Contains(go)) return type == typeof(GameObject) ? (object)go : go.GetComponent(type);
 			}
 			return null;
 		}

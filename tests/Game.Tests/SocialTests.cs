@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -367,7 +368,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void APresentAddsWhatItHoldsOnceWhenAcceptedAgain()
+		public void APresentAddsWhatItHoldsOnceAndAWearWaitsInTheBoxForRoom()
 		{
 			PlayerState p = NewPlayer("ひかり", 1);
 			p.AddPresent(new CAsGetPresentBox { name = "コイン×500", mst_reward_type_id = 3, num = 500, resource_id = 104, sprite_name = "item_coin" });
@@ -382,6 +383,17 @@ namespace Game.Tests
 			Assert.Equal("スタミナドリンク", Assert.Single(p.m_Presents).name);
 			Assert.Equal(1, Params.m_PresentParam.GetPresentMax());
 			Assert.Equal(0, p.m_Status.drink_num);
+
+			// the wears a live left waiting go to the box once; a wear waits there while the common closet is full
+			p.m_LiveWears["7"] = new List<CAsWear> { new CAsWear { mst_wear_id = 103, mst_wear_color_id = 2, mst_wear_part_id = 2 } };
+			CAcceptPresentBoxRequest fromLive = new CAcceptPresentBoxRequest { log_live_id = "7" };
+			Assert.Equal(10000, Code(fromLive));
+			Assert.Equal(StatusCodes.kStatusConsistencyError, Code(fromLive));
+			Assert.Equal("スターライトドレス", p.m_Presents[1].name);
+			p.m_Status.max_common_closet = p.ClosetCount(PlayerState.kCommonCloset);
+			accept.SetArg(new[] { p.m_Presents[1].usr_present_id });
+			Assert.Equal(StatusCodes.kStatusAcceptPresentWearMaxAll, Code(accept));
+			Assert.Equal(2, p.m_Presents.Count);
 		}
 
 		static CGetChallengeRewardRequest RewardOf(string id)
