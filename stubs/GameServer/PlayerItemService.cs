@@ -58,22 +58,6 @@ namespace GameServer
 			return c.Ok(Closet(p));
 		}
 
-		/// <summary>The number the player holds of an item of item.json: crystals, tickets and drinks from the status, the rest counted apart.</summary>
-		static int Count(PlayerState p, int mstItemId)
-		{
-			CAsGetNowPlayerStatusAll s = p.m_Status;
-			switch ((CDefine.eITEM_LIST_ID)mstItemId)
-			{
-			case CDefine.eITEM_LIST_ID.eSTONE: return s.stone_num;
-			case CDefine.eITEM_LIST_ID.eFREE_STONE: return s.free_stone_num;
-			case CDefine.eITEM_LIST_ID.eWEAR_TICKET: return s.wear_ticket_num;
-			case CDefine.eITEM_LIST_ID.eWEAR_TICKET_GOLD: return s.wear_ticket_gold_num;
-			case CDefine.eITEM_LIST_ID.eACCE_TICKET: return s.acce_ticket_num;
-			case CDefine.eITEM_LIST_ID.eGENKI_ITEM: return s.drink_num;
-			default: return p.Item(mstItemId);
-			}
-		}
-
 		/// <summary>(session) → object[] of CAsGetItemList: each item of item.json the player holds (num above 0).</summary>
 		[Target("PlayerService.getItemList")]
 		static CAsResult getItemList(Call c)
@@ -81,7 +65,7 @@ namespace GameServer
 			List<object> list = new List<object>();
 			foreach (CAsGetItemList item in MasterData.Server<ItemTable>("item").item)
 			{
-				item.num = Count(c.m_Player, item.mst_item_id);
+				item.num = c.m_Player.ItemNum(item.mst_item_id);
 				if (item.num > 0) list.Add(item);
 			}
 			return c.Ok(list.ToArray());
