@@ -37,18 +37,7 @@ namespace GameServer
 			case CDefine.eITEM_TYPE.eFRIEND: s.max_friend += present.num; break;
 			case CDefine.eITEM_TYPE.eNICKNAME_FIRST:
 			case CDefine.eITEM_TYPE.eNICKNAME_LAST: PlayerProfileService.GiveNickname(p, present.obj_id); break;
-			case CDefine.eITEM_TYPE.eITEM:
-				switch ((CDefine.eITEM_LIST_ID)present.obj_id)
-				{
-				case CDefine.eITEM_LIST_ID.eSTONE: s.stone_num += present.num; break;
-				case CDefine.eITEM_LIST_ID.eFREE_STONE: s.free_stone_num += present.num; break;
-				case CDefine.eITEM_LIST_ID.eWEAR_TICKET: s.wear_ticket_num += present.num; break;
-				case CDefine.eITEM_LIST_ID.eWEAR_TICKET_GOLD: s.wear_ticket_gold_num += present.num; break;
-				case CDefine.eITEM_LIST_ID.eACCE_TICKET: s.acce_ticket_num += present.num; break;
-				case CDefine.eITEM_LIST_ID.eGENKI_ITEM: s.drink_num += present.num; break;
-				default: p.m_Items[present.obj_id] = p.Item(present.obj_id) + present.num; break;
-				}
-				break;
+			case CDefine.eITEM_TYPE.eITEM: p.AddItem(present.obj_id, present.num); break;
 			}
 		}
 
