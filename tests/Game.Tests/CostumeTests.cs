@@ -46,7 +46,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Waits until a popup is open, then presses a button on it.</summary>
-		static void Press(CPopup popup, bool yes = true)
+		internal static void Press(CPopup popup, bool yes = true)
 		{
 			Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsPlayingAnimation(), 300));
 			if (yes) popup.OnClickYes();

@@ -47,26 +47,32 @@ namespace Game.Tests
 				return Object.FindObjectOfType<CHome>() != null;
 			}, 3000));
 			CHome home = Object.FindObjectOfType<CHome>();
-			CLoginBonusPanel panel = home.m_LoginBonus.m_Base;
-			for (int day = 1; day <= 7; day++) panel.m_IconRoot.Add(panel.transform.Find("Day" + day).gameObject);
+			BonusDays(home);
 			return home;
 		}
 
+		/// <summary>The scene's login bonus panel holds its seven day slots.</summary>
+		internal static void BonusDays(CHome home)
+		{
+			CLoginBonusPanel panel = home.m_LoginBonus.m_Base;
+			for (int day = 1; day <= 7; day++) panel.m_IconRoot.Add(panel.transform.Find("Day" + day).gameObject);
+		}
+
 		/// <summary>The first Home of a start shows the information window: it is closed.</summary>
-		static void CloseInfo(CHome home)
+		internal static void CloseInfo(CHome home)
 		{
 			Assert.True(Player.RunUntil(() => home.m_InfoWindow.m_bVisible, 600));
 			home.m_InfoWindow.OnClickClose();
 		}
 
 		/// <summary>The login bonus panel made for this login (a copy of the scene's), or null.</summary>
-		static CLoginBonusPanel BonusPanel()
+		internal static CLoginBonusPanel BonusPanel()
 		{
 			return Array.Find(Object.FindObjectsOfType<CLoginBonusPanel>(), p => p.name.EndsWith("(Clone)"));
 		}
 
 		/// <summary>Home reaches its main loop (the first-visit flag is set there).</summary>
-		static void RunToMain()
+		internal static void RunToMain()
 		{
 			Assert.True(Player.RunUntil(() => Param.m_LocalParam.InfoWinFirst, 1200));
 		}
@@ -93,7 +99,7 @@ namespace Game.Tests
 			return Object.FindObjectOfType<CHome>();
 		}
 
-		static void Tap(CCommonMenu menu, MonoBehaviour scene, string button)
+		internal static void Tap(CCommonMenu menu, MonoBehaviour scene, string button)
 		{
 			// the scene's menu calls its ChangeScene
 			menu.m_Event.Clear();

@@ -67,10 +67,10 @@ namespace Game.Tests
 		/// <summary>A finger down on (or up from) a note, as NGUI tells the note's trigger.</summary>
 		static void Press(string note, bool down) { GameObject.Find(note).GetComponentInChildren<UIEventTrigger>().SendMessage("OnPress", down); }
 
-		static CMusicParameter Saved { get { return CSaveDataManager.Instance.GetData<CMusicParameter>(CSaveDataManager.eDATA_TYPE.eMUSIC_DATA); } }
+		internal static CMusicParameter Saved { get { return CSaveDataManager.Instance.GetData<CMusicParameter>(CSaveDataManager.eDATA_TYPE.eMUSIC_DATA); } }
 
 		/// <summary>The number digit sprites show, lowest digit first ("..._cnt_07" is 7).</summary>
-		static long Digits(UISprite[] digits)
+		internal static long Digits(UISprite[] digits)
 		{
 			long n = 0;
 			for (int i = digits.Length - 1; i >= 0; i--) n = n * 10 + (digits[i].spriteName[digits[i].spriteName.Length - 1] - '0');
@@ -166,7 +166,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Every note of chart 1 just in time: the taps, the hold and the slide held to their ends, the flick to the right.</summary>
-		static void PlayChart1Perfectly()
+		internal static void PlayChart1Perfectly()
 		{
 			At(Just(30));
 			Press("n1_tap_01", true);

@@ -37,6 +37,12 @@ namespace Game.Tests
 		static CPopup OpenDownloadScene()
 		{
 			CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eRESOURCE_DOWNLOAD);
+			return DownloadPopup();
+		}
+
+		/// <summary>The running download scene's popup.</summary>
+		internal static CPopup DownloadPopup()
+		{
 			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CResourceDownloadScene>() != null, 60));
 			return UnityEngine.Object.FindObjectOfType<CResourceDownloadScene>().transform.Find("m_LoadPopup").GetComponent<CPopup>();
 		}
@@ -51,7 +57,12 @@ namespace Game.Tests
 		/// <summary>Runs the download scene, tapping yes/OK on each popup it opens, until it has handed on to the next scene.</summary>
 		static void RunDownloadScene()
 		{
-			CPopup popup = OpenDownloadScene();
+			TapThroughDownloads(OpenDownloadScene());
+		}
+
+		/// <summary>Runs the download scene on from its popup, as RunDownloadScene.</summary>
+		internal static void TapThroughDownloads(CPopup popup)
+		{
 			CSceneManager scenes = CMonoSingleton<CSceneManager>.Instance;
 			for (int i = 0; i < 200 && (scenes.GetSceneID() == (int)CSceneList.eSCENE.eRESOURCE_DOWNLOAD || !scenes.IsChangeSceneEnd()); i++)
 			{

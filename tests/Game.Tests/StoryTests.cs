@@ -153,13 +153,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>Runs the adventure until its window waits for a tap with the text typed (or a choice is open, or the script is over): "name|text".</summary>
-		static string Shown(CAdventure adv)
+		internal static string Shown(CAdventure adv)
 		{
 			Assert.True(Player.RunUntil(() => adv.GetState() > CAdventure.eSTATE.eSCRIPT || (adv.GetState() == CAdventure.eSTATE.eSCRIPT && (adv.GetSelectWindow().IsOpen() || (adv.GetTextWindow().KeyWaitFlag && adv.GetTextWindow().GetAnimEnd()))), 600));
 			return Label(adv, "m_NameLabel") + "|" + Label(adv, "m_TextLabel1") + Label(adv, "m_TextLabel2") + Label(adv, "m_TextLabel3");
 		}
 
-		static string Label(Component scene, string name) { return scene.transform.Find(name).GetComponent<UILabel>().text; }
+		internal static string Label(Component scene, string name) { return scene.transform.Find(name).GetComponent<UILabel>().text; }
 
 		[Fact]
 		public void AStoryPlaysItsScriptWithTapsAndEndStoryMarksItReadAndRewardsIt()

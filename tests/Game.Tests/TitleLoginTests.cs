@@ -48,7 +48,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A first start up to the name confirmed: tap, terms accepted, a name entered and confirmed.</summary>
-		static CTitle FirstStart(string name)
+		internal static CTitle FirstStart(string name)
 		{
 			CTitle title = StartTitle();
 			TapTitle(title);
