@@ -387,7 +387,7 @@ public class CGachaProduction : CSceneBase
 					}
 					else
 					{
-						// ガチャ画面へ遷移.
+						// ガチャ待機画面へ遷移.
 						CGachaWait.CGachaWaitCreateParam param = new CGachaWait.CGachaWaitCreateParam();
 
 						// The draw screen is reopened on the gacha that was selected, with the
@@ -395,7 +395,7 @@ public class CGachaProduction : CSceneBase
 						param.m_iMstGachaID = CMonoSingleton<CParamManager>.Instance.m_GachaParam.m_SelectGachaId;
 						param.m_iGachaType = m_ProductionInfo.m_GachaType;
 
-						CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eGACHA, param, false);
+						CMonoSingleton<CSceneManager>.Instance.ChangeScene((int)CSceneList.eSCENE.eGACHA_WAIT, param, false);
 					}
 
 					m_iState++;
