@@ -27,6 +27,15 @@ namespace Game.Tests
 			return CTutorialMain.Instance.IsEnd();
 		}
 
+		/// <summary>The models Home's main idol stands in.</summary>
+		static int[] HomeIdol()
+		{
+			Assert.True(Player.RunUntil(() => CActorManager.Instance.GetMainCharacter<CCharacter>() != null, 900));
+			return Field<CCharacter.CSetupParameter>(CActorManager.Instance.GetMainCharacter<CCharacter>(), "m_SetupParam").m_iModelIDList;
+		}
+
+		const int kHomeMain = 9;	// CHome.ePROG_UPDATE.ePROG_MAIN
+
 		[Fact]
 		public void ANewPlayerLogsInDownloadsReachesHomePlaysALiveDrawsOnceAndIsBackHome()
 		{
@@ -58,7 +67,9 @@ namespace Game.Tests
 
 			// ホーム: 選んだアイドルが立つ
 			CHome home = Wait<CHome>();
-			Assert.True(Player.RunUntil(() => CActorManager.Instance.GetMainCharacter<CCharacter>() != null, 900));
+			int[] models = { 110411, 110111, 110211, 0, 0, 0 };	// ひかりの最初の衣装: 頭 104、上 101、下 102
+			Assert.Equal(1, idol);
+			Assert.Equal(models, HomeIdol());
 			Assert.Equal(idol, Assert.Single(p.m_Characters).mst_character_id);
 			Assert.Equal(idol, CParamManager.Instance.m_IdolParam.GetSelectIdolParam().mst_character_id);
 			HomeTests.BonusDays(home);
@@ -66,7 +77,7 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() =>
 			{
 				if (HomeTests.BonusPanel() != null && HomeTests.BonusPanel().m_Dialog.m_LabelName.text != "") HomeTests.BonusPanel().m_Dialog.Button();
-				return PastTutorial() && CParamManager.Instance.m_LocalParam.InfoWinFirst;
+				return PastTutorial() && Field<int>(home, "m_iMainProgress") == kHomeMain;
 			}, 1800));
 			Assert.Empty(Player.Exceptions);
 
@@ -109,6 +120,46 @@ namespace Game.Tests
 			select = Wait<CMusicSelect>(300);
 			Assert.True(Player.RunUntil(() => Field<UILabel>(select, "m_MusicTitle").text != "", 300));
 			Assert.Equal(score, LiveTests.Digits(Field<UISprite[]>(Field<CMusicHiScore>(select, "m_MusicHiScore"), "m_ScoreObj")));
+			Assert.Empty(Player.Exceptions);
+
+			// 戻ってアクティビティから共通メニューのガチャへ (スタークリスタル5個は運営からの贈り物)
+			main = Object.FindObjectOfType<CMusicSelectMain>();
+			Assert.True(Player.RunUntil(() => Field<int>(main, "m_Step") == 9, 600));
+			main.TouchBackButton();
+			activity = Wait<CActivityMain>();
+			Assert.True(Player.RunUntil(() => Field<int>(activity, "step") == 4, 600));
+			p.m_Status.free_stone_num = 5;
+			int owned = p.m_Wears.Count;
+			HomeTests.Tap(CCommonMenu.Instance, activity, "Gacha");
+			CGachaMain gacha = Wait<CGachaMain>();
+			Assert.True(Player.RunUntil(() => PastTutorial() && GachaShopTests.Banners(gacha).Length > 0, 600));
+
+			// 1回引く: 確認、演出をタップで送り、引いたガチャの画面へ
+			CGachaWait wait = GachaShopTests.OpenFirstGacha(gacha);
+			GachaShopTests.Confirm(wait).OnClickYes();
+			CGachaProduction production = Wait<CGachaProduction>(600);
+			Assert.True(Player.RunUntil(() => Field<int>(production, "m_iActState") == 103, 3000));
+			GachaShopTests.Tap();
+			Assert.True(Player.RunUntil(() => Field<int>(production, "m_iActState") == 104, 10));
+			GachaShopTests.Tap();
+			Assert.True(Player.RunUntil(() => (wait = Object.FindObjectOfType<CGachaWait>()) != null && wait.m_iState == CGachaWait.eSTATE.eSCRIPT, 600));
+			Assert.Equal(owned + 1, p.m_Wears.Count);
+			CAsWear drawn = p.m_Wears.Last();
+			Assert.Equal("0", drawn.usr_character_id);	// 共用衣装棚
+			Assert.Contains(drawn.mst_wear_id, new[] { 101, 102, 103, 104 });	// 衣装ガチャのラインナップ
+			Assert.Equal(0, p.m_Status.free_stone_num);
+			Assert.Equal(drawn.mst_wear_id, CParamManager.Instance.m_GachaParam.m_EjectWear.mst_wear_id);
+			Assert.Equal(drawn.mst_wear_id, CParamManager.Instance.m_CostumeParam.GetCostumeParameter(drawn.usr_wear_id).mst_wear_id);
+
+			// 戻る → ガチャ一覧 → 共通メニューのホーム
+			wait.OnClickBack();
+			gacha = Wait<CGachaMain>(600);
+			Assert.True(Player.RunUntil(() => GachaShopTests.Banners(gacha).Length > 0, 600));
+			HomeTests.Tap(CCommonMenu.Instance, gacha, "Home");
+			home = Wait<CHome>(600);
+			Assert.Equal(models, HomeIdol());
+			Assert.True(Player.RunUntil(() => Field<int>(home, "m_iMainProgress") == kHomeMain, 900));
+			Assert.Equal((int)CSceneList.eSCENE.eHOME, Scene);
 			Assert.Empty(Player.Exceptions);
 		}
 	}

@@ -48,14 +48,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>A finger lifted from the screen for one frame.</summary>
-		static void Tap()
+		internal static void Tap()
 		{
 			Input.SetTouches(new Touch { phase = TouchPhase.Ended });
 			Player.RunFrames(1);
 			Input.SetTouches();
 		}
 
-		static CGachaList[] Banners(CGachaMain main) { return Field<GameObject>(main, "m_Grid").GetComponentsInChildren<CGachaList>(); }
+		internal static CGachaList[] Banners(CGachaMain main) { return Field<GameObject>(main, "m_Grid").GetComponentsInChildren<CGachaList>(); }
 
 		/// <summary>The gacha scene with its banners made.</summary>
 		static CGachaMain OpenGacha()
@@ -66,7 +66,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The first banner tapped: its draw screen, idle.</summary>
-		static CGachaWait OpenFirstGacha(CGachaMain list)
+		internal static CGachaWait OpenFirstGacha(CGachaMain list)
 		{
 			Banners(list)[0].OnBannerClick(new GameObject("Start"));
 			CGachaWait wait = null;
@@ -75,7 +75,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The draw screen tapped: its confirmation popup, open.</summary>
-		static CPopup Confirm(CGachaWait wait)
+		internal static CPopup Confirm(CGachaWait wait)
 		{
 			wait.OnClickScreenCollision();
 			CPopup popup = Field<CPopup>(wait, "m_Popup");
