@@ -14,10 +14,10 @@ namespace Game.Tests
 
 		/// <summary>A player on the server who owns idol 1 and has seen the Home tutorial; the device holds her ID and password
 		/// from an earlier start, and resources one version older than the server's.</summary>
-		PlayerState ReturningPlayer()
+		internal static PlayerState ReturningPlayer(string name = "ひかりP", System.DateTime? now = null)
 		{
-			Server.Now = kDay1;
-			PlayerState p = Server.AddPlayer("ひかりP");
+			Server.Now = now ?? kDay1;
+			PlayerState p = Server.AddPlayer(name);
 			CharacterService.AddCharacter(p, 1);
 			p.m_Tutorials.Add(1);
 			CSaveDataManager save = CMonoSingleton<CSaveDataManager>.Instance;
@@ -31,13 +31,13 @@ namespace Game.Tests
 			save.GetData<CResourceParameter>(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA).version = 1;
 			save.Save(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA);
 			Server.ResourceVersion = 2;
-			Restart();
+			Player.Reset();
 			return p;
 		}
 
 		/// <summary>Starts the app and taps the title (a tap skips the logo, the next starts) and OK on the download notice until Home
 		/// comes up; the scene's login bonus panel holds its seven day slots.</summary>
-		static CHome StartToHome()
+		internal static CHome StartToHome()
 		{
 			Player.StartApp();
 			Assert.True(Player.RunUntil(() =>

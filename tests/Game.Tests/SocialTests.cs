@@ -59,49 +59,19 @@ namespace Game.Tests
 			return found;
 		}
 
-		/// <summary>A player on the server who owns idol 1 and has seen the Home tutorial; the device holds her ID and password from an
-		/// earlier start and resources older than the server's (as HomeTests' returning player).</summary>
-		PlayerState ReturningPlayer(string name)
-		{
-			Server.Now = new System.DateTime(2016, 4, 1, 9, 0, 0);
-			PlayerState p = Server.AddPlayer(name);
-			CharacterService.AddCharacter(p, 1);
-			p.m_Tutorials.Add(1);
-			CSaveDataManager save = CMonoSingleton<CSaveDataManager>.Instance;
-			save.Load<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
-			CUserParameter user = save.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
-			user.playerID = p.m_Id;
-			user.password = p.m_Password;
-			user.firstFlag = 1;
-			save.Save(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
-			save.Load<CResourceParameter>(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA);
-			save.GetData<CResourceParameter>(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA).version = 1;
-			save.Save(CSaveDataManager.eDATA_TYPE.eRESOURCE_DATA);
-			Server.ResourceVersion = 2;
-			Restart();
-			return p;
-		}
+		/// <summary>HomeTests' returning player.</summary>
+		static PlayerState ReturningPlayer(string name) { return HomeTests.ReturningPlayer(name); }
 
 		/// <summary>Starts the app, taps through the title and the download notice to Home, closes the information window and the login
 		/// bonus's dialog (the scene's bonus panel holds its seven day slots), and runs Home to its main loop.</summary>
 		static CHome StartToHome()
 		{
-			Player.StartApp();
+			CHome home = HomeTests.StartToHome();
+			HomeTests.CloseInfo(home);
 			Assert.True(Player.RunUntil(() =>
 			{
-				Object.FindObjectOfType<CTitle>()?.OnScreenClick();
-				foreach (CPopup popup in Object.FindObjectsOfType<CPopup>()) popup.OnClickOK();
-				return Object.FindObjectOfType<CHome>() != null;
-			}, 3000));
-			CHome home = Object.FindObjectOfType<CHome>();
-			CLoginBonusPanel days = home.m_LoginBonus.m_Base;
-			for (int day = 1; day <= 7; day++) days.m_IconRoot.Add(days.transform.Find("Day" + day).gameObject);
-			Assert.True(Player.RunUntil(() => home.m_InfoWindow.m_bVisible, 600));
-			home.m_InfoWindow.OnClickClose();
-			Assert.True(Player.RunUntil(() =>
-			{
-				foreach (CLoginBonusPanel panel in Object.FindObjectsOfType<CLoginBonusPanel>())
-					if (panel.name.EndsWith("(Clone)") && panel.m_Dialog.m_LabelName.text != "") panel.m_Dialog.Button();
+				CLoginBonusPanel panel = HomeTests.BonusPanel();
+				if (panel != null && panel.m_Dialog.m_LabelName.text != "") panel.m_Dialog.Button();
 				return Params.m_LocalParam.InfoWinFirst;
 			}, 1200), string.Join("\n", Player.Exceptions));
 			return home;
