@@ -22,31 +22,13 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-
-		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-
-		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 
-		public T[] GetComponentsInParent<T>() { return gameObject.GetComponentsInParent<T>(); }
-
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-
-		public void BroadcastMessage(string methodName, object value = null) { gameObject.BroadcastMessage(methodName, value); }
 
 		internal virtual void ResetRuntimeState() { m_Awoken = m_Started = m_OnEnabled = false; }
 

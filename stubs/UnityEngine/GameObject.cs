@@ -21,11 +21,6 @@ namespace UnityEngine
 
 		public GameObject(string name) : this(name, true) { }
 
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		internal GameObject(string name, bool register)
 		{
 			this.name = name;
@@ -59,8 +54,6 @@ namespace UnityEngine
 			m_ActiveSelf = value;
 			if (before != activeInHierarchy) PlayerLoop.ActiveChanged(this, !before);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -181,8 +174,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		/// <summary>Calls the method of that name on every MonoBehaviour of this object.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)

@@ -15,8 +15,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_Name; } set { m_Name = value ?? ""; } }
 
-		public int GetInstanceID() { return m_Id; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && !Alive(this)); }
