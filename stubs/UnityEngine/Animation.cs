@@ -200,8 +200,6 @@ namespace UnityEngine
 
 		public void SetLayerWeight(int layerIndex, float weight) { m_Layers[layerIndex].m_Weight = weight; }
 
-		public float GetLayerWeight(int layerIndex) { return m_Layers[layerIndex].m_Weight; }
-
 		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
 
 		public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
@@ -277,15 +275,5 @@ namespace UnityEngine
 		}
 
 		public bool GetBool(string name) { return Get<bool>(name); }
-
-		public void SetTrigger(string name) { m_Params[name] = true; Fire(name); }
-
-		public void SetInteger(string name, int value) { m_Params[name] = value; }
-
-		public int GetInteger(string name) { return Get<int>(name); }
-
-		public void SetFloat(string name, float value) { m_Params[name] = value; }
-
-		public float GetFloat(string name) { return Get<float>(name); }
 	}
 }

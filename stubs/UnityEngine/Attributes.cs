@@ -14,7 +14,6 @@ namespace UnityEngine
 	public sealed class MultilineAttribute : Attribute
 	{
 		public MultilineAttribute() { }
-		public MultilineAttribute(int lines) { }
 	}
 
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }

@@ -31,8 +31,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone = true;
-		public float progress = 1f;
-		public bool allowSceneActivation = true;
 		public int priority;
 	}
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -73,13 +72,7 @@ namespace UnityEngine
 			else b.m_UpFrame = Time.frameCount;
 		}
 
-		public static void SetMouseButton(int button, bool down) { SetKey(KeyCode.Mouse0 + button, down); }
-
-		public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
-
 		public static bool GetKey(KeyCode key) { return Get(key).m_Held; }
-
-		public static bool GetKey(string name) { return GetKey(Parse(name)); }
 
 		public static bool GetKeyDown(KeyCode key) { return Get(key).m_DownFrame == Time.frameCount; }
 

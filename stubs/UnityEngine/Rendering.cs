@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	/// <summary>Keeps the properties set on it by name; color is "_Color" and mainTexture "_MainTex".</summary>
@@ -25,8 +24,6 @@ namespace UnityEngine
 			m_Props = new Dictionary<string, object>(source.m_Props);
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
 		T Get<T>(string prop, T fallback)
@@ -40,8 +37,6 @@ namespace UnityEngine
 		public Color GetColor(string prop) { return Get(prop, Color.white); }
 
 		public void SetFloat(string prop, float value) { m_Props[prop] = value; }
-
-		public float GetFloat(string prop) { return Get(prop, 0f); }
 
 		public void SetVector(string prop, Vector4 value) { m_Props[prop] = value; }
 
@@ -195,8 +190,6 @@ namespace UnityEngine
 	{
 		bool m_Enabled = true;
 		Material[] m_Materials;
-
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
 		/// <summary>Its first material; a renderer given none gets a blank one named after its object.</summary>
 		public Material material

@@ -18,8 +18,6 @@ namespace UnityEngine
 		internal TextAsset(string name, byte[] bytes) { this.name = name; m_Bytes = bytes; }
 
 		public byte[] bytes { get { return m_Bytes; } }
-
-		public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF'); } }
 	}
 
 	public class ResourceRequest : AsyncOperation

@@ -10,9 +10,7 @@ namespace UnityEngine
 		public static int captureFramerate;
 
 		public static float deltaTime { get { return kFrame * timeScale; } }
-		public static float unscaledDeltaTime { get { return kFrame; } }
 		public static float time { get { return (float)s_Time; } }
-		public static float realtimeSinceStartup { get { return frameCount * kFrame; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance()
