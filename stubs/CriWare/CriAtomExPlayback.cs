@@ -51,11 +51,6 @@ public class CriAtomExPlayback
 		return GetStatus() == Status.Removed ? m_StoppedTime : Position();
 	}
 
-	public bool IsPaused()
-	{
-		return m_Paused;
-	}
-
 	public void Stop()
 	{
 		if (GetStatus() == Status.Removed) return;

@@ -15,9 +15,6 @@ public static class GoogleIAB
 	static List<GooglePurchase> s_Owned = new List<GooglePurchase>();
 	static int s_LastOrder;
 
-	/// <summary>The key the game gave to init; kept, used for nothing.</summary>
-	public static string publicKey { get { return s_PublicKey; } }
-
 	/// <summary>
 	/// For tests only (nothing in the game calls it): with a_bSupported the device supports billing and sells
 	/// the products given; without it, billing is not supported again. A world reset also ends it.
