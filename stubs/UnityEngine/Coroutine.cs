@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Routine;
-		internal string m_MethodName;
 		internal object m_Wait;
 		internal bool m_Done;
 		internal bool m_EndOfFrame;

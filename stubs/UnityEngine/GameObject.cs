@@ -82,13 +82,6 @@ namespace UnityEngine
 			return added;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-				if (c.GetType().Name == type && !c.m_Destroyed) return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>() { return Collect<T>(false, true, false); }
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -108,8 +101,6 @@ namespace UnityEngine
 			T[] all = Collect<T>(false, false, true);
 			return all.Length > 0 ? all[0] : default(T);
 		}
-
-		public T[] GetComponentsInParent<T>() { return Collect<T>(false, false, true); }
 
 		internal T[] Collect<T>(bool children, bool includeInactive, bool parents)
 		{
@@ -183,11 +174,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb && !c.m_Destroyed) found |= PlayerLoop.Call(mb, methodName, value);
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			Walk(this, go => { if (go.activeInHierarchy) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver); });
 		}
 
 		internal GameObject CloneTree(Transform parent, Dictionary<Object, Object> map)

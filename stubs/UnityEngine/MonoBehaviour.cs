@@ -10,12 +10,6 @@ namespace UnityEngine
 			return PlayerLoop.StartCoroutine(this, routine);
 		}
 
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			IEnumerator routine = PlayerLoop.CallReturning(this, methodName, value) as IEnumerator;
-			return routine == null ? null : StartCoroutine(routine);
-		}
-
 		public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this, c => true); }
 	}
 }

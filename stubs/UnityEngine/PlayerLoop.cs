@@ -75,12 +75,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static object CallReturning(MonoBehaviour target, string name, object arg)
-		{
-			MethodInfo m = Find(target.GetType(), name, arg);
-			return m == null ? null : Invoke(target, m, arg);
-		}
-
 		static object Invoke(object target, MethodInfo m, object arg)
 		{
 			try
@@ -384,19 +378,9 @@ namespace UnityEngine
 			s_Coroutines.RemoveAll(c => c.m_Done);
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			s_Invokes.Add(new Invocation { m_Owner = owner, m_Method = method, m_Time = Time.time + time, m_Repeat = repeat });
-		}
-
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			s_Invokes.RemoveAll(i => i.m_Owner == (object)owner && (method == null || i.m_Method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_Invokes.Exists(i => i.m_Owner == (object)owner && i.m_Method == method);
 		}
 
 		static void RunInvokes()

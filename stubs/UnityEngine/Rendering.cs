@@ -34,8 +34,6 @@ namespace UnityEngine
 
 		public void SetColor(string prop, Color value) { m_Props[prop] = value; }
 
-		public Color GetColor(string prop) { return Get(prop, Color.white); }
-
 		public void SetFloat(string prop, float value) { m_Props[prop] = value; }
 
 		public void SetVector(string prop, Vector4 value) { m_Props[prop] = value; }
