@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
 
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-
 		public bool CompareTag(string t) { return gameObject.tag == t; }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
