@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: one frame runs Start, Update, coroutines, Invoke, LateUpdate and OnGUI (once, the repaint), then due destroys.
+// Stand-in for the Unity player loop: one frame runs Start, Update, coroutines, LateUpdate and OnGUI (once, the repaint), then due destroys.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,20 +13,11 @@ namespace UnityEngine
 
 		static List<GameObject> s_Objects = new List<GameObject>();
 		static List<Coroutine> s_Coroutines = new List<Coroutine>();
-		static List<Invocation> s_Invokes = new List<Invocation>();
 		static List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
 		static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 		static int s_PlaceholderDepth;
 
 		internal static List<Exception> s_Exceptions = new List<Exception>();
-
-		class Invocation
-		{
-			public MonoBehaviour m_Owner;
-			public string m_Method;
-			public float m_Time;
-			public float m_Repeat;
-		}
 
 		internal static void Register(GameObject go) { s_Objects.Add(go); }
 
@@ -40,7 +31,6 @@ namespace UnityEngine
 				if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
 			s_Objects.Clear();
 			s_Coroutines.Clear();
-			s_Invokes.Clear();
 			s_Destroys.Clear();
 			s_Exceptions.Clear();
 			Time.Reset();
@@ -314,7 +304,6 @@ namespace UnityEngine
 				{
 					if (c.gameObject.activeInHierarchy) Deactivate(c, true);
 					StopCoroutines(mb, r => true);
-					CancelInvoke(mb, null);
 					if (c.m_Awoken) Call(mb, "OnDestroy");
 				}
 			}
@@ -378,22 +367,6 @@ namespace UnityEngine
 			s_Coroutines.RemoveAll(c => c.m_Done);
 		}
 
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			s_Invokes.RemoveAll(i => i.m_Owner == (object)owner && (method == null || i.m_Method == method));
-		}
-
-		static void RunInvokes()
-		{
-			foreach (Invocation inv in s_Invokes.ToArray())
-			{
-				if (inv.m_Time > Time.time + 1e-5f || !s_Invokes.Contains(inv)) continue;
-				if (inv.m_Repeat > 0f) inv.m_Time += inv.m_Repeat;
-				else s_Invokes.Remove(inv);
-				if (!inv.m_Owner.m_Destroyed && inv.m_Owner.isActiveAndEnabled) Call(inv.m_Owner, inv.m_Method);
-			}
-		}
-
 		static List<MonoBehaviour> LiveBehaviours()
 		{
 			var list = new List<MonoBehaviour>();
@@ -423,7 +396,6 @@ namespace UnityEngine
 			}
 			EachLive("Update");
 			ResumeCoroutines(false);
-			RunInvokes();
 			EachLive("LateUpdate");
 			EachLive("OnGUI");
 			ResumeCoroutines(true);
