@@ -19,24 +19,11 @@ namespace Game.Tests
 			m_Player.m_SessionId = "session";
 			m_Player.m_Status.stone_num = stones;
 			CharacterService.AddCharacter(m_Player, 1);
-			CParamManager.Instance.m_LoginParam.PlayerID = m_Player.m_Id;
-			CParamManager.Instance.m_LoginParam.SessionCode = "session";
-			CDownloadManager.Instance.DownloadResourceListAndResource(CDownloadManager.eDownload_Mode.eDM_NORMAL);
-			Player.RunFrames(2);
-			Assert.True(Player.RunUntil(() => CDownloadManager.Instance.IsEnd(), 3000));
-			CSoundManager.Instance.enabled = true;
-			CTableManager tables = CTableManager.Instance;
-			Player.RunFrames(1);
-			tables.LoadRequestResident();
-			Assert.True(Player.RunUntil(() => !CTableManager.Instance.isLoad(), 300));
+			LiveTests.SessionDownloadsAndTables(m_Player);
 			Send(new CGetNowPlayerStatusAllRequest(), new CAsGetMyCharacterRequest(), new CAsGetWearListRequest());
 		}
 
-		static void Send(params CRequestBase[] requests)
-		{
-			foreach (CRequestBase r in requests) CNetworkManager.Instance.Request(r);
-			Player.RunFrames(10);
-		}
+		static void Send(params CRequestBase[] requests) { LiveTests.Send(requests); }
 
 		static T Field<T>(object owner, string name) { return TitleLoginTests.Field<T>(owner, name); }
 

@@ -19,7 +19,19 @@ namespace Game.Tests
 			m_Player.m_Status.usr_character_id_main = "c1";
 			m_Player.m_Tutorials.Add(2);
 			m_Player.m_Characters.Add(new CAsGetMyCharacter { usr_character_id = "c1", mst_character_id = 1, mst_class_id = 1, mst_2d_assetbundle_id = 201, level = 1, next_level_experience = 100, stamina = 20, max_stamina = 20, usr_character_skill_id = "k1", skill_level = 1, skill_list = new[] { new CAsCharacterSkill { usr_character_skill_id = "k1", mst_skill_id = 1, level = 1 }, new CAsCharacterSkill { usr_character_skill_id = "k2", mst_skill_id = 3, level = 2 } } });
-			CParamManager.Instance.m_LoginParam.PlayerID = m_Player.m_Id;
+			SessionDownloadsAndTables(m_Player, CTableManager.eTABLE_TYPE.eMST_INPUT_KIND);
+			int[] wears = { 104, 101, 102, 105 };
+			for (int i = 0; i < wears.Length; i++)
+				m_Player.m_Wears.Add(new CAsWear { usr_wear_id = "w" + i, usr_character_id = "c1", mst_wear_id = wears[i], mst_wear_color_id = 1, skill_level = 1, wear_status = new CAsWearStatus() });
+			m_Player.m_WearSets.Add(new CAsWearSet { usr_wear_set_id = "s0", usr_character_id = "c1", num = 0, name = "ステージ", usr_wear_id_list = new[] { "w0", "w1", "w2", "w3", "" } });
+			Send(new CGetNowPlayerStatusAllRequest(), new CAsGetMyCharacterRequest(), new CAsGetWearListRequest());
+		}
+
+		/// <summary>The client holds the player's session ("session"), the downloads are done, the sound manager runs and the resident tables
+		/// (and any asked for) are loaded.</summary>
+		internal static void SessionDownloadsAndTables(GameServer.PlayerState player, params CTableManager.eTABLE_TYPE[] tableTypes)
+		{
+			CParamManager.Instance.m_LoginParam.PlayerID = player.m_Id;
 			CParamManager.Instance.m_LoginParam.SessionCode = "session";
 			CDownloadManager.Instance.DownloadResourceListAndResource(CDownloadManager.eDownload_Mode.eDM_NORMAL);
 			Player.RunFrames(2);
@@ -28,16 +40,11 @@ namespace Game.Tests
 			CTableManager tables = CTableManager.Instance;
 			Player.RunFrames(1);
 			tables.LoadRequestResident();
-			tables.LoadRequest(CTableManager.eTABLE_TYPE.eMST_INPUT_KIND);
+			foreach (CTableManager.eTABLE_TYPE type in tableTypes) tables.LoadRequest(type);
 			Assert.True(Player.RunUntil(() => !tables.isLoad(), 300));
-			int[] wears = { 104, 101, 102, 105 };
-			for (int i = 0; i < wears.Length; i++)
-				m_Player.m_Wears.Add(new CAsWear { usr_wear_id = "w" + i, usr_character_id = "c1", mst_wear_id = wears[i], mst_wear_color_id = 1, skill_level = 1, wear_status = new CAsWearStatus() });
-			m_Player.m_WearSets.Add(new CAsWearSet { usr_wear_set_id = "s0", usr_character_id = "c1", num = 0, name = "ステージ", usr_wear_id_list = new[] { "w0", "w1", "w2", "w3", "" } });
-			Send(new CGetNowPlayerStatusAllRequest(), new CAsGetMyCharacterRequest(), new CAsGetWearListRequest());
 		}
 
-		static void Send(params CRequestBase[] requests)
+		internal static void Send(params CRequestBase[] requests)
 		{
 			foreach (CRequestBase r in requests) CNetworkManager.Instance.Request(r);
 			Player.RunFrames(10);
