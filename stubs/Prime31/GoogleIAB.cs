@@ -9,7 +9,6 @@ public static class GoogleIAB
 	const int kITEM_UNAVAILABLE = 4;
 	const int kITEM_ALREADY_OWNED = 7;
 
-	static string s_PublicKey;
 	static bool s_bBound;
 	static Dictionary<string, GoogleSkuInfo> s_Catalog;			// null: billing not supported on this device
 	static List<GooglePurchase> s_Owned = new List<GooglePurchase>();
@@ -31,7 +30,6 @@ public static class GoogleIAB
 
 	internal static void Clear()
 	{
-		s_PublicKey = null;
 		s_bBound = false;
 		s_Catalog = null;
 		s_Owned.Clear();
@@ -40,7 +38,6 @@ public static class GoogleIAB
 
 	public static void init(string a_PublicKey)
 	{
-		s_PublicKey = a_PublicKey;
 		if (s_Catalog == null)
 		{
 			GoogleIABManager.BillingNotSupported("Billing service unavailable on device.");

@@ -186,7 +186,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		bool m_Enabled = true;
 		Material[] m_Materials;
 
 		/// <summary>Its first material; a renderer given none gets a blank one named after its object.</summary>
