@@ -43,6 +43,9 @@ public class EventDelegate
 	MethodInfo m_Method;
 	Parameter[] m_Parameters;
 	bool m_Cached;
+	/// <summary>Wired in a written-out scene (data/Scene): the path of the target's object under the level's root, "" the root, where the
+	/// level's script is; the target is the component there that has the method, looked up when it is first called.</summary>
+	internal string m_ScenePath;
 
 	public EventDelegate() { }
 
@@ -68,6 +71,7 @@ public class EventDelegate
 
 	void Cache()
 	{
+		if (m_Target == null && m_ScenePath != null) target = SceneTarget();
 		if (m_Cached) return;
 		m_Cached = true;
 		m_Method = null;
@@ -80,6 +84,16 @@ public class EventDelegate
 		ParameterInfo[] infos = m_Method == null ? new ParameterInfo[0] : m_Method.GetParameters();
 		m_Parameters = new Parameter[infos.Length];
 		for (int i = 0; i < infos.Length; i++) m_Parameters[i] = new Parameter(infos[i].ParameterType);
+	}
+
+	MonoBehaviour SceneTarget()
+	{
+		Transform t = Application.s_LevelRoot == null ? null : Application.s_LevelRoot.transform.Find(m_ScenePath);
+		if (t == null) return null;
+		foreach (MonoBehaviour mb in t.gameObject.GetComponents<MonoBehaviour>())
+			for (Type type = mb.GetType(); type != null; type = type.BaseType)
+				if (Array.Exists(type.GetMethods(kAnyInstance), m => m.Name == m_MethodName)) return mb;
+		return null;
 	}
 
 	/// <summary>Calls the callback or the target's method; false when there is nothing to call.</summary>

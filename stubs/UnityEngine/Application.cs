@@ -42,6 +42,8 @@ namespace UnityEngine
 		}
 
 		internal static bool s_LevelRootPending;
+		/// <summary>The level root's first script is still to come: what the level held is made with it.</summary>
+		internal static bool s_LevelContentPending;
 		internal static GameObject s_LevelRoot;
 
 		/// <summary>Every scene holds a main camera: under the level's root placeholder, one stands for it.</summary>

@@ -12,6 +12,8 @@ namespace UnityEngine
 		internal bool m_DontDestroy;
 		/// <summary>A blank object standing for what the scene held: GetComponent adds what is asked for.</summary>
 		internal bool m_IsPlaceholder;
+		/// <summary>Part of a loaded asset, outside the scene: its components are neither filled nor woken (a copy of it is).</summary>
+		internal bool m_Asset;
 		Transform m_Transform;
 
 		public int layer;
@@ -28,10 +30,12 @@ namespace UnityEngine
 			m_Transform.m_GameObject = this;
 			m_Components.Add(m_Transform);
 			if (register) PlayerLoop.Register(this);
+			m_Asset = !register;
 			if (Application.s_LevelRootPending && name == Application.loadedLevelName)
 			{
 				Application.s_LevelRootPending = false;
 				Application.s_LevelRoot = this;
+				Application.s_LevelContentPending = true;
 				m_IsPlaceholder = true;
 			}
 		}
@@ -64,6 +68,13 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);
+			if (m_Asset) return c;
+			// the level's script comes with what the level held beside it (data/Scene/SceneHeld.txt), before its own fields are filled
+			if (this == Application.s_LevelRoot && Application.s_LevelContentPending && c is MonoBehaviour)
+			{
+				Application.s_LevelContentPending = false;
+				PlayerLoop.MakeLevelContent(this);
+			}
 			PlayerLoop.FillPlaceholders(c);
 			if (activeInHierarchy) PlayerLoop.Activate(c);
 			return c;

@@ -67,7 +67,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>Copies a GameObject's whole hierarchy (or a component's object); references inside the copy point into the copy, and its lists are its own.</summary>
-		public static T Instantiate<T>(T original) where T : Object
+		public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
+
+		/// <summary>The copy made under the parent (null: a root), so that its empty fields are filled as the parent's scene has them.</summary>
+		internal static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject go = original as GameObject;
@@ -75,9 +78,10 @@ namespace UnityEngine
 			if (go == null && comp == null) return (T)original.MemberwiseCloneObject();
 			GameObject src = go ?? comp.gameObject;
 			var map = new Dictionary<Object, Object>();
-			GameObject copy = src.CloneTree(null, map);
+			GameObject copy = src.CloneTree(parent, map);
 			copy.name = src.name + "(Clone)";
-			foreach (var pair in map) RemapFields(pair.Value, map);
+			foreach (var pair in map)
+				if (pair.Value is Component) RemapFields(pair.Value, typeof(Component), map);
 			// a placeholder's copy holds what the prefab held: its components' empty fields are filled as a new placeholder's are
 			foreach (Object o in new List<Object>(map.Values))
 				if (o is Component c && c.gameObject.m_IsPlaceholder) PlayerLoop.FillPlaceholders(c);
@@ -92,33 +96,39 @@ namespace UnityEngine
 			return o;
 		}
 
-		static void RemapFields(Object target, Dictionary<Object, Object> map)
+		static void RemapFields(object target, Type stop, Dictionary<Object, Object> map)
 		{
-			if (!(target is Component)) return;
-			for (Type t = target.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
-			{
+			for (Type t = target.GetType(); t != stop && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					object v = f.GetValue(target);
-					Object mapped;
-					if (v is Object ov && map.TryGetValue(ov, out mapped)) f.SetValue(target, mapped);
-					else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
-					{
-						Array na = (Array)arr.Clone();
-						for (int i = 0; i < na.Length; i++)
-							if (na.GetValue(i) is Object e && map.TryGetValue(e, out mapped)) na.SetValue(mapped, i);
-						f.SetValue(target, na);
-					}
-					else if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
-					{
-						// a list is the copy's own (Unity copies what it serializes), its objects pointing into the copy
-						IList nl = (IList)Activator.CreateInstance(v.GetType());
-						foreach (object e in list) nl.Add(e is Object eo && map.TryGetValue(eo, out mapped) ? mapped : e);
-						f.SetValue(target, nl);
-					}
-				}
-			}
+					f.SetValue(target, Remap(f.GetValue(target), map, (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized));
 		}
+
+		/// <summary>A field's value in the copy: its objects point into the copy, and its arrays, lists and, where Unity serializes it, [Serializable]
+		/// class or struct values are the copy's own (Unity copies what it serializes).</summary>
+		static object Remap(object v, Dictionary<Object, Object> map, bool serialized)
+		{
+			Object mapped;
+			if (v is Object ov) return map.TryGetValue(ov, out mapped) ? mapped : v;
+			if (v is Array arr)
+			{
+				Array na = (Array)arr.Clone();
+				for (int i = 0; i < na.Length; i++) na.SetValue(Remap(na.GetValue(i), map, serialized), i);
+				return na;
+			}
+			if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList nl = (IList)Activator.CreateInstance(v.GetType());
+				foreach (object e in list) nl.Add(Remap(e, map, serialized));
+				return nl;
+			}
+			Type vt = v == null ? null : v.GetType();
+			if (!serialized || vt == null || !vt.IsSerializable || vt.Namespace != null || vt.IsEnum || vt.IsPrimitive) return v;
+			object copy = s_MemberwiseClone.Invoke(v, null);
+			RemapFields(copy, typeof(object), map);
+			return copy;
+		}
+
+		static readonly MethodInfo s_MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 

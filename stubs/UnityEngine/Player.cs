@@ -56,6 +56,7 @@ namespace UnityEngine
 			GameObject root = new GameObject(type.Name);
 			root.m_IsPlaceholder = true;
 			Application.s_LevelRoot = root;
+			Application.s_LevelContentPending = true;
 			return (MonoBehaviour)root.AddComponent(type);
 		}
 
@@ -108,6 +109,7 @@ namespace UnityEngine
 			Resources.UnloadUnusedAssets();
 			Application.s_Quit = false;
 			Application.s_LevelRootPending = false;
+			Application.s_LevelContentPending = false;
 			Application.s_LevelRoot = null;
 			Application.s_OpenedURLs.Clear();
 			Input.ResetInputAxes();

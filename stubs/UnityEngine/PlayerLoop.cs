@@ -156,7 +156,7 @@ namespace UnityEngine
 		static Dictionary<string, string> s_SceneHeld;
 
 		/// <summary>What data/Scene/SceneHeld.txt says the scene held in the field Class.field: an array's length, or the name of the object it
-		/// pointed at (fields of several classes may name the same object); null when it says nothing.</summary>
+		/// pointed at (fields of several classes may name the same object); or, for a level's name, its other objects; null when it says nothing.</summary>
 		static string SceneHeld(string key)
 		{
 			if (s_SceneHeld == null)
@@ -189,22 +189,34 @@ namespace UnityEngine
 		/// name already in this scene, or a new placeholder named so under the scene's root, its own fields filled as a scene object's.</summary>
 		static object SceneObject(Transform owner, string name, Type type)
 		{
-			if (name.StartsWith("@"))
-			{
-				string file = System.IO.Path.Combine(Resources.ContentDir, "Scene", name.Substring(1) + ".prefab");
-				GameObject copy = Object.Instantiate((GameObject)Resources.MakeAsset(file, System.IO.File.ReadAllBytes(file)));
-				copy.name = name.Substring(1);
-				copy.transform.SetParentRaw(owner);
-				return type == typeof(GameObject) ? (object)copy : copy.GetComponent(type);
-			}
 			GameObject found = null;
-			GameObject.Walk(owner.root.gameObject, go => { if (found == null && go.name == name && !go.m_Destroyed) found = go; });
+			if (!name.StartsWith("@")) GameObject.Walk(owner.root.gameObject, go => { if (found == null && go.name == name && !go.m_Destroyed) found = go; });
 			if (found != null) return type == typeof(GameObject) ? (object)found : found.GetComponent(type);
-			// シーンに一つのオブジェクト: シーンのルートの下に置き、その中身もシーンの物として埋める
+			// シーンに一つのオブジェクト: その中身もシーンの物として埋める
 			int depth = s_PlaceholderDepth;
 			s_PlaceholderDepth = 0;
-			try { return MakePlaceholder(owner.root, name, type); }
+			try { return name.StartsWith("@") ? CopyPrefab(owner, name.Substring(1), type) : MakePlaceholder(owner.root, name, type); }
 			finally { s_PlaceholderDepth = depth; }
+		}
+
+		/// <summary>A copy of the prefab data/Scene/file.prefab writes out, named so, under the parent.</summary>
+		static object CopyPrefab(Transform parent, string file, Type type)
+		{
+			string path = System.IO.Path.Combine(Resources.ContentDir, "Scene", file + ".prefab");
+			GameObject copy = Object.Instantiate((GameObject)Resources.MakeAsset(path, System.IO.File.ReadAllBytes(path)), parent);
+			copy.name = file;
+			return type == typeof(GameObject) ? (object)copy : copy.GetComponent(type);
+		}
+
+		/// <summary>What the level held beside its script's fields: SceneHeld.txt's line of the level's name lists, under its root, "@file" for a copy
+		/// of a written-out prefab and a plain name for a blank object (a menu window, an anchor).</summary>
+		internal static void MakeLevelContent(GameObject root)
+		{
+			string held = SceneHeld(root.name);
+			if (held == null) return;
+			foreach (string name in held.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+				if (name.StartsWith("@")) CopyPrefab(root.transform, name.Substring(1), typeof(GameObject));
+				else MakePlaceholder(root.transform, name, typeof(GameObject));
 		}
 
 		/// <summary>A child the object already has under the field's name (a written-out prefab's, not one made for another field), or null.</summary>
@@ -232,7 +244,7 @@ namespace UnityEngine
 
 		internal static object MakePlaceholder(Transform parent, string name, Type type)
 		{
-			GameObject go = new GameObject(name);
+			GameObject go = new GameObject(name, !parent.gameObject.m_Asset);
 			go.m_IsPlaceholder = true;
 			go.transform.SetParentRaw(parent);
 			if (type == typeof(GameObject)) return go;

@@ -2,9 +2,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
 using ICSharpCode.SharpZipLib.Zip;
 
 namespace UnityEngine
@@ -86,28 +88,98 @@ namespace UnityEngine
 			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
 		}
 
-		static readonly JsonSerializerSettings s_PrefabSettings = new JsonSerializerSettings { Converters = { new MaterialConverter() } };
+		/// <summary>A scene object written out as a string: the path of its object from the prefab's root (a component: the one of the field's type there).</summary>
+		class PartConverter : JsonConverter
+		{
+			readonly GameObject m_Root;
+
+			public PartConverter(GameObject root) { m_Root = root; }
+
+			public override bool CanConvert(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
+
+			public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer)
+			{
+				JToken token = JToken.Load(reader);
+				if (token.Type == JTokenType.Null) return null;
+				if (token.Type != JTokenType.String)
+				{
+					object part = existing ?? Activator.CreateInstance(t, true);
+					serializer.Populate(token.CreateReader(), part);
+					return part;
+				}
+				GameObject go = m_Root.transform.Find((string)token).gameObject;
+				return t == typeof(GameObject) ? (object)go : go.GetComponent(t);
+			}
+
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
+		}
+
+		/// <summary>A button's wiring: {"methodName", "target": the path of the target's object under the level's root, where it is looked up when
+		/// called; none: the root, where the level's script is}.</summary>
+		class DelegateConverter : JsonConverter
+		{
+			public override bool CanConvert(Type t) { return t == typeof(EventDelegate); }
+
+			public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer)
+			{
+				JObject d = JObject.Load(reader);
+				return new EventDelegate { methodName = (string)d["methodName"], m_ScenePath = (string)d["target"] ?? "" };
+			}
+
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
+		}
+
+		/// <summary>The fields Unity serializes: the public ones and the [SerializeField] private ones.</summary>
+		class SerializedFields : DefaultContractResolver
+		{
+			protected override List<MemberInfo> GetSerializableMembers(Type t)
+			{
+				List<MemberInfo> members = base.GetSerializableMembers(t);
+				for (Type b = t; b != null; b = b.BaseType)
+					foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (f.IsDefined(typeof(SerializeField), false)) members.Add(f);
+				return members;
+			}
+
+			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization serialization)
+			{
+				JsonProperty property = base.CreateProperty(member, serialization);
+				if (member is FieldInfo) property.Writable = true;
+				return property;
+			}
+		}
+
+		static readonly SerializedFields s_SerializedFields = new SerializedFields();
 
 		/// <summary>A prefab's components with their serialized values, e.g. {"UIAtlas": {"spriteList": [{"name": "a"}]}} (a renderer's material, an
-		/// atlas's texture as MaterialConverter reads them), and its children, each {"name": "Judge", "UISprite": {...}}; what it does not say stays blank.</summary>
+		/// atlas's texture as MaterialConverter reads them, an object as PartConverter, a button's wiring as DelegateConverter), "active": false for
+		/// an inactive object, and its children, each {"name": "Judge", "UISprite": {...}}; what it does not say stays blank. Every object is made
+		/// before any value is set, and children get their components before their parent, so that a value may name any of them.</summary>
 		static void Populate(GameObject go, JObject json)
 		{
-			foreach (JProperty c in json.Properties())
+			MakeChildren(go, json);
+			SetValues(go, json, new JsonSerializerSettings { ContractResolver = s_SerializedFields, Converters = { new MaterialConverter(), new PartConverter(go), new DelegateConverter() } });
+		}
+
+		static void MakeChildren(GameObject go, JObject json)
+		{
+			go.m_ActiveSelf = (bool?)json["active"] ?? true;
+			foreach (JObject node in (JArray)json["children"] ?? new JArray())
 			{
-				if (c.Name == "name") continue;
-				if (c.Name != "children")
-				{
-					JsonConvert.PopulateObject(c.Value.ToString(), go.GetComponent(typeof(Resources).Assembly.GetType(c.Name, true)), s_PrefabSettings);
-					continue;
-				}
-				foreach (JObject node in (JArray)c.Value)
-				{
-					GameObject child = new GameObject((string)node["name"] ?? "GameObject", false);
-					child.m_IsPlaceholder = true;
-					child.transform.SetParentRaw(go.transform);
-					Populate(child, node);
-				}
+				GameObject child = new GameObject((string)node["name"] ?? "GameObject", false);
+				child.m_IsPlaceholder = true;
+				child.transform.SetParentRaw(go.transform);
+				MakeChildren(child, node);
 			}
+		}
+
+		static void SetValues(GameObject go, JObject json, JsonSerializerSettings settings)
+		{
+			int child = 0;
+			foreach (JObject node in (JArray)json["children"] ?? new JArray()) SetValues(go.transform.GetChild(child++).gameObject, node, settings);
+			foreach (JProperty c in json.Properties())
+				if (c.Name != "name" && c.Name != "active" && c.Name != "children")
+					JsonConvert.PopulateObject(c.Value.ToString(), go.GetComponent(typeof(Resources).Assembly.GetType(c.Name, true)), settings);
 		}
 
 		/// <summary>An animator controller; a file holding JSON gives it {"layers": [{"name", "states": [{"name", "tag", "length" (s), "next" (the state it goes on to when it ends)}]}]}, and

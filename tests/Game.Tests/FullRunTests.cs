@@ -72,7 +72,6 @@ namespace Game.Tests
 			Assert.Equal(models, HomeIdol());
 			Assert.Equal(idol, Assert.Single(p.m_Characters).mst_character_id);
 			Assert.Equal(idol, CParamManager.Instance.m_IdolParam.GetSelectIdolParam().mst_character_id);
-			HomeTests.BonusDays(home);
 			HomeTests.CloseInfo(home);
 			Assert.True(Player.RunUntil(() =>
 			{
@@ -82,7 +81,7 @@ namespace Game.Tests
 			Assert.Empty(Player.Exceptions);
 
 			// アクティビティ → ストリートライブ → 楽曲選択: 最初の曲を DD スタイルで
-			HomeTests.Tap(CCommonMenu.Instance, home, "Activity");
+			HomeTests.Tap("Activity");
 			CActivityMain activity = Wait<CActivityMain>();
 			Assert.True(Player.RunUntil(() => Field<int>(activity, "step") == 4, 600));
 			activity.MainToStreetLive();
@@ -130,7 +129,7 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => Field<int>(activity, "step") == 4, 600));
 			p.m_Status.free_stone_num = 5;
 			int owned = p.m_Wears.Count;
-			HomeTests.Tap(CCommonMenu.Instance, activity, "Gacha");
+			HomeTests.Tap("Gacha");
 			CGachaMain gacha = Wait<CGachaMain>();
 			Assert.True(Player.RunUntil(() => PastTutorial() && GachaShopTests.Banners(gacha).Length > 0, 600));
 
@@ -155,7 +154,7 @@ namespace Game.Tests
 			wait.OnClickBack();
 			gacha = Wait<CGachaMain>(600);
 			Assert.True(Player.RunUntil(() => GachaShopTests.Banners(gacha).Length > 0, 600));
-			HomeTests.Tap(CCommonMenu.Instance, gacha, "Home");
+			HomeTests.Tap("Home");
 			home = Wait<CHome>(600);
 			Assert.Equal(models, HomeIdol());
 			Assert.True(Player.RunUntil(() => Field<int>(home, "m_iMainProgress") == kHomeMain, 900));

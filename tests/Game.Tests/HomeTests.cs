@@ -36,7 +36,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Starts the app and taps the title (a tap skips the logo, the next starts) and OK on the download notice until Home
-		/// comes up; the scene's login bonus panel holds its seven day slots.</summary>
+		/// comes up.</summary>
 		internal static CHome StartToHome()
 		{
 			Player.StartApp();
@@ -46,16 +46,7 @@ namespace Game.Tests
 				foreach (CPopup popup in Object.FindObjectsOfType<CPopup>()) popup.OnClickOK();
 				return Object.FindObjectOfType<CHome>() != null;
 			}, 3000));
-			CHome home = Object.FindObjectOfType<CHome>();
-			BonusDays(home);
-			return home;
-		}
-
-		/// <summary>The scene's login bonus panel holds its seven day slots.</summary>
-		internal static void BonusDays(CHome home)
-		{
-			CLoginBonusPanel panel = home.m_LoginBonus.m_Base;
-			for (int day = 1; day <= 7; day++) panel.m_IconRoot.Add(panel.transform.Find("Day" + day).gameObject);
+			return Object.FindObjectOfType<CHome>();
 		}
 
 		/// <summary>The first Home of a start shows the information window: it is closed.</summary>
@@ -93,18 +84,17 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() =>
 			{
 				if (Object.FindObjectOfType<CHome>() != null) return true;
-				Tap(CMonoSingleton<CCommonMenu>.Instance, menuScene, "Home");
+				Tap("Home");
 				return false;
 			}, 600));
 			return Object.FindObjectOfType<CHome>();
 		}
 
-		internal static void Tap(CCommonMenu menu, MonoBehaviour scene, string button)
+		/// <summary>A button (Home, Activity, Manage, Gacha, Shop, Menu) of the common menu that the scene holds.</summary>
+		internal static void Tap(string button)
 		{
-			// the scene's menu calls its ChangeScene
-			menu.m_Event.Clear();
-			menu.m_Event.Add(new EventDelegate { target = scene, methodName = "ChangeScene" });
-			menu.OnClick(new GameObject(button));
+			CCommonMenu menu = CMonoSingleton<CCommonMenu>.Instance;
+			menu.OnClick(menu.transform.Find(button).gameObject);
 		}
 
 		[Fact]
@@ -165,7 +155,7 @@ namespace Game.Tests
 			CHome home = StartToHome();
 			ThroughBonus(home);
 
-			Tap(CMonoSingleton<CCommonMenu>.Instance, home, "Menu");
+			Tap("Menu");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CMenu>() != null, 600));
 			Assert.Equal((int)CSceneList.eSCENE.eMENU, CMonoSingleton<CSceneManager>.Instance.GetSceneID());
 

@@ -28,7 +28,9 @@ namespace Game.Tests
 
 			Assert.Null(Object.FindObjectOfType<CSupportMain>());
 			Assert.Null(GameObject.Find("Support"));
-			Assert.Same(menu, CMonoSingleton<CCommonMenu>.Instance);
+			// the common menu went with Support: Help holds its own
+			Assert.False(menu);
+			Assert.Equal("Help", CMonoSingleton<CCommonMenu>.Instance.transform.root.name);
 			Assert.Same(Scenes, Object.FindObjectOfType<CSceneManager>());
 			Assert.Equal((int)CSceneList.eSCENE.eHELP, Scenes.GetSceneID());
 			Assert.Equal("help/help2/help.html", Object.FindObjectOfType<CHelp>().m_WebView.m_url);

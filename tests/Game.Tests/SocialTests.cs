@@ -63,7 +63,7 @@ namespace Game.Tests
 		static PlayerState ReturningPlayer(string name) { return HomeTests.ReturningPlayer(name); }
 
 		/// <summary>Starts the app, taps through the title and the download notice to Home, closes the information window and the login
-		/// bonus's dialog (the scene's bonus panel holds its seven day slots), and runs Home to its main loop.</summary>
+		/// bonus's dialog, and runs Home to its main loop.</summary>
 		static CHome StartToHome()
 		{
 			CHome home = HomeTests.StartToHome();
@@ -77,19 +77,10 @@ namespace Game.Tests
 			return home;
 		}
 
-		/// <summary>The common menu's button (Home, Activity, Menu...): the scene's menu calls its ChangeScene.</summary>
-		static void TapMenu(MonoBehaviour scene, string button)
-		{
-			CCommonMenu menu = CMonoSingleton<CCommonMenu>.Instance;
-			menu.m_Event.Clear();
-			menu.m_Event.Add(new EventDelegate { target = scene, methodName = "ChangeScene" });
-			menu.OnClick(new GameObject(button));
-		}
-
 		/// <summary>From Home, the common menu's Menu and then the Menu scene's item (Profile, Challenge, Item) until its scene's class is up.</summary>
 		static T FromMenu<T>(CHome home, string item) where T : MonoBehaviour
 		{
-			TapMenu(home, "Menu");
+			HomeTests.Tap("Menu");
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CMenu>() != null, 600));
 			CMenu menu = Object.FindObjectOfType<CMenu>();
 			Assert.True(Player.RunUntil(() =>
@@ -391,9 +382,9 @@ namespace Game.Tests
 
 		const int kActivityWait = 4, kEventActive = 9;	// CActivityMain's step waiting for a button, CEventMain.eSTATE.eACTIVE
 
-		static CActivityMain OpenActivity(MonoBehaviour from)
+		static CActivityMain OpenActivity(CHome home)
 		{
-			TapMenu(from, "Activity");
+			HomeTests.Tap("Activity");
 			CActivityMain activity = null;
 			Assert.True(Player.RunUntil(() => (activity = Object.FindObjectOfType<CActivityMain>()) != null && Field<int>(activity, "step") == kActivityWait, 900));
 			return activity;
