@@ -77,17 +77,16 @@ namespace Game.Tests
 			RunToMain();
 		}
 
-		/// <summary>From the Menu scene, the menu's Home button until Home is back (the menu takes a tap once its opening has played).</summary>
-		static CHome BackHome()
+		/// <summary>The common menu's button until the scene of T is up (the menu takes a tap once the scene's opening has played).</summary>
+		static T TapUntil<T>(string button) where T : MonoBehaviour
 		{
-			CMenu menuScene = Object.FindObjectOfType<CMenu>();
 			Assert.True(Player.RunUntil(() =>
 			{
-				if (Object.FindObjectOfType<CHome>() != null) return true;
-				Tap("Home");
+				if (Object.FindObjectOfType<T>() != null) return true;
+				Tap(button);
 				return false;
 			}, 600));
-			return Object.FindObjectOfType<CHome>();
+			return Object.FindObjectOfType<T>();
 		}
 
 		/// <summary>A button (Home, Activity, Manage, Gacha, Shop, Menu) of the common menu that the scene holds.</summary>
@@ -110,6 +109,7 @@ namespace Game.Tests
 			Assert.Equal(1, Param.m_IdolParam.GetSelectIdolParam().mst_character_id);
 			Assert.Equal("ひかりP", CMonoSingleton<CPlayerStatus>.Instance.m_NameLabel.text);
 			Assert.Equal("01", CMonoSingleton<CIdoleStatus>.Instance.m_LvLabel.text);
+			Assert.Equal("tex_07common_00_01", CMonoSingleton<CIdoleStatus>.Instance.m_ChrName.spriteName);
 			Assert.Equal("020", CMonoSingleton<CGenki>.Instance.m_NowNum.text);
 			Assert.Equal("020", CMonoSingleton<CGenki>.Instance.m_MaxNum.text);
 			// the running information (not the ended one), the newest unread notice and the next target
@@ -159,10 +159,29 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CMenu>() != null, 600));
 			Assert.Equal((int)CSceneList.eSCENE.eMENU, CMonoSingleton<CSceneManager>.Instance.GetSceneID());
 
-			home = BackHome();
+			home = TapUntil<CHome>("Home");
 			Assert.Equal((int)CSceneList.eSCENE.eHOME, CMonoSingleton<CSceneManager>.Instance.GetSceneID());
 			// the box now holds the login bonus, so that is the next target
 			Assert.True(Player.RunUntil(() => home.NextGoalText.text == "プレゼントを\n受け取ろう", 600));
+		}
+
+		[Fact]
+		public void TheIdolStatusBarAndTheCommonMenuWorkAgainInEachSceneThatHoldsThem()
+		{
+			ReturningPlayer().m_Tutorials.UnionWith(new[] { 3, 4 });	// the costume list's and Manage's tutorials seen
+			ThroughBonus(StartToHome());
+
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.True(Player.RunUntil(() => { CMonoSingleton<CIdoleStatus>.Instance.OnIdoleSelectClick(); return Object.FindObjectOfType<CIdolSelect>() != null; }, 600));
+				TapUntil<CHome>("Home");
+			}
+			// Manage turns its menu off as it leaves; the costume list's own menu goes on
+			CManageMain manage = TapUntil<CManageMain>("Manage");
+			manage.ItemClick(manage.transform.Find("CostumeList").gameObject);
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CCostumeListMain>() != null, 600));
+			TapUntil<CHome>("Home");
+			Assert.Empty(Player.Exceptions);
 		}
 
 		[Fact]
@@ -176,7 +195,7 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CMenu>() != null, 600));
 			Assert.Equal(2, p.m_ReadAnnouncementId);
 
-			home = BackHome();
+			home = TapUntil<CHome>("Home");
 			Assert.True(Player.RunUntil(() => home.m_NotiTextLabel.text == "通知なし", 600));
 			Assert.False(home.m_NotiNewNumLabel.enabled);
 		}

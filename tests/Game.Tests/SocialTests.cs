@@ -271,6 +271,8 @@ namespace Game.Tests
 			Assert.Equal("3", RowLabel(challenge, "3", "ItemReward_Num"));
 			Assert.Equal("5", RowLabel(challenge, "3", "ItemReward_Max"));
 			Assert.Equal(1f, GameObjectExtensions.FindDeep(Row(challenge.m_ListGrid, "1"), "ClearIcon").GetComponent<UISprite>().alpha);
+			Assert.Equal(0f, GameObjectExtensions.FindDeep(Row(challenge.m_ListGrid, "3"), "ClearIcon").GetComponent<UISprite>().alpha);
+			Assert.False(Row(challenge.m_ListGrid, "1").transform.Find("Receive").gameObject.activeSelf);
 			int presents = p.m_Presents.Count;
 			challenge.OnClickItem(Row(challenge.m_ListGrid, "1"));
 			Assert.True(Player.RunUntil(() => challenge.m_Popup.IsDisp() && challenge.m_Popup.IsPlayingAnimation(), 600));

@@ -30,64 +30,16 @@ namespace Game.Tests
 			return p;
 		}
 
-		static T Child<T>(Component parent, string name) where T : Component
-		{
-			GameObject go = new GameObject(name);
-			go.transform.parent = parent.transform;
-			return go.AddComponent<T>();
-		}
-
 		static CStoryMain OpenStoryScene()
 		{
 			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eSTORY);
-			return BuildStoryScene();
+			return StoryScene();
 		}
 
-		/// <summary>What the Story scene held: the top's four panels and badges, the three class panels, and each list's row template
-		/// (the row carries its panel, whose label is the row's title; the other parts are moved into the row).</summary>
-		static CStoryMain BuildStoryScene()
+		static CStoryMain StoryScene()
 		{
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CStoryMain>() != null, 120));
-			CStoryMain main = Object.FindObjectOfType<CStoryMain>();
-			CStoryTop top = main.m_StoryTop;
-			CStoryTop.stUnreadStruct[] unread = new CStoryTop.stUnreadStruct[4];
-			top.m_SchoolPanel = new CStoryTopPanel[4];
-			for (int i = 0; i < 4; i++)
-			{
-				top.m_SchoolPanel[i] = Child<CStoryTopPanel>(top, "Panel" + i);
-				top.m_SchoolPanel[i].m_iCategory = i + 1;
-				unread[i].m_Label = Child<UILabel>(top.m_SchoolPanel[i], "Unread");
-				unread[i].m_Object = unread[i].m_Label.gameObject;
-			}
-			typeof(CStoryTop).GetField("m_SchoolUnread", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(top, unread);
-			CStorySchool school = main.m_StorySchool;
-			school.m_SchoolClassPanel = new CStoryBase.CFixedListParam[3];
-			for (int i = 0; i < 3; i++)
-			{
-				CStorySchoolClassPanel panel = Child<CStorySchoolClassPanel>(school.m_SchoolClassParent.transform, "Class" + i);
-				panel.gameObject.AddComponent<UIButton>();
-				panel.m_iCategory = i + 1;
-				school.m_SchoolClassPanel[i] = new CStoryBase.CFixedListParam { m_Panel = panel, m_UnreadLabel = Child<UILabel>(panel, "Unread") };
-				school.m_SchoolClassPanel[i].m_UnreadObj = school.m_SchoolClassPanel[i].m_UnreadLabel.gameObject;
-			}
-			Row<CStorySchoolTitlePanel>(school.m_SchoolTitleListParam);
-			Row<CStorySchoolStoryPanel>(school.m_SchoolStoryListParam);
-			Row<CStoryEventTitlePanel>(main.m_StoryEvent.m_EventTitleListParam);
-			Row<CStoryEventStoryPanel>(main.m_StoryEvent.m_EventStoryListParam);
-			Row<CStoryIdolPanel>(main.m_StoryIdol.m_ListParam);
-			return main;
-		}
-
-		static void Row<TPanel>(CStoryBase.CDynamicListParam list) where TPanel : CStoryPanelBase
-		{
-			Transform row = list.m_OriginalList.transform;
-			TPanel panel = list.m_OriginalList.AddComponent<TPanel>();
-			list.m_OriginalPanel = panel;
-			list.m_OriginalTitleLabel = panel.m_LabelObj;
-			list.m_OriginalNewIcon.transform.parent = row;
-			list.m_OriginalChapterLabel.transform.parent = row;
-			list.m_OriginalLinesNumLabel.transform.parent = row;
-			list.m_OriginalList.SetActive(false);
+			return Object.FindObjectOfType<CStoryMain>();
 		}
 
 		/// <summary>The rows a list shows: the panel of each, in order.</summary>
@@ -125,7 +77,7 @@ namespace Game.Tests
 			Assert.Equal("星に願いを,雨上がりの歌", Titles(idol));
 			Assert.Equal("-,new", NewIcons(idol));
 			Assert.Equal("ひかりの物語　1", Rows(idol)[0].transform.Find("m_OriginalChapterLabel").GetComponent<UILabel>().text);
-			Tap(Child<CStoryIdolSortButton>(main.m_StoryIdol, "Sort"));
+			Tap(main.m_StoryIdol.GetComponentInChildren<CStoryIdolSortButton>());
 			main.m_StoryIdol.m_PopupSort.OnClickSelect((int)CStorySortBase.eSORT_CATEGORY.eORDER, (int)CStorySortBase.eSORT_ORDER.eDOWN);
 			main.m_StoryIdol.m_PopupSort.OnClickOK();
 			Assert.Equal("雨上がりの歌,星に願いを", Titles(idol));
@@ -183,10 +135,9 @@ namespace Game.Tests
 			Assert.Equal("ひかり|よーし、一緒にがんばろう！", Shown(adv));
 
 			// メニューからバックログ
-			CAdvMenuWindow menu = Child<CAdvMenuWindow>(adv, "Menu");
-			menu.m_BackLog = adv.m_BackLog;
+			CAdvMenuWindow menu = Object.FindObjectOfType<CAdvMenuWindow>();
 			menu.ClickMenuButton();
-			menu.ClickItemIcon(new GameObject("LogIcon"));
+			menu.ClickItemIcon(menu.transform.Find("LogIcon").gameObject);
 			Assert.Equal("放課後のレッスン室。\n\n【ひかり】\nゆめさん、今日もよろしくお願いします！\n\n一緒に練習する\n\n【ひかり】\nよーし、一緒にがんばろう！", Label(adv.m_BackLog, "m_LogLabel"));
 			adv.m_BackLog.OnClickClose();
 			Player.RunFrames(2);
@@ -195,7 +146,7 @@ namespace Game.Tests
 			adv.OnScreenClick();
 
 			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eSTORY, 600));
-			main = BuildStoryScene();
+			main = StoryScene();
 			Player.RunFrames(30);
 			Assert.Equal(new[] { 5 }, p.m_ReadStories);
 			Assert.Equal(new[] { 105 }, p.m_Wears.Select(w => w.mst_wear_id));
@@ -323,15 +274,15 @@ namespace Game.Tests
 		{
 			GameServer.PlayerState p = LogIn();
 			CAdventure adv = StartAdventure(6);
-			CAdvMenuWindow menu = Child<CAdvMenuWindow>(adv, "Menu");
+			CAdvMenuWindow menu = Object.FindObjectOfType<CAdvMenuWindow>();
 			Assert.Equal("|放課後のレッスン室。", Shown(adv));
 			menu.ClickMenuButton();
-			menu.ClickItemIcon(new GameObject("AutoIcon"));
+			menu.ClickItemIcon(menu.transform.Find("AutoIcon").gameObject);
 			Assert.True(Player.RunUntil(() => Label(adv, "m_NameLabel") == "ひかり", 300));
 			Assert.Equal("ひかり|ゆめさん、今日もよろしくお願いします！", Shown(adv));
 
 			Assert.True(Player.RunUntil(() => { menu.ClickMenuButton(); return menu.GetVisible(); }, 120));
-			menu.ClickItemIcon(new GameObject("SkipIcon"));
+			menu.ClickItemIcon(menu.transform.Find("SkipIcon").gameObject);
 			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eSTORY, 600));
 			Assert.Equal(new[] { 6 }, p.m_ReadStories);
 			Assert.Equal(500, p.m_Status.coin_num);
