@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application, Screen and SystemInfo: the save folder, level loads, quitting, a phone's screen.
+// Stand-in for UnityEngine.Application, Screen and SystemInfo: the save folder, level loads, quitting, a phone's screen and blank screenshots of it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,7 +61,13 @@ namespace UnityEngine
 
 		public static void OpenURL(string url) { s_OpenedURLs.Add(url); }
 
-		public static void CaptureScreenshot(string filename) { Debug.Log("CaptureScreenshot " + filename); }
+		/// <summary>Nothing is rendered: writes a blank image of the screen's size at the path.</summary>
+		public static void CaptureScreenshot(string filename)
+		{
+			Texture2D screen = new Texture2D(Screen.width, Screen.height);
+			screen.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+			File.WriteAllBytes(filename, screen.EncodeToPNG());
+		}
 	}
 
 	public static class SleepTimeout

@@ -90,6 +90,9 @@ namespace UnityEngine
 			return s_Axes.TryGetValue(axisName, out v) ? v : 0f;
 		}
 
+		/// <summary>For tests and tries: the value GetAxis answers for that axis ("Mouse X", "Mouse Y", "Mouse ScrollWheel") in the coming frames.</summary>
+		public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
+
 		/// <summary>Releases everything: no key held, no touch, axes at 0.</summary>
 		public static void ResetInputAxes()
 		{

@@ -63,9 +63,26 @@ namespace UnityEngine
 		public static int NameToLayer(string layerName) { return Array.IndexOf(s_Names, layerName); }
 	}
 
-	/// <summary>Draws nothing; a button is never pressed.</summary>
+	/// <summary>Draws nothing; a button is pressed when a run clicks its label (--press), in the next frame's OnGUI.</summary>
 	public static class GUI
 	{
+		static string s_Pressed;
+		static int s_PressedFrame = -1;
+
+		internal static void Press(string label)
+		{
+			s_Pressed = label;
+			s_PressedFrame = Time.frameCount;
+		}
+
+		/// <summary>True once, for the first button of the pressed label in the frame after the click.</summary>
+		internal static bool Pressed(string text)
+		{
+			if (text != s_Pressed || s_PressedFrame != Time.frameCount) return false;
+			s_Pressed = null;
+			return true;
+		}
+
 		public static void Box(Rect position, string text) { }
 
 		public static void Label(Rect position, string text) { }
@@ -73,7 +90,7 @@ namespace UnityEngine
 
 	public static class GUILayout
 	{
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(text); }
 	}
 
 	public sealed class GUILayoutOption

@@ -1,6 +1,7 @@
-// Stand-in for the Unity player: makes the first scene, runs frames until Application.Quit or --frames N; a reset for tests.
+// Stand-in for the Unity player: makes the first scene, runs frames until Application.Quit or --frames N with the user's input (taps, clicks, keys, the home button); a reset for tests.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Newtonsoft.Json;
@@ -10,17 +11,24 @@ namespace UnityEngine
 {
 	public static class Player
 	{
-		/// <summary>dotnet run -- [NAME] [--frames N] [--tap HANDLER]...: no NAME starts the app, NAME starts a scene holding just that MonoBehaviour;
-		/// each --tap is a user's tap on a button of the running scene, one a frame after the first, calling that handler.</summary>
+		/// <summary>dotnet run -- [NAME] [--frames N] [--tap HANDLER]... [--press LABEL]... [--background N] [--key KEY]... [--axis NAME VALUE]...:
+		/// no NAME starts the app, NAME starts a scene holding just that MonoBehaviour; each --tap is a user's tap on a button of the running scene,
+		/// calling that handler, and each --press a click on the IMGUI button of that label, one a frame after the first, in order; --background sends
+		/// the app to the background after frame N and brings it back; --key holds a key or mouse button (Mouse0..2) and --axis sets an axis from the start.</summary>
 		public static int Main(string[] args)
 		{
 			string scene = null;
 			int frames = -1;
-			List<string> taps = new List<string>();
+			int background = -1;
+			List<Action> taps = new List<Action>();
 			for (int i = 0; i < args.Length; i++)
 			{
 				if (args[i] == "--frames" && i + 1 < args.Length) frames = int.Parse(args[++i]);
-				else if (args[i] == "--tap" && i + 1 < args.Length) taps.Add(args[++i]);
+				else if (args[i] == "--tap" && i + 1 < args.Length) { string handler = args[++i]; taps.Add(() => Tap(handler)); }
+				else if (args[i] == "--press" && i + 1 < args.Length) { string label = args[++i]; taps.Add(() => GUI.Press(label)); }
+				else if (args[i] == "--background" && i + 1 < args.Length) background = int.Parse(args[++i]);
+				else if (args[i] == "--key" && i + 1 < args.Length) Input.SetKey(Enum.Parse<KeyCode>(args[++i]), true);
+				else if (args[i] == "--axis" && i + 2 < args.Length) { Input.SetAxis(args[i + 1], float.Parse(args[i + 2], CultureInfo.InvariantCulture)); i += 2; }
 				else scene = args[i];
 			}
 			if (scene == null) StartApp();
@@ -34,7 +42,12 @@ namespace UnityEngine
 			{
 				Frame();
 				n++;
-				if (n <= taps.Count) Tap(taps[n - 1]);
+				if (n <= taps.Count) taps[n - 1]();
+				if (n == background)
+				{
+					ApplicationPause(true);
+					ApplicationPause(false);
+				}
 			}
 			Console.WriteLine("frames: " + n + ", exceptions: " + Exceptions.Count);
 			return Exceptions.Count == 0 ? 0 : 1;
@@ -71,6 +84,13 @@ namespace UnityEngine
 				return;
 			}
 			Debug.LogWarning("Tap: no handler " + handler);
+		}
+
+		/// <summary>The app goes to the background (true) or comes back (false), as a phone's home button and its return make it:
+		/// every active MonoBehaviour that has OnApplicationPause gets it.</summary>
+		public static void ApplicationPause(bool paused)
+		{
+			foreach (MonoBehaviour target in Object.FindObjectsOfType<MonoBehaviour>()) PlayerLoop.Call(target, "OnApplicationPause", paused);
 		}
 
 		static Type FindType(string name)

@@ -8,21 +8,21 @@ namespace Game.Tests
 	public class DebugSceneTests : GameTest
 	{
 		/// <summary>Each debug scene, started as `dotnet run -- NAME` from a working folder holding its input, runs 600 frames without an exception
-		/// (and writes what it makes: the zip, the downloaded voices, the thumbnails' folder).</summary>
+		/// with the user's input given after it (and writes what it makes: the zip, the downloaded voices, the thumbnails' folder, a screenshot).</summary>
 		[Theory]
-		[InlineData("CompressionTestMain", "AssetBundle/Data/3D/chara/compressionFiles.zip", "OnClickButtonOne", "OnClickButtonTwo")]
+		[InlineData("CompressionTestMain", "AssetBundle/Data/3D/chara/compressionFiles.zip", "--tap", "OnClickButtonOne", "--tap", "OnClickButtonTwo")]
 		[InlineData("DownloadTestMain", "ExternalFile/Sound/External/Voice/voice_chara_002.acb")]
 		[InlineData("ModelLoadTestMain", null)]
 		[InlineData("MotionBlendTestMain", null)]
 		[InlineData("AssetBundleLoadTestMain", null)]
 		[InlineData("CaptureThumbnailMain", "Tools/TSDTool/CaptureThumbnail/Output")]
-		[InlineData("CCaptureMain", null)]
+		[InlineData("CCaptureMain", "work/Capture/image0.png", "--press", "ScreenShot")]
 		[InlineData("FileDialogMain", null)]
 		[InlineData("CLoginBonusTest", null)]
 		[InlineData("CDbgViewCamera", null)]
 		[InlineData("CModelViewerChara", null)]
 		[InlineData("UIviewport", null)]
-		public void ADebugSceneRunsOnTheInputItFinds(string a_sScene, string a_sWritten, params string[] a_Taps)
+		public void ADebugSceneRunsOnTheInputItFinds(string a_sScene, string a_sWritten, params string[] a_Input)
 		{
 			string cwd = Directory.GetCurrentDirectory();
 			string work = Path.Combine(m_DataDir, "work");
@@ -34,7 +34,7 @@ namespace Game.Tests
 			Directory.SetCurrentDirectory(work);
 			try
 			{
-				string[] args = new[] { a_sScene, "--frames", "600" }.Concat(a_Taps.SelectMany(t => new[] { "--tap", t })).ToArray();
+				string[] args = new[] { a_sScene, "--frames", "600" }.Concat(a_Input).ToArray();
 				Assert.Equal(0, Player.Main(args));
 				Assert.Empty(Player.Exceptions);
 				Assert.True(a_sWritten == null || Path.Exists(Path.Combine(m_DataDir, a_sWritten)));
@@ -44,6 +44,15 @@ namespace Game.Tests
 				Directory.SetCurrentDirectory(cwd);
 				Environment("GAME_CONTENT_DIR", null);
 			}
+		}
+
+		/// <summary>CDbgViewCamera, run with shift and the left button held and the mouse moving right, turns the camera round its target.</summary>
+		[Fact]
+		public void TheViewCameraTurnsByTheMouseXAxis()
+		{
+			Assert.Equal(0, Player.Main(new[] { "CDbgViewCamera", "--frames", "10", "--key", "LeftShift", "--key", "Mouse0", "--axis", "Mouse X", "2" }));
+			// 10 frames of 2 x xSpeed 5 degrees
+			Assert.Equal(100f, GameObject.Find("Main Camera").transform.eulerAngles.y, 3);
 		}
 
 		static void Write(string a_sPath, string a_sText)

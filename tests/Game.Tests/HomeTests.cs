@@ -221,5 +221,21 @@ namespace Game.Tests
 			Assert.Equal("ほしぞらイヤリング", p.m_Presents[7].name);
 			Assert.Equal("コイン×1000", p.m_Presents[8].name);
 		}
+
+		[Fact]
+		public void GoingToTheBackgroundSchedulesTheStaminaFullNoticesAndComingBackCancelsThem()
+		{
+			PlayerState p = ReturningPlayer();
+			CharacterService.AddCharacter(p, 2);
+			foreach (CAsGetMyCharacter idol in p.m_Characters) idol.stamina = 10;
+			StartToHome();
+
+			Player.ApplicationPause(true);
+			Assert.Collection(Prime31.EtceteraAndroid.Scheduled.Values,
+				n => Assert.Equal("星乃ひかりはゲンキ！いっぱいです！", n.tickerText),
+				n => Assert.Equal("みんなゲンキ！いっぱいです！", n.tickerText));
+			Player.ApplicationPause(false);
+			Assert.Empty(Prime31.EtceteraAndroid.Scheduled);
+		}
 	}
 }
