@@ -86,7 +86,7 @@ namespace GameServer
 			return c.Ok(list.ToArray());
 		}
 
-		/// <summary>(session, event ID or 0, music, style, difficulty) → CAsStartLive: the main idol's stamina is spent (30201 when short) and a live is opened with a new ID and seed.</summary>
+		/// <summary>(session, event ID or 0, music, style, difficulty) → CAsStartLive: the main idol's stamina, regained until now, is spent (30201 when short) and a live is opened with a new ID and seed.</summary>
 		[Target("ActivityService.startLive")]
 		static CAsResult startLive(Call c)
 		{
@@ -96,6 +96,7 @@ namespace GameServer
 			if (eventId != 0 && OpenEvent(eventId) == null) return c.Fail(StatusCodes.kStatusNoData, "イベントは終了しました。");
 			CAsGetMyCharacter idol = MainCharacter(p);
 			if (idol == null) return c.Fail(StatusCodes.kStatusNoData, "アイドルがいません。");
+			CharacterStaminaService.Regain(p, idol);
 			int cost = MasterData.Table<CMstMusicStamina>("mst_music_stamina").GetStamina(music, style, difficulty);
 			if (idol.stamina < cost) return c.Fail(StatusCodes.kStatusStaminaShortage, "ゲンキ！が不足しています。");
 			idol.stamina -= cost;

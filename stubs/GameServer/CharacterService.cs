@@ -17,12 +17,16 @@ namespace GameServer
 			return c.Ok(new CAsGetCharacterExistenceFlag { flag = c.m_Player.m_Characters.Count > 0 ? 1 : 0 });
 		}
 
-		/// <summary>(session) → object[] of CAsGetMyCharacter: the player's idols (copies).</summary>
+		/// <summary>(session) → object[] of CAsGetMyCharacter: the player's idols (copies), with the stamina regained until now.</summary>
 		[Target("CharacterService.getMyCharacter")]
 		static CAsResult getMyCharacter(Call c)
 		{
 			List<object> list = new List<object>();
-			foreach (CAsGetMyCharacter chara in c.m_Player.m_Characters) list.Add(Server.Copy(chara));
+			foreach (CAsGetMyCharacter chara in c.m_Player.m_Characters)
+			{
+				CharacterStaminaService.Regain(c.m_Player, chara);
+				list.Add(Server.Copy(chara));
+			}
 			return c.Ok(list.ToArray());
 		}
 

@@ -31,6 +31,8 @@ namespace GameServer
 		public List<CAsGetMyCharacter> m_Characters = new List<CAsGetMyCharacter>();
 		public List<CAsWear> m_Wears = new List<CAsWear>();
 		public List<CAsWearSet> m_WearSets = new List<CAsWearSet>();
+		/// <summary>When each idol (usr_character_id) below her maximum stamina began waiting for her next point (CharacterStaminaService.Regain).</summary>
+		public Dictionary<string, DateTime> m_StaminaFrom = new Dictionary<string, DateTime>();
 		/// <summary>Last numbers given to the player's wears, wear sets, idols and presents.</summary>
 		public int m_LastWearId;
 		public int m_LastWearSetNum;

@@ -321,6 +321,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void HealingAnIdolAtFullStaminaIsRefusedAndSpendsNothing()
+		{
+			LoggedIn(1);
+			m_Player.m_Status.drink_num = 1;
+			CAsHealStaminaRequest heal = new CAsHealStaminaRequest();
+			heal.SetCharacterID(m_Player.m_Characters[0].usr_character_id);
+			foreach (int stone in new[] { 0, 1 })
+			{
+				heal.SetUseStone(stone);
+				Send(heal);
+				Assert.Equal(StatusCodes.kStatusStaminaMax, heal.GetStatusCode());
+			}
+			Assert.Equal(new[] { 1, 1 }, new[] { m_Player.m_Status.drink_num, m_Player.m_Status.stone_num });
+		}
+
+		[Fact]
 		public void AnItemWithABuyLimitSellsThatManyTimesAndThenRefuses()
 		{
 			LoggedIn(20);

@@ -338,6 +338,27 @@ namespace Game.Tests
 			Assert.Empty(Player.Exceptions);
 		}
 
+		[Fact]
+		public void StaminaComesBackAPointAnIntervalUpToTheMaximumAndTheAnswerCarriesTheTimeToTheNext()
+		{
+			LoggedIn();
+			DateTime start = new DateTime(2016, 4, 1, 9, 0, 0);
+			GameServer.Server.Now = start;
+			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(2, 1, 2);
+			Send(new CStartLiveRquest());
+			Assert.Equal(12, m_Player.m_Characters[0].stamina);
+
+			// STAMINA_HEAL_INTERVAL 300 s: two points after 650 s, the next in 250 s; full a day later
+			GameServer.Server.Now = start.AddSeconds(650);
+			Send(new CAsGetMyCharacterRequest());
+			CAsGetMyCharacter idol = CParamManager.Instance.m_IdolParam.GetIdolParam("c1");
+			Assert.Equal(new[] { 14, 250 }, new[] { idol.stamina, idol.next_heal_seconds });
+			GameServer.Server.Now = start.AddDays(1);
+			Send(new CAsGetMyCharacterRequest());
+			idol = CParamManager.Instance.m_IdolParam.GetIdolParam("c1");
+			Assert.Equal(new[] { 20, 0 }, new[] { idol.stamina, idol.next_heal_seconds });
+		}
+
 		/// <summary>What a live's end reports (GetInputByte): its score, max combo and judge counts, one input at least.</summary>
 		static void Played(int score, int maxCombo, int perfect, int miss)
 		{
