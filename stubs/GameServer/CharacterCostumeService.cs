@@ -12,19 +12,22 @@ namespace GameServer
 
 		static CMstCharacter.CMstCharacterData[] Characters { get { return MasterData.Table<CMstCharacter>("mst_character").mst_character; } }
 
-		/// <summary>(session) → object[] of CAsGetNewCharacter: each released idol the player does not have, as she would join (level 1, no class opened yet, her first wears by slot).</summary>
+		/// <summary>(session) → object[] of CAsGetNewCharacter: each released idol, as she would join (level 1, her first wears by slot); one the player
+		/// has keeps the class she opened, the others none (0). The item list lets the idol ticket open Add Idol Select while this list is longer than
+		/// the player's idols, and Add Idol Select lets only those with no class opened be chosen.</summary>
 		[Target("CharacterService.getNewCharacter")]
 		static CAsResult getNewCharacter(Call c)
 		{
 			List<object> list = new List<object>();
 			foreach (CMstCharacter.CMstCharacterData mst in Characters)
 			{
-				if (mst.release_flag != 1 || c.m_Player.m_Characters.Exists(ch => ch.mst_character_id == mst.id)) continue;
+				if (mst.release_flag != 1) continue;
+				CAsGetMyCharacter mine = c.m_Player.m_Characters.Find(ch => ch.mst_character_id == mst.id);
 				// 加入した時の姿を、使い捨ての記録の上で作る
 				PlayerState scratch = new PlayerState(string.Empty, string.Empty, string.Empty, string.Empty);
 				CAsGetMyCharacter chara = CharacterService.AddCharacter(scratch, mst.id);
 				chara.usr_character_id = string.Empty;
-				chara.open_mst_class_id = 0;	// まだどのクラスも開いていない
+				chara.open_mst_class_id = mine == null ? 0 : mine.open_mst_class_id;	// まだ加入していなければ、どのクラスも開いていない
 				int[] first = { mst.mst_wear_id_head, mst.mst_wear_id_upper, mst.mst_wear_id_lower, mst.mst_wear_id_acce1, mst.mst_wear_id_acce2 };
 				CAsMstWear[] wears = new CAsMstWear[first.Length];
 				for (int i = 0; i < first.Length; i++) wears[i] = first[i] == 0 ? null : WearCostumeService.Catalog(c.m_Player, first[i]);

@@ -91,6 +91,9 @@ namespace Game.Tests
 			CAddIdolSelect add = StartScene<CAddIdolSelect>(CSceneList.eSCENE.eADD_IDOL_SELECT, new CAddIdolSelect.CAddIdolSelectCreateParam { m_iUseItem = 1 });
 			Assert.True(Player.RunUntil(() => Field<int>(add, "m_iMainProgress") == 2, 600));
 
+			// ひかり (もういる) は選べない、しずくを選ぶ
+			Assert.True(add.m_AddIdolSelectRight.GetOpendFlag());
+			add.OnThumbClick(add.m_IconList.FindDeep("2"));
 			Assert.Equal(2, add.GetSelectIdolMstID());
 			add.OnEnterButtonClick();
 			Press(add.m_Popup);
@@ -98,6 +101,32 @@ namespace Game.Tests
 
 			Assert.Contains(p.m_Characters, ch => ch.mst_character_id == 2 && ch.level == 1);
 			Assert.Equal(0, p.Item(kIdolTicket));
+			Assert.Empty(Player.Exceptions);
+		}
+
+		/// <summary>The item list, ready, with the idol ticket tapped and its use confirmed.</summary>
+		static CItemList UseIdolTicket()
+		{
+			CItemList list = StartScene<CItemList>(CSceneList.eSCENE.eITEM_LIST);
+			Assert.True(Player.RunUntil(() => System.Convert.ToInt32(Field<object>(list, "m_Progress")) == 5, 900));	// CItemList.ePROG.eUPDATE
+			list.OnItemClick(list.m_ListGrid.gameObject.FindDeep(kIdolTicket.ToString()));
+			Press(list.m_Popup);
+			return list;
+		}
+
+		[Fact]
+		public void TheIdolTicketOpensAddIdolSelectWhileAnIdolCanStillJoinAndIsRefusedOnceAllHave()
+		{
+			GameServer.PlayerState p = LogIn(1);
+			p.m_Items[kIdolTicket] = 1;
+			UseIdolTicket();
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CAddIdolSelect>() != null && Field<int>(Object.FindObjectOfType<CAddIdolSelect>(), "m_iMainProgress") == 2, 900));
+
+			GameServer.CharacterService.AddCharacter(p, 2);
+			CItemList list = UseIdolTicket();
+			Assert.True(Player.RunUntil(() => list.m_Popup.m_Message.text.StartsWith("新たに"), 300));
+			Assert.Equal("新たにマネージメントを開始できる\nアイドルがいません。", list.m_Popup.m_Message.text);
+			Assert.Equal((int)CSceneList.eSCENE.eITEM_LIST, CSceneManager.Instance.GetSceneID());
 			Assert.Empty(Player.Exceptions);
 		}
 	
@@ -446,7 +475,7 @@ namespace Game.Tests
 			Assert.Equal(30004, Status(Join(1, 0)));
 			Assert.Equal(30700, Status(Join(1, 1)));
 			TitleLoginTests.Send(new CGetNewCharacterRequest());
-			Assert.Equal(1, CParamManager.Instance.m_IdolParam.GetNewIdolMax());
+			Assert.Equal(2, CParamManager.Instance.m_IdolParam.GetNewIdolMax());
 			Assert.Equal(new[] { 104, 101, 102, 0, 0 }, CParamManager.Instance.m_IdolParam.GetNewIdolParam(0).first_mst_wear.Select(w => w == null ? 0 : w.mst_wear_id));
 			TitleLoginTests.Send(new CGetCharacterExistenceFlagRequest());
 			Assert.Equal(1, CParamManager.Instance.m_PlayerParam.GetManageMentFlag());
