@@ -138,7 +138,7 @@ namespace GameServer
 		}
 
 		/// <summary>(session, wear_set_num, slot (CCharacterBase eResourceType), usr_wear_id or "0" to take off) → CAsGetWearList.
-		/// The wear must be in the set's idol's closet or the common one; from the common closet it moves into hers, which must have room (30004 otherwise).
+		/// The wear must be in the set's idol's closet or the common one; from the common closet it moves into hers, which must have room (33001, the wear limit, otherwise).
 		/// A full-body wear fills the body and hip slots both (the client loads one model when they match); a top or bottom put on over a full body brings the first wear of the other half.</summary>
 		[Target("WearService.setWearSet")]
 		static CAsResult setWearSet(Call c)
@@ -169,7 +169,7 @@ namespace GameServer
 				taken.Add(other);
 			}
 			int moving = taken.FindAll(w => w.usr_character_id == PlayerState.kCommonCloset && w.mst_wear_part_id != PlayerState.kUncountedPart).Count;
-			if (p.ClosetCount(owner) + moving > p.ClosetMax(owner)) return c.Fail(StatusCodes.kStatusConsistencyError, "衣装棚がいっぱいです。");
+			if (p.ClosetCount(owner) + moving > p.ClosetMax(owner)) return c.Fail(StatusCodes.kStatusAcceptPresentWearMaxAll, "衣装棚がいっぱいです。");
 			foreach (CAsWear w in taken) w.usr_character_id = owner;
 			if (wear.mst_wear_part_id == (int)CCostumeParam.eCOSTUME_PARTS_ID.eFULLBODY && (slot == kBody || slot == kHip))
 			{
@@ -353,7 +353,7 @@ namespace GameServer
 		}
 
 		/// <summary>(session, usr_wear_id[], usr_character_id) → CAsGetWearList: wears of the common closet move into the idol's closet,
-		/// which must have room for them all (a full closet refuses, 30004); a wear not in the common closet is refused too.</summary>
+		/// which must have room for them all (a full closet refuses them all, 33001: the wear limit); a wear not in the common closet is refused (30004).</summary>
 		[Target("WearService.moveCloset")]
 		static CAsResult moveCloset(Call c)
 		{
@@ -368,7 +368,7 @@ namespace GameServer
 				moving.Add(wear);
 			}
 			if (p.ClosetCount(owner) + moving.FindAll(w => w.mst_wear_part_id != PlayerState.kUncountedPart).Count > p.ClosetMax(owner))
-				return c.Fail(StatusCodes.kStatusConsistencyError, "衣装棚がいっぱいです。");
+				return c.Fail(StatusCodes.kStatusAcceptPresentWearMaxAll, "衣装棚がいっぱいです。");
 			foreach (CAsWear wear in moving) wear.usr_character_id = owner;
 			return c.Ok(WearList(p));
 		}

@@ -365,11 +365,15 @@ namespace Game.Tests
 			Assert.Equal(1000, p.m_Status.coin_num);
 			Assert.Equal(2, p.m_Wears.Count(w => w.usr_character_id == "0"));
 
-			// ひかりの衣装棚は 3/5: 3着は入らず、2着は入る
+			// ひかりの衣装棚は 3/5: 3着は入らず、2着は入る。いっぱいの衣装棚には着せても入らない (衣装の上限: OK で閉じる断り)
 			CAsWear[] three = { Give(p, 103), Give(p, 104), Give(p, 105) };
-			Assert.Equal(30004, Status(Move("1", three)));
+			Assert.Equal(33001, Status(Move("1", three)));
 			Assert.Equal(10000, Status(Move("1", three[0], three[1])));
 			Assert.Equal(5, p.ClosetCount("1"));
+			CSetWearSetRequest wear = new CSetWearSetRequest();
+			wear.SetArg(p.m_WearSets[0].num, three[2].usr_wear_id, 3);
+			Assert.Equal(33001, Status(wear));
+			Assert.Equal("0", three[2].usr_character_id);
 
 			// 衣装棚の拡張はスタークリスタル1個: 無ければ断られ、上限を越えても断られる
 			CAsExpandClosetRequest expand = new CAsExpandClosetRequest();
