@@ -103,6 +103,26 @@ namespace Game.Tests
 			Assert.Empty(Player.Exceptions);
 		}
 
+		[Fact]
+		public void TheAccessoryGachaDrawsAndPlaysItsProductionBackToItsDrawScreen()
+		{
+			LoggedIn(3);
+			Banners(OpenGacha())[1].OnBannerClick(new GameObject("Start"));
+			CGachaWait wait = null;
+			Assert.True(Player.RunUntil(() => (wait = UnityEngine.Object.FindObjectOfType<CGachaWait>()) != null && wait.m_iState == CGachaWait.eSTATE.eSCRIPT, 600));
+			Confirm(wait).OnClickYes();
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CGachaProduction>() != null, 600));
+			CGachaProduction production = UnityEngine.Object.FindObjectOfType<CGachaProduction>();
+			Assert.True(Player.RunUntil(() => Field<int>(production, "m_iActState") == 103, 3000));
+			Tap();
+			Assert.True(Player.RunUntil(() => Field<int>(production, "m_iActState") == 104, 10));
+			Tap();
+			Assert.True(Player.RunUntil(() => (wait = UnityEngine.Object.FindObjectOfType<CGachaWait>()) != null && wait.m_iState == CGachaWait.eSTATE.eSCRIPT, 600));
+			Assert.Equal(2, Field<int>(wait, "m_GachaMstID"));
+			Assert.Equal(0, m_Player.m_Status.stone_num);
+			Assert.Empty(Player.Exceptions);
+		}
+
 		static int ShopProgress(CShop shop) { return Convert.ToInt32(Field<object>(shop, "m_Progress")); }
 
 		// CShop.ePROG
