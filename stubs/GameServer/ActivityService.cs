@@ -165,7 +165,7 @@ namespace GameServer
 				good_count = good,
 				miss_count = miss,
 				play_rank = rank,
-				twinkle_gauge = (int)Mathf.Clamp(gauge, kGaugeMin, kGaugeMax),
+				twinkle_gauge = (int)Math.Round(Mathf.Clamp(gauge, kGaugeMin, kGaugeMax)),
 				twinkle_gauge_min = kGaugeMin,
 				twinkle_gauge_max = kGaugeMax,
 				full_combo = fullCombo ? 1 : 0,

@@ -370,6 +370,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheResultsGaugeIsTheJudgeCountsSumNotCutDownByFloatDrift()
+		{
+			LoggedIn();
+			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(1, 1, 1);
+			Send(new CStartLiveRquest());
+			// a great, a good and three misses: 10 + 1 - 3 x 5
+			Played(100, 1, 0, 3);
+			Saved.judge_count[0][0][(int)CJudge.eJUDGE.eGREAT] = 1;
+			Saved.judge_count[0][0][(int)CJudge.eJUDGE.eGOOD] = 1;
+			Send(new CEndLiveRequest());
+			Assert.Equal(-4, CParamManager.Instance.m_MusicParam.m_EndLive.twinkle_gauge);
+		}
+
+		[Fact]
 		public void AnEventLiveEarnsEventPointsAndTheRewardsReachedAndTheEventTopShowsThemAndTheNextReward()
 		{
 			LoggedIn();
