@@ -19,13 +19,14 @@ public class CSceneManager : CMonoSingleton<CSceneManager>
 	private bool	m_bApplySameSceneOnce	= false;	// 同じシーンへの切り替えを一度だけ許す
 
 	/// <summary>
-	/// アプリ起動時にプレイヤーから呼ばれる。起動シーンに常駐するサウンド、テーブルと通信を先に作り(次のフレームで Start)、タイトルシーンへ。
+	/// アプリ起動時にプレイヤーから呼ばれる。起動シーンに常駐するサウンド、テーブル、通信と端末情報を先に作り(次のフレームで Start)、タイトルシーンへ。
 	/// </summary>
 	public static void StartApp()
 	{
 		CMonoSingleton<CSoundManager>.Instance.enabled = true;
 		CMonoSingleton<CTableManager>.Instance.enabled = true;
 		CMonoSingleton<CNetworkManager>.Instance.enabled = true;
+		CMonoSingleton<CDeviceManager>.Instance.enabled = true;
 		CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eTITLE );
 	}
 

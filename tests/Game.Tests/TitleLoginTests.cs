@@ -120,6 +120,7 @@ namespace Game.Tests
 			TapTitle(title);
 			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eAFTER_TITLE, 900));
 			Assert.Equal(p.m_SessionId, Login.SessionCode);
+			Assert.Equal(new[] { "5.0", "Stand-in Phone" }, new[] { p.m_OS, p.m_Model });
 			// (this install holds no downloads, so the next scene cannot load its tables: only the login is checked for exceptions)
 			Assert.Empty(Player.Exceptions);
 
