@@ -301,6 +301,8 @@ public class CAfterTitle : CSceneBase
 			CAdventure.CAdventureCreateParam AdvParam = new CAdventure.CAdventureCreateParam();
 			AdvParam.m_iScriptID = CMonoSingleton<CParamManager>.Instance.m_StoryParam.GetPrologueParam().script_resource_id;
 			AdvParam.m_iWordsID = CMonoSingleton<CParamManager>.Instance.m_StoryParam.GetPrologueParam().script_word_resource_id;
+			// プロローグも mst_story のストーリー: 一覧から読むものと同じく、終わりに終了を通知する
+			AdvParam.m_iStoryID = CMonoSingleton<CParamManager>.Instance.m_StoryParam.GetPrologueParam().mst_story_id;
 			// After the prologue, the adventure returns to the first idol select (CInitialEnd) and not to home.
 			AdvParam.m_iBackSceneID = (int)CSceneList.eSCENE.eADD_IDOL_SELECT;
 			CMonoSingleton<CSceneManager>.Instance.ChangeScene( (int)CSceneList.eSCENE.eADVENTURE, AdvParam, false );

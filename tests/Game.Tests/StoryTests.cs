@@ -221,7 +221,7 @@ namespace Game.Tests
 
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CAddIdolSelect>() != null, 600));
 			Assert.Equal(1, CParamManager.Instance.m_StoryParam.GetPrologueParam().mst_story_id);
-			Assert.Empty(p.m_ReadStories);
+			Assert.Equal(new[] { 1, 100 }, new[] { p.m_ReadStories.Single(), p.m_Status.coin_num });
 			Assert.Empty(Player.Exceptions);
 		}
 
