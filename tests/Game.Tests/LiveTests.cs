@@ -338,6 +338,27 @@ namespace Game.Tests
 			Assert.Empty(Player.Exceptions);
 		}
 
+		[Fact]
+		public void StaminaComesBackAPointAnIntervalUpToTheMaximumAndTheAnswerCarriesTheTimeToTheNext()
+		{
+			LoggedIn();
+			DateTime start = new DateTime(2016, 4, 1, 9, 0, 0);
+			GameServer.Server.Now = start;
+			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(2, 1, 2);
+			Send(new CStartLiveRquest());
+			Assert.Equal(12, m_Player.m_Characters[0].stamina);
+
+			// STAMINA_HEAL_INTERVAL 300 s: two points after 650 s, the next in 250 s; full a day later
+			GameServer.Server.Now = start.AddSeconds(650);
+			Send(new CAsGetMyCharacterRequest());
+			CAsGetMyCharacter idol = CParamManager.Instance.m_IdolParam.GetIdolParam("c1");
+			Assert.Equal(new[] { 14, 250 }, new[] { idol.stamina, idol.next_heal_seconds });
+			GameServer.Server.Now = start.AddDays(1);
+			Send(new CAsGetMyCharacterRequest());
+			idol = CParamManager.Instance.m_IdolParam.GetIdolParam("c1");
+			Assert.Equal(new[] { 20, 0 }, new[] { idol.stamina, idol.next_heal_seconds });
+		}
+
 		/// <summary>What a live's end reports (GetInputByte): its score, max combo and judge counts, one input at least.</summary>
 		static void Played(int score, int maxCombo, int perfect, int miss)
 		{
@@ -346,6 +367,20 @@ namespace Game.Tests
 			Saved.judge_count[0][0][(int)CJudge.eJUDGE.ePERFECT] = perfect;
 			Saved.judge_count[0][0][(int)CJudge.eJUDGE.eMISS] = miss;
 			Saved.input_data.Add(new CNoteParameter { name = "n1_tap_01", type = 1, Frame = 30, IsPress = true });
+		}
+
+		[Fact]
+		public void TheResultsGaugeIsTheJudgeCountsSumNotCutDownByFloatDrift()
+		{
+			LoggedIn();
+			CParamManager.Instance.m_MusicListParam.SetMusicIDSelectParam(1, 1, 1);
+			Send(new CStartLiveRquest());
+			// a great, a good and three misses: 10 + 1 - 3 x 5
+			Played(100, 1, 0, 3);
+			Saved.judge_count[0][0][(int)CJudge.eJUDGE.eGREAT] = 1;
+			Saved.judge_count[0][0][(int)CJudge.eJUDGE.eGOOD] = 1;
+			Send(new CEndLiveRequest());
+			Assert.Equal(-4, CParamManager.Instance.m_MusicParam.m_EndLive.twinkle_gauge);
 		}
 
 		[Fact]
