@@ -107,14 +107,7 @@ public class CFriend : CSceneBase
 
     CMstNickName m_MstNickName;
     [Multiline]
-    // シーンの設定値が無いので、文言をここに置く ({0} はフレンドの名前)
-    public string[] m_DialogText = new string[(int)CFriend.eDIALOG.eMAX]
-    {
-        "{0}さんへのフレンド申請を\n取り消しますか？",
-        "{0}さんとフレンドになりました！",
-        "{0}さんとのフレンドを\n解除しますか？",
-        "{0}さんとはフレンドになれませんでした。",
-    };
+    public string[] m_DialogText = new string[(int)CFriend.eDIALOG.eMAX];
 
     public GameObject m_CtrlStop;
     private ClipboardObject m_ClipObject;

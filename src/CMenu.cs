@@ -51,9 +51,6 @@ public class CMenu : CSceneBase
 	private void Start()
 	{
 		Debug.Log("CMenu:Start");
-		// シーンの設定値が無いので、利用規約はサーバーのページを開く
-		m_AgreementWebview.m_IsServerHTML = true;
-		m_AgreementWebview.m_url = "html/agreement.html";
 		m_iMainProg = 0;
 		m_iSceneID = -1;
 		Debug.Log("CMenu:Start End");

@@ -58,16 +58,7 @@ public class CPresent : CSceneBase
 	}
 
 	[MultilineAttribute]
-	// シーンの設定値が無いので、文言をここに置く
-	public string[] m_GetPresentText = new string[(int)eGET_PRESENT_TEXT.eGET_PRESENT_MAX]
-	{
-		"選択したプレゼントを受け取りました。",
-		"全てのプレゼントを受け取りました。",
-		"衣装のプレゼントを受け取りました。",
-		"衣装以外のプレゼントを受け取りました。",
-		"選択したプレゼントを全て受け取りました。",
-		"受け取れるプレゼントがありません。",
-	};
+	public string[] m_GetPresentText = new string[(int)eGET_PRESENT_TEXT.eGET_PRESENT_MAX];
 	private int m_iMainProg;
 	private int m_iWindowProg;
 	private int m_iLoadProg;

@@ -54,13 +54,6 @@ public class CSupportMain : CSceneBase
 	/// </summary>
 	private int m_iSceneID = -1;
 
-	void Awake()
-	{
-		// シーンの設定値が無いので、プライバシーポリシーはサーバーのページを開く
-		m_PrivacyWebview.m_IsServerHTML = true;
-		m_PrivacyWebview.m_url = "html/privacy.html";
-	}
-
 	/// <summary>
 	/// Back only acts in eMAIN and ePRIVACY; during animations or the contact window it is ignored.
 	/// </summary>

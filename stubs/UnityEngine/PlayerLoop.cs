@@ -105,6 +105,13 @@ namespace UnityEngine
 					if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) continue;
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					Type ft = f.FieldType;
+					string held = SceneHeld(t.Name + "." + f.Name);
+					if (held != null && (held[0] == '[' || held[0] == '"') && !IsSceneType(ft))
+					{
+						// シーンの値 (文言など) は初期化子を上書きする
+						f.SetValue(target, Newtonsoft.Json.JsonConvert.DeserializeObject(held, ft));
+						continue;
+					}
 					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneType(ft.GetGenericArguments()[0]))
 					{
 						// シーンの値は初期化子の空リストを上書きする
@@ -113,11 +120,11 @@ namespace UnityEngine
 						f.SetValue(target, list);
 						continue;
 					}
-					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && ft.GetGenericArguments()[0].IsValueType && SceneHeld(t.Name + "." + f.Name) != null)
+					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && ft.GetGenericArguments()[0].IsValueType && held != null)
 					{
 						// 値 (Vector3 など) のリスト: シーンが持っていた数だけの既定値
 						System.Collections.IList list = (System.Collections.IList)(f.GetValue(target) ?? Activator.CreateInstance(ft));
-						if (list.Count == 0) for (int i = int.Parse(SceneHeld(t.Name + "." + f.Name)); i > 0; i--) list.Add(Activator.CreateInstance(ft.GetGenericArguments()[0]));
+						if (list.Count == 0) for (int i = int.Parse(held); i > 0; i--) list.Add(Activator.CreateInstance(ft.GetGenericArguments()[0]));
 						f.SetValue(target, list);
 						continue;
 					}
@@ -130,17 +137,19 @@ namespace UnityEngine
 					}
 					if (ft == typeof(string)) { f.SetValue(target, string.Empty); continue; }	// Unity は文字列を null のまま残さない
 					if (ft.IsArray && IsSceneType(ft.GetElementType())) f.SetValue(target, SceneArray(owner, t.Name + "." + f.Name, f.Name, ft.GetElementType()));
-					else if (ft.IsArray && ft.GetElementType().IsPrimitive && SceneHeld(t.Name + "." + f.Name) != null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), int.Parse(SceneHeld(t.Name + "." + f.Name))));
+					else if (ft.IsArray && ft.GetElementType().IsPrimitive && held != null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), int.Parse(held)));
 					else if (IsSceneType(ft) && !ft.IsAbstract)
 					{
 						Component above = typeof(MonoBehaviour).IsAssignableFrom(ft) ? Above(owner, ft) : null;
-						string held = above == null ? SceneHeld(t.Name + "." + f.Name) : null;
-						object value = above ?? (held != null ? SceneObject(owner, held, ft) : Child(owner, f.Name, ft, made));
+						if (above != null) held = null;
+						object value = above ?? (held != null && held[0] != '{' ? SceneObject(owner, held, ft) : Child(owner, f.Name, ft, made));
 						if (value == null)
 						{
 							value = MakePlaceholder(owner, f.Name, ft);
 							made.Add(value as GameObject ?? ((Component)value).gameObject);
 						}
+						// {...}: the values the scene gave the component there
+						if (held != null && held[0] == '{') Newtonsoft.Json.JsonConvert.PopulateObject(held, value);
 						f.SetValue(target, value);
 					}
 					else if (IsOwnSerializable(ft) && ft.GetConstructor(Type.EmptyTypes) != null)

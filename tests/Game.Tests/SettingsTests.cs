@@ -109,6 +109,22 @@ namespace Game.Tests
 			Assert.Empty(Player.Exceptions);
 		}
 
+		[Fact]
+		public void TheVoiceDownloadFromTheSettingsEndsWithItsMessageAndBackLeavesTheScreen()
+		{
+			Ready();
+			CSetting setting = OpenSetting();
+			setting.m_Athor.OnButtonClick(Named("VoiceDL"));
+			Assert.True(Player.RunUntil(() => setting.m_Popup.IsDisp() && setting.m_Popup.IsPlayingAnimation(), 300));
+			setting.m_Popup.OnClickYes();
+			Assert.True(Player.RunUntil(() => setting.m_Popup.IsDisp() && setting.m_Popup.m_Message.text == "音声データのダウンロードが完了しました。", 1200));
+			setting.m_Popup.OnClickOK();
+			Assert.True(Player.RunUntil(() => Field<object>(setting, "m_Progress").ToString() == "eMAIN", 300));
+			setting.TouchBackButton(null);
+			Assert.True(Player.RunUntil(() => Scenes.GetSceneID() == (int)CSceneList.eSCENE.eMENU, 300));
+			Assert.Empty(Player.Exceptions);
+		}
+
 		/// <summary>The data change screen, its password button and yes on the question.</summary>
 		static CDataChange AskForAPassword()
 		{
@@ -116,6 +132,7 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => !screen.m_CtrlStop.activeSelf, 300));
 			screen.OnClickMenu(Named("Pass"));
 			Assert.True(Player.RunUntil(() => screen.m_Popup.IsDisp() && screen.m_Popup.IsPlayingAnimation(), 300));
+			Assert.Equal("データ引き継ぎ用のパスワードを発行します。\nよろしいですか？", screen.m_Popup.m_Message.text);
 			screen.m_Popup.OnClickYes();
 			return screen;
 		}
@@ -165,7 +182,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HelpChangesPageByCategorySupportMailsThePlayersDataAndThePrivacyAndTermsPagesLoad()
+		public void HelpChangesPageByCategorySupportMailsThePlayersDataAndThePrivacyTermsAndCreditPagesLoad()
 		{
 			PlayerState p = Ready();
 			CHelp help = Open<CHelp>(CSceneList.eSCENE.eHELP);
@@ -209,6 +226,12 @@ namespace Game.Tests
 			WebViewObject terms = menu.m_AgreementWebview.GetComponent<WebViewObject>();
 			Assert.True(Player.RunUntil(() => terms.Visible, 300));
 			Assert.Equal(CAppSetting.CommonServerUrl + "html/agreement.html", terms.Url);
+			Assert.True(Player.RunUntil(() => { menu.TouchBackButton(null); return Field<bool>(menu, "m_bMain"); }, 300));
+			Assert.True(Player.RunUntil(() => Field<int>(menu, "m_iMainProg") == 3, 300));
+			menu.OnItemClick(Named("Credit"));
+			WebViewObject credit = menu.m_CreditWebview.GetComponent<WebViewObject>();
+			Assert.True(Player.RunUntil(() => credit.Visible, 300));
+			Assert.Equal(CAppSetting.CommonServerUrl + "html/credit.html", credit.Url);
 			Assert.Empty(Player.Exceptions);
 		}
 
