@@ -71,15 +71,17 @@ namespace UnityEngine
 			return art;
 		}
 
-		/// <summary>A material written out: {"name", "mainTexture": {"width", "height"}}; a texture: {"width", "height"} (blank, of that size).</summary>
+		/// <summary>A material written out: {"name", "mainTexture": {"width", "height"}}; a texture: {"width", "height"} (blank, of that size);
+		/// an animator controller as a .controller file holds it.</summary>
 		class MaterialConverter : JsonConverter
 		{
-			public override bool CanConvert(Type t) { return t == typeof(Material) || t == typeof(Texture); }
+			public override bool CanConvert(Type t) { return t == typeof(Material) || t == typeof(Texture) || t == typeof(RuntimeAnimatorController); }
 
 			public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer)
 			{
 				JObject m = JObject.Load(reader);
 				if (t == typeof(Texture)) return new Texture2D((int)m["width"], (int)m["height"]);
+				if (t == typeof(RuntimeAnimatorController)) return MakeController("", Encoding.UTF8.GetBytes(m.ToString()));
 				Material mat = new Material((Shader)null) { name = (string)m["name"] ?? "" };
 				if (m["mainTexture"] is JObject tex) mat.mainTexture = new Texture2D((int)tex["width"], (int)tex["height"]);
 				return mat;

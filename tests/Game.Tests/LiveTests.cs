@@ -126,6 +126,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithTooLittleStaminaTheDialogShowsTheDrinksAndADrinkRefillsTheIdol()
+		{
+			LoggedIn();
+			m_Player.m_Characters[0].stamina = 0;
+			m_Player.m_Status.drink_num = 2;
+			Send(new CGetNowPlayerStatusAllRequest(), new CAsGetMyCharacterRequest());
+			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eMUSIC_SELECT);
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CMusicSelect>() != null, 60));
+			CMusicSelectMain main = UnityEngine.Object.FindObjectOfType<CMusicSelectMain>();
+			Player.RunFrames(130);
+			main.MusicSelectToCostumeSet();
+			Player.RunFrames(150);
+			main.CostumeSetToMusic();
+			CGenkiCheckDialog dialog = UnityEngine.Object.FindObjectOfType<CGenkiCheckDialog>();
+			Player.RunFrames(60);
+			dialog.OnUseItemCheck();
+			Assert.True(Player.RunUntil(() => Field<GameObject>(dialog, "m_ItemUse").activeSelf, 120));
+			Assert.Equal("2", Field<UILabel[]>(dialog, "m_ItemNum")[0].text);
+			dialog.OnUseItem();
+			Assert.True(Player.RunUntil(() => !dialog.IsNetworkEnd() && CParamManager.Instance.m_IdolParam.GetSelectIdolParam().stamina == 20, 300));
+			Assert.Equal(1, m_Player.m_Status.drink_num);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
 		public void TheChartPlaysTouchesAreJudgedFromTheirFrameAMissedNoteMissesASkillFiresAndPauseHoldsTheLive()
 		{
 			LoggedIn();
