@@ -208,12 +208,13 @@ namespace UnityEngine
 			finally { s_PlaceholderDepth = depth; }
 		}
 
-		/// <summary>A copy of the prefab data/Scene/file.prefab writes out, named so, under the parent.</summary>
+		/// <summary>A copy of the prefab data/Scene/file.prefab writes out, named as the prefab (its "name", else the file's), under the parent.</summary>
 		static object CopyPrefab(Transform parent, string file, Type type)
 		{
 			string path = System.IO.Path.Combine(Resources.ContentDir, "Scene", file + ".prefab");
-			GameObject copy = Object.Instantiate((GameObject)Resources.MakeAsset(path, System.IO.File.ReadAllBytes(path)), parent);
-			copy.name = file;
+			GameObject asset = (GameObject)Resources.MakeAsset(path, System.IO.File.ReadAllBytes(path));
+			GameObject copy = Object.Instantiate(asset, parent);
+			copy.name = asset.name;
 			return type == typeof(GameObject) ? (object)copy : copy.GetComponent(type);
 		}
 

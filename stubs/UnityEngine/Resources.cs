@@ -165,10 +165,11 @@ namespace UnityEngine
 
 		static void MakeChildren(GameObject go, JObject json)
 		{
+			go.name = (string)json["name"] ?? go.name;
 			go.m_ActiveSelf = (bool?)json["active"] ?? true;
 			foreach (JObject node in (JArray)json["children"] ?? new JArray())
 			{
-				GameObject child = new GameObject((string)node["name"] ?? "GameObject", false);
+				GameObject child = new GameObject("GameObject", false);
 				child.m_IsPlaceholder = true;
 				child.transform.SetParentRaw(go.transform);
 				MakeChildren(child, node);

@@ -55,6 +55,30 @@ namespace Game.Tests
 			Assert.Equal(100f, GameObject.Find("Main Camera").transform.eulerAngles.y, 3);
 		}
 
+		/// <summary>FileDialogMain lists the scripts of its folder; a tapped name is the file it returns.</summary>
+		[Fact]
+		public void TheFileDialogReturnsTheFileTapped()
+		{
+			string cwd = Directory.GetCurrentDirectory();
+			Write(Path.Combine(m_DataDir, "data/Resources/Script/prologue.bytes"), "");
+			Environment("GAME_CONTENT_DIR", Path.Combine(FindRoot(cwd), "data"));
+			Directory.SetCurrentDirectory(m_DataDir);
+			try
+			{
+				FileDialogMain dialog = (FileDialogMain)Player.StartScene("FileDialogMain");
+				Player.RunFrames(2);
+				FileNameLabel label = dialog.transform.Find("ListPanel/UIGrid").GetComponentInChildren<FileNameLabel>();
+				Assert.Equal("prologue", label.GetComponent<UILabel>().text);
+				label.OnClick();
+				Assert.Equal(Path.Combine("data/Resources/Script", "prologue.bytes"), dialog.GetSelectFile());
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(cwd);
+				Environment("GAME_CONTENT_DIR", null);
+			}
+		}
+
 		static void Write(string a_sPath, string a_sText)
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(a_sPath));
