@@ -1032,9 +1032,8 @@ Debug.Log("fadeout");
 		
 		m_eEventType = a_eType;
 		
-		// The event type is passed as the ActionID, so the action-list data must use the same
-		// numbers as eEVENT_TYPE. Under that enum, eNONE is 0, eSTART is 1 and the tap types are 3
-		// to 5.
+		// The event type is passed as the ActionID, so the action-list data numbers its actions
+		// as eEVENT_TYPE does: eSTART is 0, eNO_USE is 1 and the tap types are 2 to 4.
 		CommunicationActionNumSetup( (int)m_eEventType );
 		
 		int iMotion = m_ActionList.ActionData[m_iActionNum].MotionID;
