@@ -6,6 +6,8 @@ namespace UnityEngine
 {
 	public enum Space { World = 0, Self = 1 }
 
+	/// <summary>A written-out prefab gives its values as an object's ("localPosition"), not as a list of its children.</summary>
+	[Newtonsoft.Json.JsonObject]
 	public class Transform : Component, IEnumerable
 	{
 		internal List<Transform> m_Children = new List<Transform>();

@@ -246,5 +246,24 @@ namespace Game.Tests
 			Player.ApplicationPause(false);
 			Assert.Empty(Prime31.EtceteraAndroid.Scheduled);
 		}
+
+		[Fact]
+		public void ArrivingHomeTheIdolGreetsAndATapOnHerHeadPlaysTheHeadTapReaction()
+		{
+			ReturningPlayer();
+			CHome home = StartToHome();
+			ThroughBonus(home);
+			CCharacter idol = CMonoSingleton<CActorManager>.Instance.GetMainCharacter<CCharacter>();
+			// the greeting (eSTART): motion 11 with voice 4
+			Assert.True(idol.GetAnimator().GetCurrentAnimatorStateInfo(0).IsName("HomeGreet"));
+			Assert.Equal(4, idol.GetLip().GetLipID());
+
+			// a finger lifted on her face (the touch is the mouse position on a phone) once the greeting is over: Smile with voice 1
+			Transform face = home.m_CollisionModel.transform.Find("core/FACE");
+			Input.mousePosition = home.CharaCamera.GetComponent<Camera>().WorldToScreenPoint(face.GetComponent<Collider>().bounds.center);
+			Assert.True(Player.RunUntil(() => { GachaShopTests.Tap(); return idol.GetLip().GetLipID() == 1; }, 600));
+			Assert.True(idol.GetAnimator().GetCurrentAnimatorStateInfo(0).IsName("Smile"));
+			Assert.Empty(Player.Exceptions);
+		}
 	}
 }
