@@ -172,16 +172,14 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		internal List<string> m_BlendShapes = new List<string>();
+		/// <summary>Its blend shapes' names, in order, as a written-out model's renderer says them: {"sharedMesh": {"m_BlendShapes": [...]}}.</summary>
+		[SerializeField] internal List<string> m_BlendShapes = new List<string>();
 
 		public Vector3[] vertices;
 
 		public int blendShapeCount { get { return m_BlendShapes.Count; } }
 
 		public string GetBlendShapeName(int index) { return m_BlendShapes[index]; }
-
-		/// <summary>For whoever builds a mesh: names a blend shape.</summary>
-		public void AddBlendShapeName(string shapeName) { m_BlendShapes.Add(shapeName); }
 	}
 
 	public class Renderer : Component

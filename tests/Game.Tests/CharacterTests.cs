@@ -21,18 +21,6 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The shipped models are blank: gives a head model what the real one holds, a head bone and a FACE mesh with the mouth shapes.</summary>
-		static void GiveFace(string headPath)
-		{
-			GameObject model = Resources.Load<GameObject>(headPath);
-			new GameObject("head").transform.SetParent(model.transform, false);
-			GameObject face = new GameObject("FACE");
-			face.transform.SetParent(model.transform, false);
-			SkinnedMeshRenderer skin = face.AddComponent<SkinnedMeshRenderer>();
-			skin.sharedMesh = new Mesh();
-			foreach (string shape in new[] { kF_A, kF_I, kF_O, "blend_03_FACE.F_nikkori" }) skin.sharedMesh.AddBlendShapeName(shape);
-		}
-
 		static float Weight(SkinnedMeshRenderer skin, string shape)
 		{
 			for (int i = 0; i < skin.sharedMesh.blendShapeCount; i++)
@@ -65,7 +53,6 @@ namespace Game.Tests
 		public void ADataCharacterIsBuiltPlaysAMotionChangesACostumePartAndMovesItsLipsWhileItsVoicePlays()
 		{
 			Downloaded("FileList/tablelist.unity3d", "FileList/soundlist.unity3d", "Table/mst_character.enc", "Table/mst_wear.enc", "Table/mst_wear_resource.enc");
-			GiveFace("Chara/chara_110411");
 			// the resident managers, as the first scene starts them
 			_ = CSoundManager.Instance;
 			CTableManager tables = CTableManager.Instance;
@@ -137,7 +124,6 @@ namespace Game.Tests
 		[Fact]
 		public void LipShapesFollowTheTrackEAtHalfAWithoutClosingAndAOverAThirdOfItsFrames()
 		{
-			GiveFace("Chara/chara_110411");
 			CCharacter chara = Build(1);
 			SkinnedMeshRenderer face = chara.GetTransform("FACE").GetComponent<SkinnedMeshRenderer>();
 
@@ -159,7 +145,6 @@ namespace Game.Tests
 		[Fact]
 		public void PausedLipsHoldTheMouthAndTheVoiceAndStoppedLipsShutItAtOnceAndEndTheVoice()
 		{
-			GiveFace("Chara/chara_110411");
 			_ = CSoundManager.Instance;
 			CCharacter chara = Build(1);
 			SkinnedMeshRenderer face = chara.GetTransform("FACE").GetComponent<SkinnedMeshRenderer>();
@@ -189,7 +174,6 @@ namespace Game.Tests
 		[Fact]
 		public void AnExpressionBlendsFromTheFaceOverItsTimeIsHeldAndPackZeroLeavesTheFaceAlone()
 		{
-			GiveFace("Chara/chara_110411");
 			CCharacter chara = Build(-1, 1);
 			SkinnedMeshRenderer face = chara.GetTransform("FACE").GetComponent<SkinnedMeshRenderer>();
 
