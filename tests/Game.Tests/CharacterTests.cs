@@ -8,7 +8,7 @@ namespace Game.Tests
 	{
 		const string kF_A = "blend_03_FACE.F_a";
 		const string kF_I = "blend_03_FACE.F_i";
-		const string kF_O = "blend_03_FACE.F_o";
+		internal const string kF_O = "blend_03_FACE.F_o";
 
 		/// <summary>What the download left under ExternalFile/, built by the data server stand-in.</summary>
 		void Downloaded(params string[] names)
@@ -21,7 +21,7 @@ namespace Game.Tests
 			}
 		}
 
-		static float Weight(SkinnedMeshRenderer skin, string shape)
+		internal static float Weight(SkinnedMeshRenderer skin, string shape)
 		{
 			for (int i = 0; i < skin.sharedMesh.blendShapeCount; i++)
 				if (skin.sharedMesh.GetBlendShapeName(i) == shape) return skin.GetBlendShapeWeight(i);

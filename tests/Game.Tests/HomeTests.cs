@@ -232,6 +232,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void IdolTwoOnHomeGreetsWithHerVoiceAndHerLipsMove()
+		{
+			PlayerState p = ReturningPlayer();
+			p.m_Status.usr_character_id_main = CharacterService.AddCharacter(p, 2).usr_character_id;
+			ThroughBonus(StartToHome());
+			Assert.Equal(2, Param.m_IdolParam.GetSelectIdolParam().mst_character_id);
+
+			// the greeting as Home opens: her voice 102's cue 4 with her lip pack 2's track 4 (O, A, I, E)
+			CCharacter idol = CMonoSingleton<CActorManager>.Instance.GetMainCharacter<CCharacter>();
+			SkinnedMeshRenderer face = idol.GetTransform("FACE").GetComponent<SkinnedMeshRenderer>();
+			float o = 0f;
+			for (int i = 0; i < 20; i++)
+			{
+				Player.RunFrames(1);
+				Assert.True(idol.IsPlayingVoice());
+				o = Mathf.Max(o, CharacterTests.Weight(face, CharacterTests.kF_O));
+			}
+			Assert.Equal(100f, o);
+		}
+
+		[Fact]
 		public void GoingToTheBackgroundSchedulesTheStaminaFullNoticesAndComingBackCancelsThem()
 		{
 			PlayerState p = ReturningPlayer();
