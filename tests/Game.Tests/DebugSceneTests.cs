@@ -8,14 +8,14 @@ namespace Game.Tests
 	public class DebugSceneTests : GameTest
 	{
 		/// <summary>Each debug scene, started as `dotnet run -- NAME` from a working folder holding its input, runs 600 frames without an exception
-		/// with the user's input given after it (and writes what it makes: the zip, the downloaded voices, the thumbnails' folder, a screenshot).</summary>
+		/// with the user's input given after it (and writes what it makes: the zip, the downloaded voices, the last listed model's thumbnail, a screenshot).</summary>
 		[Theory]
 		[InlineData("CompressionTestMain", "AssetBundle/Data/3D/chara/compressionFiles.zip", "--tap", "OnClickButtonOne", "--tap", "OnClickButtonTwo")]
 		[InlineData("DownloadTestMain", "ExternalFile/Sound/External/Voice/voice_chara_002.acb")]
 		[InlineData("ModelLoadTestMain", null)]
 		[InlineData("MotionBlendTestMain", null)]
 		[InlineData("AssetBundleLoadTestMain", null)]
-		[InlineData("CaptureThumbnailMain", "Tools/TSDTool/CaptureThumbnail/Output")]
+		[InlineData("CaptureThumbnailMain", "Tools/TSDTool/CaptureThumbnail/Output/chara/thumb_chara_110111.png")]
 		[InlineData("CCaptureMain", "work/Capture/image0.png", "--press", "ScreenShot")]
 		[InlineData("FileDialogMain", null)]
 		[InlineData("CLoginBonusTest", null)]
