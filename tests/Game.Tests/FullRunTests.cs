@@ -136,12 +136,7 @@ namespace Game.Tests
 			// 1回引く: 確認、演出をタップで送り、引いたガチャの画面へ
 			CGachaWait wait = GachaShopTests.OpenFirstGacha(gacha);
 			GachaShopTests.Confirm(wait).OnClickYes();
-			CGachaProduction production = Wait<CGachaProduction>(600);
-			Assert.True(Player.RunUntil(() => Field<int>(production, "m_iActState") == 103, 3000));
-			GachaShopTests.Tap();
-			Assert.True(Player.RunUntil(() => Field<int>(production, "m_iActState") == 104, 10));
-			GachaShopTests.Tap();
-			Assert.True(Player.RunUntil(() => (wait = Object.FindObjectOfType<CGachaWait>()) != null && wait.m_iState == CGachaWait.eSTATE.eSCRIPT, 600));
+			wait = GachaShopTests.PlayProduction();
 			Assert.Equal(owned + 1, p.m_Wears.Count);
 			CAsWear drawn = p.m_Wears.Last();
 			Assert.Equal("0", drawn.usr_character_id);	// 共用衣装棚

@@ -42,6 +42,20 @@ namespace Game.Tests
 			Input.SetTouches();
 		}
 
+		/// <summary>The draw's production: once it shows the wear drawn, a first tap shows its thumbnail and a second ends it; the draw screen is back.</summary>
+		internal static CGachaWait PlayProduction()
+		{
+			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CGachaProduction>() != null, 600));
+			CGachaProduction production = UnityEngine.Object.FindObjectOfType<CGachaProduction>();
+			Assert.True(Player.RunUntil(() => Field<int>(production, "m_iActState") == 103, 3000));
+			Tap();
+			Assert.True(Player.RunUntil(() => Field<int>(production, "m_iActState") == 104, 10));
+			Tap();
+			CGachaWait wait = null;
+			Assert.True(Player.RunUntil(() => (wait = UnityEngine.Object.FindObjectOfType<CGachaWait>()) != null && wait.m_iState == CGachaWait.eSTATE.eSCRIPT, 600));
+			return wait;
+		}
+
 		internal static CGachaList[] Banners(CGachaMain main) { return Field<GameObject>(main, "m_Grid").GetComponentsInChildren<CGachaList>(); }
 
 		/// <summary>The gacha scene with its banners made.</summary>
@@ -84,14 +98,8 @@ namespace Game.Tests
 			CPopup popup = Confirm(wait);
 			Assert.Equal("スタークリスタルを5個消費して\nガチャを1回まわします。\nよろしいですか？\n\n所持スタークリスタル：12個", popup.m_Message.text);
 			popup.OnClickYes();
-			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CGachaProduction>() != null, 600));
-			CGachaProduction production = UnityEngine.Object.FindObjectOfType<CGachaProduction>();
 			// 当たりを見せたら、1回目のタップでサムネイル、2回目で終わって引いたガチャの画面に戻る
-			Assert.True(Player.RunUntil(() => Field<int>(production, "m_iActState") == 103, 3000));
-			Tap();
-			Assert.True(Player.RunUntil(() => Field<int>(production, "m_iActState") == 104, 10));
-			Tap();
-			Assert.True(Player.RunUntil(() => (wait = UnityEngine.Object.FindObjectOfType<CGachaWait>()) != null && wait.m_iState == CGachaWait.eSTATE.eSCRIPT, 600));
+			wait = PlayProduction();
 
 			CAsWear drawn = m_Player.m_Wears.Last();
 			Assert.Equal(7, m_Player.m_Status.stone_num);
@@ -111,13 +119,7 @@ namespace Game.Tests
 			CGachaWait wait = null;
 			Assert.True(Player.RunUntil(() => (wait = UnityEngine.Object.FindObjectOfType<CGachaWait>()) != null && wait.m_iState == CGachaWait.eSTATE.eSCRIPT, 600));
 			Confirm(wait).OnClickYes();
-			Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<CGachaProduction>() != null, 600));
-			CGachaProduction production = UnityEngine.Object.FindObjectOfType<CGachaProduction>();
-			Assert.True(Player.RunUntil(() => Field<int>(production, "m_iActState") == 103, 3000));
-			Tap();
-			Assert.True(Player.RunUntil(() => Field<int>(production, "m_iActState") == 104, 10));
-			Tap();
-			Assert.True(Player.RunUntil(() => (wait = UnityEngine.Object.FindObjectOfType<CGachaWait>()) != null && wait.m_iState == CGachaWait.eSTATE.eSCRIPT, 600));
+			wait = PlayProduction();
 			Assert.Equal(2, Field<int>(wait, "m_GachaMstID"));
 			Assert.Equal(0, m_Player.m_Status.stone_num);
 			Assert.Empty(Player.Exceptions);
