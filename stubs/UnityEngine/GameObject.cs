@@ -145,9 +145,10 @@ namespace UnityEngine
 				if (!go.activeInHierarchy) continue;
 				if (name.Contains("/"))
 				{
+					// "/A/B": A is a root object; "A/B": A may have a parent
 					string path = name.TrimStart('/');
 					int slash = path.IndexOf('/');
-					if (go.transform.parent == null && go.name == path.Substring(0, slash))
+					if ((go.transform.parent == null || name[0] != '/') && go.name == path.Substring(0, slash))
 					{
 						Transform t = go.transform.Find(path.Substring(slash + 1));
 						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;

@@ -12,6 +12,8 @@ namespace Game.Tests
 
 		static CParamManager Param { get { return CMonoSingleton<CParamManager>.Instance; } }
 
+		static T Field<T>(object o, string name) { return TitleLoginTests.Field<T>(o, name); }
+
 		/// <summary>A player on the server who owns idol 1 and has seen the Home tutorial; the device holds her ID and password
 		/// from an earlier start, and resources one version older than the server's.</summary>
 		internal static PlayerState ReturningPlayer(string name = "ひかりP", System.DateTime? now = null)
@@ -78,16 +80,27 @@ namespace Game.Tests
 		}
 
 		/// <summary>The common menu's button until the scene of T is up (the menu takes a tap once the scene's opening has played).</summary>
-		static T TapUntil<T>(string button) where T : MonoBehaviour
+		static T TapUntil<T>(string button) where T : MonoBehaviour { return TapUntil<T>(() => Tap(button)); }
+
+		static T TapUntil<T>(Action tap) where T : MonoBehaviour
+		{
+			TapUntil(tap, () => Object.FindObjectOfType<T>() != null);
+			return Object.FindObjectOfType<T>();
+		}
+
+		/// <summary>Taps a frame at a time until it has done what it leads to.</summary>
+		static void TapUntil(Action tap, Func<bool> done)
 		{
 			Assert.True(Player.RunUntil(() =>
 			{
-				if (Object.FindObjectOfType<T>() != null) return true;
-				Tap(button);
+				if (done()) return true;
+				tap();
 				return false;
 			}, 600));
-			return Object.FindObjectOfType<T>();
 		}
+
+		/// <summary>The back button the scene holds (it takes a tap once the scene has shown it).</summary>
+		static void Back() { CMonoSingleton<CBackButtonView>.Instance.OnClick(); }
 
 		/// <summary>A button (Home, Activity, Manage, Gacha, Shop, Menu) of the common menu that the scene holds.</summary>
 		internal static void Tap(string button)
@@ -181,6 +194,47 @@ namespace Game.Tests
 			manage.ItemClick(manage.transform.Find("CostumeList").gameObject);
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CCostumeListMain>() != null, 600));
 			TapUntil<CHome>("Home");
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
+		public void TheBannerThePlayerStatusBarAndTheBackButtonLeadOnAndBackInTheScenesThatHoldThem()
+		{
+			ReturningPlayer().m_Tutorials.Add(2);	// the music select's tutorial seen
+			CHome home = StartToHome();
+			ThroughBonus(home);
+
+			// the banner's song select; back from the wear set to the song list, then to Activity
+			CMusicSelectMain select = TapUntil<CMusicSelectMain>(home.m_Information.OnClickBanner);
+			Assert.True(Player.RunUntil(() => Field<int>(select, "m_Step") == 9, 900));
+			TapUntil(select.MusicSelectToCostumeSet, () => Field<object>(select, "m_Mode").ToString() == "eCOSTUME_SET");
+			TapUntil(Back, () => Field<object>(select, "m_Mode").ToString() == "eMUSIC_SELECT");
+			CActivityMain activity = TapUntil<CActivityMain>(Back);
+
+			// the live fes page closes on the back key; an event's top goes back to Activity
+			Assert.True(Player.RunUntil(() => Field<int>(activity, "step") == 4, 600));
+			activity.MainToLiveFes();
+			Player.RunFrames(1);
+			Input.SetKey(KeyCode.Escape, true);
+			Player.RunFrames(1);
+			Input.SetKey(KeyCode.Escape, false);
+			Assert.Equal("eMAIN", Field<object>(activity, "mode").ToString());
+			activity.MainToLiveFes();
+			activity.LiveFesToEvent(Object.FindObjectsOfType<CEventIcon>()[0]);
+			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CEventMain>() != null, 600));
+			activity = TapUntil<CActivityMain>(Back);
+
+			// the player status bar's Profile, and back to the scene it came from
+			Assert.True(Player.RunUntil(() => Field<int>(activity, "step") == 4, 600));
+			TapUntil<CProfile>(CMonoSingleton<CPlayerStatus>.Instance.OnProfileClick);
+			TapUntil<CActivityMain>(Back);
+
+			// Menu's credit page, back to its main page
+			CMenu menu = TapUntil<CMenu>("Menu");
+			Assert.True(Player.RunUntil(() => Field<int>(menu, "m_iMainProg") == 3, 300));
+			menu.OnItemClick(new GameObject("Credit"));
+			Assert.True(Player.RunUntil(() => Field<bool>(menu, "m_bCredit"), 300));
+			TapUntil(Back, () => Field<bool>(menu, "m_bMain"));
 			Assert.Empty(Player.Exceptions);
 		}
 

@@ -82,8 +82,8 @@ namespace Game.Tests
 			main.m_StoryIdol.m_PopupSort.OnClickOK();
 			Assert.Equal("雨上がりの歌,星に願いを", Titles(idol));
 
-			// 学園: クラス → タイトル → 話
-			main.OnClickBack();
+			// 学園: クラス → タイトル → 話 (the scene's back button)
+			main.transform.Find("BackButton").gameObject.SendMessage("OnClick");
 			Tap(top.m_SchoolPanel[0]);
 			CStoryBase.CFixedListParam[] classes = main.m_StorySchool.m_SchoolClassPanel;
 			Assert.Equal("2", classes[0].m_UnreadLabel.text);
