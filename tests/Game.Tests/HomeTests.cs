@@ -253,6 +253,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void HomeWithAClassTwoIdolReachesItsMainLoopAndSheGreets()
+		{
+			CAsGetMyCharacter chosen = Assert.Single(ReturningPlayer().m_Characters);
+			chosen.mst_class_id = chosen.open_mst_class_id = 2;	// her second class opened and chosen
+			ThroughBonus(StartToHome());
+
+			CCharacter idol = CMonoSingleton<CActorManager>.Instance.GetMainCharacter<CCharacter>();
+			Assert.True(idol.GetAnimator().GetCurrentAnimatorStateInfo(0).IsName("HomeGreet"));
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
 		public void GoingToTheBackgroundSchedulesTheStaminaFullNoticesAndComingBackCancelsThem()
 		{
 			PlayerState p = ReturningPlayer();
