@@ -53,6 +53,8 @@ namespace GameServer
 		public const int kRewardWear = 1;
 		public const int kRewardAccessory = 2;
 		public const int kRewardCoin = 3;
+		/// <summary>The atlas of the coin icon (TextureList 104: item_coin).</summary>
+		const int kCoinIcon = 104;
 		/// <summary>Ranks 1 (D) to 6 (SS) of mst_play_rank: the least score, as a share in percent of every note judged perfect (100 points each), for ranks 2 to 6.</summary>
 		static readonly int[] kRankPercent = { 30, 50, 70, 85, 95 };
 
@@ -218,7 +220,7 @@ namespace GameServer
 			if (coin > 0)
 			{
 				p.m_Status.coin_num += coin;
-				items.Add(new CAsLiveGetItem { mst_reward_type_id = kRewardCoin, num = coin });
+				items.Add(LiveItem(kRewardCoin, 0, 0, coin));
 			}
 			end.get_item_list = items.ToArray();
 
@@ -234,19 +236,47 @@ namespace GameServer
 				foreach (CMstEventReward.CMstEventRewardData reward in MasterData.Table<CMstEventReward>("mst_event_reward").mst_event_reward)
 				{
 					if (reward.mst_event_id != live.mst_event_id) continue;
-					CAsLiveGetItem item = new CAsLiveGetItem { mst_reward_type_id = reward.mst_reward_type_id, obj_id = reward.obj_id, num = reward.obj_num };
+					CAsLiveGetItem item = LiveItem(reward.mst_reward_type_id, reward.obj_id, 1, reward.obj_num);
 					if (reward.point > before && reward.point <= end.event_point)
 					{
 						got.Add(item);
 						if (reward.mst_reward_type_id == kRewardCoin) p.m_Status.coin_num += reward.obj_num;
 						else if (reward.mst_reward_type_id == kRewardWear || reward.mst_reward_type_id == kRewardAccessory)
-							for (int n = 0; n < reward.obj_num; n++) WearService.AddWear(p, reward.obj_id, 1, string.Empty);
+							for (int n = 0; n < reward.obj_num; n++) WearService.AddWear(p, reward.obj_id, item.mst_wear_color_id, string.Empty);
 					}
 					else if (reward.point > end.event_point && end.event_next_item.Length == 0) end.event_next_item = new CAsLiveGetItem[] { item };
 				}
 				end.event_get_item = got.ToArray();
 			}
 			return c.Ok(end);
+		}
+
+		/// <summary>A live's reward as the result shows it (mst_reward_production_type_id, resource_id, sprite_name), as data/Server/login_bonus.json
+		/// shows the same reward types: coins as item_coin, a wear or an accessory as its thumbnail in its colour, an item as its sprite of data/Server/item.json.</summary>
+		static CAsLiveGetItem LiveItem(int type, int objId, int colorId, int num)
+		{
+			CAsLiveGetItem item = new CAsLiveGetItem { mst_reward_type_id = type, obj_id = objId, mst_wear_color_id = colorId, num = num };
+			switch ((CDefine.eITEM_TYPE)type)
+			{
+			case CDefine.eITEM_TYPE.eCOIN:
+				item.mst_reward_production_type_id = (int)CDefine.eITEM_ICON_TYPE.eCOIN;
+				item.resource_id = kCoinIcon;
+				item.sprite_name = "item_coin";
+				break;
+			case CDefine.eITEM_TYPE.eCOSTUME:
+			case CDefine.eITEM_TYPE.eACCESSORY:
+				item.mst_reward_production_type_id = (int)CDefine.eITEM_ICON_TYPE.eCOSTUME;
+				item.resource_id = PresentboxService.kWearThumbnails;
+				item.sprite_name = PresentboxService.WearThumbnail(objId, colorId);
+				break;
+			case CDefine.eITEM_TYPE.eITEM:
+				CAsGetItemList row = Array.Find(MasterData.Server<PlayerItemService.ItemTable>("item").item, i => i.mst_item_id == objId);
+				item.mst_reward_production_type_id = (int)CDefine.eITEM_ICON_TYPE.eITEM;
+				item.resource_id = row.resource_id;
+				item.sprite_name = row.sprite_name;
+				break;
+			}
+			return item;
 		}
 
 		/// <summary>(session, log_live_id) → CAsLastLive of that live while it is open, for a live taken up again (32001 once it has closed).</summary>

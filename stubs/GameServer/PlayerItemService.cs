@@ -10,7 +10,7 @@ namespace GameServer
 		public const int kExpandAdd = 5;
 		public const int kCommonClosetLimit = 100;
 
-		class ItemTable
+		public class ItemTable
 		{
 			public CAsGetItemList[] item;
 		}

@@ -6,7 +6,13 @@ namespace GameServer
 	static class PresentboxService
 	{
 		/// <summary>The atlas of the wear thumbnails (TextureList 401: thumb_wear_ID_COLOUR).</summary>
-		const int kWearThumbnails = 401;
+		public const int kWearThumbnails = 401;
+
+		/// <summary>A wear's thumbnail in kWearThumbnails.</summary>
+		public static string WearThumbnail(int mstWearId, int colorId)
+		{
+			return string.Format("thumb_wear_{0:D3}_{1}", mstWearId, colorId);
+		}
 
 		/// <summary>(session, all-data flag) → object[] of CAsGetPresentBox: what the box holds (copies); the box keeps no accepted presents, so the flag changes nothing.</summary>
 		[Target("PresentboxService.getPresentBox")]
@@ -97,7 +103,7 @@ namespace GameServer
 				{
 					name = mst == null ? string.Empty : mst.name, mst_reward_type_id = (int)(accessory ? CDefine.eITEM_TYPE.eACCESSORY : CDefine.eITEM_TYPE.eCOSTUME),
 					obj_id = wear.mst_wear_id, num = 1, mst_wear_color_id = wear.mst_wear_color_id, message = "ライブの報酬", resource_id = kWearThumbnails,
-					sprite_name = string.Format("thumb_wear_{0:D3}_{1}", wear.mst_wear_id, wear.mst_wear_color_id), receive_limit_datetime = Server.Now.AddDays(PlayerState.kPresentDays),
+					sprite_name = WearThumbnail(wear.mst_wear_id, wear.mst_wear_color_id), receive_limit_datetime = Server.Now.AddDays(PlayerState.kPresentDays),
 				});
 			}
 			return c.Ok(Server.Copy(p.m_Presents).ToArray());

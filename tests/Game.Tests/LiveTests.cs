@@ -230,6 +230,9 @@ namespace Game.Tests
 			Assert.Equal("tex_11gr_rank_06", Field<UISprite>(result, "m_Rank").spriteName);
 			Assert.Equal("5", Field<UILabel>(result, "m_MaxComboNum").text);
 			Assert.True(Field<GameObject>(result, "m_NewRecord").activeSelf);
+			// the live's 50 coins, shown as a coin icon under the result's icon root
+			Transform icons = Field<GameObject>(Field<CResultDownWindow>(result, "m_ResultDownWindow"), "m_IconRoot").transform;
+			Assert.Equal("50", Field<UILabel>(icons.GetComponentInChildren<CIconCoin>(), "m_NumLabel").text);
 
 			// endLive: the live closed, the best kept, the idol's experience (5 stamina x 10) on the server and in CParamManager
 			Assert.False(m_Player.m_Lives.Values.Single().m_Open);
@@ -422,7 +425,8 @@ namespace Game.Tests
 			Send(new CEndLiveRequest());
 			CAsEndLive end = CParamManager.Instance.m_MusicParam.m_EndLive;
 			Assert.Equal(new[] { 5, 503 }, new[] { end.event_get_point, end.event_point });
-			Assert.Equal(103, end.event_get_item.Single().obj_id);
+			// the wear reached, shown as a wear (production type 2)
+			Assert.Equal(new[] { 103, 2 }, new[] { end.event_get_item.Single().obj_id, end.event_get_item.Single().mst_reward_production_type_id });
 			Assert.Equal(105, end.event_next_item.Single().obj_id);
 			Assert.Contains(m_Player.m_Wears, w => w.mst_wear_id == 103);
 			Assert.Equal(500 / 10, m_Player.m_Status.coin_num);
