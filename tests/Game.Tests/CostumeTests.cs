@@ -341,6 +341,12 @@ namespace Game.Tests
 			catalog.ThumbClick(icons[2].gameObject);
 			Player.RunFrames(60);
 			Assert.Equal("スターライトドレス", catalog.m_CosStatusDialog.gameObject.FindDeep("CosName").GetComponent<UILabel>().text);
+
+			// 詳細を閉じ、戻るを一度押すとメニューへ
+			catalog.m_CosStatusDialog.CrossButtonClick();
+			Player.RunFrames(60);
+			CMonoSingleton<CBackButtonView>.Instance.OnClick();
+			Assert.True(Player.RunUntil(() => CSceneManager.Instance.GetSceneID() == (int)CSceneList.eSCENE.eMENU, 300));
 			Assert.Empty(Player.Exceptions);
 		}
 	

@@ -307,10 +307,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HomeWithAClassTwoIdolReachesItsMainLoopAndSheGreets()
+		public void HomeWithAClassTwoIdolInTheColourTwoDressReachesItsMainLoopAndSheGreets()
 		{
-			CAsGetMyCharacter chosen = Assert.Single(ReturningPlayer().m_Characters);
+			PlayerState p = ReturningPlayer();
+			CAsGetMyCharacter chosen = Assert.Single(p.m_Characters);
 			chosen.mst_class_id = chosen.open_mst_class_id = 2;	// her second class opened and chosen
+			CAsWear dress = WearService.AddWear(p, 103, 2, chosen.usr_character_id);	// challenge 3's dress, worn as tops and bottoms
+			p.FindWearSet(1).usr_wear_id_list[1] = p.FindWearSet(1).usr_wear_id_list[2] = dress.usr_wear_id;
 			ThroughBonus(StartToHome());
 
 			CCharacter idol = CMonoSingleton<CActorManager>.Instance.GetMainCharacter<CCharacter>();
