@@ -270,7 +270,7 @@ namespace GameServer
 				item.sprite_name = PresentboxService.WearThumbnail(objId, colorId);
 				break;
 			case CDefine.eITEM_TYPE.eITEM:
-				CAsGetItemList row = Array.Find(MasterData.Server<PlayerItemService.ItemTable>("item").item, i => i.mst_item_id == objId);
+				CAsGetItemList row = PlayerItemService.Item(objId);
 				item.mst_reward_production_type_id = (int)CDefine.eITEM_ICON_TYPE.eITEM;
 				item.resource_id = row.resource_id;
 				item.sprite_name = row.sprite_name;

@@ -45,11 +45,6 @@ namespace GameServer
 			public GachaRow[] gacha;
 		}
 
-		class ItemTable
-		{
-			public CAsGetItemList[] item;
-		}
-
 		/// <summary>The gachas running at the server's time.</summary>
 		public static List<GachaRow> Running()
 		{
@@ -59,7 +54,7 @@ namespace GameServer
 
 		static CAsGachaTicket Ticket(PlayerState p, GachaRow g)
 		{
-			CAsGetItemList item = Array.Find(MasterData.Server<ItemTable>("item").item, i => i.mst_item_id == g.mst_item_id);
+			CAsGetItemList item = PlayerItemService.Item(g.mst_item_id);
 			return new CAsGachaTicket { usr_ticket_id = g.mst_item_id, name = item == null ? string.Empty : item.name, ticket_num = p.ItemNum(g.mst_item_id), use_num = g.use_ticket_num };
 		}
 

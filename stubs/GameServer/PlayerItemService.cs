@@ -10,9 +10,15 @@ namespace GameServer
 		public const int kExpandAdd = 5;
 		public const int kCommonClosetLimit = 100;
 
-		public class ItemTable
+		class ItemTable
 		{
 			public CAsGetItemList[] item;
+		}
+
+		/// <summary>The row of data/Server/item.json for an item, or null.</summary>
+		public static CAsGetItemList Item(int mstItemId)
+		{
+			return System.Array.Find(MasterData.Server<ItemTable>("item").item, i => i.mst_item_id == mstItemId);
 		}
 
 		/// <summary>The common closet grows by kExpandAdd for kExpandStones: null when it did, else the refusal.</summary>
