@@ -187,9 +187,8 @@ public class CActivityMain : CSceneBase
         switch( mode )
         {
             case eACT_MODE.eMAIN:       break;
-            // Setup is called here as well as on entry, so each call instantiates another full set
-            // of event icons under the same root.
-            case eACT_MODE.eLIVE_FES:   m_LiveFes.Setup();      m_Activity.PlayAnimation( true );       m_LiveFes.PlayAnimation( false );       CMonoSingleton<CBackButtonView>.Instance.PlayViewAnimation( false );     mode = eACT_MODE.eMAIN;     break;
+            // Setup is called only on entry.
+            case eACT_MODE.eLIVE_FES:   m_Activity.PlayAnimation( true );       m_LiveFes.PlayAnimation( false );       CMonoSingleton<CBackButtonView>.Instance.PlayViewAnimation( false );     mode = eACT_MODE.eMAIN;     break;
             case eACT_MODE.eLIVE_SPOT:  m_Activity.PlayAnimation( true );   m_LiveSpot.PlayAnimation( false );     CMonoSingleton<CBackButtonView>.Instance.PlayViewAnimation( false );     mode = eACT_MODE.eMAIN;     break;
             case eACT_MODE.eTRAINING:   m_Activity.PlayAnimation( true );   m_Training.PlayAnimation( false );     CMonoSingleton<CBackButtonView>.Instance.PlayViewAnimation( false );     mode = eACT_MODE.eMAIN;     break;
         }

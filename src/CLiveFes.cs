@@ -23,10 +23,13 @@ public class CLiveFes : CWindowBase
         }
         else
         {
+            // Icons of an earlier call are removed first, so every call shows one set.
+            foreach( Transform _Old in m_IconRoot.transform )
+            {
+                Destroy( _Old.gameObject );
+            }
             for( int i=0; i<_EventParam.m_EventList.Count; i++ )
             {
-                // Icons are added without clearing earlier ones, so every call adds a full new
-                // set.
                 GameObject _Obj = Instantiate( m_Icon ) as GameObject;
                 _Obj.GetComponent<CEventIcon>().Setup( _EventParam.m_EventList[i] );
 

@@ -220,6 +220,9 @@ namespace Game.Tests
 			Input.SetKey(KeyCode.Escape, false);
 			Assert.Equal("eMAIN", Field<object>(activity, "mode").ToString());
 			activity.MainToLiveFes();
+			Player.RunFrames(1);
+			// one icon an event, however often the page is opened
+			Assert.Equal(CParamManager.Instance.m_EventParam.m_EventList.Count, Object.FindObjectsOfType<CEventIcon>().Length);
 			activity.LiveFesToEvent(Object.FindObjectsOfType<CEventIcon>()[0]);
 			Assert.True(Player.RunUntil(() => Object.FindObjectOfType<CEventMain>() != null, 600));
 			activity = TapUntil<CActivityMain>(Back);
