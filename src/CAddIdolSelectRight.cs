@@ -100,6 +100,7 @@ public class CAddIdolSelectRight : MonoBehaviour {
 
 			//	キャラＩＤが違ったら
 			if( pNewCharaData.new_character.mst_character_id != m_AddIdolSelect.GetSelectIdolMstID() ){
+				pNewCharaData = null;
 				continue;
 			}else{
 				//	発見
@@ -166,7 +167,7 @@ public class CAddIdolSelectRight : MonoBehaviour {
 		//---------------------
 		//	解放関係
 		//---------------------
-		if( pNewCharaData.new_character.open_mst_class_id == 0 ){
+		if( pNewCharaData != null && pNewCharaData.new_character.open_mst_class_id == 0 ){
 			//	ボタンを有効
 			m_EnterButton.GetComponent<UIButton>().SetState( UIButtonColor.State.Normal, true );
 			m_EnterButton.GetComponent<BoxCollider2D>().enabled		= true;
