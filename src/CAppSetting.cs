@@ -173,10 +173,11 @@ public class CAppSetting : CMonoSingleton<CAppSetting> {
 		TimeSpan diff = now - _prevTime;
 	
 		// Only whole seconds are added and _prevTime moves only then, so sub-second remainders
-		// carry over. Seconds is the component, not the total, so a gap of 61 s adds 1 s.
-		if( diff.Seconds > 0 ){
-			_currentTime = _currentTime.Add( new TimeSpan( 0,0,diff.Seconds ) );
-			_prevTime = now;
+		// carry over. The total elapsed whole seconds are used, so a gap of 61 s adds 61 s.
+		if( diff.TotalSeconds >= 1 ){
+			int secs = (int)diff.TotalSeconds;
+			_currentTime = _currentTime.Add( new TimeSpan( 0,0,secs ) );
+			_prevTime = _prevTime.AddSeconds( secs );
 		}
 
 		// Once set, the flag stays true until something outside resets it.
