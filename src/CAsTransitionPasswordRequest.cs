@@ -63,6 +63,7 @@ public class CAsTransitionPasswordRequest : CRequestBase
 		else
 		{
 			CMonoSingleton<CNetworkDebug>.Instance.Log("ERROR!!!");
+			return;
 		}
 	
 		//新情報を代入
