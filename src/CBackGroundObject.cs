@@ -158,6 +158,12 @@ public class CBackGroundObject : CMonoSingleton<CBackGroundObject>
 	{
 		m_RotateBase.Release();
 
+		if( m_Object != null )
+		{
+			m_Object.gameObject.SetActive( false );
+			m_Object.gameObject.transform.parent = null;
+			GameObject.DestroyImmediate( m_Object.gameObject );
+		}
 		m_Object = null;
 
 		m_bAttach = false;
