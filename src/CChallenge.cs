@@ -304,10 +304,11 @@ public class CChallenge : CSceneBase {
 			if( CMonoSingleton<CResourceManager>.Instance.IsLoadEnd( m_iLoadID[(int)eTABLE.eMST_CONFIG] ) == true ) {
 				string jsonString = CMonoSingleton<CResourceManager>.Instance.GetTableData( m_iLoadID[(int)eTABLE.eMST_CONFIG] );
 				m_MstConfig = JsonFx.Json.JsonReader.Deserialize<CMstConfig>( jsonString );
+				return true;
 			}
-			// Returns true even when the config table has not finished loading. The default popup
+			// Repeats each frame until the config table has finished loading. The default popup
 			// text in FuncPopup reads m_MstConfig.
-			return true;
+			break;
 		}
 		return false;
 	}
