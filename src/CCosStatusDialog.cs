@@ -393,5 +393,7 @@ public class CCosStatusDialog : CWindowBaseExtension
         }
 
         m_IconData = null;
+        m_iLoadProgress = 0;
+        m_bLoadIcon = false;
     }
 }
