@@ -167,9 +167,10 @@ public class CCostumeSet : CWindowBase
 					break;
 				}
 			}
-			// With no icon selected, the mode is dropped; the control mask raised by OnDecideClick
-			// is not lowered here.
+			// With no icon selected, the mode is dropped and the control mask raised by
+			// OnDecideClick is lowered.
 			if(iSetNumber == -1){
+				CMonoSingleton<CControlMask>.Instance.SetActive(false);// マスク
 				Debug.LogError("WearSet Num Error");
 				m_bModeFlag[(int)eMODE_TYPE.eSET_DECIDE] = false;
 				m_iSubProg = 0; 
