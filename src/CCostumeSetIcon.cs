@@ -55,11 +55,15 @@ public class CCostumeSetIcon : MonoBehaviour {
         m_IconUI.spriteName = MstWearThumb.sprite_name;
         m_BaseUI.spriteName = m_IconTexBaseName + wear.mst_wear_rarity_id.ToString();
 
-        // The favourite mark is only ever switched on here, never off, so a reused icon keeps a
+        // The favourite mark is switched on or off here, so a reused icon does not keep a
         // previous favourite mark.
         if(a_Favorite != 0)
         {
             m_Favorite.SetActive(true);
+        }
+        else
+        {
+            m_Favorite.SetActive(false);
         }
     }
 }
