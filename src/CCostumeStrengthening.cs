@@ -259,6 +259,7 @@ public class CCostumeStrengthening : CWindowBase
 		case 4:
 			if (this.m_ScrollPopup.IsPlayingAnimation())
 			{
+				global::CMonoSingleton<global::CParamManager>.Instance.m_LocalParam.BackButtonStop = false;
 				global::CMonoSingleton<global::CControlMask>.Instance.SetActive(false);
 				this.m_iSubProgress = 0;
 				this.m_iSceneType = 0;
