@@ -915,7 +915,9 @@ public class CCostumeThumbList : MonoBehaviour
             }
 		}
 		if(a_a.m_Wear == null){
-			ret = -1;
+			ret = (a_b.m_Wear == null) ? 0 : -1;
+		} else if(a_b.m_Wear == null){
+			ret = 1;
 		}
 		
 		return ret;
