@@ -30,14 +30,14 @@ public class CDataTakeOver : CWindowBase
 		// masked.
 		m_Keyboard.SetParamSecure(false);
 		m_Keyboard.Create((int)CMobileKeyboard.KEYBOARD_ID.ID_SCENE_ID, m_sUserID, false, TouchScreenKeyboardType.Default);
-		m_iProgress ++;
+		m_iProgress = 1;
 		m_eType = eINPUT_TYPE.eID;
 	}
 	public void OnPassInputClick()
 	{
 		m_Keyboard.SetParamSecure(true);
 		m_Keyboard.Create((int)CMobileKeyboard.KEYBOARD_ID.ID_SCENE_PASS, m_sPass, false, TouchScreenKeyboardType.Default);
-		m_iProgress ++;
+		m_iProgress = 1;
 		m_eType = eINPUT_TYPE.ePASS;
 	}
 	
