@@ -948,7 +948,7 @@ public class CDownloadManager : CMonoSingleton<CDownloadManager>
         }
 
         // 分割データが残っている場合は次のパートを取得
-        if (m_isPartsDownloadEnd == false)
+        if (m_isPartsDownloadEnd == false && m_isCancel == false)
         {
             m_downloadPartsNum++;
             m_GetFileReq.m_partnum = m_downloadPartsNum;
@@ -1026,14 +1026,14 @@ public class CDownloadManager : CMonoSingleton<CDownloadManager>
             byte[] byteData = m_Composite.Encrypt(json);
             File.WriteAllBytes(a_filePath, byteData);
 
-            // On failure the flag is never cleared, so IsEnd and IsEndAllFileIO keep reporting
-            // work in progress.
+            // On failure the flag is cleared in the catch block as well.
             m_isSavingResourceList = false;
         }
         catch (Exception e)
         {
             m_eFileErrorType = eFile_Error_Type.eError_FailSaveResourceList;
             Debug.LogError(e);
+            m_isSavingResourceList = false;
             yield break;
         }
         yield break;
@@ -1166,6 +1166,7 @@ public class CDownloadManager : CMonoSingleton<CDownloadManager>
         {
             m_eFileErrorType = eFile_Error_Type.eError_FailLoadResourceList;
             Debug.LogError(e);
+            m_isLoadingResourceList = false;
             yield break;
         }
         yield break;
@@ -1352,6 +1353,7 @@ public class CDownloadManager : CMonoSingleton<CDownloadManager>
             m_eFileErrorType = eFile_Error_Type.eError_FailSaveResource;
             m_isCancel = true;
             m_isPartsDownloadEnd = true;
+            m_isSetResource = false;
             yield break;
         }
 
@@ -1384,6 +1386,7 @@ public class CDownloadManager : CMonoSingleton<CDownloadManager>
             m_eFileErrorType = eFile_Error_Type.eError_FailSaveResource;
             m_isCancel = true;
             m_isPartsDownloadEnd = true;
+            m_isSetResource = false;
             yield break;
         }
 
@@ -1404,11 +1407,14 @@ public class CDownloadManager : CMonoSingleton<CDownloadManager>
             }
             else
             {
-                SaveBinary(comb_data, filePath);
+                if (!SaveBinary(comb_data, filePath))
+                {
+                    m_isCancel = true;
+                }
             }
 
             // Clearing m_isSetResource lets the waiting download coroutine move on. On the
-            // exception path it stays true, so IsEndAllFileIO keeps returning false.
+            // exception path the download is cancelled and the flag is cleared as well.
             m_isSetResource = false;
             m_isPartsDownloadEnd = true;
         }
@@ -1416,6 +1422,9 @@ public class CDownloadManager : CMonoSingleton<CDownloadManager>
         {
             m_eFileErrorType = eFile_Error_Type.eError_FailSaveResource;
             Debug.LogError(e);
+            m_isCancel = true;
+            m_isPartsDownloadEnd = true;
+            m_isSetResource = false;
             yield break;
         }
         yield break;
