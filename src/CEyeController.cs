@@ -204,7 +204,7 @@ public class CEyeController : CTransformCompletion
 		SetTransitionPosInfo(  (int)eTransitionID.eTI_MOVE_LEFT,						// ID
 									m_targetInfoArray[ iResetIndex ].m_targetObj,			// オブジェクト
 									a_fTime,												// 移動時間
-									( a_info ) =>{ return m_targetInfoArray[ iResetIndex ].m_initVec * m_fMayaCoeff;},	// 移動先ベクトル関数
+									( a_info ) =>{ return m_targetInfoArray[ iResetIndex ].m_initVec;},	// 移動先ベクトル関数
 									a_iType,												// 移動方法の指定
 									null,													// 移動終了時の処理
 									1.0f,													// 係数
@@ -216,7 +216,7 @@ public class CEyeController : CTransformCompletion
 		SetTransitionPosInfo(  (int)eTransitionID.eTI_FOLLOW_LEFT,						// ID
 									m_targetInfoArray[ iResetIndex ].m_targetObj,			// オブジェクト
 									a_fTime,												// 移動時間
-									( a_info ) =>{ return m_targetInfoArray[ iResetIndex ].m_initVec * m_fMayaCoeff ;},	// 移動先ベクトル関数
+									( a_info ) =>{ return m_targetInfoArray[ iResetIndex ].m_initVec;},	// 移動先ベクトル関数
 									a_iType,												// 移動方法の指定
 									null,													// 移動終了時の処理
 									1.0f,													// 係数
@@ -235,7 +235,7 @@ public class CEyeController : CTransformCompletion
 		SetTransitionPosInfo(  (int)eTransitionID.eTI_MOVE_RIGHT,						// ID
 									m_targetInfoArray[ iResetIndex ].m_targetObj,			// オブジェクト
 									a_fTime,												// 移動時間
-									( a_info ) =>{ return m_targetInfoArray[ iResetIndex ].m_initVec * m_fMayaCoeff;},	// 移動先ベクトル関数
+									( a_info ) =>{ return m_targetInfoArray[ iResetIndex ].m_initVec;},	// 移動先ベクトル関数
 									a_iType,												// 移動方法の指定
 									null,													// 移動終了時の処理
 									1.0f,													// 係数
@@ -247,7 +247,7 @@ public class CEyeController : CTransformCompletion
 		SetTransitionPosInfo(  (int)eTransitionID.eTI_FOLLOW_RIGHT,					// ID
 									m_targetInfoArray[ iResetIndex ].m_targetObj,			// オブジェクト
 									a_fTime,												// 移動時間
-									( a_info ) =>{ return m_targetInfoArray[ iResetIndex ].m_initVec * m_fMayaCoeff;},	// 移動先ベクトル関数
+									( a_info ) =>{ return m_targetInfoArray[ iResetIndex ].m_initVec;},	// 移動先ベクトル関数
 									a_iType,												// 移動方法の指定
 									null,													// 移動終了時の処理
 									1.0f,													// 係数
