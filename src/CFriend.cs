@@ -391,7 +391,8 @@ public class CFriend : CSceneBase
         {
             case 0:
                 {
-                    // Clearing the lists drops earlier entries without unloading their handles.
+                    // Earlier handles are unloaded before the lists are cleared.
+                    ReleaseIcon();
                     m_iThumLoadOffset = 0;
                     m_iThumLoadID.Clear();
                     m_ThumAtlas.Clear();
@@ -586,6 +587,7 @@ public class CFriend : CSceneBase
                         GameObjectExtensions.FindDeep(m_DialogResult.gameObject, "HitRoot").SetActive(false);
                         GameObjectExtensions.FindDeep(m_DialogResult.gameObject, "NotHitRoot").SetActive(true);
                         SetCtrlStop(false);
+                        m_DialogResult.PlayAnimation(true);
                         return true;
                     }
                 }
