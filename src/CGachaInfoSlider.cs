@@ -218,7 +218,7 @@ public class CGachaInfoSlider : MonoBehaviour
 		// リストが0なら生成しない
 		if( m_BannerList.Count == 0)
 		{
-			return false;
+			return true;
 		}
 
 		// バナー生成
