@@ -59,7 +59,7 @@ public class CGachaParam
 			m_GachaListArray = a_param.gacha_list;
 			// Fills in defaults for missing banner data. The names use the 1-based position in the
 			// list, so the third entry gets "tex_24gbanner_03".
-			for( int i = 0; i < m_GachaListArray.Length; i++ )
+			for( int i = 0; m_GachaListArray != null && i < m_GachaListArray.Length; i++ )
 			{
 				if( m_GachaListArray[i].resource_id == 0 )
 				{
