@@ -103,6 +103,18 @@ public class CGachaViewer : CSceneBase {
 	}
 
 	/**
+	 * [ParseOrZero]
+	 * 数値変換（失敗時は0）
+	 */
+	private static int ParseOrZero(string text) {
+		int value;
+		if( !int.TryParse(text, out value) ) {
+			value = 0;
+		}
+		return value;
+	}
+
+	/**
 	 * [AddScene]
 	 * シーン追加
 	 */
@@ -124,14 +136,13 @@ public class CGachaViewer : CSceneBase {
 		// If MainObject is absent, the settings are silently dropped and nothing is sent.
 		if ( goMainObject != null ) {
 			CGachaProduction.CGachaProductionCreateParam Param = new CGachaProduction.CGachaProductionCreateParam();
-			// int.Parse throws on empty or non-numeric text, which aborts the rest of this
-			// hand-off.
-			Param.m_info.m_CharacterID = int.Parse(m_CharacterSelect.text);
-			Param.m_info.m_ClassID = int.Parse(m_ClassSelect.text);
+			// Empty or non-numeric text is read as 0.
+			Param.m_info.m_CharacterID = ParseOrZero(m_CharacterSelect.text);
+			Param.m_info.m_ClassID = ParseOrZero(m_ClassSelect.text);
 			Param.m_info.m_PresentBoxRarity = (int)m_PresentRaritySelect.value;
 			Param.m_info.m_PresentBoxEffectRarity = (int)m_PresentEffRaritySelect.value;
 			Param.m_info.m_PresentBoxExpectValue = (int)m_PresentExpectSelect.value;
-			Param.m_info.m_CostumeID = int.Parse(m_CostumeSelect.text);
+			Param.m_info.m_CostumeID = ParseOrZero(m_CostumeSelect.text);
 			Param.m_info.m_GachaType = (int)m_GachaTypeSelect.value;
 			Param.m_info.m_isFreeze = m_FreezeSelect.isOn;
 			Param.m_info.m_isHeartEffect = m_HeartSelect.isOn;
