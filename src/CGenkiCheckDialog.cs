@@ -373,6 +373,7 @@ public class CGenkiCheckDialog : MonoBehaviour
 
         // ダイアログを消す
         StartDialogAnim(false);
+        yield return null;
 
         // The name is misleading: this loop waits until the base layer animation has finished,
         // since IsPlayingAnimation returns true when normalizedTime reaches 1.
