@@ -168,10 +168,14 @@ public class CGenkiCount : CMonoSingleton<CGenkiCount> {
 							wSecond.m_Stamina = wSecond.m_MaxStamina;
 						}
 
-						// Every point gained by any tracked character is written into the
-						// currently selected character.
-						CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetSelectIdolParam().stamina = wSecond.m_Stamina;
-						CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetSelectIdolParam().next_heal_seconds = wSecond.m_HaveHealSecond;
+						// A point gained by the currently selected character is also written into
+						// its parameters.
+						CAsGetMyCharacter pSelect = CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetSelectIdolParam();
+						if ( pSelect.mst_character_id == wSecond.m_IdolID )
+						{
+							pSelect.stamina = wSecond.m_Stamina;
+							pSelect.next_heal_seconds = wSecond.m_HaveHealSecond;
+						}
 					}
 					
 					// stNextSecond is a struct, so the changed copy has to be written back into

@@ -381,6 +381,14 @@ namespace Game.Tests
 			Send(new CAsGetMyCharacterRequest());
 			CAsGetMyCharacter idol = CParamManager.Instance.m_IdolParam.GetIdolParam("c1");
 			Assert.Equal(new[] { 14, 250 }, new[] { idol.stamina, idol.next_heal_seconds });
+
+			// the client counts each idol's next point down: hers stays hers when another idol is the selected one
+			m_Player.m_Characters.Add(new CAsGetMyCharacter { usr_character_id = "c2", mst_character_id = 2, mst_class_id = 1, stamina = 20, max_stamina = 20, skill_list = new CAsCharacterSkill[0] });
+			m_Player.m_Status.usr_character_id_main = "c2";
+			GameServer.Server.Now = start.AddSeconds(899);
+			Send(new CGetNowPlayerStatusAllRequest(), new CAsGetMyCharacterRequest());
+			Player.RunFrames(90);
+			Assert.Equal(new[] { 15, 20 }, new[] { CGenkiCount.Instance.GetNowStamina(1), CParamManager.Instance.m_IdolParam.GetSelectIdolParam().stamina });
 			GameServer.Server.Now = start.AddDays(1);
 			Send(new CAsGetMyCharacterRequest());
 			idol = CParamManager.Instance.m_IdolParam.GetIdolParam("c1");
