@@ -452,14 +452,13 @@ public class CIdolParam
 	}
 	
 	/// <summary>
-	/// Writes to the idol that GetIdolParam returns and then stores it under the main idol's ID. If
-	/// a_CharaID is not the main idol, the main idol's slot ends up holding that other idol.
+	/// Writes to the idol that GetIdolParam returns and then stores it under a_CharaID.
 	/// </summary>
 	public void SetExpandClosetData( string a_CharaID, CAsExpandCloset a_Param )
 	{
 		CAsGetMyCharacter		IdolParam = GetIdolParam( a_CharaID );
 		IdolParam.max_closet = a_Param.max_closet;
-		SetSelectIdolParam(IdolParam);
+		SetIdolParam( a_CharaID, IdolParam );
 
 		//プレーヤるー石更新
 		CAsGetNowPlayerStatusAll	PlayerParam = CMonoSingleton<CParamManager>.Instance.m_PlayerParam.GetPlayerParam();
@@ -477,7 +476,7 @@ public class CIdolParam
 	{
 		CAsGetMyCharacter		IdolParam = GetIdolParam( a_CharaID );
 		IdolParam.stamina = a_Param.stamina;
-		SetSelectIdolParam(IdolParam);
+		SetIdolParam( a_CharaID, IdolParam );
 
 		//プレーヤるー石更新
 		CAsGetNowPlayerStatusAll	PlayerParam = CMonoSingleton<CParamManager>.Instance.m_PlayerParam.GetPlayerParam();
@@ -503,10 +502,10 @@ public class CIdolParam
 
 	public stSkillData GetNowEquipIdolSkill( CAsGetMyCharacter a_IdolParam, CMstSkill.CMstSkillData[] a_SkillData, CMstSkillDetail.CMstSkillDetailData[] a_SkillDetail )
 	{
-		// A cache keyed only on the equipped skill's user ID. Passing different master tables with
+		// A cache keyed on the equipped skill's user ID, master ID and level. Passing different master tables with
 		// the same ID returns stale names. The same struct instance is reused by value on every
 		// call.
-		if( m_stSkillData.IdolSKillID == a_IdolParam.usr_character_skill_id ) {
+		if( m_stSkillData.IdolSKillID == a_IdolParam.usr_character_skill_id && IsSkillCacheValid( a_IdolParam ) ) {
 			return m_stSkillData;
 		}
 
@@ -556,6 +555,15 @@ public class CIdolParam
 		}
 
 		return m_stSkillData;
+	}
+	bool IsSkillCacheValid( CAsGetMyCharacter a_IdolParam )
+	{
+		for( int j = 0; j < a_IdolParam.skill_list.Length; ++j ) {
+			if( a_IdolParam.skill_list[j].usr_character_skill_id == a_IdolParam.usr_character_skill_id ) {
+				return a_IdolParam.skill_list[j].mst_skill_id == m_stSkillData.iMstID && a_IdolParam.skill_list[j].level == m_stSkillData.iLv;
+			}
+		}
+		return false;
 	}
 	public string SkillNameDispConv( string a_SkillName, int SkillLv )
 	{
