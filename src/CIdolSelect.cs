@@ -289,7 +289,7 @@ public class CIdolSelect : CSceneBase
 			int load_index = 0;
 			load_index = resource_manager.Load(2, m_IdolItem[m_iThumLoadOffset].IdolParam.mst_2d_assetbundle_id);
 			
-			while (!resource_manager.IsLoadEnd(load_index))
+			if (!resource_manager.IsLoadEnd(load_index))
 			{
 				break;
 			}
