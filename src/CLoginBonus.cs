@@ -16,9 +16,9 @@ public class  CLoginBonus : MonoBehaviour
 		eINIT = 0,
 		eSTART,
 		eTABLE,		//テーブルリクエスト
+		eCREATE,		//生成
 		eCHARA,		//キャラ作成
 		eRESOURCE,		//リソース
-		eCREATE,		//生成
 		ePLAY,			//再生
 		ePLAY_WAIT,		//再生待ち
 		eEND,			//終ワり
@@ -83,7 +83,7 @@ public class  CLoginBonus : MonoBehaviour
 			m_Progress++;
 			break;
 		// Progress is advanced with ++, so the enum order is the run order: after eTABLE comes
-		// eCHARA, not eCREATE, even though eCREATE sits first in this switch.
+		// eCREATE, then eCHARA.
 		case ePROG.eTABLE:
 				// With no rewards the flow returns to eINIT without loading anything, so IsPlay
 				// becomes false and nothing needs releasing.
@@ -100,7 +100,7 @@ public class  CLoginBonus : MonoBehaviour
 				CMonoSingleton< CTableManager >.Instance.LoadRequest(CTableManager.eTABLE_TYPE.eMST_WEAR);	//装備
 				m_Progress++;
 			break;
-		// Reached after eCHARA finishes: it waits for the table load and the render texture, then
+		// Reached straight after eTABLE: it waits for the table load and the render texture, then
 		// requests the character model.
 		case ePROG.eCREATE:
 				//テーブル読み終わり
@@ -120,8 +120,8 @@ public class  CLoginBonus : MonoBehaviour
 				m_Chara.LoadRequest();
 				m_Progress++;
 			break;
-		// Reached straight after eTABLE, so it can run before eCREATE has called LoadRequest; at
-		// that point IsLoad is still false and this step passes at once.
+		// Reached after eCREATE has called LoadRequest, so it waits until the character load
+		// finishes.
 		case ePROG.eCHARA:
 			if(m_Chara.IsLoad() == true)
 			{
