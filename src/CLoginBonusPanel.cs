@@ -213,6 +213,27 @@ public class CLoginBonusPanel : MonoBehaviour
 		GameObject Icon = null;
 		CLoginBonusStamp Stamp = null;
 
+		// Removes the icons and stamps left from an earlier run before building new ones.
+		for( int ii = 0; ii < m_Icon.Count; ii++ ){
+			if( m_Icon[ii] != null ){
+				m_Icon[ii].transform.parent = null;
+				GameObject.Destroy( m_Icon[ii] );
+			}
+		}
+		m_Icon.Clear();
+		for( int ii = 0; ii < m_Stamp.Count; ii++ ){
+			if( m_Stamp[ii] != null ){
+				m_Stamp[ii].gameObject.transform.parent = null;
+				GameObject.Destroy( m_Stamp[ii].gameObject );
+			}
+		}
+		m_Stamp.Clear();
+		if( m_IconComp != null ){
+			m_IconComp.transform.parent = null;
+			GameObject.Destroy( m_IconComp );
+			m_IconComp = null;
+		}
+
 		// Colour channels are stored as 0–255 and scaled to Unity's 0–1 range, for example 128
 		// becomes about 0.502.
 		m_BaseUpper.color = new Color( m_LoginBonusData.color_red/255.0f, m_LoginBonusData.color_green/255.0f, m_LoginBonusData.color_blue/255.0f );
