@@ -78,7 +78,7 @@ public class CMstEventReward
 	public CMstEventRewardData GetDataPrev(int a_mst_event_id, int a_mst_event_reward_id )
 	{
 		CMstEventRewardData data = null;
-		CMstEventRewardData bef = mst_event_reward[0];
+		CMstEventRewardData bef = null;
 		for( int i = 0; i < mst_event_reward.Length; ++i )
 		{
 			if( mst_event_reward[i].mst_event_id == a_mst_event_id )
