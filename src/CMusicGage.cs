@@ -85,9 +85,9 @@ public class CMusicGage : MonoBehaviour
 	{
 		if (m_GageValue < 0f)
 		{
-			// Brightness falls linearly from 255 at zero to 102 when the value reaches m_Min, and
+			// Brightness falls linearly from 255/255 at zero to 102/255 when the value reaches m_Min, and
 			// keeps falling below that.
-			float brightness = 255f - 153f / Mathf.Abs((float)m_Min) * Mathf.Abs(m_GageValue);
+			float brightness = (255f - 153f / Mathf.Abs((float)m_Min) * Mathf.Abs(m_GageValue)) / 255f;
 			m_Color.r = brightness;
 			m_Color.g = brightness;
 			m_Color.b = brightness;
