@@ -171,6 +171,7 @@ public class CMusicList : MonoBehaviour
 
                 // 情報の設定
                 param.SetData( musicID, data );
+                break;
             }
         }
     }
