@@ -981,7 +981,7 @@ public class CMusicMain : CSceneBase {
 		//特殊条件概視
 		SpecialPause(!focusStatus);
 		//セーブ
-		if(focusStatus){
+		if(focusStatus && m_NoteButton!=null){
 			NoteDataSave();
 		}
 
