@@ -132,8 +132,11 @@ public class CMusicParameter : CSaveParameter
 			bytes6.CopyTo(array, num2);
 			num2 += bytes6.Length;
 		}
-		// Throws when input_data is empty.
-		UnityEngine.Debug.Log("One Data Byte:" + input_data[0].GetByte().Length);
+		// Logged only when input_data has notes.
+		if (input_data.Count > 0)
+		{
+			UnityEngine.Debug.Log("One Data Byte:" + input_data[0].GetByte().Length);
+		}
 		UnityEngine.Debug.Log("All Note Num:" + list.Count);
 		UnityEngine.Debug.Log("Ret Note Length:" + array.Length);
 		UnityEngine.Debug.Log("Ret Note size:" + num);
