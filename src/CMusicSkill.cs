@@ -229,6 +229,7 @@ public class CMusicSkill : MonoBehaviour
 			for( int i=0 ; i<m_MstLoadIdList.Length ; i++ ){
 				CMonoSingleton<CTableManager>.Instance.ReleaseTable( m_MstLoadIdList[i] );
 			} 
+			m_Step++;
 			break;
 		}
 	}
@@ -393,12 +394,14 @@ public class CMusicSkill : MonoBehaviour
 			m_SkillAnim.Play( "SkillCutIn" );
 
 			// ボイス再生
-			int l_id = Random.Range( 0 , m_VoiceData.VoicePackID.Length );
-			m_VoiceHandle = CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_VOICE , m_VoiceData.VoicePackID[l_id] , m_VoiceData.VoiceCueID[l_id] , false );
-			// A voice that starts while paused is paused at once so it stays in step with the
-			// game.
-			if( m_bPause == true ){
-				CMonoSingleton<CSoundManager>.Instance.Pause( CSoundManager.eSoundType.eST_VOICE , m_VoiceHandle , true );
+			if( m_VoiceData != null ){
+				int l_id = Random.Range( 0 , m_VoiceData.VoicePackID.Length );
+				m_VoiceHandle = CMonoSingleton<CSoundManager>.Instance.Play( CSoundManager.eSoundType.eST_VOICE , m_VoiceData.VoicePackID[l_id] , m_VoiceData.VoiceCueID[l_id] , false );
+				// A voice that starts while paused is paused at once so it stays in step with the
+				// game.
+				if( m_bPause == true ){
+					CMonoSingleton<CSoundManager>.Instance.Pause( CSoundManager.eSoundType.eST_VOICE , m_VoiceHandle , true );
+				}
 			}
 		}
 	}
