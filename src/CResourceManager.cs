@@ -144,6 +144,8 @@ public class CResourceManager : CMonoSingleton<CResourceManager> {
 				ret = i;
 				m_DataList[i].m_bUse = true;
 				m_DataList[i].m_iUseCount = 1;
+				m_DataList[i].m_iDataID = 0;
+				m_DataList[i].m_iCategoryID = 0;
 				break;
 			}
 		}
@@ -545,10 +547,12 @@ public class CResourceManager : CMonoSingleton<CResourceManager> {
 				}
 			}
 			
-			m_DataList[a_Index].m_bUse = false;
-			m_DataList[a_Index].m_resReq = null;
-			m_DataList[a_Index].m_AssetData.m_AssetReq = null;
 		}
+		
+		m_DataList[a_Index].m_bUse = false;
+		m_DataList[a_Index].m_resReq = null;
+		m_DataList[a_Index].m_AssetData.m_AssetReq = null;
+		m_DataList[a_Index].m_TableData = null;
 	}
 	
 	public void ReleaseDataList()
@@ -655,6 +659,8 @@ public class CResourceManager : CMonoSingleton<CResourceManager> {
 						Debug.LogError("ResourceManager:AssetLoadAsync:a_filePath = " + a_filePath);
 						Debug.LogError("ResourceManager:AssetLoadAsync:a_index = " + a_index.ToString());
 						Debug.LogError("ResourceManager:AssetLoadAsync:bundlePath = " + bundlepath);
+						m_BundleList[bundleIndex].m_bUse = false;
+						m_BundleList[bundleIndex].m_BundlePath = string.Empty;
 						return;
 					}
 				}
