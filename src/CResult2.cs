@@ -230,7 +230,7 @@ public class CResult2 : CWindowBase
 		else
 		{
 			this.m_NextExp = 0;
-			this.m_LevelValue.text = this.m_Level.ToString();
+			this.m_LevelValue.text = level.ToString();
 			this.m_NextExpValue.text = "0";
 			this.m_LevelUpNum = 0;
 			this.m_GetExp = 0;
@@ -369,6 +369,10 @@ public class CResult2 : CWindowBase
 		else
 		{
 			this.m_IsExpAnim = false;
+			if (this.m_SeHandle != -1)
+			{
+				CMonoSingleton<CSoundManager>.Instance.Stop(CSoundManager.eSoundType.eST_SE, this.m_SeHandle);
+			}
 		}
 	}
 }
