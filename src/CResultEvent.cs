@@ -403,7 +403,7 @@ public class CResultEvent : CWindowBase
 		l_AnimeCountMin += m_CalcPoint;
 
 		//どっちかが減らし終わったら止める
-		if( m_CalcNextItemPoint <= l_AnimeCountMin )
+		if( m_CalcNextItemPoint <= l_AnimeCountMin && m_CalcNextItemPoint <= m_CalcGetPoint )
 		{
 			l_AnimeCountMin = m_CalcNextItemPoint;
 			m_State			= (int)eSTATE.ePOPUP;
