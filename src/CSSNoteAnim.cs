@@ -424,6 +424,7 @@ public class CSSNoteAnim : MonoBehaviour
 						ErrorAnimation(note.m_Obj);
 						note.m_bMove = true;
 						note.m_Obj.SetActive(true);
+						m_NoteList[i] = note;
 						// 終了
 						continue;
 					}
