@@ -21,6 +21,8 @@ public class CSaveDataManager : CMonoSingleton<CSaveDataManager>
 
 	private CComposite m_Composite = new CComposite();
 
+	private bool m_LastReadFailed;
+
 	/// <summary>
 	/// Order must match eDATA_TYPE; renaming a file orphans saves already on devices.
 	/// </summary>
@@ -52,11 +54,23 @@ public class CSaveDataManager : CMonoSingleton<CSaveDataManager>
 	public void CreateData()
 	{
 		Load<CUserParameter>(eDATA_TYPE.eUSER_DATA);
+		bool userOk = !m_LastReadFailed;
 		Load<CMusicParameter>(eDATA_TYPE.eMUSIC_DATA);
+		bool musicOk = !m_LastReadFailed;
 		Load<CResourceParameter>(eDATA_TYPE.eRESOURCE_DATA);
-		Save(eDATA_TYPE.eUSER_DATA);
-		Save(eDATA_TYPE.eMUSIC_DATA);
-		Save(eDATA_TYPE.eRESOURCE_DATA);
+		bool resourceOk = !m_LastReadFailed;
+		if (userOk)
+		{
+			Save(eDATA_TYPE.eUSER_DATA);
+		}
+		if (musicOk)
+		{
+			Save(eDATA_TYPE.eMUSIC_DATA);
+		}
+		if (resourceOk)
+		{
+			Save(eDATA_TYPE.eRESOURCE_DATA);
+		}
 		CMonoSingleton<CParamManager>.Instance.m_OptionParam.LoadFile();
 	}
 
@@ -110,6 +124,7 @@ public class CSaveDataManager : CMonoSingleton<CSaveDataManager>
 	private bool Read<T>(CSaveDataBase a_Data) where T : CSaveParameter
 	{
 		bool result = false;
+		m_LastReadFailed = false;
 		try
 		{
 			string text = UnityEngine.Application.persistentDataPath + "/" + a_Data.GetFileName();
@@ -126,6 +141,7 @@ public class CSaveDataManager : CMonoSingleton<CSaveDataManager>
 		catch (Exception ex)
 		{
 			Debug.LogError(ex);
+			m_LastReadFailed = true;
 			return false;
 		}
 	}
