@@ -40,7 +40,7 @@ public class CScaling : MonoBehaviour {
 			rect.width = 1;		// スクリーン幅の100%
 			rect.y = (1.0f - screenAspectInv) / 2;		// 左上からY座標(1 - screenAspectInv) / 2
 			rect.height = (screenAspectInv);				// スクリーン幅の(screenAspectInv * 100)%
-			camera.orthographicSize = width / 2.0f;
+			camera.orthographicSize = m_DefHeight / 2.0f;
 		}
 		else {
 			// 縦長デバイス
