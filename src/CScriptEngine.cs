@@ -430,6 +430,10 @@ public class CScriptEngine
 		{
 			// バッファーの空きを取得
 			m_iOtherProcessNum = GetEmptyScriptBuffer();
+			if (m_iOtherProcessNum == -1)
+			{
+				return;
+			}
 			// 読み込みフラグを立てる
 			m_ScriptArray[m_iOtherProcessNum].LoadFlag = true;
 			// i番目のスクリプトと同じスクリプトを読み込む
@@ -660,9 +664,18 @@ public class CScriptEngine
 			}
 			// Copies the current buffer's variables into every other buffer, so parallel scripts
 			// see the same values afterward.
-			m_CmdParam[m_iNowBufferNum].m_iVarArray.CopyTo(m_CmdParam[i].m_iVarArray, 0);
-			m_CmdParam[m_iNowBufferNum].m_fVarArray.CopyTo(m_CmdParam[i].m_fVarArray, 0);
-			m_CmdParam[m_iNowBufferNum].m_sVarArray.CopyTo(m_CmdParam[i].m_sVarArray, 0);
+			if (m_CmdParam[m_iNowBufferNum].m_iVarArray != null)
+			{
+				m_CmdParam[m_iNowBufferNum].m_iVarArray.CopyTo(m_CmdParam[i].m_iVarArray, 0);
+			}
+			if (m_CmdParam[m_iNowBufferNum].m_fVarArray != null)
+			{
+				m_CmdParam[m_iNowBufferNum].m_fVarArray.CopyTo(m_CmdParam[i].m_fVarArray, 0);
+			}
+			if (m_CmdParam[m_iNowBufferNum].m_sVarArray != null)
+			{
+				m_CmdParam[m_iNowBufferNum].m_sVarArray.CopyTo(m_CmdParam[i].m_sVarArray, 0);
+			}
 		}
 	}
 }
