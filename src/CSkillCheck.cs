@@ -596,7 +596,7 @@ public class CSkillCheck
 				break;
 			//*master-skill-condition-data-type*
 			case SKILL_CONDITION_TYPE_JUDGE_GET_COUNT_REACH_JUDGE_GET:
-				l_TempJudge = GetJudgeCount(0, 0, a_DetailList.m_CheckInputType);
+				l_TempJudge = GetJudgeCount(0, 0, a_DetailList.m_CheckJudge);
 				if (CheckParam(a_ConditionData.param, l_TempJudge, a_ConditionData.num))
 				{
 					l_bResult = true;
