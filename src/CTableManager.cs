@@ -746,9 +746,10 @@ public class CTableManager : CMonoSingleton<CTableManager>
 
         // CResourceManagerに対して対象のCSVハンドルの解放要求
         ReleaseMstData(a_Type);
-        // The handle is unloaded even if the table is still pending; the pending flag is left as
-        // is.
+        // The handle is unloaded even if the table is still pending; the pending flag is cleared
+        // with it.
         CResourceManager.Instance.Unload( m_iLoadIdx[(int)a_Type] );
+        m_bLoad[(int)a_Type] = false;
         // Back to -1 so a later LoadRequest issues a fresh load.
         m_iLoadIdx[(int)a_Type] = -1;
     }
