@@ -155,6 +155,11 @@ public class CText
 			{
 				m_iUseAnimTextNum++;
 				m_iCharCnt++;
+				if( m_iCharCnt >= m_String.Length )
+				{
+					m_bAnimEnd = true;
+					break;
+				}
 				str = m_String.Substring( m_iCharCnt, 1 );
 			}
 			
