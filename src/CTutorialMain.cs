@@ -215,12 +215,12 @@ public class CTutorialMain : CMonoSingleton<CTutorialMain> {
 			break;
 			
 		case eSTATE.eIN_ANIM_CHARA:
-			// This advances only once the intro finishes, but the lines below always advance one
-			// state anyway, so this state lasts a single frame.
+			// This waits each frame until the intro finishes, then starts the model movement and
+			// advances one state.
 			var info = m_Anim.GetCurrentAnimatorStateInfo(0);	// Layer(0)を指定
-			if(info.normalizedTime >= 1.0f)
+			if(info.normalizedTime < 1.0f)
 			{
-				m_State = (eSTATE)((int)m_State + 1);
+				break;
 			}
 			
 			// キャラモデルの移動アニメーションをつける
