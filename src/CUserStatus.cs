@@ -86,14 +86,10 @@ public class CUserStatus : MonoBehaviour
 			return;
 		}
 
-		// m_bLoadRequest is cleared before the tables finish loading, so the replayed SetNow calls
-		// can run while the table fields are still null.
+		// m_bLoadRequest is cleared before the tables finish loading; the stored data is replayed
+		// once LoadTable has filled the table fields.
 		StartCoroutine( LoadTable() );
 		m_bLoadRequest = false;
-		// Replays whatever data arrived before the first Update, since SetNow returned early while
-		// m_bLoadRequest was true.
-		SetNow( m_FriendData );
-		SetNow( m_NearPlayerData );
 	}
 
 	// テーブルのロード読み込みが終るまで待つ関数
@@ -153,6 +149,11 @@ public class CUserStatus : MonoBehaviour
 		// 称号
 		json = CMonoSingleton<CResourceManager>.Instance.GetTableData( m_iLoadID[ (int)eTABLE.eMST_NICKNAME ] );
 		m_MstNickName = JsonReader.Deserialize<CMstNickName>(json);
+
+		// Replays whatever data arrived while the tables were loading, since SetNow returned early
+		// until then.
+		SetNow( m_FriendData );
+		SetNow( m_NearPlayerData );
 	}
 
 	/// <summary>
@@ -169,7 +170,7 @@ public class CUserStatus : MonoBehaviour
 			return;
 		}
 
-		if( m_bLoadRequest == true )
+		if( m_bLoadRequest == true || m_MstNickName == null )
 		{
 			return;
 		}
