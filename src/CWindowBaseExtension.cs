@@ -20,7 +20,7 @@ public class CWindowBaseExtension : CWindowBase
     public override void PlayAnimation(bool a_bIn)
     {
         // A repeated request for the current state is ignored, so the animation is not restarted.
-        if (m_bDisp == a_bIn)
+        if (m_bInit && m_bDisp == a_bIn)
         {
             return;
         }
