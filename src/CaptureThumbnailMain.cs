@@ -368,7 +368,8 @@ public class CaptureThumbnailMain : MonoBehaviour
 		Debug.Log("Load:" + modelFileName);
 
 		//---DecentionObject Global
-		m_obj = Instantiate(Resources.Load(modelFileName)) as GameObject;
+		UnityEngine.Object loaded = Resources.Load(modelFileName);
+		m_obj = loaded != null ? Instantiate(loaded) as GameObject : null;
 
 		//---No DecentionObject ReturnFalse
 		if (m_obj == null)
