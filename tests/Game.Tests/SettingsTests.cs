@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Settings, data change, help and support, the tutorial and push (issue 14).</summary>
+	/// <summary>Settings, data change, help and support, the tutorial and push.</summary>
 	public class SettingsTests : GameTest
 	{
 		static CSceneManager Scenes { get { return CMonoSingleton<CSceneManager>.Instance; } }
