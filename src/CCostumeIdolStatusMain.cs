@@ -172,8 +172,8 @@ public class CCostumeIdolStatusMain : CSceneBase
 		switch (m_iSubProgress)
 		{
 		case 0:
-			m_iLoadTarget[(int)eLOAD_TARGET.eMST_SKILL_JSON] = CMonoSingleton<CResourceManager>.Instance.Load(12,17);
-			m_iLoadTarget[(int)eLOAD_TARGET.eMST_SKILL_DETAIL_JSON] = CMonoSingleton<CResourceManager>.Instance.Load(12,18);
+			m_iLoadTarget[(int)eLOAD_TARGET.eMST_SKILL_JSON] = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kTABLE,(int)GameDefine.CLIENT_TABLE_ID.MST_SKILL);
+			m_iLoadTarget[(int)eLOAD_TARGET.eMST_SKILL_DETAIL_JSON] = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kTABLE,(int)GameDefine.CLIENT_TABLE_ID.MST_SKILL_DETAIL);
 			
 			m_iSubProgress++;
 			break;

@@ -225,7 +225,7 @@ public class CCostumeStrengtheningMain : CSceneBase
 		{
 		case 0:
 			// 衣装強化 config
-			m_iLoadTarget[(int)eLOAD_TARGET.eMST_CONFIG] = CMonoSingleton<CResourceManager>.Instance.Load( 12, 4 );
+			m_iLoadTarget[(int)eLOAD_TARGET.eMST_CONFIG] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kTABLE, (int)GameDefine.CLIENT_TABLE_ID.MST_CONFIG );
 			
 			++m_iSubProgress;
 			break;

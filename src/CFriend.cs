@@ -332,7 +332,7 @@ public class CFriend : CSceneBase
                 break;
             case 2:
                 {
-                    m_iLoadID[(int)eTABLE.eMST_NICKNAME] = CMonoSingleton<CResourceManager>.Instance.Load(12, 11);
+                    m_iLoadID[(int)eTABLE.eMST_NICKNAME] = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kTABLE, (int)GameDefine.CLIENT_TABLE_ID.MST_NICKNAME);
                     m_iSubProgress++;
                 }
                 break;
@@ -431,7 +431,7 @@ public class CFriend : CSceneBase
             case 1:
                 {
                     // アイドルサムネ
-                    l_iLoadID = l_ResMng.Load(2, m_ThumAtlasNum[m_iThumLoadOffset]);
+                    l_iLoadID = l_ResMng.Load((int)CDefine.FILE_CATEGORY.k2D, m_ThumAtlasNum[m_iThumLoadOffset]);
                     m_iThumLoadID.Add(l_iLoadID);
                     m_iLoadProgress++;
                 }
@@ -504,7 +504,7 @@ public class CFriend : CSceneBase
             case 1:
                 {
                     // アイドルサムネ
-                    l_iLoadID = l_ResMng.Load(2, m_ThumAtlasNum[m_ThumAtlasNum.Count - 1]);
+                    l_iLoadID = l_ResMng.Load((int)CDefine.FILE_CATEGORY.k2D, m_ThumAtlasNum[m_ThumAtlasNum.Count - 1]);
                     m_iThumLoadID.Add(l_iLoadID);
                     m_iLoadProgress++;
                 }

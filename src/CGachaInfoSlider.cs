@@ -187,7 +187,7 @@ public class CGachaInfoSlider : MonoBehaviour
 		m_BannerListObj = new GameObject[listCnt];
 		for( i = 0; i < m_BannerList.Count; i++)
 		{
-			m_BannerListResourceIndex[i] = CMonoSingleton<CResourceManager>.Instance.Load( 2, m_BannerList[i].m_ResourceID);
+			m_BannerListResourceIndex[i] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D, m_BannerList[i].m_ResourceID);
 		}
 
 		// Not range-checked; it must be below the object count or WaitCreate throws when centring.

@@ -166,7 +166,7 @@ public class CGachaMain : CSceneBase {
 			CAsGacha param = CMonoSingleton<CParamManager>.Instance.m_GachaParam.m_GachaListArray[i];
 
 			// Atlasの読み込み
-			m_GachaListResourceIndex[i] = CMonoSingleton<CResourceManager>.Instance.Load( 2, param.resource_id);
+			m_GachaListResourceIndex[i] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.k2D, param.resource_id);
 		}
 	}
 

@@ -641,8 +641,8 @@ Debug.Log("fadeout");
 		case 0:
 			// Both loads are issued in the same frame, and the next sub-step waits until both have
 			// finished.
-			m_iLoadTarget[(int)eLOAD_TARGET.eACTION_LIST_JSON] = CMonoSingleton<CResourceManager>.Instance.Load( 11, 4 );
-			m_iLoadTarget[(int)eLOAD_TARGET.eTABLE_MST_CONFIG] = CMonoSingleton<CResourceManager>.Instance.Load( 12, 4 );
+			m_iLoadTarget[(int)eLOAD_TARGET.eACTION_LIST_JSON] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, 4 );
+			m_iLoadTarget[(int)eLOAD_TARGET.eTABLE_MST_CONFIG] = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kTABLE, (int)GameDefine.CLIENT_TABLE_ID.MST_CONFIG );
 			
 			++m_iSubProgress;
 			break;

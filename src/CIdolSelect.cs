@@ -287,7 +287,7 @@ public class CIdolSelect : CSceneBase
 		    // アイドルのサムネイル設定
 			CResourceManager resource_manager = CMonoSingleton<CResourceManager>.Instance;
 			int load_index = 0;
-			load_index = resource_manager.Load(2, m_IdolItem[m_iThumLoadOffset].IdolParam.mst_2d_assetbundle_id);
+			load_index = resource_manager.Load((int)CDefine.FILE_CATEGORY.k2D, m_IdolItem[m_iThumLoadOffset].IdolParam.mst_2d_assetbundle_id);
 			
 			if (!resource_manager.IsLoadEnd(load_index))
 			{

@@ -252,7 +252,7 @@ public class CItemList : CSceneBase
 			break;
 
 		case 1:
-			local = resource.Load(2, m_ThumAtlasNum[m_iThumLoadOffset]);
+			local = resource.Load((int)CDefine.FILE_CATEGORY.k2D, m_ThumAtlasNum[m_iThumLoadOffset]);
 			m_iThumLoadID.Add(local);
 			m_iLoadProgress++;
 			break;
@@ -388,7 +388,7 @@ public class CItemList : CSceneBase
 		{
 		case 0:
 			m_iLoadID[(int)eTABLE.eSTAMINA_HEAL]
-				= CMonoSingleton<CResourceManager>.Instance.Load(11, 49);
+				= CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kJSON, 49);
 
 			m_iLoadProg++;
 			break;

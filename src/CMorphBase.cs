@@ -69,7 +69,7 @@ public class CMorphBase
 		// them.
 		SetupSkinnedMeshRenderer();
 		CResourceManager mng = CResourceManager.Instance;
-		m_MorphLoadIndex = mng.Load( 8, m_MorphID );
+		m_MorphLoadIndex = mng.Load( (int)CDefine.FILE_CATEGORY.kMORPH, m_MorphID );
 		SaveDefault();
 	}
 	

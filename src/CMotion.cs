@@ -60,7 +60,7 @@ public class CMotion
 		m_CtrID = a_ID;
 		// リソース読み込み開始
 		CResourceManager mng = CResourceManager.Instance;
-		m_MotLoadIndex = mng.Load( 6, m_CtrID );
+		m_MotLoadIndex = mng.Load( (int)CDefine.FILE_CATEGORY.kMOTION, m_CtrID );
 	}
 
 	//! 更新

@@ -103,8 +103,8 @@ public class CMusicMain : CSceneBase {
 		case (int)eSTATE.eLOAD_TABLE:
 			if(m_Network.isRequest()==false){
 				//テーブルのロード
-				m_Handle[(int)eMST_DATA.eMUSIC_CHR_RES]=CMonoSingleton<CResourceManager>.Instance.Load(12,35);
-				m_Handle[(int)eMST_DATA.eMUSIC_WIT_RES]=CMonoSingleton<CResourceManager>.Instance.Load(11,50);
+				m_Handle[(int)eMST_DATA.eMUSIC_CHR_RES]=CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kTABLE,(int)GameDefine.CLIENT_TABLE_ID.MST_MUSIC_CHARACTER_RESOURCE);
+				m_Handle[(int)eMST_DATA.eMUSIC_WIT_RES]=CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kJSON,50);
 				m_Stat++;
 			}
 			break;

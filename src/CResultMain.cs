@@ -88,7 +88,7 @@ public class CResultMain : CSceneBase
 				{
 					// The JSON loaded here is read in eMST_WAIT as CResultResource, which supplies
 					// the motion, lip, voice and position set for each character, class and rank.
-					m_JsonHandle = CMonoSingleton<CResourceManager>.Instance.Load( 11, 8 );
+					m_JsonHandle = CMonoSingleton<CResourceManager>.Instance.Load( (int)CDefine.FILE_CATEGORY.kJSON, 8 );
 					m_Network.Request( 0 );
 
 					CMonoSingleton<CSaveDataManager>.Instance.Load<CMusicParameter>( CSaveDataManager.eDATA_TYPE.eMUSIC_DATA );
