@@ -79,10 +79,10 @@ public class CResult2 : CWindowBase
 		this.m_ResultUpWindow.Setup();
 		this.m_TwincleValueLabel.text = musicParam.m_EndLive.twinkle_gauge.ToString();
 		// A twinkle_gauge_max of 0 makes this ratio infinite or NaN.
-		float num = (float)musicParam.m_EndLive.twinkle_gauge / (float)musicParam.m_EndLive.twinkle_gauge_max;
-		if (num >= 1f)
+		float gaugeRatio = (float)musicParam.m_EndLive.twinkle_gauge / (float)musicParam.m_EndLive.twinkle_gauge_max;
+		if (gaugeRatio >= 1f)
 		{
-			num = 1f;
+			gaugeRatio = 1f;
 			this.m_TwincleGageUI.spriteName = "tex_11gr_twingage_03";
 		}
 		else
@@ -90,15 +90,15 @@ public class CResult2 : CWindowBase
 			this.m_TwincleGageUI.spriteName = "tex_07acti_expgage_01";
 			this.m_TwincleGageUI.type = UIBasicSprite.Type.Advanced;
 		}
-		if (num < 0f)
+		if (gaugeRatio < 0f)
 		{
 			// Below zero the icon darkens in step with the ratio. Example: with a ratio of -0.5
 			// and twinkle_gauge_min of -1 it gives 255 - 153 * 0.5 = 178.5, about 70% gray; the
 			// darkest possible value is 102.
-			float num2 = 255f - 153f / Mathf.Abs((float)musicParam.m_EndLive.twinkle_gauge_min) * Mathf.Abs(num);
-			this.m_TwincleGageIconUI.color = new Color(num2 / 255f, num2 / 255f, num2 / 255f);
+			float grayValue = 255f - 153f / Mathf.Abs((float)musicParam.m_EndLive.twinkle_gauge_min) * Mathf.Abs(gaugeRatio);
+			this.m_TwincleGageIconUI.color = new Color(grayValue / 255f, grayValue / 255f, grayValue / 255f);
 		}
-		this.m_TwincleBar.value = num;
+		this.m_TwincleBar.value = gaugeRatio;
 		this.m_TwincleBar.ForceUpdate();
 		this.m_LiveSpotBonus.text = musicParam.m_LiveSpotBonus.ToString();
 		this.m_PrevFunNum.text = musicParam.m_EndLive.before_fan_num.ToString();
@@ -120,9 +120,9 @@ public class CResult2 : CWindowBase
 			this.m_GetExp = endLive.after_experience - endLive.before_experience;
 			// Example: thresholds of 100 for level-1 and 250 for level give a 150-wide span; 160
 			// before_experience puts the bar at 60/150 = 0.4.
-			int num3 = this.m_ChrExp.GetNextExpValue(this.m_Level) - this.m_ChrExp.GetNextExpValue(this.m_Level - 1);
-			int num4 = endLive.before_experience - this.m_ChrExp.GetNextExpValue(this.m_Level - 1);
-			this.m_ExpBar.value = 1f / (float)num3 * (float)num4;
+			int levelExpSpan = this.m_ChrExp.GetNextExpValue(this.m_Level) - this.m_ChrExp.GetNextExpValue(this.m_Level - 1);
+			int expIntoLevel = endLive.before_experience - this.m_ChrExp.GetNextExpValue(this.m_Level - 1);
+			this.m_ExpBar.value = 1f / (float)levelExpSpan * (float)expIntoLevel;
 			// Spreads the gain over about 30 Update calls; the minimum of 1 keeps small gains from
 			// stalling at 0 per frame.
 			this.m_OneFrmExp = (int)((float)this.m_GetExp / 30f);
@@ -163,7 +163,7 @@ public class CResult2 : CWindowBase
 		// each time the screen is set up; any failure from sending is swallowed.
 		try
 		{
-			int[] array = new int[]
+			int[] reachLevels = new int[]
 			{
 				5,
 				10,
@@ -176,7 +176,7 @@ public class CResult2 : CWindowBase
 				45,
 				50
 			};
-			CPartyTrack.PARTYTRACK_TYPE[] array2 = new CPartyTrack.PARTYTRACK_TYPE[]
+			CPartyTrack.PARTYTRACK_TYPE[] reachTrackTypes = new CPartyTrack.PARTYTRACK_TYPE[]
 			{
 				CPartyTrack.PARTYTRACK_TYPE.IDOL_LEVEL_REACH_LV5,
 				CPartyTrack.PARTYTRACK_TYPE.IDOL_LEVEL_REACH_LV10,
@@ -189,11 +189,11 @@ public class CResult2 : CWindowBase
 				CPartyTrack.PARTYTRACK_TYPE.IDOL_LEVEL_REACH_LV45,
 				CPartyTrack.PARTYTRACK_TYPE.IDOL_LEVEL_REACH_LV50
 			};
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < reachLevels.Length; i++)
 			{
-				if (endLive.level >= array[i])
+				if (endLive.level >= reachLevels[i])
 				{
-					CPartyTrack.SendPartyTrack(array2[i]);
+					CPartyTrack.SendPartyTrack(reachTrackTypes[i]);
 				}
 			}
 		}
@@ -221,11 +221,11 @@ public class CResult2 : CWindowBase
 		if (level < this.m_ChrExp.GetMaxLevel())
 		{
 			this.m_LevelValue.text = level.ToString();
-			int num = this.m_ChrExp.GetNextExpValue(level) - endLive.after_experience;
-			this.m_NextExpValue.text = num.ToString();
-			int num2 = this.m_ChrExp.GetNextExpValue(level) - this.m_ChrExp.GetNextExpValue(level - 1);
-			int num3 = endLive.after_experience - this.m_ChrExp.GetNextExpValue(level - 1);
-			this.m_ExpBar.value = 1f / (float)num2 * (float)num3;
+			int remainingExp = this.m_ChrExp.GetNextExpValue(level) - endLive.after_experience;
+			this.m_NextExpValue.text = remainingExp.ToString();
+			int levelExpSpan = this.m_ChrExp.GetNextExpValue(level) - this.m_ChrExp.GetNextExpValue(level - 1);
+			int expIntoLevel = endLive.after_experience - this.m_ChrExp.GetNextExpValue(level - 1);
+			this.m_ExpBar.value = 1f / (float)levelExpSpan * (float)expIntoLevel;
 		}
 		else
 		{
@@ -252,7 +252,7 @@ public class CResult2 : CWindowBase
 			switch (this.m_VoiceLoadStep)
 			{
 			case 0:
-				this.m_VoiceResHandle = CMonoSingleton<CResourceManager>.Instance.Load(11, 51);
+				this.m_VoiceResHandle = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kJSON, 51);
 				this.m_VoiceLoadStep++;
 				break;
 			case 1:
@@ -267,12 +267,12 @@ public class CResult2 : CWindowBase
 				if (selectIdolParam != null)
 				{
 					string tableData = CMonoSingleton<CResourceManager>.Instance.GetTableData(this.m_VoiceResHandle);
-					CVoiceResource[] array = JsonFx.Json.JsonReader.Deserialize<CVoiceResource[]>(tableData);
-					for (int i = 0; i < array.Length; i++)
+					CVoiceResource[] voiceResources = JsonFx.Json.JsonReader.Deserialize<CVoiceResource[]>(tableData);
+					for (int i = 0; i < voiceResources.Length; i++)
 					{
 						// The first entry that matches the idol's character and class wins; when
 						// none match, m_VoiceData stays null and no level-up voice plays.
-						this.m_VoiceData = array[i].GetDataList(selectIdolParam.mst_character_id, selectIdolParam.mst_class_id);
+						this.m_VoiceData = voiceResources[i].GetDataList(selectIdolParam.mst_character_id, selectIdolParam.mst_class_id);
 						if (this.m_VoiceData != null)
 						{
 							break;
@@ -288,26 +288,26 @@ public class CResult2 : CWindowBase
 		{
 			return;
 		}
-		bool flag = false;
+		bool isLevelFilled = false;
 		if (this.m_Level < this.m_ChrExp.GetMaxLevel())
 		{
-			int num = this.m_OneFrmExp;
+			int stepExp = this.m_OneFrmExp;
 			// Each step is limited both by the gain still to show and by the room left in the
 			// current level, so no experience carries over past a level boundary.
-			if (num >= this.m_GetExp - this.m_CalcExp)
+			if (stepExp >= this.m_GetExp - this.m_CalcExp)
 			{
-				num = this.m_GetExp - this.m_CalcExp;
+				stepExp = this.m_GetExp - this.m_CalcExp;
 			}
-			if (num >= this.m_NextExp)
+			if (stepExp >= this.m_NextExp)
 			{
-				num = this.m_NextExp;
+				stepExp = this.m_NextExp;
 			}
-			this.m_CalcExp += num;
-			this.m_NextExp -= num;
+			this.m_CalcExp += stepExp;
+			this.m_NextExp -= stepExp;
 			if (this.m_NextExp <= 0)
 			{
 				this.m_NextExp = 0;
-				flag = true;
+				isLevelFilled = true;
 			}
 			this.m_NextExpValue.text = this.m_NextExp.ToString();
 			this.m_ExpBar.value = 1f - 1f / (float)(this.m_ChrExp.GetNextExpValue(this.m_Level) - this.m_ChrExp.GetNextExpValue(this.m_Level - 1)) * (float)this.m_NextExp;
@@ -328,7 +328,7 @@ public class CResult2 : CWindowBase
 					CMonoSingleton<CSoundManager>.Instance.Stop(CSoundManager.eSoundType.eST_SE, this.m_SeHandle);
 				}
 			}
-			if (flag)
+			if (isLevelFilled)
 			{
 				this.m_LevelUpAnimator.gameObject.SetActive(true);
 				this.m_LevelUpAnimator.enabled = true;
@@ -343,8 +343,8 @@ public class CResult2 : CWindowBase
 					{
 						// The index range comes from VoicePackID, yet the array read is
 						// VoiceCueID, so the two arrays have to be the same length.
-						int num2 = UnityEngine.Random.Range(0, this.m_VoiceData.VoicePackID.Length);
-						this.m_ActorChara.ChangeLip(this.m_VoiceData.VoiceCueID[num2]);
+						int cueIndex = UnityEngine.Random.Range(0, this.m_VoiceData.VoicePackID.Length);
+						this.m_ActorChara.ChangeLip(this.m_VoiceData.VoiceCueID[cueIndex]);
 						this.m_VoiceLevelUp = false;
 					}
 					if (this.m_Level >= this.m_ChrExp.GetMaxLevel())

@@ -53,38 +53,38 @@ public class CResultResource
     public CResultResource.CData GetData(int a_IdolID, int a_ClassID, int a_Rank)
     {
         CResultResource.CData result = null;
-        int num = 0;
+        int idolIndex = 0;
         // If the character or class is not found, the index stays 0, so the first entry is used
         // instead of null.
         for (int i = 0; i < this.ResultResource.Length; i++)
         {
             if (this.ResultResource[i].IdolID == a_IdolID)
             {
-                num = i;
+                idolIndex = i;
                 break;
             }
         }
-        int num2 = 0;
-        for (int j = 0; j < this.ResultResource[num].ClassList.Length; j++)
+        int classIndex = 0;
+        for (int j = 0; j < this.ResultResource[idolIndex].ClassList.Length; j++)
         {
-            if (this.ResultResource[num].ClassList[j].ClassID == a_ClassID)
+            if (this.ResultResource[idolIndex].ClassList[j].ClassID == a_ClassID)
             {
-                num2 = j;
+                classIndex = j;
                 break;
             }
         }
         // Draw is 0 to 99. Rows of this rank add up their Percent until the sum reaches the draw.
         // With Percent 30 and 70, a draw of 0 to 30 picks the first row and a draw of 31 to 99
         // picks the second.
-        int num3 = UnityEngine.Random.Range(0, 100);
-        int num4 = 0;
-        for (int k = 0; k < this.ResultResource[num].ClassList[num2].DataList.Length; k++)
+        int draw = UnityEngine.Random.Range(0, 100);
+        int percentSum = 0;
+        for (int k = 0; k < this.ResultResource[idolIndex].ClassList[classIndex].DataList.Length; k++)
         {
-            if (this.ResultResource[num].ClassList[num2].DataList[k].Rank == a_Rank)
+            if (this.ResultResource[idolIndex].ClassList[classIndex].DataList[k].Rank == a_Rank)
             {
-                result = this.ResultResource[num].ClassList[num2].DataList[k];
-                num4 += result.Percent;
-                if (num4 >= num3)
+                result = this.ResultResource[idolIndex].ClassList[classIndex].DataList[k];
+                percentSum += result.Percent;
+                if (percentSum >= draw)
                 {
                     break;
                 }
