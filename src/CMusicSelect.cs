@@ -132,7 +132,7 @@ public class CMusicSelect : MonoBehaviour
 		case 0:
 			return;
 		case 1:
-			this.m_JsonHandle = CMonoSingleton<CResourceManager>.Instance.Load(11, 13, 1f);
+			this.m_JsonHandle = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kJSON, 13, 1f);
 			this.m_State++;
 			return;
 		case 2:
@@ -152,9 +152,9 @@ public class CMusicSelect : MonoBehaviour
 			}
 			for (int i = 0; i < musicList.Length; i++)
 			{
-				this.m_JacketHandle.Add(CMonoSingleton<CResourceManager>.Instance.Load(2, musicList[i].m_JacketID, 1f));
+				this.m_JacketHandle.Add(CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.k2D, musicList[i].m_JacketID, 1f));
 			}
-			this.m_RankHandle = CMonoSingleton<CResourceManager>.Instance.Load(2, 104, 1f);
+			this.m_RankHandle = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.k2D, 104, 1f);
 			string tableData = CMonoSingleton<CResourceManager>.Instance.GetTableData(this.m_JsonHandle);
 			this.m_EventResource = JsonFx.Json.JsonReader.Deserialize<CMusicSelectEventResource>(tableData);
 			// The event table is looked up even with event ID 0; a null result means no event
@@ -162,26 +162,26 @@ public class CMusicSelect : MonoBehaviour
 			CMusicSelectEventResource.CEventData eventData = this.m_EventResource.GetEventData(CMonoSingleton<CParamManager>.Instance.m_EventParam.m_SelectMstEventID);
 			if (eventData != null)
 			{
-				this.m_EventJacketHandle = CMonoSingleton<CResourceManager>.Instance.Load(2, eventData.Jacket.AtlasID, 1f);
-				this.m_EventIconHandle = CMonoSingleton<CResourceManager>.Instance.Load(2, eventData.Icon.AtlasID, 1f);
+				this.m_EventJacketHandle = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.k2D, eventData.Jacket.AtlasID, 1f);
+				this.m_EventIconHandle = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.k2D, eventData.Icon.AtlasID, 1f);
 			}
 			this.m_State++;
 			return;
 		}
 		case 4:
 		{
-			bool flag = true;
+			bool isLoaded = true;
 			for (int j = 0; j < this.m_JacketHandle.Count; j++)
 			{
 				if (!CMonoSingleton<CResourceManager>.Instance.IsLoadEnd(this.m_JacketHandle[j], 0f))
 				{
-					flag = false;
+					isLoaded = false;
 					break;
 				}
 			}
 			if (!CMonoSingleton<CResourceManager>.Instance.IsLoadEnd(this.m_RankHandle, 0f))
 			{
-				flag = false;
+				isLoaded = false;
 			}
 			// The check has to match the lookup in state 3, because the event handles remain -1
 			// when no event data was found.
@@ -189,14 +189,14 @@ public class CMusicSelect : MonoBehaviour
 			{
 				if (!CMonoSingleton<CResourceManager>.Instance.IsLoadEnd(this.m_EventJacketHandle, 0f))
 				{
-					flag = false;
+					isLoaded = false;
 				}
 				if (!CMonoSingleton<CResourceManager>.Instance.IsLoadEnd(this.m_EventIconHandle, 0f))
 				{
-					flag = false;
+					isLoaded = false;
 				}
 			}
-			if (flag)
+			if (isLoaded)
 			{
 				this.Setup();
 				this.PlayInAnim();
@@ -250,7 +250,7 @@ public class CMusicSelect : MonoBehaviour
 		{
 			return;
 		}
-		string[] array = new string[]
+		string[] buttonNames = new string[]
 		{
 			"OneButton",
 			"TwoButton",
@@ -258,7 +258,7 @@ public class CMusicSelect : MonoBehaviour
 			"FourButton",
 			"FiveButton"
 		};
-		this.m_Animtor.SetBool(array[a_num - 1], true);
+		this.m_Animtor.SetBool(buttonNames[a_num - 1], true);
 	}
 	public void ChangeStyle()
 	{
@@ -268,20 +268,20 @@ public class CMusicSelect : MonoBehaviour
 		{
 			this.m_Style = 1;
 		}
-		string[] array = new string[]
+		string[] styleSprites = new string[]
 		{
 			string.Empty,
 			"tex_02acti_msel_00dd_01",
 			"tex_02acti_msel_01ss_01"
 		};
-		this.m_StyleUI.normalSprite = array[this.m_Style];
-		string[] array2 = new string[]
+		this.m_StyleUI.normalSprite = styleSprites[this.m_Style];
+		string[] jacketStyleSprites = new string[]
 		{
 			string.Empty,
 			"tex_02acti_msel_style_01",
 			"tex_02acti_msel_style_02"
 		};
-		this.m_JacketStyleUI.spriteName = array2[this.m_Style];
+		this.m_JacketStyleUI.spriteName = jacketStyleSprites[this.m_Style];
 		this.ChangeInfo();
 	}
 	public void PressJacket()
@@ -294,13 +294,13 @@ public class CMusicSelect : MonoBehaviour
 	/// </summary>
 	public void ReleaseJacket()
 	{
-		float num = this.m_PressVec.x - Input.mousePosition.x;
-		float num2 = this.m_PressVec.y - Input.mousePosition.y;
-		float num3 = Math.Abs(num);
-		float num4 = Math.Abs(num2);
-		if (num4 >= num3)
+		float dx = this.m_PressVec.x - Input.mousePosition.x;
+		float dy = this.m_PressVec.y - Input.mousePosition.y;
+		float absDx = Math.Abs(dx);
+		float absDy = Math.Abs(dy);
+		if (absDy >= absDx)
 		{
-			if (num4 <= 50f)
+			if (absDy <= 50f)
 			{
 				return;
 			}
@@ -309,13 +309,13 @@ public class CMusicSelect : MonoBehaviour
 		}
 		else
 		{
-			if (num3 <= 50f)
+			if (absDx <= 50f)
 			{
 				return;
 			}
 			// A negative x delta means the finger moved right, which scrolls toward the previous
 			// song.
-			if (num < 0f)
+			if (dx < 0f)
 			{
 				this.MoveJacket(true);
 			}
@@ -372,10 +372,10 @@ public class CMusicSelect : MonoBehaviour
 			this.ChangeJacketList();
 			// Slot 3 is reloaded with the song that will come into view, taken from draw slot 4
 			// when moving right and from draw slot 2 when moving left.
-			int num = 4;
-			GameObject gameObject = CMonoSingleton<CResourceManager>.Instance.GetData(this.m_JacketHandle[this.m_DrawMusicList[num]]) as GameObject;
-			this.m_JacketUI[3].atlas = gameObject.GetComponent<UIAtlas>();
-			this.m_JacketUI[3].spriteName = musicList[this.m_DrawMusicList[num]].m_JacketName;
+			int drawSlot = 4;
+			GameObject jacketObject = CMonoSingleton<CResourceManager>.Instance.GetData(this.m_JacketHandle[this.m_DrawMusicList[drawSlot]]) as GameObject;
+			this.m_JacketUI[3].atlas = jacketObject.GetComponent<UIAtlas>();
+			this.m_JacketUI[3].spriteName = musicList[this.m_DrawMusicList[drawSlot]].m_JacketName;
 			this.m_Animtor.Play("JacketMoveR");
 		}
 		else
@@ -386,10 +386,10 @@ public class CMusicSelect : MonoBehaviour
 				this.m_SelectIndex = 0;
 			}
 			this.ChangeJacketList();
-			int num2 = 2;
-			GameObject gameObject2 = CMonoSingleton<CResourceManager>.Instance.GetData(this.m_JacketHandle[this.m_DrawMusicList[num2]]) as GameObject;
-			this.m_JacketUI[3].atlas = gameObject2.GetComponent<UIAtlas>();
-			this.m_JacketUI[3].spriteName = musicList[this.m_DrawMusicList[num2]].m_JacketName;
+			int drawSlot = 2;
+			GameObject jacketObject = CMonoSingleton<CResourceManager>.Instance.GetData(this.m_JacketHandle[this.m_DrawMusicList[drawSlot]]) as GameObject;
+			this.m_JacketUI[3].atlas = jacketObject.GetComponent<UIAtlas>();
+			this.m_JacketUI[3].spriteName = musicList[this.m_DrawMusicList[drawSlot]].m_JacketName;
 			this.m_Animtor.Play("JacketMoveL");
 		}
 		this.m_bMove = true;
@@ -411,28 +411,28 @@ public class CMusicSelect : MonoBehaviour
 			// m_JacketHandle.
 			this.m_AtlasList = new UIAtlas[this.m_JacketHandle.Count];
 		}
-		int num = this.m_SelectIndex;
+		int musicIndex = this.m_SelectIndex;
 		for (int i = 0; i < this.m_DrawMusicList.Length / 2; i++)
 		{
-			this.m_DrawMusicList[i] = num;
-			num++;
-			if (num >= musicList.Length)
+			this.m_DrawMusicList[i] = musicIndex;
+			musicIndex++;
+			if (musicIndex >= musicList.Length)
 			{
-				num = 0;
+				musicIndex = 0;
 			}
 		}
-		num = this.m_SelectIndex - 1;
-		if (num < 0)
+		musicIndex = this.m_SelectIndex - 1;
+		if (musicIndex < 0)
 		{
-			num = musicList.Length - 1;
+			musicIndex = musicList.Length - 1;
 		}
 		for (int i = this.m_DrawMusicList.Length - 1; i >= this.m_DrawMusicList.Length / 2; i--)
 		{
-			this.m_DrawMusicList[i] = num;
-			num--;
-			if (num < 0)
+			this.m_DrawMusicList[i] = musicIndex;
+			musicIndex--;
+			if (musicIndex < 0)
 			{
-				num = musicList.Length - 1;
+				musicIndex = musicList.Length - 1;
 			}
 		}
 	}
@@ -492,15 +492,15 @@ public class CMusicSelect : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
+		int difficultyCount = 0;
 		for (int i = 0; i < musicParamList.Length; i++)
 		{
 			if (musicParamList[i] != null)
 			{
-				num++;
+				difficultyCount++;
 			}
 		}
-		this.SetButton(num);
+		this.SetButton(difficultyCount);
 	}
 	private void ChangeInfo()
 	{
@@ -512,7 +512,7 @@ public class CMusicSelect : MonoBehaviour
 		}
 		this.m_MusicLevel.SetLevel(musicParam.m_Level);
 		this.m_MusicHiScore.SetScore(musicParam.m_HiScore);
-		string[] array = new string[]
+		string[] rankSprites = new string[]
 		{
 			string.Empty,
 			"tex_11gr_rank_01",
@@ -532,7 +532,7 @@ public class CMusicSelect : MonoBehaviour
 		{
 			GameObject gameObject = CMonoSingleton<CResourceManager>.Instance.GetData(this.m_RankHandle) as GameObject;
 			this.m_RankSpr.atlas = gameObject.GetComponent<UIAtlas>();
-			this.m_RankSpr.spriteName = array[musicParam.m_Rank];
+			this.m_RankSpr.spriteName = rankSprites[musicParam.m_Rank];
 			this.m_RankSpr.MakePixelPerfect();
 		}
 		if (musicParam.m_FullCombo)

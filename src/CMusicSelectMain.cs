@@ -88,7 +88,7 @@ public class CMusicSelectMain : CSceneBase
 			cSetupParameter.m_iCategory = 4;
 			cSetupParameter.m_sAttachNodeName = "EffectRoot";
 			this.m_EffectHandle = CMonoSingleton<CActorManager>.Instance.Attach(cActorShape, cSetupParameter);
-			this.m_iJsonHandle = CMonoSingleton<CResourceManager>.Instance.Load(11, 1, 1f);
+			this.m_iJsonHandle = CMonoSingleton<CResourceManager>.Instance.Load((int)CDefine.FILE_CATEGORY.kJSON, 1, 1f);
 			this.m_Step++;
 			return;
 		}
@@ -102,33 +102,33 @@ public class CMusicSelectMain : CSceneBase
 			break;
 		case 2:
 		{
-			bool flag = true;
+			bool isReady = true;
 			if (!CMonoSingleton<CActorManager>.Instance.IsLoadEnd(this.m_EffectHandle))
 			{
-				flag = false;
+				isReady = false;
 			}
 			if (this.m_Network.isRequest())
 			{
-				flag = false;
+				isReady = false;
 			}
 			if (!CMonoSingleton<CResourceManager>.Instance.IsLoadEnd(this.m_iJsonHandle, 0f))
 			{
-				flag = false;
+				isReady = false;
 			}
-			if (flag)
+			if (isReady)
 			{
 				CActorShape cActorShape = (CActorShape)CMonoSingleton<CActorManager>.Instance.GetActor(this.m_EffectHandle);
 				cActorShape.SetActive(true);
 				cActorShape.GetMotion().PlayMotion();
 				CAsGetMyCharacter selectIdolParam = CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetSelectIdolParam();
 				string tableData = CMonoSingleton<CResourceManager>.Instance.GetTableData(this.m_iJsonHandle);
-				CCharaResource[] array = JsonFx.Json.JsonReader.Deserialize<CCharaResource[]>(tableData);
-				CCharaResource[] array2 = array;
+				CCharaResource[] charaTable = JsonFx.Json.JsonReader.Deserialize<CCharaResource[]>(tableData);
+				CCharaResource[] charaResources = charaTable;
 				// Uses the first table entry that has data for the selected character and class;
 				// if none has, m_ChrResource stays null and the voice is skipped.
-				for (int i = 0; i < array2.Length; i++)
+				for (int i = 0; i < charaResources.Length; i++)
 				{
-					CCharaResource cCharaResource = array2[i];
+					CCharaResource cCharaResource = charaResources[i];
 					this.m_ChrResource = cCharaResource.GetDataList(selectIdolParam.mst_character_id, selectIdolParam.mst_class_id);
 					if (this.m_ChrResource != null)
 					{
@@ -142,8 +142,8 @@ public class CMusicSelectMain : CSceneBase
 				if (!CMonoSingleton<CSoundManager>.Instance.IsPlaying(CSoundManager.eSoundType.eST_BGM, 0))
 				{
 					// The class ID is 1-based, so it is shifted down to index ClassBGMList.
-					int num = selectIdolParam.mst_class_id - 1;
-					CMonoSingleton<CSoundManager>.Instance.Play(CSoundManager.eSoundType.eST_BGM, 5, CDefine.ClassBGMList[num], true, 0, false, 0);
+					int classIndex = selectIdolParam.mst_class_id - 1;
+					CMonoSingleton<CSoundManager>.Instance.Play(CSoundManager.eSoundType.eST_BGM, 5, CDefine.ClassBGMList[classIndex], true, 0, false, 0);
 				}
 				this.m_Step++;
 				return;
@@ -205,7 +205,7 @@ public class CMusicSelectMain : CSceneBase
 				}
 				else if (this.m_iSceneID == 33)
 				{
-					global::CSceneBase.CCreateSceneParameter para = new global::CSceneBase.CCreateSceneParameter();
+					CSceneBase.CCreateSceneParameter para = new CSceneBase.CCreateSceneParameter();
 					CMonoSingleton<CFadeManager>.Instance.SetColor(0, 0, 0);
 					CMonoSingleton<CSceneManager>.Instance.ChangeScene(this.m_iSceneID, para, true, 0.2f, 0, null);
 				}
