@@ -22,27 +22,27 @@ public class CHoldNote : CNoteButton
 
 	public void SetupHoldNote(int a_texIndex, CNoteData a_data)
 	{
-		UISprite component = base.gameObject.FindDeep("BackIcon", true).GetComponent<UISprite>();
-		component.spriteName = component.atlas.spriteList[a_texIndex].name;
-		CNoteButton component2 = base.gameObject.GetComponent<CNoteButton>();
-		UIEventTrigger componentInChildren = base.gameObject.GetComponentInChildren<UIEventTrigger>();
-		EventDelegate eventDelegate = new EventDelegate();
-		eventDelegate.target = this;
-		eventDelegate.methodName = "OnHoldPress";
+		UISprite backIcon = base.gameObject.FindDeep("BackIcon", true).GetComponent<UISprite>();
+		backIcon.spriteName = backIcon.atlas.spriteList[a_texIndex].name;
+		CNoteButton noteButton = base.gameObject.GetComponent<CNoteButton>();
+		UIEventTrigger eventTrigger = base.gameObject.GetComponentInChildren<UIEventTrigger>();
+		EventDelegate pressDelegate = new EventDelegate();
+		pressDelegate.target = this;
+		pressDelegate.methodName = "OnHoldPress";
 		// NGUI passes the bound CNoteButton as the single parameter, so the delegate must be added
 		// before its parameters[0] is filled in.
-		componentInChildren.onPress.Add(eventDelegate);
-		EventDelegate.Parameter parameter = eventDelegate.parameters[0];
-		parameter.obj = component2;
-		EventDelegate eventDelegate2 = new EventDelegate();
-		eventDelegate2.target = this;
-		eventDelegate2.methodName = "OnHoldRelease";
-		componentInChildren.onRelease.Add(eventDelegate2);
-		EventDelegate.Parameter parameter2 = eventDelegate2.parameters[0];
-		parameter2.obj = component2;
+		eventTrigger.onPress.Add(pressDelegate);
+		EventDelegate.Parameter pressParameter = pressDelegate.parameters[0];
+		pressParameter.obj = noteButton;
+		EventDelegate releaseDelegate = new EventDelegate();
+		releaseDelegate.target = this;
+		releaseDelegate.methodName = "OnHoldRelease";
+		eventTrigger.onRelease.Add(releaseDelegate);
+		EventDelegate.Parameter releaseParameter = releaseDelegate.parameters[0];
+		releaseParameter.obj = noteButton;
 		a_data.m_JudgeSprite = base.gameObject.FindDeep("Judge", true).GetComponent<UISprite>();
 		a_data.m_Animator = base.gameObject.GetComponent<UnityEngine.Animator>();
-		component2.m_NoteData = a_data;
+		noteButton.m_NoteData = a_data;
 		this.m_MarkerIndex = a_texIndex;
 		this.m_NoteTypeIndex = CMonoSingleton<CTableManager>.Instance.m_MstInputKind.GetKindData("ホールド").id;
 	}
@@ -57,10 +57,10 @@ public class CHoldNote : CNoteButton
 		int frame = this.m_Judge.GetFrame();
 		a_Object.m_NoteData.m_PressJudge = this.m_Judge.PressJudgeFrame(frame, a_Object);
 		a_Object.m_Anim.SetBool("Press", true);
-		TweenPosition[] componentsInChildren = a_Object.GetComponentsInChildren<TweenPosition>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		TweenPosition[] tweens = a_Object.GetComponentsInChildren<TweenPosition>();
+		for (int i = 0; i < tweens.Length; i++)
 		{
-			componentsInChildren[i].m_bPause = true;
+			tweens[i].m_bPause = true;
 		}
 		// The looping sound plays until release, drag-out or the end frame stops it through
 		// m_SeHandle.
@@ -89,20 +89,20 @@ public class CHoldNote : CNoteButton
 			{
 				judge = this.m_Judge.ReleaseJudgeFrame(frame, a_Object);
 			}
-			int num = a_Object.m_NoteData.m_PressJudge;
+			int pressJudge = a_Object.m_NoteData.m_PressJudge;
 			// A release judged 0 stays 0; any other release result is replaced by the judgement
 			// made on press.
-			int judge2 = 0;
-			if (judge != judge2)
+			int finalJudge = 0;
+			if (judge != finalJudge)
 			{
-				judge2 = num;
+				finalJudge = pressJudge;
 			}
 			if (this.m_SeHandle != -1)
 			{
 				CMonoSingleton<CSoundManager>.Instance.Stop(CSoundManager.eSoundType.eST_SE, this.m_SeHandle);
 				this.m_SeHandle = -1;
 			}
-			this.m_Judge.Judge(judge2, a_Object);
+			this.m_Judge.Judge(finalJudge, a_Object);
 		}
 		// Both speeds return to 1 so a later pause or resume does not replay the stretched hold
 		// speed.
@@ -146,22 +146,22 @@ public class CHoldNote : CNoteButton
 				// Stretches the HoldPress animation to last exactly until the first release frame.
 				// Example: 30 frames left at 60 fps gives 1 / (30 / 60) = 2, so the animation
 				// plays at double speed. Zero frames left divides by zero.
-				int num = this.m_NoteData.m_ReleaseFrameList[0, 0];
-				int num2 = num - frame;
-				float num3 = 1f / ((float)num2 / (float)Application.targetFrameRate);
+				int releaseFrame = this.m_NoteData.m_ReleaseFrameList[0, 0];
+				int speedFrame = releaseFrame - frame;
+				float holdSpeed = 1f / ((float)speedFrame / (float)Application.targetFrameRate);
 				Debug.Log(string.Concat(new object[]
 				{
 					"Hold Speed:",
-					num3,
+					holdSpeed,
 					" endJust:",
-					num,
+					releaseFrame,
 					" SpeedFrame:",
-					num2,
+					speedFrame,
 					" NowFrame:",
 					frame
 				}));
-				this.m_Anim.speed = num3;
-				this.m_PreAnimSpeed = num3;
+				this.m_Anim.speed = holdSpeed;
+				this.m_PreAnimSpeed = holdSpeed;
 				this.m_bSpeedSet = false;
 			}
 		}

@@ -64,83 +64,83 @@ public class CMusicParameter : CSaveParameter
 	/// </summary>
 	public byte[] GetInputByte()
 	{
-		byte[] array = null;
-		int num = 0;
-		List<byte[]> list = new List<byte[]>();
+		byte[] inputBytes = null;
+		int totalLength = 0;
+		List<byte[]> noteBytesList = new List<byte[]>();
 		// Throws if input_data is null.
 		for (int i = 0; i < input_data.Count; i++)
 		{
-			byte[] @byte = input_data[i].GetByte();
-			list.Add(@byte);
-			num += @byte.Length;
+			byte[] noteBytes = input_data[i].GetByte();
+			noteBytesList.Add(noteBytes);
+			totalLength += noteBytes.Length;
 		}
-		byte[] byte2 = BitConverter.GetBytes(0f);
-		byte[] byte3 = BitConverter.GetBytes(0f);
-		byte[] byte4 = BitConverter.GetBytes(false);
-		num += byte2.Length;
-		num += byte3.Length;
-		num += byte4.Length;
+		byte[] terminatorFloat1 = BitConverter.GetBytes(0f);
+		byte[] terminatorFloat2 = BitConverter.GetBytes(0f);
+		byte[] terminatorBool = BitConverter.GetBytes(false);
+		totalLength += terminatorFloat1.Length;
+		totalLength += terminatorFloat2.Length;
+		totalLength += terminatorBool.Length;
 		CMusicParameter data = CMonoSingleton<CSaveDataManager>.Instance.GetData<CMusicParameter>(CSaveDataManager.eDATA_TYPE.eMUSIC_DATA);
-		int judgeNum = GetJudgeNum(3);
-		int judgeNum2 = GetJudgeNum(2);
-		int judgeNum3 = GetJudgeNum(1);
-		int judgeNum4 = GetJudgeNum(0);
+		int judge3Num = GetJudgeNum(3);
+		int judge2Num = GetJudgeNum(2);
+		int judge1Num = GetJudgeNum(1);
+		int judge0Num = GetJudgeNum(0);
 		// Masking the seed to 30 bits leaves headroom below int.MaxValue before the score is
 		// added.
-		int value = data.m_Seed & 1073741823;
-		value += (int)data.score;
-		int value2 = data.m_Seed & 1073741823;
-		value2 += data.max_combo;
-		byte[] bytes = BitConverter.GetBytes(value);
-		byte[] bytes2 = BitConverter.GetBytes(value2);
-		byte[] bytes3 = BitConverter.GetBytes(judgeNum);
-		byte[] bytes4 = BitConverter.GetBytes(judgeNum2);
-		byte[] bytes5 = BitConverter.GetBytes(judgeNum3);
-		byte[] bytes6 = BitConverter.GetBytes(judgeNum4);
-		num += bytes.Length;
-		num += bytes2.Length;
-		num += bytes3.Length;
-		num += bytes4.Length;
-		num += bytes5.Length;
-		num += bytes6.Length;
-		// num is at least 33 here, so array is always set.
-		if (num != 0)
+		int seededScore = data.m_Seed & 1073741823;
+		seededScore += (int)data.score;
+		int seededMaxCombo = data.m_Seed & 1073741823;
+		seededMaxCombo += data.max_combo;
+		byte[] scoreBytes = BitConverter.GetBytes(seededScore);
+		byte[] maxComboBytes = BitConverter.GetBytes(seededMaxCombo);
+		byte[] judge3Bytes = BitConverter.GetBytes(judge3Num);
+		byte[] judge2Bytes = BitConverter.GetBytes(judge2Num);
+		byte[] judge1Bytes = BitConverter.GetBytes(judge1Num);
+		byte[] judge0Bytes = BitConverter.GetBytes(judge0Num);
+		totalLength += scoreBytes.Length;
+		totalLength += maxComboBytes.Length;
+		totalLength += judge3Bytes.Length;
+		totalLength += judge2Bytes.Length;
+		totalLength += judge1Bytes.Length;
+		totalLength += judge0Bytes.Length;
+		// totalLength is at least 33 here, so inputBytes is always set.
+		if (totalLength != 0)
 		{
-			int num2 = 0;
-			array = new byte[num];
-			for (int j = 0; j < list.Count; j++)
+			int offset = 0;
+			inputBytes = new byte[totalLength];
+			for (int j = 0; j < noteBytesList.Count; j++)
 			{
-				list[j].CopyTo(array, num2);
-				num2 += list[j].Length;
+				noteBytesList[j].CopyTo(inputBytes, offset);
+				offset += noteBytesList[j].Length;
 			}
-			byte2.CopyTo(array, num2);
-			num2 += byte2.Length;
-			byte3.CopyTo(array, num2);
-			num2 += byte3.Length;
-			byte4.CopyTo(array, num2);
-			num2 += byte4.Length;
-			bytes.CopyTo(array, num2);
-			num2 += bytes.Length;
-			bytes2.CopyTo(array, num2);
-			num2 += bytes2.Length;
-			bytes3.CopyTo(array, num2);
-			num2 += bytes3.Length;
-			bytes4.CopyTo(array, num2);
-			num2 += bytes4.Length;
-			bytes5.CopyTo(array, num2);
-			num2 += bytes5.Length;
-			bytes6.CopyTo(array, num2);
-			num2 += bytes6.Length;
+			terminatorFloat1.CopyTo(inputBytes, offset);
+			offset += terminatorFloat1.Length;
+			terminatorFloat2.CopyTo(inputBytes, offset);
+			offset += terminatorFloat2.Length;
+			terminatorBool.CopyTo(inputBytes, offset);
+			offset += terminatorBool.Length;
+			scoreBytes.CopyTo(inputBytes, offset);
+			offset += scoreBytes.Length;
+			maxComboBytes.CopyTo(inputBytes, offset);
+			offset += maxComboBytes.Length;
+			judge3Bytes.CopyTo(inputBytes, offset);
+			offset += judge3Bytes.Length;
+			judge2Bytes.CopyTo(inputBytes, offset);
+			offset += judge2Bytes.Length;
+			judge1Bytes.CopyTo(inputBytes, offset);
+			offset += judge1Bytes.Length;
+			judge0Bytes.CopyTo(inputBytes, offset);
+			offset += judge0Bytes.Length;
 		}
 		// Logged only when input_data has notes.
 		if (input_data.Count > 0)
 		{
 			UnityEngine.Debug.Log("One Data Byte:" + input_data[0].GetByte().Length);
 		}
-		UnityEngine.Debug.Log("All Note Num:" + list.Count);
-		UnityEngine.Debug.Log("Ret Note Length:" + array.Length);
-		UnityEngine.Debug.Log("Ret Note size:" + num);
-		return array;
+		UnityEngine.Debug.Log("All Note Num:" + noteBytesList.Count);
+		UnityEngine.Debug.Log("Ret Note Length:" + inputBytes.Length);
+		UnityEngine.Debug.Log("Ret Note size:" + totalLength);
+		return inputBytes;
 	}
 
 	/// <summary>
@@ -149,17 +149,17 @@ public class CMusicParameter : CSaveParameter
 	/// </summary>
 	private int GetJudgeNum(int a_Judge)
 	{
-		int num = 0;
+		int judgeSum = 0;
 		CMusicParameter data = CMonoSingleton<CSaveDataManager>.Instance.GetData<CMusicParameter>(CSaveDataManager.eDATA_TYPE.eMUSIC_DATA);
-		num = (data.m_Seed & 0x3FFFFFFF);
+		judgeSum = (data.m_Seed & 0x3FFFFFFF);
 		for (int i = 0; i < judge_count.Length; i++)
 		{
 			for (int j = 0; j < judge_count[i].Length; j++)
 			{
-				num += judge_count[i][j][a_Judge];
+				judgeSum += judge_count[i][j][a_Judge];
 			}
 		}
-		return num;
+		return judgeSum;
 	}
 
 	/// <summary>

@@ -23,20 +23,20 @@ public class CNoteParameter
 	/// </summary>
 	public byte[] GetByte()
 	{
-		byte[] array = BitConverter.GetBytes(Frame);
-		byte[] array2 = BitConverter.GetBytes(PosX);
-		byte[] array3 = BitConverter.GetBytes(PosY);
-		byte[] array4 = BitConverter.GetBytes(IsPress);
-		int num = array.Length + array2.Length + array3.Length + array4.Length;
-		byte[] array5 = new byte[num];
-		int num2 = 0;
-		array.CopyTo(array5, num2);
-		num2 += array.Length;
-		array2.CopyTo(array5, num2);
-		num2 += array2.Length;
-		array3.CopyTo(array5, num2);
-		num2 += array3.Length;
-		array4.CopyTo(array5, num2);
-		return array5;
+		byte[] frameBytes = BitConverter.GetBytes(Frame);
+		byte[] posXBytes = BitConverter.GetBytes(PosX);
+		byte[] posYBytes = BitConverter.GetBytes(PosY);
+		byte[] isPressBytes = BitConverter.GetBytes(IsPress);
+		int totalLength = frameBytes.Length + posXBytes.Length + posYBytes.Length + isPressBytes.Length;
+		byte[] noteBytes = new byte[totalLength];
+		int offset = 0;
+		frameBytes.CopyTo(noteBytes, offset);
+		offset += frameBytes.Length;
+		posXBytes.CopyTo(noteBytes, offset);
+		offset += posXBytes.Length;
+		posYBytes.CopyTo(noteBytes, offset);
+		offset += posYBytes.Length;
+		isPressBytes.CopyTo(noteBytes, offset);
+		return noteBytes;
 	}
 }

@@ -89,9 +89,7 @@ public class CSaveDataManager : CMonoSingleton<CSaveDataManager>
 
 	public T GetData<T>(eDATA_TYPE a_Type) where T : CSaveParameter
 	{
-		T result = null;
-		result = (m_Data[(int)a_Type].GetData() as T);
-		return result;
+		return m_Data[(int)a_Type].GetData() as T;
 	}
 
 	/// <summary>
@@ -101,11 +99,11 @@ public class CSaveDataManager : CMonoSingleton<CSaveDataManager>
 	{
 		try
 		{
-			string text = UnityEngine.Application.persistentDataPath + "/" + a_Data.GetFileName();
-			string text2 = a_Data.GetJsonData();
-			byte[] contents = m_Composite.Encrypt(text2);
-			File.WriteAllBytes(text, contents);
-			if (text.Contains(UnityEngine.Application.persistentDataPath))
+			string path = UnityEngine.Application.persistentDataPath + "/" + a_Data.GetFileName();
+			string json = a_Data.GetJsonData();
+			byte[] contents = m_Composite.Encrypt(json);
+			File.WriteAllBytes(path, contents);
+			if (path.Contains(UnityEngine.Application.persistentDataPath))
 			{
 				return true;
 			}
@@ -127,15 +125,15 @@ public class CSaveDataManager : CMonoSingleton<CSaveDataManager>
 		m_LastReadFailed = false;
 		try
 		{
-			string text = UnityEngine.Application.persistentDataPath + "/" + a_Data.GetFileName();
-			if (File.Exists(text))
+			string path = UnityEngine.Application.persistentDataPath + "/" + a_Data.GetFileName();
+			if (File.Exists(path))
 			{
-				byte[] bytes = File.ReadAllBytes(text);
+				byte[] bytes = File.ReadAllBytes(path);
 				string a_Json = m_Composite.Decrypt(bytes);
 				a_Data.SetJsonData<T>(a_Json);
 				return true;
 			}
-			Debug.Log("Not Found File:" + text);
+			Debug.Log("Not Found File:" + path);
 			return false;
 		}
 		catch (Exception ex)

@@ -107,32 +107,32 @@ public class CUserParameter : CSaveParameter
 		{
 			cosChangeAcc1Sort[n] = 0;
 		}
-		for (int num = 0; num < cosChangeAcc2Sort.Length; num++)
+		for (int i = 0; i < cosChangeAcc2Sort.Length; i++)
 		{
-			cosChangeAcc2Sort[num] = 0;
+			cosChangeAcc2Sort[i] = 0;
 		}
-		for (int num2 = 0; num2 < cosBaseSelectSort.Length; num2++)
+		for (int i = 0; i < cosBaseSelectSort.Length; i++)
 		{
-			cosBaseSelectSort[num2] = 0;
+			cosBaseSelectSort[i] = 0;
 		}
-		for (int num3 = 0; num3 < cosMatSelectSort.Length; num3++)
+		for (int i = 0; i < cosMatSelectSort.Length; i++)
 		{
-			cosMatSelectSort[num3] = 0;
+			cosMatSelectSort[i] = 0;
 		}
-		for (int num4 = 0; num4 < cosListSort.Length; num4++)
+		for (int i = 0; i < cosListSort.Length; i++)
 		{
-			cosListSort[num4] = 0;
+			cosListSort[i] = 0;
 		}
 		// This loop zeroes cosListSort by idolSelectSort's length; idolSelectSort keeps its array
 		// default of zero.
-		for (int num5 = 0; num5 < idolSelectSort.Length; num5++)
+		for (int i = 0; i < idolSelectSort.Length; i++)
 		{
-			cosListSort[num5] = 0;
+			cosListSort[i] = 0;
 		}
 		// -1 marks a local push slot as unused.
-		for (int num6 = 0; num6 < local_push_id.Length; num6++)
+		for (int i = 0; i < local_push_id.Length; i++)
 		{
-			local_push_id[num6] = -1;
+			local_push_id[i] = -1;
 		}
 		store_receipt = string.Empty;
 		store_type = string.Empty;
