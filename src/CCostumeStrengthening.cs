@@ -9,32 +9,32 @@ public class CCostumeStrengthening : CWindowBase
 	[SerializeField]
 	private CCostumeThumbList m_CostumeThumbList;
 	[SerializeField]
-	private global::CPopup m_PopupWin;
+	private CPopup m_PopupWin;
 	[SerializeField]
-	private global::CPopup m_ScrollPopup;
+	private CPopup m_ScrollPopup;
 	public CStrengtheningWindow m_CostumeStrDialog;
 	[SerializeField]
-	private global::UILabel m_CostumeName;
+	private UILabel m_CostumeName;
 	[SerializeField]
-	private global::UILabel m_PrevGrade;
+	private UILabel m_PrevGrade;
 	[SerializeField]
-	private global::UILabel m_NextGrade;
+	private UILabel m_NextGrade;
 	[SerializeField]
-	private global::UIProgressBar m_ExpBar;
+	private UIProgressBar m_ExpBar;
 	[SerializeField]
-	private global::UILabel m_PrevCosLv;
+	private UILabel m_PrevCosLv;
 	[SerializeField]
-	private global::UILabel m_NextCosLv;
+	private UILabel m_NextCosLv;
 	[SerializeField]
-	private global::UILabel m_Money;
+	private UILabel m_Money;
 	[SerializeField]
 	private GameObject m_MaxCosLvRoot;
 	[SerializeField]
-	private global::UILabel m_PrevMaxCosLv;
+	private UILabel m_PrevMaxCosLv;
 	[SerializeField]
-	private global::UILabel m_NextMaxCosLv;
+	private UILabel m_NextMaxCosLv;
 	[SerializeField]
-	private global::UISprite m_GenreIcon;
+	private UISprite m_GenreIcon;
 	[SerializeField]
 	private List<GameObject> m_ShelfInfo;
 	/// <summary>
@@ -63,8 +63,8 @@ public class CCostumeStrengthening : CWindowBase
 		this.m_CostumeThumbList.ClearDefaultIdx();
 		// The saved material sort order is loaded here and written back in Exit. The two loops
 		// rely on cosMatSelectSort keeping the same length.
-		global::CMonoSingleton<global::CSaveDataManager>.Instance.Load<global::CUserParameter>(global::CSaveDataManager.eDATA_TYPE.eUSER_DATA);
-		global::CUserParameter data = global::CMonoSingleton<global::CSaveDataManager>.Instance.GetData<global::CUserParameter>(global::CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+		CMonoSingleton<CSaveDataManager>.Instance.Load<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+		CUserParameter data = CMonoSingleton<CSaveDataManager>.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
 		for (int i = 0; i < data.cosMatSelectSort.Length; i++)
 		{
 			this.m_CostumeThumbList.AddDefaultIdx(data.cosMatSelectSort[i]);
@@ -81,37 +81,37 @@ public class CCostumeStrengthening : CWindowBase
 		}
 		this.m_CostumeThumbList.SetUseWearSetAllParam(true);
 		this.m_CostumeThumbList.Setup();
-		global::CAsWear costumeParameter = global::CMonoSingleton<global::CParamManager>.Instance.m_CostumeParam.GetCostumeParameter(this.m_CostumeStrengMain.m_sSelectCostume.m_Wear.usr_wear_id);
-		global::CMstWear.CMstWearData mstWear = global::CMonoSingleton<global::CParamManager>.Instance.m_CostumeParam.GetMstWear(costumeParameter.mst_wear_id);
+		CAsWear costumeParameter = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetCostumeParameter(this.m_CostumeStrengMain.m_sSelectCostume.m_Wear.usr_wear_id);
+		CMstWear.CMstWearData mstWear = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetMstWear(costumeParameter.mst_wear_id);
 		// The current level cap, used to detect the fully levelled case below.
-		int num = global::CMonoSingleton<global::CTableManager>.Instance.m_MstWear.GetMaxLvInitValue(costumeParameter.mst_wear_id);
-		num += costumeParameter.wear_status.base_up * global::CDefine.kMAX_LV_CALC_DEF;
+		int maxLv = CMonoSingleton<CTableManager>.Instance.m_MstWear.GetMaxLvInitValue(costumeParameter.mst_wear_id);
+		maxLv += costumeParameter.wear_status.base_up * CDefine.kMAX_LV_CALC_DEF;
 		this.m_CostumeName.text = mstWear.name;
 		this.m_PrevGrade.text = "+ " + costumeParameter.wear_status.base_up;
 		this.m_NextGrade.text = "+ " + costumeParameter.wear_status.base_up;
-		int num2;
-		int num3;
+		int expNeeded;
+		int expGained;
 		if (costumeParameter.wear_status.level == 1)
 		{
-			num2 = global::CMonoSingleton<global::CTableManager>.Instance.m_MstWearExperience.GetWearExperienceData(costumeParameter.wear_status.level + 1).experience;
-			num3 = costumeParameter.experience;
+			expNeeded = CMonoSingleton<CTableManager>.Instance.m_MstWearExperience.GetWearExperienceData(costumeParameter.wear_status.level + 1).experience;
+			expGained = costumeParameter.experience;
 		}
-		else if (costumeParameter.wear_status.level == num)
+		else if (costumeParameter.wear_status.level == maxLv)
 		{
-			num2 = 1;
-			num3 = 1;
+			expNeeded = 1;
+			expGained = 1;
 		}
 		else
 		{
-			num2 = global::CMonoSingleton<global::CTableManager>.Instance.m_MstWearExperience.GetWearExperienceData(costumeParameter.wear_status.level + 1).experience;
-			num2 -= costumeParameter.max_experience;
-			num3 = costumeParameter.experience - costumeParameter.max_experience;
+			expNeeded = CMonoSingleton<CTableManager>.Instance.m_MstWearExperience.GetWearExperienceData(costumeParameter.wear_status.level + 1).experience;
+			expNeeded -= costumeParameter.max_experience;
+			expGained = costumeParameter.experience - costumeParameter.max_experience;
 		}
-		this.m_ExpBar.value = (float)num3 / (float)num2;
+		this.m_ExpBar.value = (float)expGained / (float)expNeeded;
 		this.m_PrevCosLv.text = costumeParameter.wear_status.level.ToString();
 		this.m_NextCosLv.text = costumeParameter.wear_status.level.ToString();
-		int maxLvInitValue = global::CMonoSingleton<global::CTableManager>.Instance.m_MstWear.GetMaxLvInitValue(costumeParameter.mst_wear_id);
-		this.m_PrevMaxCosLv.text = (maxLvInitValue + costumeParameter.wear_status.base_up * global::CDefine.kMAX_LV_CALC_DEF).ToString();
+		int maxLvInitValue = CMonoSingleton<CTableManager>.Instance.m_MstWear.GetMaxLvInitValue(costumeParameter.mst_wear_id);
+		this.m_PrevMaxCosLv.text = (maxLvInitValue + costumeParameter.wear_status.base_up * CDefine.kMAX_LV_CALC_DEF).ToString();
 		// The raised max-level row stays hidden until NormalUpdate sees a same-id material.
 		this.m_MaxCosLvRoot.SetActive(false);
 		this.m_Money.text = "0枚";
@@ -130,45 +130,45 @@ public class CCostumeStrengthening : CWindowBase
 		// shown. Otherwise only the closet for shelfUser is shown.
 		if (shelfMode != 1 && shelfMode != 2)
 		{
-			GameObject gameObject = this.m_ShelfInfo[0];
-			gameObject.SetActive(true);
-			string text = global::CMonoSingleton<global::CParamManager>.Instance.m_CostumeParam.GetShelfCount(shelfUser).ToString();
-			string text2;
+			GameObject shelfInfo = this.m_ShelfInfo[0];
+			shelfInfo.SetActive(true);
+			string shelfCount = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetShelfCount(shelfUser).ToString();
+			string shelfMax;
 			// "0" stands for the common closet, whose limit comes from the player parameters and
 			// not from an idol.
 			if (shelfUser == "0")
 			{
-				text2 = global::CMonoSingleton<global::CParamManager>.Instance.m_PlayerParam.GetPlayerParam().max_common_closet.ToString();
-				gameObject.FindDeep("ShelfIcon", true).GetComponent<global::UISprite>().spriteName = "tex_03mana_boxctn_001";
-				gameObject.FindDeep("ShelfNum", true).GetComponent<global::UILabel>().effectColor = new Color(0.32156864f, 0.56078434f, 1f);
-				gameObject.FindDeep("ShelfNum", true).GetComponent<global::UILabel>().text = text + "/" + text2;
+				shelfMax = CMonoSingleton<CParamManager>.Instance.m_PlayerParam.GetPlayerParam().max_common_closet.ToString();
+				shelfInfo.FindDeep("ShelfIcon", true).GetComponent<UISprite>().spriteName = "tex_03mana_boxctn_001";
+				shelfInfo.FindDeep("ShelfNum", true).GetComponent<UILabel>().effectColor = new Color(0.32156864f, 0.56078434f, 1f);
+				shelfInfo.FindDeep("ShelfNum", true).GetComponent<UILabel>().text = shelfCount + "/" + shelfMax;
 			}
 			else
 			{
-				text2 = global::CMonoSingleton<global::CParamManager>.Instance.m_IdolParam.GetIdolParam(shelfUser).max_closet.ToString();
-				gameObject.FindDeep("ShelfIcon", true).GetComponent<global::UISprite>().spriteName = "tex_03mana_boxctn_002";
-				gameObject.FindDeep("ShelfNum", true).GetComponent<global::UILabel>().effectColor = new Color(1f, 0.45490196f, 0.7137255f);
-				gameObject.FindDeep("ShelfNum", true).GetComponent<global::UILabel>().text = text + "/" + text2;
+				shelfMax = CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetIdolParam(shelfUser).max_closet.ToString();
+				shelfInfo.FindDeep("ShelfIcon", true).GetComponent<UISprite>().spriteName = "tex_03mana_boxctn_002";
+				shelfInfo.FindDeep("ShelfNum", true).GetComponent<UILabel>().effectColor = new Color(1f, 0.45490196f, 0.7137255f);
+				shelfInfo.FindDeep("ShelfNum", true).GetComponent<UILabel>().text = shelfCount + "/" + shelfMax;
 			}
-			gameObject = this.m_ShelfInfo[1];
-			gameObject.SetActive(false);
+			shelfInfo = this.m_ShelfInfo[1];
+			shelfInfo.SetActive(false);
 		}
 		else
 		{
-			GameObject gameObject = this.m_ShelfInfo[0];
-			gameObject.SetActive(true);
-			string text = global::CMonoSingleton<global::CParamManager>.Instance.m_CostumeParam.GetShelfCount("0").ToString();
-			string text2 = global::CMonoSingleton<global::CParamManager>.Instance.m_PlayerParam.GetPlayerParam().max_common_closet.ToString();
-			gameObject.FindDeep("ShelfIcon", true).GetComponent<global::UISprite>().spriteName = "tex_03mana_boxctn_001";
-			gameObject.FindDeep("ShelfNum", true).GetComponent<global::UILabel>().effectColor = new Color(0.32156864f, 0.56078434f, 1f);
-			gameObject.FindDeep("ShelfNum", true).GetComponent<global::UILabel>().text = text + "/" + text2;
-			gameObject = this.m_ShelfInfo[1];
-			gameObject.SetActive(true);
-			text = global::CMonoSingleton<global::CParamManager>.Instance.m_CostumeParam.GetShelfCount(shelfUser).ToString();
-			text2 = global::CMonoSingleton<global::CParamManager>.Instance.m_IdolParam.GetIdolParam(shelfUser).max_closet.ToString();
-			gameObject.FindDeep("ShelfIcon", true).GetComponent<global::UISprite>().spriteName = "tex_03mana_boxctn_002";
-			gameObject.FindDeep("ShelfNum", true).GetComponent<global::UILabel>().effectColor = new Color(1f, 0.45490196f, 0.7137255f);
-			gameObject.FindDeep("ShelfNum", true).GetComponent<global::UILabel>().text = text + "/" + text2;
+			GameObject shelfInfo = this.m_ShelfInfo[0];
+			shelfInfo.SetActive(true);
+			string shelfCount = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetShelfCount("0").ToString();
+			string shelfMax = CMonoSingleton<CParamManager>.Instance.m_PlayerParam.GetPlayerParam().max_common_closet.ToString();
+			shelfInfo.FindDeep("ShelfIcon", true).GetComponent<UISprite>().spriteName = "tex_03mana_boxctn_001";
+			shelfInfo.FindDeep("ShelfNum", true).GetComponent<UILabel>().effectColor = new Color(0.32156864f, 0.56078434f, 1f);
+			shelfInfo.FindDeep("ShelfNum", true).GetComponent<UILabel>().text = shelfCount + "/" + shelfMax;
+			shelfInfo = this.m_ShelfInfo[1];
+			shelfInfo.SetActive(true);
+			shelfCount = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetShelfCount(shelfUser).ToString();
+			shelfMax = CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetIdolParam(shelfUser).max_closet.ToString();
+			shelfInfo.FindDeep("ShelfIcon", true).GetComponent<UISprite>().spriteName = "tex_03mana_boxctn_002";
+			shelfInfo.FindDeep("ShelfNum", true).GetComponent<UILabel>().effectColor = new Color(1f, 0.45490196f, 0.7137255f);
+			shelfInfo.FindDeep("ShelfNum", true).GetComponent<UILabel>().text = shelfCount + "/" + shelfMax;
 		}
 	}
 	/// <summary>
@@ -195,29 +195,29 @@ public class CCostumeStrengthening : CWindowBase
 		{
 		case 0:
 		{
-			string text = "強化素材に★★以上の素材が\n";
-			text += "含まれています。\n";
-			text += "合成してよろしいですか？\n";
-			text += "※強化に使用された素材はなくなります。\n\n";
-			text += "★★以上の素材リスト\n";
-			List<global::CCostumeIcon> costumeIconList = this.m_CostumeThumbList.GetCostumeIconList();
-			using (List<global::CCostumeIcon>.Enumerator enumerator = costumeIconList.GetEnumerator())
+			string message = "強化素材に★★以上の素材が\n";
+			message += "含まれています。\n";
+			message += "合成してよろしいですか？\n";
+			message += "※強化に使用された素材はなくなります。\n\n";
+			message += "★★以上の素材リスト\n";
+			List<CCostumeIcon> costumeIconList = this.m_CostumeThumbList.GetCostumeIconList();
+			using (List<CCostumeIcon>.Enumerator enumerator = costumeIconList.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					global::CCostumeIcon current = enumerator.Current;
+					CCostumeIcon current = enumerator.Current;
 					// Rarity 2 and above is what the popup lists as ★★ or higher. This threshold
 					// must match the one used in CostumeStrDialogOut.
 					if (current.SelectState && current.m_Wear.mst_wear_rarity_id >= 2)
 					{
-						string name = global::CMonoSingleton<global::CParamManager>.Instance.m_CostumeParam.GetMstWear(current.m_Wear.mst_wear_id).name;
-						text = text + name + "\n";
+						string name = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetMstWear(current.m_Wear.mst_wear_id).name;
+						message = message + name + "\n";
 					}
 				}
 			}
 			// The mask is lowered so that the popup buttons can receive input.
-			global::CMonoSingleton<global::CControlMask>.Instance.SetActive(false);
-			this.m_ScrollPopup.Create(text, global::CPopup.ePOPUP_TYPE.ePOPUP_TYPE_YESNO);
+			CMonoSingleton<CControlMask>.Instance.SetActive(false);
+			this.m_ScrollPopup.Create(message, CPopup.ePOPUP_TYPE.ePOPUP_TYPE_YESNO);
 			this.m_ScrollPopup.PlayViewAnimation(true);
 			this.m_iSubProgress++;
 			break;
@@ -232,15 +232,15 @@ public class CCostumeStrengthening : CWindowBase
 		case 2:
 			// The scene moves on only when a button is pressed. Until then GetPushButton returns
 			// neither value and this step repeats on each frame.
-			if (this.m_ScrollPopup.GetPushButton() == global::CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_OK)
+			if (this.m_ScrollPopup.GetPushButton() == CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_OK)
 			{
-				global::CMonoSingleton<global::CControlMask>.Instance.SetActive(true);
+				CMonoSingleton<CControlMask>.Instance.SetActive(true);
 				this.m_ScrollPopup.PlayViewAnimation(false);
 				this.m_iSubProgress = 3;
 			}
-			else if (this.m_ScrollPopup.GetPushButton() == global::CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_NO)
+			else if (this.m_ScrollPopup.GetPushButton() == CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_NO)
 			{
-				global::CMonoSingleton<global::CControlMask>.Instance.SetActive(true);
+				CMonoSingleton<CControlMask>.Instance.SetActive(true);
 				this.m_ScrollPopup.PlayViewAnimation(false);
 				this.m_iSubProgress = 4;
 			}
@@ -259,8 +259,8 @@ public class CCostumeStrengthening : CWindowBase
 		case 4:
 			if (this.m_ScrollPopup.IsPlayingAnimation())
 			{
-				global::CMonoSingleton<global::CParamManager>.Instance.m_LocalParam.BackButtonStop = false;
-				global::CMonoSingleton<global::CControlMask>.Instance.SetActive(false);
+				CMonoSingleton<CParamManager>.Instance.m_LocalParam.BackButtonStop = false;
+				CMonoSingleton<CControlMask>.Instance.SetActive(false);
 				this.m_iSubProgress = 0;
 				this.m_iSceneType = 0;
 			}
@@ -277,14 +277,14 @@ public class CCostumeStrengthening : CWindowBase
 		{
 		case 0:
 		{
-			string text = "強化に必要なコインが不足しています。\n\n";
+			string message = "強化に必要なコインが不足しています。\n\n";
 			int sumMoney = this.GetSumMoney();
-			int coin_num = global::CMonoSingleton<global::CParamManager>.Instance.m_PlayerParam.GetPlayerParam().coin_num;
-			text = text + "必用なコイン：" + sumMoney;
-			text += "\n";
-			text = text + "　所持コイン：" + coin_num;
-			global::CMonoSingleton<global::CControlMask>.Instance.SetActive(false);
-			this.m_PopupWin.Create(text, global::CPopup.ePOPUP_TYPE.ePOPUP_TYPE_OK);
+			int coin_num = CMonoSingleton<CParamManager>.Instance.m_PlayerParam.GetPlayerParam().coin_num;
+			message = message + "必用なコイン：" + sumMoney;
+			message += "\n";
+			message = message + "　所持コイン：" + coin_num;
+			CMonoSingleton<CControlMask>.Instance.SetActive(false);
+			this.m_PopupWin.Create(message, CPopup.ePOPUP_TYPE.ePOPUP_TYPE_OK);
 			this.m_PopupWin.PlayViewAnimation(true);
 			this.m_iSubProgress++;
 			break;
@@ -296,9 +296,9 @@ public class CCostumeStrengthening : CWindowBase
 			}
 			break;
 		case 2:
-			if (this.m_PopupWin.GetPushButton() == global::CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_OK)
+			if (this.m_PopupWin.GetPushButton() == CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_OK)
 			{
-				global::CMonoSingleton<global::CControlMask>.Instance.SetActive(true);
+				CMonoSingleton<CControlMask>.Instance.SetActive(true);
 				this.m_PopupWin.PlayViewAnimation(false);
 				this.m_iSubProgress++;
 			}
@@ -306,7 +306,7 @@ public class CCostumeStrengthening : CWindowBase
 		case 3:
 			if (this.m_PopupWin.IsPlayingAnimation())
 			{
-				global::CMonoSingleton<global::CControlMask>.Instance.SetActive(false);
+				CMonoSingleton<CControlMask>.Instance.SetActive(false);
 				this.m_iSubProgress = 0;
 				this.m_iSceneType = 0;
 			}
@@ -326,12 +326,12 @@ public class CCostumeStrengthening : CWindowBase
 			// The material id list is rebuilt from the current selection each time, so earlier
 			// requests leave no ids behind.
 			this.m_SelectCostumeID.Clear();
-			List<global::CCostumeIcon> costumeIconList = this.m_CostumeThumbList.GetCostumeIconList();
-			using (List<global::CCostumeIcon>.Enumerator enumerator = costumeIconList.GetEnumerator())
+			List<CCostumeIcon> costumeIconList = this.m_CostumeThumbList.GetCostumeIconList();
+			using (List<CCostumeIcon>.Enumerator enumerator = costumeIconList.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					global::CCostumeIcon current = enumerator.Current;
+					CCostumeIcon current = enumerator.Current;
 					if (current.SelectState)
 					{
 						this.m_SelectCostumeID.Add(current.m_Wear.usr_wear_id);
@@ -351,7 +351,7 @@ public class CCostumeStrengthening : CWindowBase
 			{
 				if (this.m_CostumeStrengMain.GetComponent<CCostumeStrengtheningNetwork>().GetStatusCodes().Count > 0)
 				{
-					global::CMonoSingleton<global::CControlMask>.Instance.SetActive(false);
+					CMonoSingleton<CControlMask>.Instance.SetActive(false);
 					this.m_iSceneType = 0;
 					this.m_iSubProgress = 0;
 				}
@@ -376,10 +376,10 @@ public class CCostumeStrengthening : CWindowBase
 		case 0:
 		{
 			CCostumeIcon sSelectCostume = this.m_CostumeStrengMain.m_sSelectCostume;
-			int synth_flg = global::CMonoSingleton<global::CParamManager>.Instance.m_CostumeParam.GetSynthWearResult().synth_flg;
+			int synth_flg = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetSynthWearResult().synth_flg;
 			component.TexSetup(sSelectCostume, synth_flg);
 			component.PlayAnimation(true, this.m_CostumeThumbList.GetSelectCnt());
-			global::CMonoSingleton<global::CControlMask>.Instance.SetActive(false);
+			CMonoSingleton<CControlMask>.Instance.SetActive(false);
 			base.gameObject.FindDeep("ClickObj", true).SetActive(true);
 			this.m_iSubProgress++;
 			break;
@@ -394,7 +394,7 @@ public class CCostumeStrengthening : CWindowBase
 			}
 			break;
 		case 3:
-			global::CMonoSingleton<global::CControlMask>.Instance.SetActive(false);
+			CMonoSingleton<CControlMask>.Instance.SetActive(false);
 			this.CostumeStrResultDialogIn();
 			this.m_iSubProgress++;
 			break;
@@ -405,8 +405,8 @@ public class CCostumeStrengthening : CWindowBase
 		case 5:
 			if (this.m_CostumeStrDialog.IsPlayingAnimation())
 			{
-				global::CMonoSingleton<global::CParamManager>.Instance.m_LocalParam.BackButtonStop = false;
-				global::CMonoSingleton<global::CControlMask>.Instance.SetActive(false);
+				CMonoSingleton<CParamManager>.Instance.m_LocalParam.BackButtonStop = false;
+				CMonoSingleton<CControlMask>.Instance.SetActive(false);
 				this.m_iSceneType = 0;
 				this.m_iSubProgress = 0;
 				// Leaving through the back button returns from this screen after the result.
@@ -423,9 +423,9 @@ public class CCostumeStrengthening : CWindowBase
 		// at 1.
 		if (component.GetSkipPossible())
 		{
-			global::CMonoSingleton<global::CControlMask>.Instance.SetActive(true);
+			CMonoSingleton<CControlMask>.Instance.SetActive(true);
 			base.gameObject.FindDeep("ClickObj", true).SetActive(false);
-			global::CMonoSingleton<global::CSoundManager>.Instance.Play(global::CSoundManager.eSoundType.eST_SE, 8, 1, false, 0, false, 0);
+			CMonoSingleton<CSoundManager>.Instance.Play(CSoundManager.eSoundType.eST_SE, 8, 1, false, 0, false, 0);
 			component.PlayAnimation(false, 0);
 			this.m_iSubProgress++;
 		}
@@ -436,7 +436,7 @@ public class CCostumeStrengthening : CWindowBase
 		{
 			return;
 		}
-		global::CAsWear cAsWear = null;
+		CAsWear cAsWear = null;
 		if (this.m_CostumeStrengMain.m_sSelectCostume != null)
 		{
 			cAsWear = this.m_CostumeStrengMain.m_sSelectCostume.m_Wear;
@@ -445,104 +445,104 @@ public class CCostumeStrengthening : CWindowBase
 		{
 			return;
 		}
-		int num = 0;
-		int num2 = 0;
-		float num3 = 0f;
-		List<global::CCostumeIcon> costumeIconList = this.m_CostumeThumbList.GetCostumeIconList();
-		using (List<global::CCostumeIcon>.Enumerator enumerator = costumeIconList.GetEnumerator())
+		int sameWearCount = 0;
+		int materialExpSum = 0;
+		float materialExp = 0f;
+		List<CCostumeIcon> costumeIconList = this.m_CostumeThumbList.GetCostumeIconList();
+		using (List<CCostumeIcon>.Enumerator enumerator = costumeIconList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				global::CCostumeIcon current = enumerator.Current;
+				CCostumeIcon current = enumerator.Current;
 				if (current.SelectState)
 				{
-					global::CMstWear.CMstWearData mstWear = global::CMonoSingleton<global::CParamManager>.Instance.m_CostumeParam.GetMstWear(current.m_Wear.mst_wear_id);
-					num3 = (float)mstWear.experience;
+					CMstWear.CMstWearData mstWear = CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetMstWear(current.m_Wear.mst_wear_id);
+					materialExp = (float)mstWear.experience;
 					// Material experience is the master value scaled by 10% per material level
 					// above 1, then by 1.2 when the genre matches the target. For example, 100 exp
 					// at level 3 gives 120, and 144 with the same genre. Each material is
 					// truncated to int before it is summed.
-					num3 *= 1f + (float)(current.m_Wear.wear_status.level - 1) * 0.1f;
-					if (global::CMonoSingleton<global::CParamManager>.Instance.m_CostumeParam.GetMstWear(cAsWear.mst_wear_id).mst_genre_id == mstWear.mst_genre_id)
+					materialExp *= 1f + (float)(current.m_Wear.wear_status.level - 1) * 0.1f;
+					if (CMonoSingleton<CParamManager>.Instance.m_CostumeParam.GetMstWear(cAsWear.mst_wear_id).mst_genre_id == mstWear.mst_genre_id)
 					{
-						num3 *= 1.2f;
+						materialExp *= 1.2f;
 					}
-					num2 += (int)num3;
+					materialExpSum += (int)materialExp;
 					// Each material with the same master id as the target adds one grade
 					// (base_up). This count drives both the grade preview and the max-level
 					// preview.
 					if (current.m_Wear.mst_wear_id == cAsWear.mst_wear_id)
 					{
-						num++;
+						sameWearCount++;
 					}
 				}
 			}
 		}
 		// The previewed grade is capped at max_base_up.
-		int num4 = cAsWear.wear_status.base_up + num;
-		if (num4 >= cAsWear.max_base_up)
+		int nextGrade = cAsWear.wear_status.base_up + sameWearCount;
+		if (nextGrade >= cAsWear.max_base_up)
 		{
-			num4 = cAsWear.max_base_up;
+			nextGrade = cAsWear.max_base_up;
 		}
-		int maxLvInitValue = global::CMonoSingleton<global::CTableManager>.Instance.m_MstWear.GetMaxLvInitValue(cAsWear.mst_wear_id);
+		int maxLvInitValue = CMonoSingleton<CTableManager>.Instance.m_MstWear.GetMaxLvInitValue(cAsWear.mst_wear_id);
 		// The current level cap is the table's initial cap plus kMAX_LV_CALC_DEF per grade. The
 		// previewed next level is clamped to this current cap, not to the raised cap shown below.
-		int num5 = maxLvInitValue + cAsWear.wear_status.base_up * global::CDefine.kMAX_LV_CALC_DEF;
-		int num6 = num * global::CDefine.kMAX_LV_CALC_DEF;
+		int maxLv = maxLvInitValue + cAsWear.wear_status.base_up * CDefine.kMAX_LV_CALC_DEF;
+		int addMaxLv = sameWearCount * CDefine.kMAX_LV_CALC_DEF;
 		this.m_Money.text = this.GetSumMoney().ToString() + "枚";
 		// The raised max level is shown only when at least one same-id material is selected and
 		// the grade can still rise. It is capped at the cap for max_base_up.
-		if (num > 0 && cAsWear.wear_status.base_up < cAsWear.max_base_up)
+		if (sameWearCount > 0 && cAsWear.wear_status.base_up < cAsWear.max_base_up)
 		{
-			int num7 = num6 + num5;
-			int num8 = maxLvInitValue + cAsWear.max_base_up * global::CDefine.kMAX_LV_CALC_DEF;
-			if (num7 >= num8)
+			int nextMaxLv = addMaxLv + maxLv;
+			int maxLvLimit = maxLvInitValue + cAsWear.max_base_up * CDefine.kMAX_LV_CALC_DEF;
+			if (nextMaxLv >= maxLvLimit)
 			{
-				num7 = num8;
+				nextMaxLv = maxLvLimit;
 			}
-			this.m_NextMaxCosLv.text = num7.ToString();
+			this.m_NextMaxCosLv.text = nextMaxLv.ToString();
 			this.m_MaxCosLvRoot.SetActive(true);
 		}
 		else
 		{
 			this.m_MaxCosLvRoot.SetActive(false);
 		}
-		this.m_NextGrade.text = "+ " + num4;
-		int num9 = this.m_CostumeStrengMain.GetNextLevel(cAsWear.experience, num2);
-		if (num9 >= num5)
+		this.m_NextGrade.text = "+ " + nextGrade;
+		int nextLevel = this.m_CostumeStrengMain.GetNextLevel(cAsWear.experience, materialExpSum);
+		if (nextLevel >= maxLv)
 		{
-			num9 = num5;
+			nextLevel = maxLv;
 		}
-		this.m_NextCosLv.text = num9.ToString();
-		int num10;
-		int num11;
+		this.m_NextCosLv.text = nextLevel.ToString();
+		int expNeeded;
+		int expGained;
 		// The bar logic matches SetNow. At level 1 it measures the raw experience against the
 		// level-2 threshold. At the level cap it is shown full (1/1). Otherwise it measures
 		// progress past max_experience toward the next level's threshold. The sum can go past 1
 		// when the materials cover more than one level.
 		if (cAsWear.wear_status.level == 1)
 		{
-			num10 = global::CMonoSingleton<global::CTableManager>.Instance.m_MstWearExperience.GetWearExperienceData(cAsWear.wear_status.level + 1).experience;
-			num11 = cAsWear.experience + num2;
+			expNeeded = CMonoSingleton<CTableManager>.Instance.m_MstWearExperience.GetWearExperienceData(cAsWear.wear_status.level + 1).experience;
+			expGained = cAsWear.experience + materialExpSum;
 		}
-		else if (cAsWear.wear_status.level == num5)
+		else if (cAsWear.wear_status.level == maxLv)
 		{
-			num10 = 1;
-			num11 = 1;
+			expNeeded = 1;
+			expGained = 1;
 		}
 		else
 		{
-			num10 = global::CMonoSingleton<global::CTableManager>.Instance.m_MstWearExperience.GetWearExperienceData(cAsWear.wear_status.level + 1).experience;
-			num10 -= cAsWear.max_experience;
-			num11 = cAsWear.experience + num2 - cAsWear.max_experience;
+			expNeeded = CMonoSingleton<CTableManager>.Instance.m_MstWearExperience.GetWearExperienceData(cAsWear.wear_status.level + 1).experience;
+			expNeeded -= cAsWear.max_experience;
+			expGained = cAsWear.experience + materialExpSum - cAsWear.max_experience;
 		}
-		this.m_ExpBar.value = (float)num11 / (float)num10;
-		this.m_iNextLevel = num9;
-		this.m_iNextGrade = num4;
+		this.m_ExpBar.value = (float)expGained / (float)expNeeded;
+		this.m_iNextLevel = nextLevel;
+		this.m_iNextGrade = nextGrade;
 	}
 	private int GetSumMoney()
 	{
-		global::CAsWear cAsWear = null;
+		CAsWear cAsWear = null;
 		if (this.m_CostumeStrengMain.m_sSelectCostume != null)
 		{
 			cAsWear = this.m_CostumeStrengMain.m_sSelectCostume.m_Wear;
@@ -559,16 +559,16 @@ public class CCostumeStrengthening : CWindowBase
 		{
 			if (a_bAthor)
 			{
-				global::CMonoSingleton<global::CPlayerStatus>.Instance.PlayAnimation(true);
-				global::CMonoSingleton<global::CIdoleStatus>.Instance.PlayAnimation(true);
-				global::CMonoSingleton<global::CGenki>.Instance.PlayAnimation(true);
+				CMonoSingleton<CPlayerStatus>.Instance.PlayAnimation(true);
+				CMonoSingleton<CIdoleStatus>.Instance.PlayAnimation(true);
+				CMonoSingleton<CGenki>.Instance.PlayAnimation(true);
 			}
 		}
 		else if (a_bAthor)
 		{
-			global::CMonoSingleton<global::CPlayerStatus>.Instance.PlayAnimation(false);
-			global::CMonoSingleton<global::CIdoleStatus>.Instance.PlayAnimation(false);
-			global::CMonoSingleton<global::CGenki>.Instance.PlayAnimation(false);
+			CMonoSingleton<CPlayerStatus>.Instance.PlayAnimation(false);
+			CMonoSingleton<CIdoleStatus>.Instance.PlayAnimation(false);
+			CMonoSingleton<CGenki>.Instance.PlayAnimation(false);
 		}
 	}
 	/// <summary>
@@ -591,12 +591,12 @@ public class CCostumeStrengthening : CWindowBase
 			return;
 		}
 		int sumMoney = this.GetSumMoney();
-		int coin_num = global::CMonoSingleton<global::CParamManager>.Instance.m_PlayerParam.GetPlayerParam().coin_num;
+		int coin_num = CMonoSingleton<CParamManager>.Instance.m_PlayerParam.GetPlayerParam().coin_num;
 		// Not having enough coins opens the coin error popup instead of the confirm dialog. The
 		// mask blocks input until that popup is shown.
 		if (coin_num < sumMoney)
 		{
-			global::CMonoSingleton<global::CControlMask>.Instance.SetActive(true);
+			CMonoSingleton<CControlMask>.Instance.SetActive(true);
 			this.m_iSubProgress = 0;
 			this.m_iSceneType = 3;
 		}
@@ -624,16 +624,16 @@ public class CCostumeStrengthening : CWindowBase
 	}
 	private IEnumerator CostumeStrDialogStart()
 	{
-		global::CMonoSingleton<global::CControlMask>.Instance.SetActive(true);
+		CMonoSingleton<CControlMask>.Instance.SetActive(true);
 		// The back button stays blocked from the moment the dialog opens. It is cleared when the
 		// dialog is cancelled or after the result is closed.
-		global::CMonoSingleton<global::CParamManager>.Instance.m_LocalParam.BackButtonStop = true;
+		CMonoSingleton<CParamManager>.Instance.m_LocalParam.BackButtonStop = true;
 		this.m_CostumeStrDialog.PlayAnimation(true);
 		while (!this.m_CostumeStrDialog.IsPlayingAnimation())
 		{
 			yield return null;
 		}
-		global::CMonoSingleton<global::CControlMask>.Instance.SetActive(false);
+		CMonoSingleton<CControlMask>.Instance.SetActive(false);
 		yield break;
 	}
 	public void SortClick()
@@ -642,13 +642,13 @@ public class CCostumeStrengthening : CWindowBase
 	}
 	private IEnumerator PopupSortStart()
 	{
-		global::CMonoSingleton<global::CControlMask>.Instance.SetActive(true);
+		CMonoSingleton<CControlMask>.Instance.SetActive(true);
 		this.m_CostumeThumbList.OnSortClick();
 		while (!this.m_CostumeThumbList.IsPlayAnimationPopupSort())
 		{
 			yield return null;
 		}
-		global::CMonoSingleton<global::CControlMask>.Instance.SetActive(false);
+		CMonoSingleton<CControlMask>.Instance.SetActive(false);
 		yield break;
 	}
 	public void CostumeStrDialogOut(GameObject a_YesNo)
@@ -656,23 +656,23 @@ public class CCostumeStrengthening : CWindowBase
 		// Only a button named "Yes" confirms. Any other name counts as cancel.
 		if (a_YesNo.name == "Yes")
 		{
-			bool flag = false;
-			List<global::CCostumeIcon> costumeIconList = this.m_CostumeThumbList.GetCostumeIconList();
-			using (List<global::CCostumeIcon>.Enumerator enumerator = costumeIconList.GetEnumerator())
+			bool hasRareMaterial = false;
+			List<CCostumeIcon> costumeIconList = this.m_CostumeThumbList.GetCostumeIconList();
+			using (List<CCostumeIcon>.Enumerator enumerator = costumeIconList.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					global::CCostumeIcon current = enumerator.Current;
+					CCostumeIcon current = enumerator.Current;
 					if (current.SelectState && current.m_Wear.mst_wear_rarity_id >= 2)
 					{
-						flag = true;
+						hasRareMaterial = true;
 						break;
 					}
 				}
 			}
 			// Rare materials add a confirm step before the request. Without rare materials the
 			// screen goes straight to the network scene.
-			if (flag)
+			if (hasRareMaterial)
 			{
 				this.m_iSceneType = 4;
 			}
@@ -680,11 +680,11 @@ public class CCostumeStrengthening : CWindowBase
 			{
 				this.m_iSceneType = 1;
 			}
-			global::CMonoSingleton<global::CControlMask>.Instance.SetActive(true);
+			CMonoSingleton<CControlMask>.Instance.SetActive(true);
 		}
 		else
 		{
-			global::CMonoSingleton<global::CParamManager>.Instance.m_LocalParam.BackButtonStop = false;
+			CMonoSingleton<CParamManager>.Instance.m_LocalParam.BackButtonStop = false;
 		}
 		this.m_CostumeStrDialog.PlayAnimation(false);
 	}
@@ -705,12 +705,12 @@ public class CCostumeStrengthening : CWindowBase
 	/// </summary>
 	public void Exit()
 	{
-		global::CUserParameter data = global::CMonoSingleton<global::CSaveDataManager>.Instance.GetData<global::CUserParameter>(global::CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+		CUserParameter data = CMonoSingleton<CSaveDataManager>.Instance.GetData<CUserParameter>(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
 		for (int i = 0; i < data.cosMatSelectSort.Length; i++)
 		{
 			data.cosMatSelectSort[i] = this.m_CostumeThumbList.m_PopupSort.GetPopupSortListIndex(i);
 		}
-		global::CMonoSingleton<global::CSaveDataManager>.Instance.Save(global::CSaveDataManager.eDATA_TYPE.eUSER_DATA);
+		CMonoSingleton<CSaveDataManager>.Instance.Save(CSaveDataManager.eDATA_TYPE.eUSER_DATA);
 	}
 	private enum eSCENE_TYPE
 	{
