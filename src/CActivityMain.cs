@@ -102,9 +102,9 @@ public class CActivityMain : CSceneBase
                 break;
 
             case 3:
-                // Despite its name, IsPlayingAnimation returns true only when all four shared
-                // menus report true, and that is the signal used here to hand input back.
-                if( IsPlayingAnimation() == true )
+                // IsEndAnimation returns true only when all four shared menus have finished,
+                // and that is the signal used here to hand input back.
+                if( IsEndAnimation() == true )
                 {
                     m_CtrlMask.SetActive( false );
                     step ++;
@@ -137,7 +137,7 @@ public class CActivityMain : CSceneBase
                 
             case 5:
                 // Waits for the shared menus as in step 3 before switching scenes.
-                if( IsPlayingAnimation() == true )
+                if( IsEndAnimation() == true )
                 {
                     CSceneBase.CCreateSceneParameter _CreateParam = null;
 
@@ -169,12 +169,12 @@ public class CActivityMain : CSceneBase
 
 
     // アニメーション再生チェック
-    private bool IsPlayingAnimation( )
+    private bool IsEndAnimation( )
     {
-        if( CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() == false )   { return false; }
-        if( CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() == false ) { return false; }
-        if( CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() == false ) { return false; }
-        if( CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() == false ) { return false; }
+        if( CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation() == false )   { return false; }
+        if( CMonoSingleton<CGenki>.Instance.IsEndAnimation() == false ) { return false; }
+        if( CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() == false ) { return false; }
+        if( CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() == false ) { return false; }
         return true;
     }
 

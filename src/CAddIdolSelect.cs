@@ -504,14 +504,14 @@ public class CAddIdolSelect : CSceneBase {
 
 			case 2:
 				//黒フィルタが消えるまで待ってから処理を戻す
-				if ( !m_Popup.IsPlayingAnimation() ) break;
+				if ( !m_Popup.IsEndAnimation() ) break;
 
 				m_iSubProgress = 0;
 				m_bEnter = false;
 				break;
 
 			case 3:
-				if ( !m_Popup.IsPlayingAnimation() ) break;
+				if ( !m_Popup.IsEndAnimation() ) break;
 
 				a_iMainProgress = ( int) eMAIN_PROGRESS.eNEXT_SCENE;
 				break;

@@ -27,7 +27,7 @@ public class CAdvMenuWindow : CWindowBase
 		// ignored.
 		if( m_bHideRequest == true )
 		{
-			if( IsPlayingAnimation() == true )
+			if( IsEndAnimation() == true )
 			{
 				m_bHideRequest = false;
 				m_bVisible = false;

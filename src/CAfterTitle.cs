@@ -185,7 +185,7 @@ public class CAfterTitle : CSceneBase
 			
 		case 3:
 			//確認ウィンドウ出現待ち
-			if( m_Popup.IsPlayingAnimation() )
+			if( m_Popup.IsEndAnimation() )
 			{
 				m_Popup.Create( "ライブを再開せずにゲームを開始します。\nよろしいですか？\n※消費したゲンキ！は戻りません。\n", CPopup.ePOPUP_TYPE.ePOPUP_TYPE_YESNO );
 				m_Popup.PlayViewAnimation( true );
@@ -233,7 +233,7 @@ public class CAfterTitle : CSceneBase
 		case 5:
 			// 質問に戻ってきたとき
 			// 確認ウィンドウの上のウィンドウの終了を検知
-			if( m_Popup.IsPlayingAnimation() )
+			if( m_Popup.IsEndAnimation() )
 			{
 				m_iSubProgress = (int)eLIVE_CHECK_PROG.eCHECK_WIN_START;
 			}

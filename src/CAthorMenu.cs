@@ -102,9 +102,9 @@ public class CAthorMenu : CMonoSingleton<CAthorMenu>
 	}
 
 	/// <summary>
-	/// Despite its name, returns true once layer 0's current clip has reached its end.
+	/// Returns true once layer 0's current clip has reached its end.
 	/// </summary>
-	public bool IsPlayingAnimation()
+	public bool IsEndAnimation()
 	{
 		bool result = false;
 		if (m_Anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f)

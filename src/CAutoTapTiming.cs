@@ -93,7 +93,7 @@ public class CAutoTapTiming : MonoBehaviour
     void Update()
     {
         //アニメ再生が終わるまで更新停止
-        if (IsPlayingAnimation() == false)
+        if (IsEndAnimation() == false)
         {
             return;
         }
@@ -454,7 +454,7 @@ public class CAutoTapTiming : MonoBehaviour
     }
 
     //アニメ再生中か？
-    public bool IsPlayingAnimation()
+    public bool IsEndAnimation()
     {
         if (m_bPlayInit == false)
             return true;

@@ -81,7 +81,7 @@ public class CBackButtonView : CMonoSingleton<CBackButtonView>
 	/// Returns true, meaning finished, when there is no Animator or no clip has been played, so
 	/// callers waiting on it do not stall.
 	/// </summary>
-	public bool IsPlayingAnimation()
+	public bool IsEndAnimation()
 	{
 		if (m_Anim == null)
 		{

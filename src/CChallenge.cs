@@ -498,9 +498,9 @@ public class CChallenge : CSceneBase {
 			m_iSubProgress++;
 			break;
 		case 1:
-			// Here IsPlayingAnimation returning true means the animation has finished. Input is
+			// Here IsEndAnimation returning true means the animation has finished. Input is
 			// unblocked only once the popup is fully shown.
-			if( m_Popup.IsPlayingAnimation() == true ) {
+			if( m_Popup.IsEndAnimation() == true ) {
 				SetCtrlStop( false );
 				m_iSubProgress++;
 			}
@@ -514,7 +514,7 @@ public class CChallenge : CSceneBase {
 			}
 			break;
 		case 3:
-			if( m_Popup.IsPlayingAnimation() == true ) {
+			if( m_Popup.IsEndAnimation() == true ) {
 				SetCtrlStop( false );
 				// 終了.
 				return true;
@@ -759,25 +759,25 @@ public class CChallenge : CSceneBase {
 	 */
 	private bool IsPlaySceneAnim() {
 		// 依存するものをすべて判定します.
-		if( CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() == false ) {
+		if( CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation() == false ) {
 			return false;
 		}
-		if( CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() == false ) {
+		if( CMonoSingleton<CGenki>.Instance.IsEndAnimation() == false ) {
 			return false;
 		}
-		if( CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() == false ) {
+		if( CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() == false ) {
 			return false;
 		}
-		if( CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() == false ) {
+		if( CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() == false ) {
 			return false;
 		}
-		if( CMonoSingleton<CBackButtonView>.Instance.IsPlayingAnimation() == false ) {
+		if( CMonoSingleton<CBackButtonView>.Instance.IsEndAnimation() == false ) {
 			return false;
 		}
-		if( m_Main.IsPlayingAnimation() == false ) {
+		if( m_Main.IsEndAnimation() == false ) {
 			return false;
 		}
-		if( m_List.IsPlayingAnimation() == false ) {
+		if( m_List.IsEndAnimation() == false ) {
 			return false;
 		}
 		return true;

@@ -113,7 +113,7 @@ public class CCommonMenu : CMonoSingleton<CCommonMenu>
 		}
 	}
 
-	public bool IsPlayingAnimation()
+	public bool IsEndAnimation()
 	{
 		bool result = false;
 		if (m_Anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f)

@@ -211,7 +211,7 @@ public class CCosCatalog : CSceneBase
                 break;
             case 1:
                 {
-                    if (!m_CosStatusDialog.IsPlayingAnimation()) break;
+                    if (!m_CosStatusDialog.IsEndAnimation()) break;
                     ++m_iSubProgress;
                 }
                 break;
@@ -259,7 +259,7 @@ public class CCosCatalog : CSceneBase
     {
         // Toggles only when the previous color window animation has finished, so rapid clicks are
         // ignored mid-animation.
-        if (m_ColorList.IsPlayingAnimation())
+        if (m_ColorList.IsEndAnimation())
         {
             m_ColorList.PlayAnimation(!m_ColorList.IsVisible());
             if (m_ColorList.IsVisible())
@@ -478,36 +478,36 @@ public class CCosCatalog : CSceneBase
     }
 
     /// <summary>
-    /// Returns true only when every one of these parts reports true from IsPlayingAnimation.
+    /// Returns true only when every one of these parts reports true from IsEndAnimation.
     /// </summary>
     private bool IsPlaySceneAnim()
     {
-        if (!CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation())
+        if (!CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation())
         {
             return false;
         }
 
-        if (!CMonoSingleton<CGenki>.Instance.IsPlayingAnimation())
+        if (!CMonoSingleton<CGenki>.Instance.IsEndAnimation())
         {
             return false;
         }
 
-        if (!CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation())
+        if (!CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation())
         {
             return false;
         }
 
-        if (!CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation())
+        if (!CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation())
         {
             return false;
         }
 
-        if (!CMonoSingleton<CBackButtonView>.Instance.IsPlayingAnimation())
+        if (!CMonoSingleton<CBackButtonView>.Instance.IsEndAnimation())
         {
             return false;
         }
 
-        if (!m_Main.IsPlayingAnimation())
+        if (!m_Main.IsEndAnimation())
         {
             return false;
         }

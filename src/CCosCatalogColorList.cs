@@ -103,7 +103,7 @@ public class CCosCatalogColorList : MonoBehaviour
     }
 
     //! アニメーションの再生終了を返す
-    public bool IsPlayingAnimation()
+    public bool IsEndAnimation()
     {
         if (!m_bPlayInit)
         {

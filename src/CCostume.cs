@@ -161,8 +161,7 @@ public class CCostume : CSceneBase {
 			break;
 
 		case( int )ePROG_UPDATE.ePROG_END :
-			// IsEndAnimation returns IsPlayingAnimation. The exit waits for that to become true
-			// before the scene changes.
+			// The exit waits for IsEndAnimation to become true before the scene changes.
 			if( IsEndAnimation() ) {
 				//アイドルのクラスごとに流すBGMを変更
 				int		IdolSelectClass		= CMonoSingleton<CParamManager>.Instance.m_IdolParam.GetSelectIdolParam().mst_class_id - 1;
@@ -240,15 +239,15 @@ public class CCostume : CSceneBase {
 
 		switch( m_SceneID ) {
 		case eCOS_SCENE_ID.eCOS_CHANGE :
-			Ret	= m_CostumeChange.IsPlayingAnimation();
+			Ret	= m_CostumeChange.IsEndAnimation();
 			break;
 
 		case eCOS_SCENE_ID.eCOS_SELECT :
-			Ret	= m_CostumeSelect.IsPlayingAnimation();
+			Ret	= m_CostumeSelect.IsEndAnimation();
 			break;
 
 		case eCOS_SCENE_ID.eCOS_SET :
-			Ret	= m_CostumeSet.IsPlayingAnimation();
+			Ret	= m_CostumeSet.IsEndAnimation();
 			break;
 		}
 
@@ -454,7 +453,7 @@ public class CCostume : CSceneBase {
 			//１ウェイト(1フレームだと動いてないっぽい)
 			yield return 0;
 
-			while( !m_CostumeChange.IsPlayingAnimation() ) {
+			while( !m_CostumeChange.IsEndAnimation() ) {
 				yield return 0;
 			}
 
@@ -466,7 +465,7 @@ public class CCostume : CSceneBase {
 			//１ウェイト(1フレームだと動いてないっぽい)
 			yield return 0;
 
-			while( !m_CostumeSelect.IsPlayingAnimation() ) {
+			while( !m_CostumeSelect.IsEndAnimation() ) {
 				yield return 0;
 			}
 
@@ -478,7 +477,7 @@ public class CCostume : CSceneBase {
 			//１ウェイト(1フレームだと動いてないっぽい)
 			yield return 0;
 
-			while( !m_CostumeSet.IsPlayingAnimation() ) {
+			while( !m_CostumeSet.IsEndAnimation() ) {
 				yield return 0;
 			}
 

@@ -407,7 +407,7 @@ public class CCostumeIcon : MonoBehaviour
 			return;
 		}
 		// 離されたのならウィンドウを閉じる
-		if((!m_Dialog.m_bVisible) && m_Dialog.IsPlayingAnimation())
+		if((!m_Dialog.m_bVisible) && m_Dialog.IsEndAnimation())
 		{
 			if(m_ViewType == eVIEW_TYPE.eLOCK_SET)
 			{

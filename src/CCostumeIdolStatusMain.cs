@@ -118,7 +118,7 @@ public class CCostumeIdolStatusMain : CSceneBase
 		
 			// The scene changes only after the closing animation reports in this check; until then
 			// the state waits here.
-			if (m_IdolStatus.IsPlayingAnimation())
+			if (m_IdolStatus.IsEndAnimation())
 			{
 				CSceneBase.CCreateSceneParameter CreateParam = null;
 				// Only scenes 15 and 8 get a create parameter with 23 as the scene to return to;
@@ -331,7 +331,7 @@ public class CCostumeIdolStatusMain : CSceneBase
 			// One frame passes before polling so the closing animation has started.
 			yield return 0;
 			
-			while (!m_IdolStatus.IsPlayingAnimation())
+			while (!m_IdolStatus.IsEndAnimation())
 			{
 				yield return 0;
 			}
@@ -344,7 +344,7 @@ public class CCostumeIdolStatusMain : CSceneBase
 			
 			yield return 0;
 			
-			while (!m_SkillChange.IsPlayingAnimation())
+			while (!m_SkillChange.IsEndAnimation())
 			{
 				yield return 0;
 			}

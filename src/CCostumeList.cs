@@ -243,9 +243,9 @@ public class CCostumeList : CWindowBase
 
 				//先へ進む前にA覚醒度以上の衣装をかき集めておく
 			case (int)eSELL_PROG.eRARE_CHECK:
-				// Waits on IsPlayingAnimation before opening the next popup, so a new popup is not
+				// Waits on IsEndAnimation before opening the next popup, so a new popup is not
 				// created while the previous one is still being shown or closed.
-				if(m_PopupWindow.IsPlayingAnimation() == true)
+				if(m_PopupWindow.IsEndAnimation() == true)
 				{
 					// m_iSelectCosCnt comes from SelectLabelUpdate on an earlier frame, so
 					// clearing every selection in the lock step lands here with a count of zero.
@@ -337,7 +337,7 @@ public class CCostumeList : CWindowBase
 				// The coin total is summed again rather than carried over from the rare check,
 				// because this state is reached only through a fresh frame after the confirmation
 				// closes.
-				if(m_PopupWindow.IsPlayingAnimation() == true)
+				if(m_PopupWindow.IsEndAnimation() == true)
 				{
 					int iSellTotalCoin = 0;
 					foreach(CCostumeIcon Costume in m_CostumeThumbList.GetCostumeIconList())
@@ -394,7 +394,7 @@ public class CCostumeList : CWindowBase
 
 				//クリスタルのかけら所持数が上限かどうかのチェック
 			case (int)eSELL_PROG.ePIECE_MAX_CHECK:
-				if(m_PopupWindow.IsPlayingAnimation() == true)
+				if(m_PopupWindow.IsEndAnimation() == true)
 				{
 					int iSellTotalPiece = 0;
 					foreach(CCostumeIcon Costume in m_CostumeThumbList.GetCostumeIconList())
@@ -596,7 +596,7 @@ public class CCostumeList : CWindowBase
 				break;
 
 			case eMOVE_PROG.eSHELF_DISP:
-				if(m_PopupWindow.IsPlayingAnimation() == true)
+				if(m_PopupWindow.IsEndAnimation() == true)
 				{
 					CMonoSingleton<CControlMask>.Instance.SetActive(false);
 					//ボタンが押されるまで待つ
@@ -629,7 +629,7 @@ public class CCostumeList : CWindowBase
 				break;
 
 			case eMOVE_PROG.eMOVE_NONE_CHECK:
-				if(m_PopupWindow.IsPlayingAnimation() == true)
+				if(m_PopupWindow.IsEndAnimation() == true)
 				{
 					// If every selected costume was in an idol closet, deselecting them leaves
 					// nothing, and the move is refused.
@@ -666,7 +666,7 @@ public class CCostumeList : CWindowBase
 			case eMOVE_PROG.eEND:
 				// Move mode ends only after the popup animation reports done; until then
 				// IsMoveMode stays true and the scene keeps waiting.
-				if(m_PopupWindow.IsPlayingAnimation() == false)
+				if(m_PopupWindow.IsEndAnimation() == false)
 				{
 					//通信処理の終了を待ってからシーン終了のフェーズに行く
 				}

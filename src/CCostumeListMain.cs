@@ -284,7 +284,7 @@ public class CCostumeListMain : CSceneBase
 
 			case (int)ePROG_UPDATE.ePROG_END:
 				//アニメーション終了を待ってからシーンを移す
-				if(m_CostumeList.IsPlayingAnimation() == true)
+				if(m_CostumeList.IsEndAnimation() == true)
 				{
 					//並び順をセーブデータに保存
 					m_CostumeList.Exit();
@@ -352,7 +352,7 @@ public class CCostumeListMain : CSceneBase
 				m_CostumeList.PlayAnimation(false,false);
 				// Skips one frame so the out-animation has started before its end is polled.
 				yield return null;
-				while(m_CostumeList.IsPlayingAnimation() == false)
+				while(m_CostumeList.IsEndAnimation() == false)
 				{
 					yield return null;
 				}
@@ -361,7 +361,7 @@ public class CCostumeListMain : CSceneBase
 				SetupCostumeList();
 				m_CostumeMove.PlayAnimation(false,false);
 				yield return null;
-				while(m_CostumeMove.IsPlayingAnimation() == false)
+				while(m_CostumeMove.IsEndAnimation() == false)
 				{
 					yield return null;
 				}

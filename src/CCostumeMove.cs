@@ -195,14 +195,14 @@ public class CCostumeMove : CWindowBase
 				break;
 			case (int)eMOVE_PROG.eNORMAL_END:
 				//アニメ終了まで待つ
-				if( m_NormalPopup.IsPlayingAnimation() )
+				if( m_NormalPopup.IsEndAnimation() )
 				{
 					m_iSubProg = (int)eMOVE_PROG.eEND;
 				}
 				break;
 			case (int)eMOVE_PROG.eSCROLL_END:
 				//アニメ終了まで待つ
-				if( m_PopupWindow.IsPlayingAnimation() )
+				if( m_PopupWindow.IsEndAnimation() )
 				{
 					m_iSubProg = (int)eMOVE_PROG.eEND;
 				}

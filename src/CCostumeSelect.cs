@@ -819,9 +819,9 @@ public class CCostumeSelect : CWindowBase
 
 			break;
 		case eDECIDE_PROG.ePOPUP:
-			// Continues only while IsPlayingAnimation returns true. This applies to every step
+			// Continues only while IsEndAnimation returns true. This applies to every step
 			// that reads the popup.
-			if( m_PopupWindow.IsPlayingAnimation() == false )
+			if( m_PopupWindow.IsEndAnimation() == false )
 			{
 				break;
 			}
@@ -860,7 +860,7 @@ public class CCostumeSelect : CWindowBase
 			}
 			break;
 		case eDECIDE_PROG.ePOPUP2:
-			if( m_PopupWindow.IsPlayingAnimation() == false )
+			if( m_PopupWindow.IsEndAnimation() == false )
 			{
 				break;
 			}
@@ -883,7 +883,7 @@ public class CCostumeSelect : CWindowBase
 			}
 			break;
 		case eDECIDE_PROG.eNETWORK:
-			if( m_PopupWindow.IsPlayingAnimation() == false )
+			if( m_PopupWindow.IsEndAnimation() == false )
 			{
 				break;
 			}
@@ -895,7 +895,7 @@ public class CCostumeSelect : CWindowBase
 			m_iSubProgress++;
 			break;
 		case eDECIDE_PROG.eNETWORK_WAIT:
-			if( m_PopupWindow.IsPlayingAnimation() == false )
+			if( m_PopupWindow.IsEndAnimation() == false )
 			{
 				break;
 			}

@@ -224,7 +224,7 @@ public class CCostumeStrengthening : CWindowBase
 		}
 		case 1:
 			this.m_ScrollPopup.ColliderFit();
-			if (this.m_ScrollPopup.IsPlayingAnimation())
+			if (this.m_ScrollPopup.IsEndAnimation())
 			{
 				this.m_iSubProgress++;
 			}
@@ -248,7 +248,7 @@ public class CCostumeStrengthening : CWindowBase
 		// On Yes, the control mask stays on while the screen moves into the network scene, so
 		// input stays blocked through the request.
 		case 3:
-			if (this.m_ScrollPopup.IsPlayingAnimation())
+			if (this.m_ScrollPopup.IsEndAnimation())
 			{
 				this.m_iSubProgress = 0;
 				this.m_iSceneType = 1;
@@ -257,7 +257,7 @@ public class CCostumeStrengthening : CWindowBase
 		// On No, the mask is released and the screen returns to the normal scene. The material
 		// selection is kept.
 		case 4:
-			if (this.m_ScrollPopup.IsPlayingAnimation())
+			if (this.m_ScrollPopup.IsEndAnimation())
 			{
 				CMonoSingleton<CParamManager>.Instance.m_LocalParam.BackButtonStop = false;
 				CMonoSingleton<CControlMask>.Instance.SetActive(false);
@@ -290,7 +290,7 @@ public class CCostumeStrengthening : CWindowBase
 			break;
 		}
 		case 1:
-			if (this.m_PopupWin.IsPlayingAnimation())
+			if (this.m_PopupWin.IsEndAnimation())
 			{
 				this.m_iSubProgress++;
 			}
@@ -304,7 +304,7 @@ public class CCostumeStrengthening : CWindowBase
 			}
 			break;
 		case 3:
-			if (this.m_PopupWin.IsPlayingAnimation())
+			if (this.m_PopupWin.IsEndAnimation())
 			{
 				CMonoSingleton<CControlMask>.Instance.SetActive(false);
 				this.m_iSubProgress = 0;
@@ -403,7 +403,7 @@ public class CCostumeStrengthening : CWindowBase
 		case 4:
 			break;
 		case 5:
-			if (this.m_CostumeStrDialog.IsPlayingAnimation())
+			if (this.m_CostumeStrDialog.IsEndAnimation())
 			{
 				CMonoSingleton<CParamManager>.Instance.m_LocalParam.BackButtonStop = false;
 				CMonoSingleton<CControlMask>.Instance.SetActive(false);
@@ -629,7 +629,7 @@ public class CCostumeStrengthening : CWindowBase
 		// dialog is cancelled or after the result is closed.
 		CMonoSingleton<CParamManager>.Instance.m_LocalParam.BackButtonStop = true;
 		this.m_CostumeStrDialog.PlayAnimation(true);
-		while (!this.m_CostumeStrDialog.IsPlayingAnimation())
+		while (!this.m_CostumeStrDialog.IsEndAnimation())
 		{
 			yield return null;
 		}

@@ -207,11 +207,11 @@ public class CCostumeStrengtheningMain : CSceneBase
 		{
 		case eCOS_SCENE_ID.eCOS_BASE:
 			// ベース選択
-			ret = m_CostumeBaseSelect.IsPlayingAnimation();
+			ret = m_CostumeBaseSelect.IsEndAnimation();
 			break;
 		case eCOS_SCENE_ID.eCOS_STR:
 			// 育成
-			ret = m_CostumeStringThening.IsPlayingAnimation();
+			ret = m_CostumeStringThening.IsEndAnimation();
 			break;
 		default:
 			break;
@@ -405,7 +405,7 @@ public class CCostumeStrengtheningMain : CSceneBase
 			// hide clip started.
 			yield return 0;
 			
-			while( m_CostumeBaseSelect.IsPlayingAnimation() == false )
+			while( m_CostumeBaseSelect.IsEndAnimation() == false )
 			{
 				yield return 0;
 			}
@@ -415,7 +415,7 @@ public class CCostumeStrengtheningMain : CSceneBase
 			
 			yield return 0;
 			
-			while( m_CostumeStringThening.IsPlayingAnimation() == false )
+			while( m_CostumeStringThening.IsEndAnimation() == false )
 			{
 				yield return 0;
 			}

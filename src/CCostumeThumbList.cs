@@ -74,7 +74,7 @@ public class CCostumeThumbList : MonoBehaviour
 		
 		switch(m_iSubProgress){
 			case 0:
-			if(m_PopupWin.IsPlayingAnimation()){
+			if(m_PopupWin.IsEndAnimation()){
 				m_iSubProgress ++;
 			}
 			break;
@@ -88,7 +88,7 @@ public class CCostumeThumbList : MonoBehaviour
 			break;
 			
 			case 2:
-			if(m_PopupWin.IsPlayingAnimation()){
+			if(m_PopupWin.IsEndAnimation()){
 				m_iSubProgress = 0;
 				m_bPopupMode   = false;
 			}
@@ -623,7 +623,7 @@ public class CCostumeThumbList : MonoBehaviour
 
 	public bool IsPlayAnimationPopupSort()
 	{
-		return m_PopupSort.IsPlayingAnimation();
+		return m_PopupSort.IsEndAnimation();
 	}
 	
 	/// <summary>

@@ -258,7 +258,7 @@ public class CDataChange : CSceneBase
 			break;
 
 		case 1:
-			if(m_Popup.IsPlayingAnimation() == true)
+			if(m_Popup.IsEndAnimation() == true)
 			{
 				break;
 			}
@@ -283,8 +283,8 @@ public class CDataChange : CSceneBase
 		
 		case 3:
 			// Waits until the popup's close animation reports finished, using the same
-			// IsPlayingAnimation check as step 1.
-			if(m_Popup.IsPlayingAnimation() == false)
+			// IsEndAnimation check as step 1.
+			if(m_Popup.IsEndAnimation() == false)
 			{
 				break;
 			}
@@ -392,22 +392,22 @@ public class CDataChange : CSceneBase
 	// ===================================================================== 
 	private bool IsPlaySceneAnim()
 	{
-		if(CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
 
-		if(CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CGenki>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
 
-		if(CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
 
-		if(CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}

@@ -815,44 +815,44 @@ public class CFriend : CSceneBase
     }
 
     /// <summary>
-    /// Returns true only if all nine views, shared and local, report IsPlayingAnimation true. A
+    /// Returns true only if all nine views, shared and local, report IsEndAnimation true. A
     /// single false keeps the caller waiting.
     /// </summary>
     private bool IsPlaySceneAnim()
     {
-        if (CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() == false)
+        if (CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation() == false)
         {
             return false;
         }
-        if (CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() == false)
+        if (CMonoSingleton<CGenki>.Instance.IsEndAnimation() == false)
         {
             return false;
         }
-        if (CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() == false)
+        if (CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() == false)
         {
             return false;
         }
-        if (CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() == false)
+        if (CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() == false)
         {
             return false;
         }
-        if (CMonoSingleton<CBackButtonView>.Instance.IsPlayingAnimation() == false)
+        if (CMonoSingleton<CBackButtonView>.Instance.IsEndAnimation() == false)
         {
             return false;
         }
-        if (m_Main.IsPlayingAnimation() == false)
+        if (m_Main.IsEndAnimation() == false)
         {
             return false;
         }
-        if (m_DialogSearch.IsPlayingAnimation() == false)
+        if (m_DialogSearch.IsEndAnimation() == false)
         {
             return false;
         }
-        if (m_DialogResult.IsPlayingAnimation() == false)
+        if (m_DialogResult.IsEndAnimation() == false)
         {
             return false;
         }
-        if (m_DialogButton.IsPlayingAnimation() == false)
+        if (m_DialogButton.IsEndAnimation() == false)
         {
             return false;
         }
@@ -1198,7 +1198,7 @@ public class CFriend : CSceneBase
         m_PopupSort.In(false);
 
         // フェード開始
-        while (!m_PopupSort.IsPlayingAnimation())
+        while (!m_PopupSort.IsEndAnimation())
         {
             yield return null;
         }
@@ -1233,7 +1233,7 @@ public class CFriend : CSceneBase
         CMonoSingleton<CParamManager>.Instance.m_LocalParam.BackButtonStop = true;
 
         // フェード開始
-        while (!m_DialogSearch.IsPlayingAnimation())
+        while (!m_DialogSearch.IsEndAnimation())
         {
             yield return null;
         }

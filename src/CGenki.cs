@@ -121,11 +121,10 @@ public class CGenki : CMonoSingleton<CGenki>
 	/// <summary>
 	/// アニメーションが完了しているか？
 	/// </summary>
-	public bool IsPlayingAnimation()
+	public bool IsEndAnimation()
 	{
 		bool bEnd = false;
-		// Despite its name, this returns true once the current state on layer 0 has played to its
-		// end.
+		// This returns true once the current state on layer 0 has played to its end.
 		if ( m_Anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f)
 		{
 			bEnd = true;

@@ -375,9 +375,8 @@ public class CGenkiCheckDialog : MonoBehaviour
         StartDialogAnim(false);
         yield return null;
 
-        // The name is misleading: this loop waits until the base layer animation has finished,
-        // since IsPlayingAnimation returns true when normalizedTime reaches 1.
-        while (!IsPlayingAnimation())
+        // Waits until the base layer animation has finished.
+        while (!IsEndAnimation())
         {
             yield return null;
         }
@@ -386,9 +385,9 @@ public class CGenkiCheckDialog : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true once base layer playback is complete, not while it is playing.
+    /// Returns true once base layer playback is complete.
     /// </summary>
-    private bool IsPlayingAnimation()
+    private bool IsEndAnimation()
     {
         bool endFlag = false;
 

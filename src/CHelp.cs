@@ -206,27 +206,27 @@ public class CHelp : CSceneBase
 	private bool IsPlaySceneAnim()
 	{
 		// Returns true only when every shared view reports finished, the back button included.
-		if(CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() == false )
+		if(CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation() == false )
 		{
 			return false;
 		}
 
-		if(CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() == false )
+		if(CMonoSingleton<CGenki>.Instance.IsEndAnimation() == false )
 		{
 			return false;
 		}
 
-		if(CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() == false )
+		if(CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() == false )
 		{
 			return false;
 		}
 
-		if(CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() == false )
+		if(CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() == false )
 		{
 			return false;
 		}
 
-		if(CMonoSingleton<CBackButtonView>.Instance.IsPlayingAnimation() == false )
+		if(CMonoSingleton<CBackButtonView>.Instance.IsEndAnimation() == false )
 		{
 			return false;
 		}

@@ -914,17 +914,17 @@ Debug.Log("fadeout");
 	}
 	
 	/// <summary>
-	/// Despite the name, this returns true only when all four UI parts report IsPlayingAnimation
+	/// Despite the name, this returns true only when all four UI parts report IsEndAnimation
 	/// and the home panel animator has reached normalizedTime 1. It is used both after the enter
 	/// animation and after the exit animation.
 	/// </summary>
 	private bool IsSceneEnterAnim()
 	{
 		// 終わってなかったら。
-		if( !CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() ) { return false; }
-		if( !CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() ) { return false; }
-		if( !CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() ) { return false; }
-		if( !CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() ) { return false; }
+		if( !CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation() ) { return false; }
+		if( !CMonoSingleton<CGenki>.Instance.IsEndAnimation() ) { return false; }
+		if( !CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() ) { return false; }
+		if( !CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() ) { return false; }
 		if( !IsAnimEnd() ) { return false; }
 		
 		return true;

@@ -363,9 +363,9 @@ public class CIdolSelect : CSceneBase
 			break;
 
 		case 1:
-			// Advances once IsPlayingAnimation reports true, treated here as the open animation
+			// Advances once IsEndAnimation reports true, treated here as the open animation
 			// having finished.
-			if (m_PopupWindow.IsPlayingAnimation() == true)
+			if (m_PopupWindow.IsEndAnimation() == true)
 			{
 			    // 開ききっているなら
 				m_iWindowProg ++;
@@ -384,7 +384,7 @@ public class CIdolSelect : CSceneBase
 			break;
 
 		case 3:
-			if (m_PopupWindow.IsPlayingAnimation() == true)
+			if (m_PopupWindow.IsEndAnimation() == true)
 			{
 			    // 収納しきっているなら
 				m_iWindowProg = 0;
@@ -755,29 +755,29 @@ public class CIdolSelect : CSceneBase
 	/// </summary>
 	bool IsPlaySceneAnim()
 	{
-		if (CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() == false)					// 下メニュー
+		if (CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation() == false)					// 下メニュー
 		{
 			return false;
 		}
 
-		if (CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() == false)						// ゲンキ
+		if (CMonoSingleton<CGenki>.Instance.IsEndAnimation() == false)						// ゲンキ
 		{
 			return false;
 		}
-		if (CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() == false)				// こっちの方がアイドル大きいからアイドルステは先に動かす
+		if (CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() == false)				// こっちの方がアイドル大きいからアイドルステは先に動かす
 		{
 			return false;
 		}
-		if (CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() == false)				// プレイヤーステ
+		if (CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() == false)				// プレイヤーステ
 		{
 			return false;
 		}
-		if (CMonoSingleton<CBackButtonView>.Instance.IsPlayingAnimation() == false)				// 戻るボタン
+		if (CMonoSingleton<CBackButtonView>.Instance.IsEndAnimation() == false)				// 戻るボタン
 		{
 			return false;
 		}
 
-		if (m_Window.IsPlayingAnimation() == false)
+		if (m_Window.IsEndAnimation() == false)
 		{
 			return false;
 		}

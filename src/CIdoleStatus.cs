@@ -368,7 +368,7 @@ public class CIdoleStatus : CMonoSingleton<CIdoleStatus>
 	/// <summary>
 	/// アニメーションが完了しているか？
 	/// </summary>
-	public bool IsPlayingAnimation()
+	public bool IsEndAnimation()
 	{
 		bool bEnd = false;
 		
@@ -381,7 +381,7 @@ public class CIdoleStatus : CMonoSingleton<CIdoleStatus>
 		}
 		else
 		{
-			Debug.LogError("[CIdoleStatus::IsPlayingAnimation] m_Anim null Error");
+			Debug.LogError("[CIdoleStatus::IsEndAnimation] m_Anim null Error");
 		}
 		return bEnd;
 	}

@@ -458,7 +458,7 @@ public class CItemList : CSceneBase
 			break;
 
 		case 1:
-			if(m_Popup.IsPlayingAnimation() == true) {
+			if(m_Popup.IsEndAnimation() == true) {
 				break;
 			}
 			SetCtrlStop (false);
@@ -474,9 +474,9 @@ public class CItemList : CSceneBase
 			break;
 
 		case 3:
-			// This step goes on only while IsPlayingAnimation is true, the reverse of the check in
+			// This step goes on only while IsEndAnimation is true, the reverse of the check in
 			// sub-step 1.
-			if(m_Popup.IsPlayingAnimation() == false) {
+			if(m_Popup.IsEndAnimation() == false) {
 				break;
 			}
 			SetCtrlStop (false);
@@ -649,28 +649,28 @@ public class CItemList : CSceneBase
 	private bool IsPlaySceneAnim() {
 
 		// 共通メニュー
-		if( CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() == false ) {
+		if( CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation() == false ) {
 			return false;
 		}
 
-		if( CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() == false ) {
+		if( CMonoSingleton<CGenki>.Instance.IsEndAnimation() == false ) {
 			return false;
 		}
 		
-		if( CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() == false ) {
+		if( CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() == false ) {
 			return false;
 		}
-		if( CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() == false ) {
+		if( CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() == false ) {
 			return false;
 		}
 
 		// 戻る
-		if( CMonoSingleton<CBackButtonView>.Instance.IsPlayingAnimation() == false ) {
+		if( CMonoSingleton<CBackButtonView>.Instance.IsEndAnimation() == false ) {
 			return false;
 		}
 
 		// Mainフレーム
-		if( m_Main.IsPlayingAnimation() == false ) {
+		if( m_Main.IsEndAnimation() == false ) {
 			return false;
 		}	
 		return true;

@@ -41,7 +41,7 @@ public class CLineup : CWindowBase {
 		// The web view stays hidden until the open animation is running, then is shown once and
 		// the trigger is cleared.
 		if(m_bInTrigger)
-			if(IsPlayingAnimation())
+			if(IsEndAnimation())
 		{
 			m_Webview.SetVisible(true);
 			m_bInTrigger = false;

@@ -179,7 +179,7 @@ public class  CLoginBonus : MonoBehaviour
 			break;
 		case ePROG.eEND:
 			//黒消すの待ち
-			if( IsPlayingAnimation() == false )
+			if( IsEndAnimation() == false )
 			{
 				break;
 			}
@@ -375,16 +375,16 @@ public class  CLoginBonus : MonoBehaviour
 		m_iNowPanel = 0;
 	}
 	
-	public bool IsPlayingAnimation()
+	public bool IsEndAnimation()
 	{
-		if( m_Black.IsPlayingAnimation() == false )
+		if( m_Black.IsEndAnimation() == false )
 		{
 			return false;
 		}
 
 		for( int i = 0 ; i < m_Panel.Count ; i++ )
 		{
-			if( m_Panel[i].IsPlayingAnimation() == false )
+			if( m_Panel[i].IsEndAnimation() == false )
 			{
 				return false;
 			}

@@ -41,7 +41,7 @@ public class CLoginBonusBlack : MonoBehaviour
 	/// Returns true when the animation has finished (normalized time 1 or more), and also before
 	/// anything has played, so a waiter is not held up by a black that was never shown.
 	/// </summary>
-	public bool IsPlayingAnimation()
+	public bool IsEndAnimation()
 	{
 		if( !m_bPlayInit )
 		{

@@ -42,7 +42,7 @@ public class CLoginBonusDialog : MonoBehaviour
 		m_bPlayInit  = true;
 	}
 	
-	public bool IsPlayingAnimation()
+	public bool IsEndAnimation()
 	{
 		if( !m_bPlayInit )
 		{
@@ -71,6 +71,6 @@ public class CLoginBonusDialog : MonoBehaviour
 	/// </summary>
 	public bool IsEnd()
 	{
-		return (!m_bVisible) && IsPlayingAnimation(); 
+		return (!m_bVisible) && IsEndAnimation(); 
 	}
 }

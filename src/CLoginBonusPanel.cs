@@ -118,9 +118,9 @@ public class CLoginBonusPanel : MonoBehaviour
 			m_Progress++;
 			break;
 		case ePROG.eSTAMP:
-			// IsPlayingAnimation() returns true once the clip is finished, so this waits for the
+			// IsEndAnimation() returns true once the clip is finished, so this waits for the
 			// panel's entry animation to end.
-			if( IsPlayingAnimation() == false ) break;
+			if( IsEndAnimation() == false ) break;
 			// login_day is 1-based and indexes m_Stamp directly; a value of 0 or above the stamp
 			// count throws here.
 			m_Stamp[ m_LoginBonusData.login_day-1 ].PlayAnimation( CLoginBonusStamp.eANIM.eSTAMP );
@@ -128,7 +128,7 @@ public class CLoginBonusPanel : MonoBehaviour
 			break;
 		case ePROG.eGET:
 			// Waits for today's stamp clip to finish before the reward dialog opens.
-			if( m_Stamp[ m_LoginBonusData.login_day-1 ].IsPlayingAnimation() == false ) break;
+			if( m_Stamp[ m_LoginBonusData.login_day-1 ].IsEndAnimation() == false ) break;
 			// Picks one of three voice lines, ids 1157 to 1159, because Range(0,3) excludes 3.
 			int iVoice = UnityEngine.Random.Range(0,3);
 			m_iVoiceHandle = CMonoSingleton< CSoundManager >.Instance.Play( CSoundManager.eSoundType.eST_VOICE, 9, 1157+iVoice );
@@ -156,12 +156,12 @@ public class CLoginBonusPanel : MonoBehaviour
 			break;
 		case ePROG.eCOMP:
 			// Waits for "LoginBonusMainComplete" to finish before the end clip starts.
-			if( IsPlayingAnimation() == false ) break;
+			if( IsEndAnimation() == false ) break;
 			m_Animator.Play("LoginBonusMainCompleteEnd");
 			m_Progress++;
 			break;
 		case ePROG.eCOMP_END:
-			if( IsPlayingAnimation() == false ) break;
+			if( IsEndAnimation() == false ) break;
 			// login_bonus_type 1 uses voice 1160; every other value uses 1161.
 			if( m_LoginBonusData.login_bonus_type == 1 ){
 				m_iVoiceHandle = CMonoSingleton< CSoundManager >.Instance.Play( CSoundManager.eSoundType.eST_VOICE, 9, 1160 );
@@ -456,7 +456,7 @@ public class CLoginBonusPanel : MonoBehaviour
 	/**
 		@brief	アニメーション終了チェック
 	*/
-	public bool IsPlayingAnimation()
+	public bool IsEndAnimation()
 	{
 		// Before any animation has played this reports finished, so waits on a panel that was
 		// never animated pass at once.

@@ -70,7 +70,7 @@ public class CLoginBonusStamp : MonoBehaviour
 	/**
 		@brief	アニメーション終了チェック
 	*/
-	public bool IsPlayingAnimation()
+	public bool IsEndAnimation()
 	{
 		// Reports finished until some animation has been played.
 		if( m_bPlayInit == false ) return true;

@@ -83,12 +83,12 @@ public class CManageMain : CSceneBase
 			}
 			break;
 		case (int)eSTATE.eMENU_OUT_WAIT:	// メニュー 下段共通メニュー アウトアニメ待ち
-			// Also waits on bars that were not told to exit; their IsPlayingAnimation must already
+			// Also waits on bars that were not told to exit; their IsEndAnimation must already
 			// report finished.
-			if(	CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() &&
-				CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() &&
-				CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() &&
-				m_Manage.IsPlayingAnimation()
+			if(	CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() &&
+				CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() &&
+				CMonoSingleton<CGenki>.Instance.IsEndAnimation() &&
+				m_Manage.IsEndAnimation()
 			){
 				m_State++;
 			}
@@ -96,7 +96,7 @@ public class CManageMain : CSceneBase
 		case (int)eSTATE.eCHANGE_SCENE:	// メニュー メイン画面へ
 			// Non-item targets skip the out-wait, so this is where they wait for m_Manage to
 			// finish before the change.
-			if( m_Manage.IsPlayingAnimation() ){
+			if( m_Manage.IsEndAnimation() ){
 				CMonoSingleton<CSceneManager>.Instance.ChangeScene( m_iSceneID, m_Param );
 				m_State++;
 			}
@@ -209,13 +209,13 @@ public class CManageMain : CSceneBase
 	{
 		bool bRet = true;
 
-		if( CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() == false ){
+		if( CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation() == false ){
 			bRet = false;
-		}else if( CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() == false ){
+		}else if( CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() == false ){
 			bRet = false;
-		}else if( CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() == false ){
+		}else if( CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() == false ){
 			bRet = false;
-		}else if( CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() == false ){
+		}else if( CMonoSingleton<CGenki>.Instance.IsEndAnimation() == false ){
 			bRet = false;
 		}
 

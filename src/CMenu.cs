@@ -155,13 +155,13 @@ public class CMenu : CSceneBase
 		switch(m_iSubProgress)
 		{
 		case 0:
-			if(m_Agreement.IsPlayingAnimation() == true)
+			if(m_Agreement.IsEndAnimation() == true)
 			{
 				m_iSubProgress++;
 			}
 			break;
 		case 1:
-			if(m_Agreement.IsPlayingAnimation() == true)
+			if(m_Agreement.IsEndAnimation() == true)
 			{
 				CMonoSingleton<CControlMask>.Instance.SetActive(false);
 				m_iMainProg = (int) ePROG_UPDATE.ePROG_MAIN;
@@ -180,13 +180,13 @@ public class CMenu : CSceneBase
 		switch(m_iSubProgress)
 		{
 		case 0:
-			if(m_Credit.IsPlayingAnimation() == true)
+			if(m_Credit.IsEndAnimation() == true)
 			{
 				m_iSubProgress++;
 			}
 			break;
 		case 1:
-			if(m_Credit.IsPlayingAnimation() == true)
+			if(m_Credit.IsEndAnimation() == true)
 			{
 				CMonoSingleton<CControlMask>.Instance.SetActive(false);
 				m_iMainProg = (int) ePROG_UPDATE.ePROG_MAIN;
@@ -320,27 +320,27 @@ public class CMenu : CSceneBase
 	private bool IsPlaySceneAnim()
 	{
 		// Every part must report true. Any false means something is still animating.
-		if(CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
-		if(CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CGenki>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
-		if(CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
-		if(CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
-		if(CMonoSingleton<CBackButtonView>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CBackButtonView>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
-		if(m_Main.IsPlayingAnimation() == false)
+		if(m_Main.IsEndAnimation() == false)
 		{
 			return false;
 		}
@@ -438,11 +438,11 @@ public class CMenu : CSceneBase
 	{
 		// True only when the main, agreement and credit windows all report true.
 		bool bFlag = false;
-		if(m_Main.IsPlayingAnimation() == true)
+		if(m_Main.IsEndAnimation() == true)
 		{
-			if(m_Agreement.IsPlayingAnimation() == true)
+			if(m_Agreement.IsEndAnimation() == true)
 			{
-				if(m_Credit.IsPlayingAnimation() == true)
+				if(m_Credit.IsEndAnimation() == true)
 				{
 					bFlag = true;
 				}

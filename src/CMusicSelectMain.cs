@@ -218,7 +218,7 @@ public class CMusicSelectMain : CSceneBase
 		case 10:
 		{
 			// Returns while the popup animation is not playing.
-			if (!this.m_Popup.IsPlayingAnimation())
+			if (!this.m_Popup.IsEndAnimation())
 			{
 				return;
 			}

@@ -143,7 +143,7 @@ public class CNetworkErrorManager : CMonoSingleton<CNetworkErrorManager>
 			break;
 		
 		case ePROG.ePOPUP:
-			if( m_Popup.IsPlayingAnimation() == false )
+			if( m_Popup.IsEndAnimation() == false )
 			{
 				break;
 			}
@@ -171,7 +171,7 @@ public class CNetworkErrorManager : CMonoSingleton<CNetworkErrorManager>
 			break;
 		
 		case ePROG.ePOPUP_END:
-			if( m_Popup.IsPlayingAnimation() == false )
+			if( m_Popup.IsEndAnimation() == false )
 			{
 				break;
 			}

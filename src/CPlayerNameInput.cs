@@ -87,9 +87,9 @@ public class CPlayerNameInput : MonoBehaviour {
 			/// キーボードの入力文字列の名前確認
 			/// </summary>
 			case (int)ePROGRESS.eNAME_CONFI:
-				// This and later steps move on when IsPlayingAnimation is true, which these popups
+				// This and later steps move on when IsEndAnimation is true, which these popups
 				// and windows appear to report once an animation has settled.
-				if( m_NameInputWindow.IsPlayingAnimation() ){
+				if( m_NameInputWindow.IsEndAnimation() ){
 					m_Popup.Create( m_sEditName + "でよろしいですか？", CPopup.ePOPUP_TYPE.ePOPUP_TYPE_YESNO );
 					m_Popup.PlayViewAnimation( true );
 					m_iProgress = (int)ePROGRESS.eNAME_YES_NO;
@@ -114,7 +114,7 @@ public class CPlayerNameInput : MonoBehaviour {
 			/// いいえを選んだ場合の処理
 			/// </summary>
 			case (int)ePROGRESS.eNAME_NO_RETURN:
-				if( m_Popup.IsPlayingAnimation() ){
+				if( m_Popup.IsEndAnimation() ){
 					m_NameInputWindow.PlayAnimation( true );
 					m_iProgress = (int)ePROGRESS.eKEYBOARD_END_WAIT;
 				}
@@ -124,7 +124,7 @@ public class CPlayerNameInput : MonoBehaviour {
 			/// </summary>
 			case (int)ePROGRESS.eEND:
 			// m_bEnd is set once the closing popup animation reports true; Disp clears it again.
-			if( m_Popup.IsPlayingAnimation() ){
+			if( m_Popup.IsEndAnimation() ){
 				m_bEnd = true;
 			}
 			break;
@@ -138,7 +138,7 @@ public class CPlayerNameInput : MonoBehaviour {
 	private void NameCheck() {
 		switch( m_iSubProgress ) {
 			case 0:
-			if( m_NameInputWindow.IsPlayingAnimation() ) {
+			if( m_NameInputWindow.IsEndAnimation() ) {
 				//名前が未入力であったら
 				if( string.IsNullOrEmpty( m_sEditName ) ){
 					string _sMessage = "名前が入力されていません。\n" + 
@@ -159,7 +159,7 @@ public class CPlayerNameInput : MonoBehaviour {
 			}
 			break;
 			case 2:
-			if( m_Popup.IsPlayingAnimation() ){
+			if( m_Popup.IsEndAnimation() ){
 				m_iSubProgress++;
 			}
 			break;

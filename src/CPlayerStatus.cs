@@ -266,7 +266,7 @@ public class CPlayerStatus : CMonoSingleton<CPlayerStatus>
 	/// <summary>
 	/// アニメーションが完了しているか？
 	/// </summary>
-	public bool IsPlayingAnimation()
+	public bool IsEndAnimation()
 	{
 		bool bEnd = false;
 		// Unlike CIdoleStatus, this has no null check, so calling it before Start throws an

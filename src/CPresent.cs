@@ -449,12 +449,12 @@ public class CPresent : CSceneBase
 	private bool IsPlaySceneAnim()
 	{
 		// The scene moves on only when this check is true for all six parts together.
-		if (!CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation()) return false;
-		if (!CMonoSingleton<CGenki>.Instance.IsPlayingAnimation()) return false;
-		if (!CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation()) return false;
-		if (!CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation()) return false;
-		if (!CMonoSingleton<CBackButtonView>.Instance.IsPlayingAnimation()) return false;
-		if (!m_Window.IsPlayingAnimation()) return false;
+		if (!CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation()) return false;
+		if (!CMonoSingleton<CGenki>.Instance.IsEndAnimation()) return false;
+		if (!CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation()) return false;
+		if (!CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation()) return false;
+		if (!CMonoSingleton<CBackButtonView>.Instance.IsEndAnimation()) return false;
+		if (!m_Window.IsEndAnimation()) return false;
 
 		return true;
 	}
@@ -495,7 +495,7 @@ public class CPresent : CSceneBase
 			break;
 
 			case 1:
-				if (m_PopupWindow.IsPlayingAnimation())
+				if (m_PopupWindow.IsEndAnimation())
 				{
 					++m_iWindowProg;
 				}
@@ -511,7 +511,7 @@ public class CPresent : CSceneBase
 			break;
 
 			case 3:
-				if (m_PopupWindow.IsPlayingAnimation())
+				if (m_PopupWindow.IsEndAnimation())
 				{
 					// Input is unlocked only after the popup's closing animation, so a second
 					// claim cannot start while the popup is still on screen.

@@ -449,32 +449,32 @@ public class CProfile : CSceneBase
 	/// </summary>
 	private bool IsPlaySceneAnim()
 	{
-		if(CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
-		if(CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CGenki>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
-		if(CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
-		if(CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
-		if(CMonoSingleton<CBackButtonView>.Instance.IsPlayingAnimation() == false)
+		if(CMonoSingleton<CBackButtonView>.Instance.IsEndAnimation() == false)
 		{
 			return false;
 		}
-		if(m_Main.IsPlayingAnimation() == false)
+		if(m_Main.IsEndAnimation() == false)
 		{
 			return false;
 		}
 		// The title window is also waited on, so leaving from the title panel waits for it too.
-		if(m_Street.IsPlayingAnimation() == false)
+		if(m_Street.IsEndAnimation() == false)
 		{
 			return false;
 		}

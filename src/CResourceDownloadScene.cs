@@ -289,10 +289,10 @@ bool ResourceDownload()
 
 	// ポップアップが終わるまで待つ.
 	case (int)eDOWNLOAD_STATE.eSOUNDAUTOPOPUPINWAIT:
-		// The popup counts as answered only while IsPlayingAnimation() is true and a button other
+		// The popup counts as answered only while IsEndAnimation() is true and a button other
 		// than NONE has been pushed; the answer is saved at once, so a later launch (firstFlag not
 		// 0) skips this popup and reuses the stored choice.
-		if(m_LoadPopup.IsPlayingAnimation() && m_LoadPopup.GetPushButton() != CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_NONE)
+		if(m_LoadPopup.IsEndAnimation() && m_LoadPopup.GetPushButton() != CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_NONE)
 		{
 			CMonoSingleton<CParamManager>.Instance.m_OptionParam.AutoVoiceDownload	= (m_LoadPopup.GetPushButton() == CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_OK);
 			CMonoSingleton<CParamManager>.Instance.m_OptionParam.SaveFile();
@@ -304,9 +304,9 @@ bool ResourceDownload()
 
 	// 閉まるまで待つ.
 	case (int)eDOWNLOAD_STATE.eSOUNDAUTOPOPUPOUTWAIT:
-		// This wait case and the other *OUTWAIT cases test IsPlayingAnimation() the same way as
+		// This wait case and the other *OUTWAIT cases test IsEndAnimation() the same way as
 		// the *INWAIT cases; the popup object is deactivated only once that call returns true.
-		if(m_LoadPopup.IsPlayingAnimation())
+		if(m_LoadPopup.IsEndAnimation())
 		{
 			m_LoadPopupObj.SetActive(false);
 			m_SubState = (int)eDOWNLOAD_STATE.eCHECK_UPDATE_RESOURCE;
@@ -432,7 +432,7 @@ bool ResourceDownload()
 	// ダウンロードしていいかポップアップが押されてから.
 	case (int)eDOWNLOAD_STATE.eDOWNLOADPOPUPINWAIT:
 		// ポップアップが終わるまで待つ.
-		if(m_LoadPopup.IsPlayingAnimation() && m_LoadPopup.GetPushButton() != CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_NONE)
+		if(m_LoadPopup.IsEndAnimation() && m_LoadPopup.GetPushButton() != CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_NONE)
 		{
 			m_LoadPopup.PlayViewAnimation(false);
 			m_SubState = (int)eDOWNLOAD_STATE.eDOWNLOADPOPUPOUTWAIT;
@@ -442,7 +442,7 @@ bool ResourceDownload()
 
 	// 閉まるまで待つ.
 	case (int)eDOWNLOAD_STATE.eDOWNLOADPOPUPOUTWAIT:
-		if(m_LoadPopup.IsPlayingAnimation())
+		if(m_LoadPopup.IsEndAnimation())
 		{
 			m_LoadPopupObj.SetActive(false);
 			m_SubState = (int)eDOWNLOAD_STATE.eCHECK_STORAGESIZE;
@@ -475,7 +475,7 @@ bool ResourceDownload()
 	// 空き容量が足りないポップアップを閉じたとき.
 	case (int)eDOWNLOAD_STATE.eSHORTAGE_STORAGEPOPUPINWAIT:
 		// ポップアップが終わるまで待つ.
-		if(m_LoadPopup.IsPlayingAnimation() && m_LoadPopup.GetPushButton() != CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_NONE)
+		if(m_LoadPopup.IsEndAnimation() && m_LoadPopup.GetPushButton() != CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_NONE)
 		{
 			m_LoadPopup.PlayViewAnimation(false);
 			m_SubState = (int)eDOWNLOAD_STATE.eSHORTAGE_STORAGEPOPUPOUTWAIT;
@@ -484,7 +484,7 @@ bool ResourceDownload()
 
 	// 空き容量が足りないポップアップが閉じるまで待つ.
 	case (int)eDOWNLOAD_STATE.eSHORTAGE_STORAGEPOPUPOUTWAIT:
-		if(m_LoadPopup.IsPlayingAnimation())
+		if(m_LoadPopup.IsEndAnimation())
 		{
 			m_LoadPopupObj.SetActive(false);
 
@@ -608,7 +608,7 @@ bool ResourceDownload()
 	// 通信エラーポップアップ判定.
 	case (int)eDOWNLOAD_STATE.eDOWNLOAD_ERROR_POPUPINWAIT:
 		// ポップアップが終わるまで待つ.
-		if(m_LoadPopup.IsPlayingAnimation() && m_LoadPopup.GetPushButton() != CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_NONE)
+		if(m_LoadPopup.IsEndAnimation() && m_LoadPopup.GetPushButton() != CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_NONE)
 		{
 			m_LoadPopup.PlayViewAnimation(false);
 			m_SubState = (int)eDOWNLOAD_STATE.eDOWNLOAD_ERROR_POPUPOUTWAIT;
@@ -617,7 +617,7 @@ bool ResourceDownload()
 
 	// 通信エラーポップアップが閉じるまで待つ.
 	case (int)eDOWNLOAD_STATE.eDOWNLOAD_ERROR_POPUPOUTWAIT:
-		if(m_LoadPopup.IsPlayingAnimation())
+		if(m_LoadPopup.IsEndAnimation())
 		{
 			m_LoadPopupObj.SetActive(false);
 

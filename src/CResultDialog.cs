@@ -106,7 +106,7 @@ public class CResultDialog : CWindowBase
 			this.m_Step++;
 			break;
 		case 6:
-			if (!base.IsPlayingAnimation())
+			if (!base.IsEndAnimation())
 			{
 				this.m_Step++;
 			}

@@ -353,9 +353,9 @@ public class CResultMain : CSceneBase
 				break;
 
 			case (int)eSTEP.eRESULT2:
-				// Leaves as soon as IsPlayingAnimation returns true; no frame waits for it to
+				// Leaves as soon as IsEndAnimation returns true; no frame waits for it to
 				// return false.
-				if( m_Result2.IsPlayingAnimation() )
+				if( m_Result2.IsEndAnimation() )
 				{
 					//	ポイント開始	//
 					m_Result2.StartExpAnim();
@@ -398,7 +398,7 @@ public class CResultMain : CSceneBase
 			case (int)eSTEP.eRESULTEVENT:
 
 				//アニメーションが再生終わったら
-				if( m_ResultEvent.IsPlayingAnimation() )
+				if( m_ResultEvent.IsEndAnimation() )
 				{
 					m_Step++;
 				}

@@ -522,7 +522,7 @@ public class CSetting : CSceneBase
 			break;
 
 		case 1:
-			if( m_Popup.IsPlayingAnimation() == false )
+			if( m_Popup.IsEndAnimation() == false )
 			{
 				break;
 			}
@@ -545,7 +545,7 @@ public class CSetting : CSceneBase
 			break;
 
 		case 3:
-			if( m_Popup.IsPlayingAnimation() == false )
+			if( m_Popup.IsEndAnimation() == false )
 			{
 				break;
 			}
@@ -962,42 +962,42 @@ public class CSetting : CSceneBase
 	/// <returns>判定</returns>
 	private bool is_play_scene_anim()
 	{
-		if( CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation() == false )
+		if( CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation() == false )
 		{
 			return false ;
 		}
 
-		if( CMonoSingleton<CGenki>.Instance.IsPlayingAnimation() == false )
+		if( CMonoSingleton<CGenki>.Instance.IsEndAnimation() == false )
 		{
 			return false ;
 		}
 
-		if( CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation() == false )
+		if( CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation() == false )
 		{
 			return false ;
 		}
 
-		if( CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation() == false )
+		if( CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation() == false )
 		{
 			return false ;
 		}
 
-		if( CMonoSingleton<CBackButtonView>.Instance.IsPlayingAnimation() == false )
+		if( CMonoSingleton<CBackButtonView>.Instance.IsEndAnimation() == false )
 		{
 			return false ;
 		}
 		
-		if( m_Main.IsPlayingAnimation() == false )
+		if( m_Main.IsEndAnimation() == false )
 		{
 			return false;
 		}
 
-		if( m_TapTiming.IsPlayingAnimation() == false )
+		if( m_TapTiming.IsEndAnimation() == false )
 		{
 			return false;
 		}
 
-		if( m_Download.IsPlayingAnimation() == false )
+		if( m_Download.IsEndAnimation() == false )
 		{
 			return false;
 		}

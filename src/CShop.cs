@@ -312,7 +312,7 @@ public class CShop : CSceneBase
 				break;
 
 			case ePROG.eSTART_WAIT:
-				if (IsPlayingAnimation())
+				if (IsEndAnimation())
 				{
 					SetCtrlStop(false);
 					m_Progress++;
@@ -339,7 +339,7 @@ public class CShop : CSceneBase
 				break;
 
 			case ePROG.eCHANGE_SCENE:
-				if (IsPlayingAnimation())
+				if (IsEndAnimation())
 				{
 					CSceneBase.CCreateSceneParameter param = null;
 					bool bFade = false;
@@ -717,11 +717,11 @@ public class CShop : CSceneBase
 	{
 		switch (m_iSubProgress)
 		{
-			// Waits until the popup reports true from IsPlayingAnimation, then re-enables input so
+			// Waits until the popup reports true from IsEndAnimation, then re-enables input so
 			// a button can be pressed.
 			case 0:
 				// ポップアップ待ち
-				if (!m_PopupWindow.IsPlayingAnimation()) { break; }
+				if (!m_PopupWindow.IsEndAnimation()) { break; }
 				SetCtrlStop(false);
 				m_iSubProgress++;
 				break;
@@ -737,7 +737,7 @@ public class CShop : CSceneBase
 				break;
 
 			case 2:
-				if (!m_PopupWindow.IsPlayingAnimation()) { return false; }
+				if (!m_PopupWindow.IsEndAnimation()) { return false; }
 				SetCtrlStop(false);
 
 				// Set before the switch so that the OK handlers below, and any DialogStart they
@@ -864,7 +864,7 @@ public class CShop : CSceneBase
 				break;
 
 			case 1:
-				if (!IsPlayingAnimation()){ break; }
+				if (!IsEndAnimation()){ break; }
 				// A bracket with Limit 0 has no spending cap, so it skips the monthly-amount
 				// request and goes straight to the crystal list.
 				if (GetYearCheckParam(m_iYearSelect).Limit == 0)
@@ -911,7 +911,7 @@ public class CShop : CSceneBase
 				break;
 
 			case 1:
-				if (!IsPlayingAnimation()) { break; }
+				if (!IsEndAnimation()) { break; }
 				GetComponent<CShopNetwork>().Request(8);
 				m_iSubProgress++;
 				break;
@@ -939,7 +939,7 @@ public class CShop : CSceneBase
 				break;
 
 			case 4:
-				if (!IsPlayingAnimation()) { break; }
+				if (!IsEndAnimation()) { break; }
 				SetCtrlStop(false);
 				m_Progress = ePROG.eMAIN;
 				m_SceneID = eSCENE.eCRYSTAL_BUY;
@@ -1052,7 +1052,7 @@ public class CShop : CSceneBase
 		{
 			case 0:
 				// ポップアップ待ち
-				if (!m_PopupWindow.IsPlayingAnimation()) { break; }
+				if (!m_PopupWindow.IsEndAnimation()) { break; }
 				// Sends the id of the entry picked in CrystalBuySelect, and m_iSelectMenu is also
 				// passed to StartPurchase.
 				GetComponent<CShopNetwork>().SetMstStoneStoreID(CMonoSingleton<CParamManager>.Instance.m_ShopParam.GetStoneSaleListData(m_iSelectMenu).mst_stone_store_id);
@@ -1119,7 +1119,7 @@ public class CShop : CSceneBase
 				break;
 
 			case 2:
-				if (!IsPlayingAnimation()){ break; }
+				if (!IsEndAnimation()){ break; }
 				SetCtrlStop(false);
 
 				m_Progress = ePROG.eMAIN;
@@ -1152,7 +1152,7 @@ public class CShop : CSceneBase
 				break;
 
 			case 2:
-				if (!IsPlayingAnimation()){ break; }
+				if (!IsEndAnimation()){ break; }
 
 				SetCtrlStop(false);
 				m_Progress = ePROG.eMAIN;
@@ -1203,7 +1203,7 @@ public class CShop : CSceneBase
 				break;
 
 			case 3:
-				if (!IsPlayingAnimation()){ break; }
+				if (!IsEndAnimation()){ break; }
 
 				SetCtrlStop(false);
 				m_Progress = ePROG.eMAIN;
@@ -1257,13 +1257,13 @@ public class CShop : CSceneBase
 				break;
 
 			case 1:
-				if (!IsPlayingAnimation()) { break; }
+				if (!IsEndAnimation()) { break; }
 				GetComponent<CShopNetwork>().Request(9);
 				m_iSubProgress++;
 				break;
 
 			case 2:
-				if (!IsPlayingAnimation()) { break; }
+				if (!IsEndAnimation()) { break; }
 				
 				CAsGetItemStoreList ItemBuy = CMonoSingleton<CParamManager>.Instance.m_ShopParam.GetItemStoreListData(m_iSelectItemBuy);
 
@@ -1285,7 +1285,7 @@ public class CShop : CSceneBase
 				break;
 
 			case 3:
-				if (!IsPlayingAnimation()){ break; }
+				if (!IsEndAnimation()){ break; }
 				SetCtrlStop(false);
 				
 				m_Progress = ePROG.eMAIN;
@@ -1393,7 +1393,7 @@ public class CShop : CSceneBase
 				break;
 
 			case 2:
-				if (!IsPlayingAnimation()){ break; }
+				if (!IsEndAnimation()){ break; }
 				m_Progress = ePROG.eMAIN;
 				if (GetComponent<CShopNetwork>().GetStatusCodes().Count > 0)
 				{
@@ -1576,13 +1576,13 @@ public class CShop : CSceneBase
 	}
 
 	/// <summary>
-	/// Keeps input blocked until the stamina panel reports true from IsPlayingAnimation after
+	/// Keeps input blocked until the stamina panel reports true from IsEndAnimation after
 	/// closing.
 	/// </summary>
 	IEnumerator GenkiDialogEnd(){
 		SetCtrlStop(true);
 		m_GenkiCheck.PlayAnimation (false);
-		while (!m_GenkiCheck.IsPlayingAnimation ()) {
+		while (!m_GenkiCheck.IsEndAnimation ()) {
 			yield return null;
 		}
 		SetCtrlStop (false);
@@ -1874,20 +1874,20 @@ public class CShop : CSceneBase
 	/// Returns true only when every shared overlay and every panel of this screen reports true, so
 	/// one unsettled panel holds the caller back.
 	/// </summary>
-	bool IsPlayingAnimation()
+	bool IsEndAnimation()
 	{
-		if (!CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation()) { return false; }
-		if (!CMonoSingleton<CGenki>.Instance.IsPlayingAnimation()) { return false; }
-		if (!CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation()) { return false; }
-		if (!CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation()) { return false; }
-		if (!CMonoSingleton<CBackButtonView> .Instance.IsPlayingAnimation()) { return false; }
-		if (!m_Main.IsPlayingAnimation()) { return false; }
-		if (!m_CrystalBuy.IsPlayingAnimation()) { return false; }
-		if (!m_ShelfBuy.IsPlayingAnimation()) { return false; }
-		if (!m_ItemBuy.IsPlayingAnimation()) { return false; }
-		if (!m_YearCheck.IsPlayingAnimation()) { return false; }
-		if (!m_AOS.IsPlayingAnimation()) { return false; }
-		if (!m_ASCT.IsPlayingAnimation()) { return false; }
+		if (!CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation()) { return false; }
+		if (!CMonoSingleton<CGenki>.Instance.IsEndAnimation()) { return false; }
+		if (!CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation()) { return false; }
+		if (!CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation()) { return false; }
+		if (!CMonoSingleton<CBackButtonView> .Instance.IsEndAnimation()) { return false; }
+		if (!m_Main.IsEndAnimation()) { return false; }
+		if (!m_CrystalBuy.IsEndAnimation()) { return false; }
+		if (!m_ShelfBuy.IsEndAnimation()) { return false; }
+		if (!m_ItemBuy.IsEndAnimation()) { return false; }
+		if (!m_YearCheck.IsEndAnimation()) { return false; }
+		if (!m_AOS.IsEndAnimation()) { return false; }
+		if (!m_ASCT.IsEndAnimation()) { return false; }
 
 		return true;
 	}

@@ -171,7 +171,7 @@ public class CSkillChange : CWindowBase
 		//ネットワークリクエスト終了待ち
 		case 1:
 			// The result popup waits for both the closing animation and the server reply.
-			if (m_Popup.IsPlayingAnimation() && !m_CosIolStatusMain.GetComponent<CCostumeIdolStatusNetwork>().isRequest())
+			if (m_Popup.IsEndAnimation() && !m_CosIolStatusMain.GetComponent<CCostumeIdolStatusNetwork>().isRequest())
 			{
 				m_Popup.Create("スキルを変更しました！", CPopup.ePOPUP_TYPE.ePOPUP_TYPE_OK);
 				m_Popup.PlayViewAnimation(true);
@@ -180,7 +180,7 @@ public class CSkillChange : CWindowBase
 			break;
 		
 		case 2:
-			if (m_Popup.IsPlayingAnimation())
+			if (m_Popup.IsEndAnimation())
 			{
 				CPopup.ePOPUP_BUTTON_RET result2 = m_Popup.GetPushButton();
 		
@@ -193,7 +193,7 @@ public class CSkillChange : CWindowBase
 			break;
 		
 		case 3:
-			if (m_Popup.IsPlayingAnimation())
+			if (m_Popup.IsEndAnimation())
 			{
 				m_iSubProg = 0;
 				m_PopupCheck = false;

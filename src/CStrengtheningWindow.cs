@@ -312,7 +312,7 @@ public class CStrengtheningWindow : CWindowBase
 
 		// The gauge only advances while the window's own animation is playing; the flag alone is
 		// not enough.
-		if( IsPlayingAnimation() )
+		if( IsEndAnimation() )
 		{
 			// ゲージ進んでる時にSEを鳴らす
 			if( m_bGaugeSeWait && ( m_iGaugeSe == -1) )

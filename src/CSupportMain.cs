@@ -255,32 +255,32 @@ public class CSupportMain : CSceneBase
 	{
 		bool bIsPlaying = false;
 
-		if (!CMonoSingleton<CIdoleStatus>.Instance.IsPlayingAnimation())
+		if (!CMonoSingleton<CIdoleStatus>.Instance.IsEndAnimation())
 		{
 			bIsPlaying = true;
 		}
 
-		if (!CMonoSingleton<CPlayerStatus>.Instance.IsPlayingAnimation())
+		if (!CMonoSingleton<CPlayerStatus>.Instance.IsEndAnimation())
 		{
 			bIsPlaying = true;
 		}
 
-		if (!CMonoSingleton<CGenki>.Instance.IsPlayingAnimation())
+		if (!CMonoSingleton<CGenki>.Instance.IsEndAnimation())
 		{
 			bIsPlaying = true;
 		}
 
-		if (!CMonoSingleton<CCommonMenu>.Instance.IsPlayingAnimation())
+		if (!CMonoSingleton<CCommonMenu>.Instance.IsEndAnimation())
 		{
 			bIsPlaying = true;
 		}
 
-		if (!CMonoSingleton<CBackButtonView>.Instance.IsPlayingAnimation())
+		if (!CMonoSingleton<CBackButtonView>.Instance.IsEndAnimation())
 		{
 			bIsPlaying = true;
 		}
 
-		if (!m_Main.IsPlayingAnimation())
+		if (!m_Main.IsEndAnimation())
 		{
 			bIsPlaying = true;
 		}

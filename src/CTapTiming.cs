@@ -119,7 +119,7 @@ public class CTapTiming : MonoBehaviour
 	/// trueなら再生中 falseなら非再生中
 	/// </summary>
 	/// <returns></returns>
-	public bool	IsPlayingAnimation()
+	public bool	IsEndAnimation()
 	{	
 		// Before any PlayAnimation call this reports true even though nothing is playing.
 		if(m_bPlayInit == false)

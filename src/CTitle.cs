@@ -655,7 +655,7 @@ public class CTitle : CSceneBase {
 			break;
 
 			case (int)eTERMS_PROG.eSTART_WAIT:
-			if( !m_TermsCheckWin.IsPlayingAnimation() ) {
+			if( !m_TermsCheckWin.IsEndAnimation() ) {
 				break;
 			}
 			m_iSubProgress = (int)eTERMS_PROG.eUPDATE;
@@ -681,7 +681,7 @@ public class CTitle : CSceneBase {
 			break;
 
 			case (int)eTERMS_PROG.eNO_WAIT:
-			if( !m_TermsCheckWin.IsPlayingAnimation() ) {
+			if( !m_TermsCheckWin.IsEndAnimation() ) {
 				break;
 			}
 			// Declining the terms asks whether to quit; answering No restarts from eSTART.
@@ -701,7 +701,7 @@ public class CTitle : CSceneBase {
 			break;
 
 			case (int)eTERMS_PROG.eCHECK_RETURN:
-			if( !m_Popup.IsPlayingAnimation() ) {
+			if( !m_Popup.IsEndAnimation() ) {
 				break;
 			}
 			m_eTap = eTAP_TYPE.eNONE;
@@ -709,7 +709,7 @@ public class CTitle : CSceneBase {
 			break;
 
 			case (int)eTERMS_PROG.eEND:
-			if( !m_TermsCheckWin.IsPlayingAnimation() ){
+			if( !m_TermsCheckWin.IsEndAnimation() ){
 				break;
 			}
 			// Resumes the step TapWaitExec saved before entering the terms screen.
@@ -815,7 +815,7 @@ public class CTitle : CSceneBase {
 			break;
 
 			case (int)eTAKEOVER_PROG.eSTART_WAIT:
-			if( m_DataTakeOver.IsPlayingAnimation() ){
+			if( m_DataTakeOver.IsEndAnimation() ){
 				m_iSubProgress = (int)eTAKEOVER_PROG.eUPDATE;
 			}
 			break;
@@ -823,7 +823,7 @@ public class CTitle : CSceneBase {
 			break;
 
 			case (int)eTAKEOVER_PROG.eOK_WAIT:
-			if( m_DataTakeOver.IsPlayingAnimation() ){
+			if( m_DataTakeOver.IsEndAnimation() ){
 				m_TitleNetwork.SetTakeOverArg( m_DataTakeOver.m_sUserID, m_DataTakeOver.m_sPass );
 				m_TitleNetwork.Request( CTitleNetwork.REQUEST_TYPE.TAKE_OVER );
 				m_iSubProgress = (int)eTAKEOVER_PROG.eNET_WAIT;

@@ -389,7 +389,7 @@ public class CUserStatus : MonoBehaviour
 	/// <summary>
 	/// アニメーションが終了したかどうか確認
 	/// </summary>
-	public bool IsPlayingAnimation()
+	public bool IsEndAnimation()
 	{
 		// Before any animation has played this reports true, so callers waiting on it do not
 		// block.

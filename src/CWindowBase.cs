@@ -79,8 +79,7 @@ public class CWindowBase : MonoBehaviour
         if( m_func != null ){
             // 一度呼び出したら終了
             if( m_bUpdateTrigger == true ){
-                // Despite its name, this returns true once the animation has finished.
-                if( IsPlayingAnimation() == true ){
+                if( IsEndAnimation() == true ){
                     // 再生終了通知の呼び出し
                     m_func();
                     // Cleared so the callback fires only once.
@@ -93,7 +92,7 @@ public class CWindowBase : MonoBehaviour
         m_bUpdateTrigger = true;
     }
 
-    virtual public bool IsPlayingAnimation()
+    virtual public bool IsEndAnimation()
     {
         bool bFinish = false;
 

@@ -31,7 +31,7 @@ public class CWindowBaseExtension : CWindowBase
         m_bInit = true;
     }
 
-    public override bool IsPlayingAnimation()
+    public override bool IsEndAnimation()
     {
         if (!m_bInit)
         {
@@ -39,7 +39,7 @@ public class CWindowBaseExtension : CWindowBase
             return true;
         }
 
-        return base.IsPlayingAnimation();
+        return base.IsEndAnimation();
     }
 
     public bool IsDisp()

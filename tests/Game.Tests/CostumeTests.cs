@@ -48,7 +48,7 @@ namespace Game.Tests
 		/// <summary>Waits until a popup is open, then presses a button on it.</summary>
 		internal static void Press(CPopup popup, bool yes = true)
 		{
-			Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsPlayingAnimation(), 300));
+			Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsEndAnimation(), 300));
 			if (yes) popup.OnClickYes();
 			else popup.OnClickNo();
 			Player.RunFrames(2);

@@ -80,7 +80,7 @@ namespace Game.Tests
 		{
 			wait.OnClickScreenCollision();
 			CPopup popup = Field<CPopup>(wait, "m_Popup");
-			Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsPlayingAnimation(), 60));
+			Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsEndAnimation(), 60));
 			return popup;
 		}
 
@@ -140,7 +140,7 @@ namespace Game.Tests
 		/// <summary>Waits for the shop's dialog and gives its text.</summary>
 		static string Dialog(CShop shop)
 		{
-			Assert.True(Player.RunUntil(() => ShopProgress(shop) == kShopPopup && shop.m_PopupWindow.IsPlayingAnimation() && !shop.m_CtrlStop.activeSelf, 300));
+			Assert.True(Player.RunUntil(() => ShopProgress(shop) == kShopPopup && shop.m_PopupWindow.IsEndAnimation() && !shop.m_CtrlStop.activeSelf, 300));
 			return shop.m_PopupWindow.m_Message.text;
 		}
 
@@ -407,7 +407,7 @@ namespace Game.Tests
 		static void ChooseAge(CShop shop, string ageGroup)
 		{
 			shop.MainToStartCrystalBuy();
-			Assert.True(Player.RunUntil(() => shop.m_YearCheck.IsDisp() && shop.m_YearCheck.IsPlayingAnimation(), 60));
+			Assert.True(Player.RunUntil(() => shop.m_YearCheck.IsDisp() && shop.m_YearCheck.IsEndAnimation(), 60));
 			shop.YearCheckSelect(new GameObject(ageGroup));
 		}
 
@@ -512,7 +512,7 @@ namespace Game.Tests
 			Answer(shop, true);
 			// ストアでは買えたが、サーバーはレシートを確かめられない: 通信エラーとして再送かタイトルへ
 			CPopup error = CNetworkErrorManager.Instance.m_Popup;
-			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsPlayingAnimation(), 300));
+			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsEndAnimation(), 300));
 			Assert.Equal("購入を確認できませんでした。\nスタークリスタルは付与されていません。", error.m_Message.text);
 			Assert.Equal(10, m_Player.m_Status.stone_num);
 			Assert.Empty(m_Player.m_StonePurchases);

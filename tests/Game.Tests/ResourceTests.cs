@@ -50,7 +50,7 @@ namespace Game.Tests
 		/// <summary>Runs until the popup is open and waits for a button.</summary>
 		static CPopup WhenOpen(CPopup popup)
 		{
-			Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsPlayingAnimation() && popup.GetPushButton() == CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_NONE, 600));
+			Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsEndAnimation() && popup.GetPushButton() == CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_NONE, 600));
 			return popup;
 		}
 
@@ -67,7 +67,7 @@ namespace Game.Tests
 			for (int i = 0; i < 200 && (scenes.GetSceneID() == (int)CSceneList.eSCENE.eRESOURCE_DOWNLOAD || !scenes.IsChangeSceneEnd()); i++)
 			{
 				Player.RunFrames(5);
-				if (popup && popup.IsDisp() && popup.IsPlayingAnimation())
+				if (popup && popup.IsDisp() && popup.IsEndAnimation())
 				{
 					popup.OnClickYes();
 					popup.OnClickOK();

@@ -45,12 +45,12 @@ namespace Game.Tests
 			{
 				Scenes.SetApplySameSceneOnce(true);
 				CPopup popup = StartScene<CResourceDownloadScene>(CSceneList.eSCENE.eRESOURCE_DOWNLOAD, 0).GetComponentInChildren<CPopup>();
-				Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsPlayingAnimation(), 300));
+				Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsEndAnimation(), 300));
 				Assert.StartsWith("アイドルたちの音声データを", popup.m_Message.text);
 
 				if (button == CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_OK) popup.OnClickYes(); else popup.OnClickNo();
 				Assert.Equal(button, popup.GetPushButton());
-				Assert.True(Player.RunUntil(() => !popup.IsDisp() && popup.IsPlayingAnimation(), 300));
+				Assert.True(Player.RunUntil(() => !popup.IsDisp() && popup.IsEndAnimation(), 300));
 				Assert.Equal(button == CPopup.ePOPUP_BUTTON_RET.BUTTON_RET_OK, option.AutoVoiceDownload);
 			}
 			Assert.Empty(Player.Exceptions);

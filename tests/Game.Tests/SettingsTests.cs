@@ -115,7 +115,7 @@ namespace Game.Tests
 			Ready();
 			CSetting setting = OpenSetting();
 			setting.m_Athor.OnButtonClick(Named("VoiceDL"));
-			Assert.True(Player.RunUntil(() => setting.m_Popup.IsDisp() && setting.m_Popup.IsPlayingAnimation(), 300));
+			Assert.True(Player.RunUntil(() => setting.m_Popup.IsDisp() && setting.m_Popup.IsEndAnimation(), 300));
 			setting.m_Popup.OnClickYes();
 			Assert.True(Player.RunUntil(() => setting.m_Popup.IsDisp() && setting.m_Popup.m_Message.text == "音声データのダウンロードが完了しました。", 1200));
 			setting.m_Popup.OnClickOK();
@@ -131,7 +131,7 @@ namespace Game.Tests
 			CDataChange screen = Open<CDataChange>(CSceneList.eSCENE.eDATA_CHANGE);
 			Assert.True(Player.RunUntil(() => !screen.m_CtrlStop.activeSelf, 300));
 			screen.OnClickMenu(Named("Pass"));
-			Assert.True(Player.RunUntil(() => screen.m_Popup.IsDisp() && screen.m_Popup.IsPlayingAnimation(), 300));
+			Assert.True(Player.RunUntil(() => screen.m_Popup.IsDisp() && screen.m_Popup.IsEndAnimation(), 300));
 			Assert.Equal("データ引き継ぎ用のパスワードを発行します。\nよろしいですか？", screen.m_Popup.m_Message.text);
 			screen.m_Popup.OnClickYes();
 			return screen;
@@ -157,7 +157,7 @@ namespace Game.Tests
 			CTitle title = TitleLoginTests.StartTitle();
 			TitleLoginTests.TakeOver(title, p.m_Id, pass);
 			CPopup done = Field<CPopup>(title, "m_Popup");
-			Assert.True(Player.RunUntil(() => done.IsDisp() && done.IsPlayingAnimation(), 600));
+			Assert.True(Player.RunUntil(() => done.IsDisp() && done.IsEndAnimation(), 600));
 			done.OnClickOK();
 			Assert.True(Player.RunUntil(() => p.m_TransitionPassword == string.Empty, 600));
 			Assert.Empty(Player.Exceptions);
@@ -170,7 +170,7 @@ namespace Game.Tests
 			p.m_TakenOver = Server.Now.AddDays(-29);
 			CDataChange screen = AskForAPassword();
 			CPopup error = CNetworkErrorManager.Instance.m_Popup;
-			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsPlayingAnimation(), 300));
+			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsEndAnimation(), 300));
 			Assert.Equal("データ移行後30日間は、新たなパスワードを発行できません。", error.m_Message.text);
 			error.OnClickOK();
 

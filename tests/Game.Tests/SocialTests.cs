@@ -178,7 +178,7 @@ namespace Game.Tests
 			int coins = p.m_Status.coin_num, wears = p.m_Wears.Count;
 
 			present.TouchAllPresnet();
-			Assert.True(Player.RunUntil(() => present.m_PopupWindow.IsDisp() && present.m_PopupWindow.IsPlayingAnimation(), 600));
+			Assert.True(Player.RunUntil(() => present.m_PopupWindow.IsDisp() && present.m_PopupWindow.IsEndAnimation(), 600));
 			Assert.Equal("全てのプレゼントを受け取りました。", present.m_PopupWindow.m_Message.text);
 			present.m_PopupWindow.OnClickOK();
 			Player.RunFrames(60);
@@ -275,7 +275,7 @@ namespace Game.Tests
 			Assert.False(Row(challenge.m_ListGrid, "1").transform.Find("Receive").gameObject.activeSelf);
 			int presents = p.m_Presents.Count;
 			challenge.OnClickItem(Row(challenge.m_ListGrid, "1"));
-			Assert.True(Player.RunUntil(() => challenge.m_Popup.IsDisp() && challenge.m_Popup.IsPlayingAnimation(), 600));
+			Assert.True(Player.RunUntil(() => challenge.m_Popup.IsDisp() && challenge.m_Popup.IsEndAnimation(), 600));
 			challenge.m_Popup.OnClickOK();
 			RunUntilUpdate(challenge);
 

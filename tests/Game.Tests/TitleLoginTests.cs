@@ -52,7 +52,7 @@ namespace Game.Tests
 		{
 			CTitle title = StartTitle();
 			TapTitle(title);
-			Assert.True(Player.RunUntil(() => Progress(title) == kTerms && Field<CWindowBase>(title, "m_TermsCheckWin").IsPlayingAnimation(), 300));
+			Assert.True(Player.RunUntil(() => Progress(title) == kTerms && Field<CWindowBase>(title, "m_TermsCheckWin").IsEndAnimation(), 300));
 			Player.RunFrames(2);
 			title.OnTermsButton(Named("Yes"));
 			CPlayerNameInput input = Field<GameObject>(title, "m_NameInputObj").GetComponent<CPlayerNameInput>();
@@ -61,7 +61,7 @@ namespace Game.Tests
 			Type(name);
 			Assert.Equal(name, input.m_InputLabel.text);
 			input.OnInputWinButtonClick();
-			Assert.True(Player.RunUntil(() => input.m_Popup.IsDisp() && input.m_Popup.IsPlayingAnimation(), 300));
+			Assert.True(Player.RunUntil(() => input.m_Popup.IsDisp() && input.m_Popup.IsEndAnimation(), 300));
 			input.m_Popup.OnClickYes();
 			return title;
 		}
@@ -166,7 +166,7 @@ namespace Game.Tests
 			Player.RunFrames(2);
 			if (Progress(title) == kTerms)
 			{
-				Assert.True(Player.RunUntil(() => Field<CWindowBase>(title, "m_TermsCheckWin").IsPlayingAnimation(), 300));
+				Assert.True(Player.RunUntil(() => Field<CWindowBase>(title, "m_TermsCheckWin").IsEndAnimation(), 300));
 				Player.RunFrames(2);
 				title.OnTermsButton(Named("Yes"));
 			}
@@ -188,7 +188,7 @@ namespace Game.Tests
 			CTitle title = StartTitle();
 			TakeOver(title, p.m_Id, pass);
 			CPopup popup = Field<CPopup>(title, "m_Popup");
-			Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsPlayingAnimation(), 600));
+			Assert.True(Player.RunUntil(() => popup.IsDisp() && popup.IsEndAnimation(), 600));
 			Assert.Equal("引継ぎが完了しました！\nアプリを再起動します。", popup.m_Message.text);
 			popup.OnClickOK();
 			Assert.True(Player.RunUntil(() => Progress(title) == kTapWait, 600));
@@ -212,7 +212,7 @@ namespace Game.Tests
 			CTitle title = StartTitle();
 			TakeOver(title, other.m_Id, "wrongpas");
 			CPopup error = CNetworkErrorManager.Instance.m_Popup;
-			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsPlayingAnimation(), 600));
+			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsEndAnimation(), 600));
 			Assert.Equal("IDまたはパスワードが正しくありません。", error.m_Message.text);
 			error.OnClickOK();
 			Assert.True(Player.RunUntil(() => Progress(title) == kTapWait, 600));
@@ -234,7 +234,7 @@ namespace Game.Tests
 			CTitle title = StartTitle();
 			TapTitle(title);
 			CPopup error = CNetworkErrorManager.Instance.m_Popup;
-			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsPlayingAnimation(), 600));
+			Assert.True(Player.RunUntil(() => error.IsDisp() && error.IsEndAnimation(), 600));
 			Assert.Equal("ログインできませんでした。", error.m_Message.text);
 			Assert.True(error.m_YesButton.activeSelf);
 
