@@ -48,13 +48,13 @@ public class CGenkiCheckDialog : MonoBehaviour
     private bool m_isDialog = true;
 
 
-    // ネットワークが終了したかどうか
-    public bool IsNetworkEnd()
+    // ネットワーク通信中かどうか
+    public bool IsNetworkRequest()
     {
         // 選曲ネットワークの取得
         CMusicSelectNetwork SelectNetwork = m_SelectMain.GetComponent<CMusicSelectNetwork>();
         
-        // ネットワーク終了判定
+        // ネットワーク通信中判定
         return SelectNetwork.isRequest();
     }
 

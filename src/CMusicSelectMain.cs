@@ -256,8 +256,8 @@ public class CMusicSelectMain : CSceneBase
 	}
 	public void CostumeSetToMusic()
 	{
-		// Ignores the tap while IsNetworkEnd reports true.
-		if (this.m_GenkiCheckDialog.IsNetworkEnd())
+		// Ignores the tap while a request is in flight.
+		if (this.m_GenkiCheckDialog.IsNetworkRequest())
 		{
 			return;
 		}

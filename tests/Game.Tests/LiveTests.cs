@@ -145,7 +145,7 @@ namespace Game.Tests
 			Assert.True(Player.RunUntil(() => Field<GameObject>(dialog, "m_ItemUse").activeSelf, 120));
 			Assert.Equal("2", Field<UILabel[]>(dialog, "m_ItemNum")[0].text);
 			dialog.OnUseItem();
-			Assert.True(Player.RunUntil(() => !dialog.IsNetworkEnd() && CParamManager.Instance.m_IdolParam.GetSelectIdolParam().stamina == 20, 300));
+			Assert.True(Player.RunUntil(() => !dialog.IsNetworkRequest() && CParamManager.Instance.m_IdolParam.GetSelectIdolParam().stamina == 20, 300));
 			Assert.Equal(1, m_Player.m_Status.drink_num);
 			Assert.Empty(Player.Exceptions);
 		}
