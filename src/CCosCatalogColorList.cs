@@ -110,13 +110,13 @@ public class CCosCatalogColorList : MonoBehaviour
             return true;
         }
 
-        bool bIsPlaying = false;
+        bool bIsEnd = false;
         if (m_Anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f)
         {
-            bIsPlaying = true;
+            bIsEnd = true;
         }
 
-        return bIsPlaying;
+        return bIsEnd;
     }
 
     public bool IsVisible()

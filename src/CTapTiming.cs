@@ -115,8 +115,8 @@ public class CTapTiming : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// アニメーション中かどうか調べる
-	/// trueなら再生中 falseなら非再生中
+	/// アニメーションが終了したか調べる
+	/// trueなら再生終了 falseなら再生中
 	/// </summary>
 	/// <returns></returns>
 	public bool	IsEndAnimation()
@@ -128,7 +128,7 @@ public class CTapTiming : MonoBehaviour
 			return true;
 		}
 		
-		bool	bIsPlaying = false;// デフォルトはfalse
+		bool	bIsEnd = false;// デフォルトはfalse
 		
 		// 現在のアニメーションの状態を取得
 		AnimatorStateInfo	animState = m_Animator.GetCurrentAnimatorStateInfo(0);
@@ -136,12 +136,10 @@ public class CTapTiming : MonoBehaviour
 		// !ステート・プルースが再生中ならfalse、再生終了ならtrueに
 		if(animState.normalizedTime >= 1.0f)
 		{
-			// Despite the name, true here means the current state has reached its end
-			// (normalizedTime at least 1).
-			bIsPlaying = true;
+			bIsEnd = true;
 		}
 		
-		return	bIsPlaying;
+		return	bIsEnd;
 	}
 
 	public void	DecisionButtonClick()
