@@ -108,9 +108,7 @@ public class CGachaViewer : CSceneBase {
 	 */
 	private static int ParseOrZero(string text) {
 		int value;
-		if( !int.TryParse(text, out value) ) {
-			value = 0;
-		}
+		int.TryParse(text, out value);	// 失敗時は value が 0 になる
 		return value;
 	}
 
