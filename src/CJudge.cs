@@ -251,8 +251,11 @@ public class CJudge : MonoBehaviour
             }
         }
         // Starting from the first window whose start has passed, this takes the first window that
-        // has not yet ended. Before every window's start the result is Miss, as on release.
-        for (int i = l_Judge; l_Flg && i < a_Button.m_NoteData.m_PressFrameList.GetLength(1); ++i)
+        // has not yet ended. Before every window's start or after every window's end the result
+        // is Miss, as on release.
+        bool l_bStarted = l_Flg;
+        l_Flg = false;
+        for (int i = l_Judge; l_bStarted && i < a_Button.m_NoteData.m_PressFrameList.GetLength(1); ++i)
         {
 			if (a_Frame <= PressArray[1, i] + pUserParam.tapTiming + m_OffsetFrame)
             {
@@ -323,6 +326,7 @@ public class CJudge : MonoBehaviour
         // 判定内のブロック番号
         if (l_Flg)
         {
+            l_Flg = false;
             for (int i = l_Judge; i < a_Button.m_NoteData.m_ReleaseFrameList.GetLength(1); ++i)
             {
 				if (a_Frame <= ReleaseArray[1, i] + pUserParam.tapTiming + m_OffsetFrame)

@@ -612,9 +612,9 @@ public class CSkillCheck
 			//*master-skill-condition-data-type*
 			case SKILL_CONDITION_TYPE_MARKER_INPUT_JUDGE_GET_NUMBER_DIVIDE_START_PROBABILITY_ADD:
 				l_TempJudge = GetJudgeAreaCount(a_DetailList);
-				// Adds to the bonus instead of replacing it, so the bonus grows on each evaluation
-				// until CheckEndSkill clears it. A param of 0 throws.
-				a_DetailList.m_AddPercent += l_TempJudge / a_ConditionData.param;
+				// Replaces the bonus, as the combo count does: the judge count is already a running
+				// total. A param of 0 throws.
+				a_DetailList.m_AddPercent = l_TempJudge / a_ConditionData.param;
 				l_bResult = true;
 				break;
 			//*master-skill-condition-data-type*

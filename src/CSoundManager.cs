@@ -480,10 +480,11 @@ public class CSoundManager : CMonoSingleton<CSoundManager>
     private IEnumerator EnumVolumeFade(eSoundType a_type, int a_Handle, float a_addVol, float a_endVol, fadeEndFunc a_func)
     {
         // The loop runs once per frame until the volume reaches a_endVol exactly. It is clamped
-        // there so float steps cannot overshoot and loop forever.
+        // there so float steps cannot overshoot and loop forever. The level is kept here, as a
+        // muted option reads back 0 and the fade would never move.
+        float vol = GetVolume(a_type, a_Handle, false);
         while (true)
         {
-            float vol = GetVolume(a_type, a_Handle, false);
             vol += a_addVol;
             if (a_addVol < 0f)
             {
@@ -507,9 +508,9 @@ public class CSoundManager : CMonoSingleton<CSoundManager>
 
     private IEnumerator EnumVolumeFade(eSoundType a_type, int a_FileID, int a_CueID, float a_addVol, float a_endVol, fadeEndFunc a_func)
     {
+        float vol = GetVolume(a_type, a_FileID, a_CueID, false);
         while (true)
         {
-            float vol = GetVolume(a_type, a_FileID, a_CueID, false);
             vol += a_addVol;
             if (a_addVol < 0f)
             {

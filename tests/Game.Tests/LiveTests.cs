@@ -264,12 +264,12 @@ namespace Game.Tests
 			CNoteButton tap = Note("n1_tap_01");
 			int just = Just(30);
 			// perfect +-2, great +-4, good +-6 frames, a miss within 9; before that nothing counts
-			int[] offsets = { 0, -2, 2, -3, 4, -6, 6, -7, 9, -20 };
+			int[] offsets = { 0, -2, 2, -3, 4, -6, 6, -7, 9, -20, 20 };
 			int[] judged = offsets.Select(d => judge.PressJudgeFrame(just + d, tap)).ToArray();
-			Assert.Equal(new[] { 3, 3, 3, 2, 2, 1, 1, 0, 0, 0 }, judged);
-			// a hold is let go in the windows around its end
+			Assert.Equal(new[] { 3, 3, 3, 2, 2, 1, 1, 0, 0, 0, 0 }, judged);
+			// a hold is let go in the windows around its end; after them it is a miss
 			CNoteButton hold = Note("n1_hold_01");
-			Assert.Equal(new[] { 3, 2, 1, 0 }, new[] { 0, 3, -5, -8 }.Select(d => judge.ReleaseJudgeFrame(Just(80) + d, hold)).ToArray());
+			Assert.Equal(new[] { 3, 2, 1, 0, 0 }, new[] { 0, 3, -5, -8, 20 }.Select(d => judge.ReleaseJudgeFrame(Just(80) + d, hold)).ToArray());
 		}
 
 		[Fact]
@@ -321,6 +321,19 @@ namespace Game.Tests
 			// it ends after 180 frames (6 s) of checks, one a 1/60 s frame
 			Assert.False(Enumerable.Range(0, 300).Any(i => check.CheckEndSkill(skill, false)));
 			Assert.True(Enumerable.Range(0, 70).Any(i => check.CheckEndSkill(skill, false)));
+
+			// a start rate of 0 % plus the judge count / 2 (2000 judges: +10 %), checked every frame, keeps its 10 %
+			tables.m_MstSkillCondition.mst_skill_condition = tables.m_MstSkillCondition.mst_skill_condition.Concat(new[] {
+				new CMstSkillCondition.CMstSkillConditionData { id = 90, skill_condition_id = 90, or_group_num = 1, and_num = 1, condition_type = 20, param = 2 },
+				new CMstSkillCondition.CMstSkillConditionData { id = 91, skill_condition_id = 90, or_group_num = 1, and_num = 2, condition_type = 13, param = 0 } }).ToArray();
+			CMstSkillDetail.CMstSkillDetailData judged = new CMstSkillDetail.CMstSkillDetailData { id = 90, start_skill_condition_id = 90, effect_skill_condition_id = 3, finish_skill_condition_id = 4 };
+			Saved.judge_count[0][0][(int)CJudge.eJUDGE.ePERFECT] = 2000;
+			Saved.m_RandIndex = 0;
+			seed = Enumerable.Range(1, 1000).First(s => { rolls.SetSeed(s); return Enumerable.Range(0, 20).All(i => rolls.Range(0, 10000) > 1000); });
+			CSkillCheck bonus = new CSkillCheck();
+			bonus.SetupSkill(judged);
+			bonus.SetSeed(seed);
+			Assert.False(Enumerable.Range(0, 20).Any(i => bonus.CheckStartSkill(judged, false)));
 		}
 
 		[Fact]
