@@ -172,14 +172,16 @@ namespace Game.Tests
 			StartToTitle();
 			CriAtomExPlayback titleBgm = Playing("BGM").Single();
 			Assert.Equal(0f, titleBgm.volume);
-			// a fade on the muted line still ends in its frames, and its end stops the track
-			CSoundManager.Instance.VolumeFadeIn(CSoundManager.eSoundType.eST_BGM, 0, 10f, 1f, true);
-			Player.RunFrames(12);
-			Assert.Equal(CriAtomExPlayback.Status.Removed, titleBgm.GetStatus());
 
 			CSceneManager.Instance.ChangeScene((int)CSceneList.eSCENE.eADVENTURE, new CAdventure.CAdventureCreateParam { m_iScriptID = 2, m_iWordsID = 3, m_iStoryID = -1 });
 			Assert.True(Player.RunUntil(() => Playing("BGM").Any(p => p.cueSheet == "Sound/Fixed/bgm_story"), 120));
 			Assert.Equal(CriAtomExPlayback.Status.Removed, titleBgm.GetStatus());
+
+			// a fade on the muted line still ends in its frames, and its end stops the track
+			CriAtomExPlayback storyBgm = Playing("BGM").Single();
+			CSoundManager.Instance.VolumeFadeIn(CSoundManager.eSoundType.eST_BGM, 0, 10f, 1f, true);
+			Player.RunFrames(12);
+			Assert.Equal(CriAtomExPlayback.Status.Removed, storyBgm.GetStatus());
 		}
 
 		[Fact]
